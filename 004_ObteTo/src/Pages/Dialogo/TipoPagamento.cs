@@ -1,0 +1,10 @@
+namespace ObteTo.Pages.Dialogo
+{
+    public enum TipoPagamento
+    {
+        Total,
+        Parcelar,
+        Unitaria
+       
+    }
+}

@@ -1,0 +1,11 @@
+namespace ObteTo.Pages.Dialogo
+{
+    public enum Tipopermicao
+    {
+        REFERENCIADEENTIDADE,
+        IMPORTARDOCUMENTO,
+        DESCONTO,
+        CANCELAR,
+        FINALINZAR
+    }
+}

@@ -1,0 +1,11 @@
+namespace ObteTo.Report
+{
+    public enum FORMS
+    {
+        MAIN,
+        POS,
+        SETTINGS,
+        RELATORIO,
+        CONTROL
+    }
+}

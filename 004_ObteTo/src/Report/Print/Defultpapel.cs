@@ -1,0 +1,11 @@
+namespace ObteTo.Report.Print
+{
+    public enum Defultpapel
+    {
+     ESCOLHA,
+     A4, 
+     TICKETNORMAL,
+     TICKETPEQUENA
+    
+    }
+}
