@@ -6,7 +6,7 @@ namespace ObteTo.Database
     /// Describes one table column: name, SQL type text, flags, default value and an optional
     /// foreign-key link. Erro is only declared here and is never set by these constructors.
     /// </summary>
-    public class Campo
+    public class Campo : ObteTo.Definicoes.Constante.Campo
     {
         public enum Atributos
         {

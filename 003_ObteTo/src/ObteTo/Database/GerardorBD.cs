@@ -1,4 +1,4 @@
-using ObteTo.Definicoes.Constante;
+using static ObteTo.Definicoes.Constante;
 
 namespace ObteTo.Database
 {
@@ -30,7 +30,7 @@ namespace ObteTo.Database
             // The target database name is stored in a shared static setting before any table is
             // defined. It stays set after this method returns, so a later call with another name
             // replaces it for the whole process.
-            Definicoes.Definicoes.BancoDadosNome = BancoDadosNome;
+            Definicoes.BancoDadosNome = BancoDadosNome;
             // Placeholder only. Every block below assigns a fresh Tabela before adding columns, so
             // this empty-named instance is never created.
             Tabela tabela = new Tabela("");
@@ -155,7 +155,7 @@ namespace ObteTo.Database
             tabela = new Tabela(Tabela.Entidades);
             tabela.Campos.Add(Codigo);
             tabela.Campos.Add(new Campo(Campo.Identificador, TipodeDados.TEXTOPEQUENO));
-            tabela.Campos.Add(new Campo(Campo.Nome, TipodeDados.TEXTOCURTO));
+            tabela.Campos.Add(new Campo(ObteTo.Definicoes.Constante.Campo.Nome, TipodeDados.TEXTOCURTO));
             tabela.Campos.Add(new Campo(Campo.Email, TipodeDados.TEXTOCURTO));
             tabela.Campos.Add(new Campo(Campo.Contribuinte, TipodeDados.TEXTOPEQUENO));
             tabela.Campos.Add(new Campo(Campo.Telefone, TipodeDados.TEXTOPEQUENO));
@@ -533,7 +533,7 @@ namespace ObteTo.Database
             tabela.Campos.Add(new Campo(Campo.Hash, TipodeDados.TEXTOCURTO));
             // Customer name and address are copied onto the document as text, so the document
             // keeps what was printed even if the entity changes.
-            tabela.Campos.Add(new Campo(Campo.Nome, TipodeDados.TEXTO));
+            tabela.Campos.Add(new Campo(ObteTo.Definicoes.Constante.Campo.Nome, TipodeDados.TEXTO));
             tabela.Campos.Add(new Campo(Campo.Morada, TipodeDados.TEXTOCURTO));
             // Amount still outstanding, with two decimals.
             tabela.Campos.Add(new Campo(Campo.PorPagar, TipodeDados.DECIMAL2));
@@ -831,7 +831,7 @@ namespace ObteTo.Database
             tabela.Campos.Add(Codigo);
             // The credit note itself is a document, referenced through Documentos.
             tabela.Campos.Add(new Campo(Campo.CodDocNotacredito, TipodeDados.INTEIRO, new ChaveEstrangeira(Tabela.Documentos, Campo.Codigo)));
-            tabela.Campos.Add(new Campo(Campo.Tipo, TipodeDados.TEXTOCURTO));
+            tabela.Campos.Add(new Campo(ObteTo.Definicoes.Constante.Campo.Tipo, TipodeDados.TEXTOCURTO));
             tabela.Campos.Add(new Campo(Campo.Motivo, TipodeDados.TEXTOLONGOMYSQL));
             tabela.Campos.Add(new Campo(Campo.Total, TipodeDados.DECIMAL2));
             tabela.Criar();
