@@ -1,5 +1,5 @@
 using ObteTo.Business;
-using ObteTo.Definicoes.Constante;
+using static ObteTo.Definicoes.Constante;
 using ObteTo.Utilidades;
 using System;
 using System.Collections.Generic;

@@ -3,7 +3,7 @@ using System.Data;
 using System.Diagnostics;
 using System.Collections.Generic;
 using ObteTo.Business;
-using ObteTo.Definicoes.Constante;
+using static ObteTo.Definicoes.Constante;
 using ObteTo.Utilidades;
 
 namespace Comunicacao

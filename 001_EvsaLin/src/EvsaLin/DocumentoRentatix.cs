@@ -17,12 +17,22 @@ using static ObteTo.Business.Motor;
 using static ObteTo.Utilidades.Conversor;
 using ObteTo.Definicoes;
 using ObteTo.Database;
+using EvsaLin.SaftAO;
 
 namespace EvsaLin
 {
     public class DocumentoRentatix
     {
         public static string Tabela = Constante.Tabela.Documentos;
+        /// <summary>
+        /// Profundidade de Get(ciclos): Resumido lê só a linha; Completo também a entidade, o
+        /// estado, o tipo, o turno, o utilizador e a empresa.
+        /// </summary>
+        public static class Obter
+        {
+            public const int Resumido = 0;
+            public const int Completo = 2;
+        }
         public static class Campos
         {
             public static string Codigo = Constante.Campo.Codigo;
@@ -114,7 +124,7 @@ namespace EvsaLin
                 String hora = "now()";
                 string sql = "select documentos.codigo, tipodocumento.descricao from documentos join tipodocumento on tipodocumento.codigo=documentos.codtipodocumento";
                 sql += " where facturado=0 and datavencimento>=" + hora + "";
-                sql += string.Format(" and documentos.CodEstado = {0} and (documentos.CodTipodocumento=", Rentatix.comandos.EstadoRentatix.GetIdEstado( Rentatix.comandos.EstadoRentatix.Status.FECHADO));
+                sql += string.Format(" and documentos.CodEstado = {0} and (documentos.CodTipodocumento=", EstadoRentatix.GetIdEstado( EstadoRentatix.Status.FECHADO));
                 sql += TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.PROFORMA).Codigo.ToString();
                 sql += " or documentos.codtipodocumento=" + TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.ORCAMENTO).Codigo.ToString() + ")";
                 object Val = Conexao.Select(sql);
@@ -166,7 +176,7 @@ namespace EvsaLin
                 Documento.TipoDocumento.Codigo = CodOperacao;
                 Documento.Usuario.Codigo = UtilizadorCodigo;
                 Documento.Empresas.Codigo = Empresa.Codigo;
-                Documento.Estado.Codigo = Rentatix.comandos.EstadoRentatix.GetIdEstado( Rentatix.comandos.EstadoRentatix.Status.ABERTO);
+                Documento.Estado.Codigo = EstadoRentatix.GetIdEstado( EstadoRentatix.Status.ABERTO);
                 Documento.Turno.Codigo = CodigoTurnoAberto;
                 Documento.Data = Now;
                 Documento.Hora = Now;
@@ -201,7 +211,7 @@ namespace EvsaLin
             bool resp = false;
             try
             {
-                string sql = string.Format("select * from TurnoVendedor where codusuario={0} and codigo={1} and estado = '{2}'", Motor.UtilizadorCodigo, Motor.CodigoTurnoAberto, GetString(Rentatix.comandos.EstadoRentatix.Status.ABERTO));
+                string sql = string.Format("select * from TurnoVendedor where codusuario={0} and codigo={1} and estado = '{2}'", Motor.UtilizadorCodigo, Motor.CodigoTurnoAberto, GetString(EstadoRentatix.Status.ABERTO));
                 object Val = Conexao.Select(sql);
                 DataTable tabela = (DataTable)Val;
                 if (tabela.Rows.Count > 0)
@@ -245,7 +255,7 @@ namespace EvsaLin
                 Documento.TipoDocumento.Codigo = CodOperacao;
                 Documento.Usuario.Codigo = UtilizadorCodigo;
                 Documento.Empresas.Codigo = Empresa.Codigo;
-                Documento.Estado.Codigo = Rentatix.comandos.EstadoRentatix.GetIdEstado( Rentatix.comandos.EstadoRentatix.Status.ABERTO);
+                Documento.Estado.Codigo = EstadoRentatix.GetIdEstado( EstadoRentatix.Status.ABERTO);
                 Documento.Turno.Codigo = CodigoTurnoAberto;
                 Documento.Data = Now;
                 Documento.Hora = Now;
@@ -300,7 +310,7 @@ namespace EvsaLin
                 Documento.TipoDocumento.Codigo = CodOperacao;
                 Documento.Usuario.Codigo = UtilizadorCodigo;
                 Documento.Empresas.Codigo = Empresa.Codigo;
-                Documento.Estado.Codigo = Rentatix.comandos.EstadoRentatix.GetIdEstado( Rentatix.comandos.EstadoRentatix.Status.ABERTO);
+                Documento.Estado.Codigo = EstadoRentatix.GetIdEstado( EstadoRentatix.Status.ABERTO);
                 Documento.Turno.Codigo = CodigoTurnoAberto;
                 Documento.Data = Now;
                 Documento.Hora = Now;
@@ -457,7 +467,7 @@ namespace EvsaLin
                 and documentos.CodModulo={0}  and documentos.Codempresa = {1} and documentos.CodEstado={2}
                 and documentos.data between '{3}' and '{4}'
 
-                 ", Motor.Modulo, Empresa.Codigo, Rentatix.comandos.EstadoRentatix.GetIdEstado( Rentatix.comandos.EstadoRentatix.Status.FECHADO)
+                 ", Motor.Modulo, Empresa.Codigo, EstadoRentatix.GetIdEstado( EstadoRentatix.Status.FECHADO)
                         , GetDataTimeMysqlStartAnd(Inicio, true), GetDataTimeMysqlStartAnd(Termino, false));
                 Dados = (DataTable)Conexao.Select(Sql);
                 Total = GetDouble(Dados.Rows[0][0]);
@@ -525,7 +535,7 @@ namespace EvsaLin
                 }
                 CacheSistemadesempenh.LoadCache(Empresa.Codigo);
                 D.Total = Total;
-                D.Estado.Codigo = Rentatix.comandos.EstadoRentatix.GetIdEstado( Rentatix.comandos.EstadoRentatix.Status.FECHADO);
+                D.Estado.Codigo = EstadoRentatix.GetIdEstado( EstadoRentatix.Status.FECHADO);
                 D.Data = getDataActual();
                 D.Hora = getDataActual();
 
@@ -595,7 +605,7 @@ namespace EvsaLin
                 string Termino = "31/12/" + getDataActual().Year.ToString();
                 string sql = "select Hash from documentos where Codtipodocumento = " + CodTipoDocumento + "" +
                    " and codEmpresa=" + Empresa.Codigo + "" +
-                   string.Format(" and CodEstado <> {0}  and CodEstado <> {1}", Rentatix.comandos.EstadoRentatix.GetIdEstado( Rentatix.comandos.EstadoRentatix.Status.ABERTO), Rentatix.comandos.EstadoRentatix.GetIdEstado( Rentatix.comandos.EstadoRentatix.Status.PENDENTE)) +
+                   string.Format(" and CodEstado <> {0}  and CodEstado <> {1}", EstadoRentatix.GetIdEstado( EstadoRentatix.Status.ABERTO), EstadoRentatix.GetIdEstado( EstadoRentatix.Status.PENDENTE)) +
                    string.Format(" and hora < '{0}'", GetDataTimeMysql(hora.ToLongDateString())) +
                    " and data between '" + GetDataMysql(GetDate(Inicio)) + "' and '" + GetDataMysql(GetDate(Termino)) + "'" +
                    " order by Hora desc limit 1 ";
@@ -678,7 +688,7 @@ namespace EvsaLin
                 Criterio[] c = new Criterio[0];
 
                 String sql = Campos.CodTipoDocumento + "=" + CodTipoDocumento
-                   + "  and " + Campos.CodEmpresa + " = " + Empresa.Codigo + " and (" + Campos.CodEstado + " = " +  EstadoRentatix.GetIdEstado( Rentatix.comandos.EstadoRentatix.Status.FECHADO) + " or " + Campos.CodEstado + " = " +  EstadoRentatix.GetIdEstado( Rentatix.comandos.EstadoRentatix.Status.ANULADO) + ") and " + Campos.Data + " between '" + GetDataMysql(GetDate(Inicio)) + "' and '" + GetDataMysql(GetDate(Termino)) + "' order by "+ Campos.Codigo+" desc limit 1";
+                   + "  and " + Campos.CodEmpresa + " = " + Empresa.Codigo + " and (" + Campos.CodEstado + " = " +  EstadoRentatix.GetIdEstado( EstadoRentatix.Status.FECHADO) + " or " + Campos.CodEstado + " = " +  EstadoRentatix.GetIdEstado( EstadoRentatix.Status.ANULADO) + ") and " + Campos.Data + " between '" + GetDataMysql(GetDate(Inicio)) + "' and '" + GetDataMysql(GetDate(Termino)) + "' order by "+ Campos.Codigo+" desc limit 1";
 
                 DataTable dt = BuscarTabela_com_Criterio(Tabela, sql);
                 if (dt.Rows.Count > 0 )
@@ -707,7 +717,7 @@ namespace EvsaLin
             try
             {
                 string sql = "select count(*) as Numero from " + Tabela + " where " + Campos.CodTipoDocumento + " =" + CodTipoDocumento.ToString()
-                  + " and codEmpresa=" + Empresa.Codigo + " and " + Campos.Data + " ='" + GetDataMysql(getDataActual()) + "' and " + Campos.CodEstado + " = " +  Rentatix.comandos.EstadoRentatix.GetIdEstado( Rentatix.comandos.EstadoRentatix.Status.FECHADO) + ""; object val = Conexao.Select(sql);
+                  + " and codEmpresa=" + Empresa.Codigo + " and " + Campos.Data + " ='" + GetDataMysql(getDataActual()) + "' and " + Campos.CodEstado + " = " +  EstadoRentatix.GetIdEstado( EstadoRentatix.Status.FECHADO) + ""; object val = Conexao.Select(sql);
                 DataTable dt = (DataTable)val;
                 numero = GetNumero(dt.Rows[0][0]) + 1;
             }
@@ -1025,7 +1035,7 @@ namespace EvsaLin
             int codigo = 0;
             try
             {
-                string sql = string.Format("select Codigo from documentos where Codestado = {0} and documentos.codempresa = {1} and documentos.codtipodocumento=",  Rentatix.comandos.EstadoRentatix.GetIdEstado( Rentatix.comandos.EstadoRentatix.Status.ABERTO), Motor.Empresa.Codigo) + CodTipoDocumento.ToString() + " and documentos.codusuario=" + Motor.UtilizadorCodigo + " and documentos.codmodulo=" + Motor.Modulo.ToString() + " and mesa is null";
+                string sql = string.Format("select Codigo from documentos where Codestado = {0} and documentos.codempresa = {1} and documentos.codtipodocumento=",  EstadoRentatix.GetIdEstado( EstadoRentatix.Status.ABERTO), Motor.Empresa.Codigo) + CodTipoDocumento.ToString() + " and documentos.codusuario=" + Motor.UtilizadorCodigo + " and documentos.codmodulo=" + Motor.Modulo.ToString() + " and mesa is null";
                 object val = Conexao.Select(sql);
                 DataTable Tabela = (DataTable)val;
                 if (Tabela.Rows.Count > 0)
@@ -1050,7 +1060,7 @@ namespace EvsaLin
                                 where documentos.Codestado = {0}
                                 and mesa_conta.Codestado = {1}
                                 and documentos.codempresa = {2} and mesa_conta.CodMesa = {3}
-                                and documentos.codtipodocumento = ", Rentatix.comandos.EstadoRentatix.GetIdEstado( Rentatix.comandos.EstadoRentatix.Status.ABERTO), Rentatix.comandos.EstadoRentatix.GetIdEstado( Rentatix.comandos.EstadoRentatix.Status.ABERTO), Motor.Empresa.Codigo, CodMesa)
+                                and documentos.codtipodocumento = ", EstadoRentatix.GetIdEstado( EstadoRentatix.Status.ABERTO), EstadoRentatix.GetIdEstado( EstadoRentatix.Status.ABERTO), Motor.Empresa.Codigo, CodMesa)
                     + CodTipoDocumento.ToString() + @" and documentos.codusuario = " + Motor.UtilizadorCodigo + @" and documentos.codmodulo = " + Motor.Modulo.ToString() + @" and documentos.mesa is not null";
 
 
@@ -1105,7 +1115,7 @@ namespace EvsaLin
             try
             {
                 string sql = "select count(*) from documentos join tipodocumento on tipodocumento.codigo = documentos.codtipodocumento ";
-                sql += " where codentidade = " + CodEntidade + " and documentos.codempresa=" + Empresa.Codigo + " and documentos.CodEstado = " +  Rentatix.comandos.EstadoRentatix.GetIdEstado( Rentatix.comandos.EstadoRentatix.Status.FECHADO) + " and documentos.retificado = 0 and tipodocumento.financeiro like 'CREDITO' AND tipodocumento.stock like 'DEBITO'";
+                sql += " where codentidade = " + CodEntidade + " and documentos.codempresa=" + Empresa.Codigo + " and documentos.CodEstado = " +  EstadoRentatix.GetIdEstado( EstadoRentatix.Status.FECHADO) + " and documentos.retificado = 0 and tipodocumento.financeiro like 'CREDITO' AND tipodocumento.stock like 'DEBITO'";
                 object val = Conexao.Select(sql);
                 DataTable Dados = (DataTable)val;
                 Numero = GetNumero(Dados.Rows[0][0]);
@@ -1503,7 +1513,7 @@ where documentonotacredito.coddocumento=" + CodDocumento;
             try
             {
                 string sql = "select sum(documentos.total) from documentos join tipodocumento on tipodocumento.codigo = documentos.codtipodocumento";
-                sql += " where codentidade = " + CodEntidade + string.Format(" and documentos.codestado = {0} and documentos.codempresa=",  Rentatix.comandos.EstadoRentatix.GetIdEstado( Rentatix.comandos.EstadoRentatix.Status.FECHADO)) + Empresa.Codigo + " and documentos.retificado = 0 and tipodocumento.financeiro like 'CREDITO' AND tipodocumento.stock like 'DEBITO'";
+                sql += " where codentidade = " + CodEntidade + string.Format(" and documentos.codestado = {0} and documentos.codempresa=",  EstadoRentatix.GetIdEstado( EstadoRentatix.Status.FECHADO)) + Empresa.Codigo + " and documentos.retificado = 0 and tipodocumento.financeiro like 'CREDITO' AND tipodocumento.stock like 'DEBITO'";
                 object val = Conexao.Select(sql);
                 DataTable Dados = (DataTable)val;
                 Total = GetDouble(Dados.Rows[0][0]);
@@ -1517,7 +1527,7 @@ where documentonotacredito.coddocumento=" + CodDocumento;
             try
             {
                 string sql = "select sum(documentos.porpagar) from documentos join tipodocumento on tipodocumento.codigo = documentos.codtipodocumento";
-                sql += string.Format(" where documentos.codestado = {0} and documentos.retificado = 0 and documentos.codempresa=",  Rentatix.comandos.EstadoRentatix.GetIdEstado( Rentatix.comandos.EstadoRentatix.Status.FECHADO)) + Empresa.Codigo + " and tipodocumento.financeiro like 'CREDITO' AND tipodocumento.stock like 'DEBITO'";
+                sql += string.Format(" where documentos.codestado = {0} and documentos.retificado = 0 and documentos.codempresa=",  EstadoRentatix.GetIdEstado( EstadoRentatix.Status.FECHADO)) + Empresa.Codigo + " and tipodocumento.financeiro like 'CREDITO' AND tipodocumento.stock like 'DEBITO'";
                 object val = Conexao.Select(sql);
                 DataTable Dados = (DataTable)val;
                 Total = GetDouble(Dados.Rows[0][0]);
@@ -1531,7 +1541,7 @@ where documentonotacredito.coddocumento=" + CodDocumento;
             try
             {
                 string sql = "select sum(documentos.porpagar) from documentos join tipodocumento on tipodocumento.codigo = documentos.codtipodocumento";
-                sql += " where codentidade = " + codEntidade + string.Format(" and documentos.codestado = {0} and documentos.codempresa=",  Rentatix.comandos.EstadoRentatix.GetIdEstado( Rentatix.comandos.EstadoRentatix.Status.FECHADO)) + Empresa.Codigo + " and documentos.retificado = 0 and tipodocumento.financeiro like 'CREDITO' AND tipodocumento.stock like 'DEBITO'";
+                sql += " where codentidade = " + codEntidade + string.Format(" and documentos.codestado = {0} and documentos.codempresa=",  EstadoRentatix.GetIdEstado( EstadoRentatix.Status.FECHADO)) + Empresa.Codigo + " and documentos.retificado = 0 and tipodocumento.financeiro like 'CREDITO' AND tipodocumento.stock like 'DEBITO'";
                 object val = Conexao.Select(sql);
                 DataTable Dados = (DataTable)val;
                 Total = GetDouble(Dados.Rows[0][0]);
@@ -1555,7 +1565,7 @@ where documentonotacredito.coddocumento=" + CodDocumento;
                                 where  documentos.codestado = {0} and documentos.codempresa={1} 
                                 and documentos.retificado = 0 and tipodocumento.financeiro like 'CREDITO' 
                                 AND tipodocumento.stock like 'DEBITO' and documentos.porpagar > 0 and entidades.`{2}` like '%{3}%'
-                                group by Entidades.Codigo, Entidades.Nome;",  Rentatix.comandos.EstadoRentatix.GetIdEstado( Rentatix.comandos.EstadoRentatix.Status.FECHADO), Empresa.Codigo, (campo ?? "").Replace("`", "``"), nomeSeguro);
+                                group by Entidades.Codigo, Entidades.Nome;",  EstadoRentatix.GetIdEstado( EstadoRentatix.Status.FECHADO), Empresa.Codigo, (campo ?? "").Replace("`", "``"), nomeSeguro);
                 sql += " ";
                 object val = Conexao.Select(sql);
                 Dados = (DataTable)val;
@@ -1667,7 +1677,7 @@ join usuarios on  usuarios.Codigo = documentos.CodUsuario
 where documentos.CodEstado = {0} and 
 formapagamento.Descricao = '{1}' and
 documentos.CodEntidade = {2} order by pagamentos.Data  desc
-                     ",  Rentatix.comandos.EstadoRentatix.GetIdEstado( Rentatix.comandos.EstadoRentatix.Status.FECHADO), Constante.FormaPagemento.CONTA_CLIENTE, GetNumero(CodEntidade));
+                     ",  EstadoRentatix.GetIdEstado( EstadoRentatix.Status.FECHADO), Constante.FormaPagemento.CONTA_CLIENTE, GetNumero(CodEntidade));
                 transferencia = (DataTable)Conexao.Select(sql);
 
                 sql = string.Format(@"
@@ -1684,7 +1694,7 @@ documentos.CodEntidade = {2} order by pagamentos.Data  desc
                         where documentos.CodEstado = {0} and 
                         tipodocumento.Codigo = {1} and 
                         documentos.CodEntidade = {2} order by pagamentos.Data  desc
-                      ",  Rentatix.comandos.EstadoRentatix.GetIdEstado( Rentatix.comandos.EstadoRentatix.Status.FECHADO), TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.DEPOSITO_CONTA_CORRENTE).Codigo, GetNumero(CodEntidade));
+                      ",  EstadoRentatix.GetIdEstado( EstadoRentatix.Status.FECHADO), TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.DEPOSITO_CONTA_CORRENTE).Codigo, GetNumero(CodEntidade));
                 creditoConta = (DataTable)Conexao.Select(sql);
 
 
@@ -1730,7 +1740,7 @@ documentos.CodEntidade = {2} order by pagamentos.Data  desc
             try
             {
                 string sql = "select sum(pagamentos.Valor) as Total from pagamentos join documentos on pagamentos.coddocumento=documentos.codigo join tipodocumento on tipodocumento.codigo = documentos.codTipoDocumento";
-                sql += string.Format(" where documentos.codestado = {0} AND tipodocumento.financeiro like 'DEBITO' and tipodocumento.codigo<> ",  Rentatix.comandos.EstadoRentatix.GetIdEstado( Rentatix.comandos.EstadoRentatix.Status.FECHADO)) + TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.TransferenciaDebito).Codigo.ToString() + " and documentos.codempresa =" + Empresa.Codigo;
+                sql += string.Format(" where documentos.codestado = {0} AND tipodocumento.financeiro like 'DEBITO' and tipodocumento.codigo<> ",  EstadoRentatix.GetIdEstado( EstadoRentatix.Status.FECHADO)) + TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.TransferenciaDebito).Codigo.ToString() + " and documentos.codempresa =" + Empresa.Codigo;
                 object val = Conexao.Select(sql);
                 DataTable Dados = (DataTable)val;
                 if (Dados.Rows.Count > 0)
@@ -1747,7 +1757,7 @@ documentos.CodEntidade = {2} order by pagamentos.Data  desc
             try
             {
                 string sql = string.Format(@"select sum(pagamentos.Valor) as Total from pagamentos join documentos on pagamentos.coddocumento=documentos.codigo join tipodocumento on tipodocumento.codigo = documentos.codTipoDocumento
-                    where documentos.codestado like {0} AND tipodocumento.financeiro like 'DEBITO' and tipodocumento.codigo<>{1} and documentos.codempresa = {2} and Documentos.Data between '{3}' and '{4}'", Rentatix.comandos.EstadoRentatix.GetIdEstado( Rentatix.comandos.EstadoRentatix.Status.FECHADO), TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.TransferenciaDebito).Codigo, Empresa.Codigo, GetDataMysql(dtInicio), GetDataMysql(dtTermino));
+                    where documentos.codestado like {0} AND tipodocumento.financeiro like 'DEBITO' and tipodocumento.codigo<>{1} and documentos.codempresa = {2} and Documentos.Data between '{3}' and '{4}'", EstadoRentatix.GetIdEstado( EstadoRentatix.Status.FECHADO), TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.TransferenciaDebito).Codigo, Empresa.Codigo, GetDataMysql(dtInicio), GetDataMysql(dtTermino));
                 object val = Conexao.Select(sql);
                 DataTable Dados = (DataTable)val;
                 if (Dados.Rows.Count > 0)
@@ -2501,7 +2511,7 @@ documentos.CodEntidade = {2} order by pagamentos.Data  desc
 			                    inner join documentos on documentos.Codigo=stockentrada.CodDocumento   
 			                    where produtos.Servico=0 and  
 			                    stock.Codigo={0} and documentos.CodEstado= {1}
-			                    and stockentrada.Actual!=0.00 ", stockEntradas[0].Stock.Codigo, Rentatix.comandos.EstadoRentatix.GetIdEstado( Rentatix.comandos.EstadoRentatix.Status.FECHADO));
+			                    and stockentrada.Actual!=0.00 ", stockEntradas[0].Stock.Codigo, EstadoRentatix.GetIdEstado( EstadoRentatix.Status.FECHADO));
                             sqlStock += @"  group by produtos.Codigo, stock.Codigo
 			                    order by produtos.Descricao asc  ";
                             DataTable stockAtualizado = (DataTable)Conexao.Select(sqlStock);
@@ -2659,7 +2669,7 @@ documentos.CodEntidade = {2} order by pagamentos.Data  desc
 			                    inner join documentos on documentos.Codigo=stockentrada.CodDocumento   
 			                    where produtos.Servico=0 and  
 			                    stock.Codigo={0} and documentos.CodEstado= {1}
-			                    and stockentrada.Actual!=0.00 "  , stockEntradas[0].Stock.Codigo, Rentatix.comandos.EstadoRentatix.GetIdEstado( Rentatix.comandos.EstadoRentatix.Status.FECHADO));
+			                    and stockentrada.Actual!=0.00 "  , stockEntradas[0].Stock.Codigo, EstadoRentatix.GetIdEstado( EstadoRentatix.Status.FECHADO));
                             sqlStock += @"  group by produtos.Codigo, stock.Codigo
 			                    order by produtos.Descricao asc  ";
                             DataTable stockAtualizado = (DataTable)Conexao.Select(sqlStock);
@@ -3021,7 +3031,7 @@ documentos.CodEntidade = {2} order by pagamentos.Data  desc
             int Total = 0;
             try
             {
-                string sql = string.Format("select count (*) as Total from documentos  where codestado = {0} and documentos.codempresa=",  Rentatix.comandos.EstadoRentatix.GetIdEstado( Rentatix.comandos.EstadoRentatix.Status.FECHADO)) + Empresa.Codigo + " AND (CodTipodocumento=" + TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.PROFORMA).Codigo.ToString() + " or codtipodocumento=" + TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.ORCAMENTO).Codigo.ToString() + ")";
+                string sql = string.Format("select count (*) as Total from documentos  where codestado = {0} and documentos.codempresa=",  EstadoRentatix.GetIdEstado( EstadoRentatix.Status.FECHADO)) + Empresa.Codigo + " AND (CodTipodocumento=" + TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.PROFORMA).Codigo.ToString() + " or codtipodocumento=" + TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.ORCAMENTO).Codigo.ToString() + ")";
                 object val = Conexao.Select(sql);
                 DataTable Facturas = (DataTable)val;
                 Total = GetNumero(Facturas.Rows[0][0]);
@@ -3034,7 +3044,7 @@ documentos.CodEntidade = {2} order by pagamentos.Data  desc
             int Total = 0;
             try
             {
-                string sql = string.Format("select count (*) as Total from documentos where codestado = {0} and documentos.codempresa=",  Rentatix.comandos.EstadoRentatix.GetIdEstado( Rentatix.comandos.EstadoRentatix.Status.FECHADO)) + Empresa.Codigo + " and Facturado =" + GetNumero(Facturado) + " AND (CodTipodocumento=" + TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.PROFORMA).Codigo.ToString() + " or codtipodocumento=" + TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.ORCAMENTO).Codigo.ToString() + ")";
+                string sql = string.Format("select count (*) as Total from documentos where codestado = {0} and documentos.codempresa=",  EstadoRentatix.GetIdEstado( EstadoRentatix.Status.FECHADO)) + Empresa.Codigo + " and Facturado =" + GetNumero(Facturado) + " AND (CodTipodocumento=" + TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.PROFORMA).Codigo.ToString() + " or codtipodocumento=" + TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.ORCAMENTO).Codigo.ToString() + ")";
                 object val = Conexao.Select(sql);
                 DataTable Facturas = (DataTable)val;
                 Total = GetNumero(Facturas.Rows[0][0]);
@@ -3047,7 +3057,7 @@ documentos.CodEntidade = {2} order by pagamentos.Data  desc
             DataTable dt = new DataTable();
             try
             {
-                string sql = string.Format("select*from documentos where datavencimento>now() and codestado = {0} and documentos.codempresa=",  Rentatix.comandos.EstadoRentatix.GetIdEstado( Rentatix.comandos.EstadoRentatix.Status.FECHADO)) + Empresa.Codigo + " and facturado=0 AND (documentos.CodTipodocumento=" + TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.PROFORMA).Codigo.ToString() + " or documentos.codtipodocumento=" + TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.ORCAMENTO).Codigo.ToString() + ")";
+                string sql = string.Format("select*from documentos where datavencimento>now() and codestado = {0} and documentos.codempresa=",  EstadoRentatix.GetIdEstado( EstadoRentatix.Status.FECHADO)) + Empresa.Codigo + " and facturado=0 AND (documentos.CodTipodocumento=" + TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.PROFORMA).Codigo.ToString() + " or documentos.codtipodocumento=" + TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.ORCAMENTO).Codigo.ToString() + ")";
                 object val = Conexao.Select(sql);
                 dt = (DataTable)val;
             }
@@ -3110,7 +3120,7 @@ documentos.CodEntidade = {2} order by pagamentos.Data  desc
         {
             int total = 0;
 
-            string sql = string.Format("select count(*) as Total from documentos join tipodocumento on tipodocumento.codigo=documentos.codtipodocumento where porpagar>0 and documentos.codestado = {0} and tipodocumento.financeiro like 'CREDITO'", Rentatix.comandos.EstadoRentatix.GetIdEstado( Rentatix.comandos.EstadoRentatix.Status.FECHADO));
+            string sql = string.Format("select count(*) as Total from documentos join tipodocumento on tipodocumento.codigo=documentos.codtipodocumento where porpagar>0 and documentos.codestado = {0} and tipodocumento.financeiro like 'CREDITO'", EstadoRentatix.GetIdEstado( EstadoRentatix.Status.FECHADO));
             try
             {
                 object val = Conexao.Select(sql);
@@ -3127,7 +3137,7 @@ documentos.CodEntidade = {2} order by pagamentos.Data  desc
         {
             int total = 0;
             DataTable dados = new DataTable();
-            string sql = string.Format("select * from documentos join tipodocumento on tipodocumento.codigo=documentos.codtipodocumento where porpagar>0 and documentos.codestado = {0} and tipodocumento.financeiro like 'CREDITO'", Rentatix.comandos.EstadoRentatix.GetIdEstado( Rentatix.comandos.EstadoRentatix.Status.FECHADO));
+            string sql = string.Format("select * from documentos join tipodocumento on tipodocumento.codigo=documentos.codtipodocumento where porpagar>0 and documentos.codestado = {0} and tipodocumento.financeiro like 'CREDITO'", EstadoRentatix.GetIdEstado( EstadoRentatix.Status.FECHADO));
             try
             {
                 object val = Conexao.Select(sql);

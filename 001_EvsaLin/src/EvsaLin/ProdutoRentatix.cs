@@ -3,9 +3,7 @@ using System.Data;
 using System.Drawing;
 using System.Collections.Generic;
 using ObteTo.Utilidades;
-using ObteTo.Utilidades.Permissoes;
-using ObteTo.Definicoes.Constante;
-using ObteTo.Database;
+using static ObteTo.Definicoes.Constante;
 
 namespace EvsaLin
 {

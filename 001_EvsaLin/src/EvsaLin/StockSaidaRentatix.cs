@@ -13,6 +13,14 @@ namespace EvsaLin
     public class StockSaidaRentatix
     {
         public static string Tabela = Constante.Tabela.StockSaida;
+        /// <summary>
+        /// Profundidade de Get(ciclos): Completa lê também o documento (com o seu tipo) e a
+        /// unidade do produto.
+        /// </summary>
+        public static class Obter
+        {
+            public const int Completa = 2;
+        }
         public class Campos
         {
             public static string Codigo = Constante.Campo.Codigo;

@@ -1,4 +1,4 @@
-using Rentatix.Cache.CachePermicaoSoft;
+using static Rentatix.Cache.CachePermicaoSoft;
 using ObteTo.Business;
 using ObteTo.Utilidades;
 using System;
@@ -336,7 +336,7 @@ namespace EvsaLin
             {
 
                 VENDA = Conversor.GetStringToBool(permicao[0]),
-                FACTURARECIBO = new Cache.CachePermicaoSoft.FACTURARECIBO()
+                FACTURARECIBO = new Rentatix.Cache.CachePermicaoSoft.FACTURARECIBO()
                 {
                     FACTURARECIBOS = Conversor.GetStringToBool(permicao[1]),
                     REFERENCIADEENTIDADE = Conversor.GetStringToBool(permicao[2]),
@@ -345,7 +345,7 @@ namespace EvsaLin
                     CANCELAR = Conversor.GetStringToBool(permicao[5]),
                     FINALINZAR = Conversor.GetStringToBool(permicao[6])
                 },
-                FACTURA = new Cache.CachePermicaoSoft.FACTURA()
+                FACTURA = new Rentatix.Cache.CachePermicaoSoft.FACTURA()
                 {
                     FACTURAS = Conversor.GetStringToBool(permicao[7]),
                     REFERENCIADEENTIDADE = Conversor.GetStringToBool(permicao[8]),
@@ -354,7 +354,7 @@ namespace EvsaLin
                     CANCELAR = Conversor.GetStringToBool(permicao[11]),
                     FINALINZAR = Conversor.GetStringToBool(permicao[12])
                 },
-                FACTURARASCUNHO = new Cache.CachePermicaoSoft.FACTURARASCUNHO()
+                FACTURARASCUNHO = new Rentatix.Cache.CachePermicaoSoft.FACTURARASCUNHO()
                 {
                     FACTURARASCUNHOS = Conversor.GetStringToBool(permicao[13]),
                     REFERENCIADEENTIDADE = Conversor.GetStringToBool(permicao[14]),
@@ -363,7 +363,7 @@ namespace EvsaLin
                     CANCELAR = Conversor.GetStringToBool(permicao[17]),
                     FINALINZAR = Conversor.GetStringToBool(permicao[18])
                 },
-                GUIADEREMESSA = new Cache.CachePermicaoSoft.GUIADEREMESSA()
+                GUIADEREMESSA = new Rentatix.Cache.CachePermicaoSoft.GUIADEREMESSA()
                 {
                     GUIADEREMESSAS = Conversor.GetStringToBool(permicao[19]),
                     REFERENCIADEENTIDADE = Conversor.GetStringToBool(permicao[20]),
@@ -372,7 +372,7 @@ namespace EvsaLin
                     CANCELAR = Conversor.GetStringToBool(permicao[23]),
                     FINALINZAR = Conversor.GetStringToBool(permicao[24]),
                 },
-                GUIADETRANSPORTE = new Cache.CachePermicaoSoft.GUIADETRANSPORTE()
+                GUIADETRANSPORTE = new Rentatix.Cache.CachePermicaoSoft.GUIADETRANSPORTE()
                 {
                     GUIADETRANSPORTES = Conversor.GetStringToBool(permicao[25]),
                     CANCELAR = Conversor.GetStringToBool(permicao[26]),
@@ -381,7 +381,7 @@ namespace EvsaLin
                 RECIBO = Conversor.GetStringToBool(permicao[28]),
 
 
-                PROFORMA = new Cache.CachePermicaoSoft.PROFORMA()
+                PROFORMA = new Rentatix.Cache.CachePermicaoSoft.PROFORMA()
                 {
                     PROFORMAS = Conversor.GetStringToBool(permicao[29]),
                     REFERENCIADEENTIDADE = Conversor.GetStringToBool(permicao[30]),
@@ -390,7 +390,7 @@ namespace EvsaLin
                     CANCELAR = Conversor.GetStringToBool(permicao[33]),
                     FINALINZAR = Conversor.GetStringToBool(permicao[34]),
                 },
-                ORCAMENTO = new Cache.CachePermicaoSoft.ORCAMENTO()
+                ORCAMENTO = new Rentatix.Cache.CachePermicaoSoft.ORCAMENTO()
                 {
                     ORCAMENTOS = Conversor.GetStringToBool(permicao[35]),
                     REFERENCIADEENTIDADE = Conversor.GetStringToBool(permicao[36]),
@@ -399,7 +399,7 @@ namespace EvsaLin
                     CANCELAR = Conversor.GetStringToBool(permicao[39]),
                     FINALINZAR = Conversor.GetStringToBool(permicao[40]),
                 },
-                CONVERSAORASCUNHO = new Cache.CachePermicaoSoft.CONVERSAORASCUNHO()
+                CONVERSAORASCUNHO = new Rentatix.Cache.CachePermicaoSoft.CONVERSAORASCUNHO()
                 {
                     CONVERSAORASCUNHOS = Conversor.GetStringToBool(permicao[41]),
                     FACTURARECIBO = Conversor.GetStringToBool(permicao[42]),

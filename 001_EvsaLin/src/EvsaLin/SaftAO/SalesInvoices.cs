@@ -1,4 +1,4 @@
-    using ObteTo.Definicoes.Constante;
+    using ObteTo.Definicoes;
     using ObteTo.Utilidades;
     using System;
     using System.Collections.Generic;

@@ -418,207 +418,207 @@ namespace ObteTo.Business
             {
         #region DOCUMENTOS
         // Roots use parent 0. Every later call in this block hangs off the Codigo returned here.
-        AcessoRentatix Principal = Gravar(Motor.Modulo, 0, EvsaLin.AcessoRentatix.Acessos.Documentos.DOCUMENTOS);
+        AcessoRentatix Principal = Gravar(Motor.Modulo, 0, AcessoRentatix.Acessos.Documentos.DOCUMENTOS);
 
         #region POS
-        AcessoRentatix Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.POS);
+        AcessoRentatix Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Documentos.POS);
         #region FACTURA RECIBO
-        AcessoRentatix Fr = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.FacturaRecibo);
-        AcessoRentatix refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.REFERÊNCIA_DE_ENTIDADE);
-        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.IMPORTAR_DOCUMENTO);
-        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.DESCONTO);
-        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.CANCELAR);
-        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.FINALIZAR);
-        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.DEIXAR_PENDENTE);
+        AcessoRentatix Fr = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Documentos.Pos.FacturaRecibo);
+        AcessoRentatix refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.REFERENCIA_DE_ENTIDADE);
+        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.IMPORTAR_DOCUMENTO);
+        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.DESCONTO);
+        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.CANCELAR);
+        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.FINALIZAR);
+        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.DEIXAR_PENDENTE);
         #endregion
 
         #region FACTURA
         // Fr is reused for each document type. The same six action names are then written under
         // that type, and they are told apart only by their parent code.
-        Fr = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.Factura);
-        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.REFERÊNCIA_DE_ENTIDADE);
-        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.IMPORTAR_DOCUMENTO);
-        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.DESCONTO);
-        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.CANCELAR);
-        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.FINALIZAR);
-        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.DEIXAR_PENDENTE);
+        Fr = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Documentos.Pos.Factura);
+        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.REFERENCIA_DE_ENTIDADE);
+        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.IMPORTAR_DOCUMENTO);
+        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.DESCONTO);
+        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.CANCELAR);
+        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.FINALIZAR);
+        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.DEIXAR_PENDENTE);
         #endregion
 
         #region GUIA DE REMESSA
-        Fr = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.GuiaRemessa);
-        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.REFERÊNCIA_DE_ENTIDADE);
-        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.IMPORTAR_DOCUMENTO);
-        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.DESCONTO);
-        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.CANCELAR);
-        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.FINALIZAR);
-        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.DEIXAR_PENDENTE);
+        Fr = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Documentos.Pos.GuiaRemessa);
+        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.REFERENCIA_DE_ENTIDADE);
+        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.IMPORTAR_DOCUMENTO);
+        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.DESCONTO);
+        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.CANCELAR);
+        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.FINALIZAR);
+        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.DEIXAR_PENDENTE);
         #endregion
 
         #region GUIA DE TRANSPORTE
-        Fr = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.GuiaTransporte);
-        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.REFERÊNCIA_DE_ENTIDADE);
-        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.IMPORTAR_DOCUMENTO);
-        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.DESCONTO);
-        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.CANCELAR);
-        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.FINALIZAR);
-        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.DEIXAR_PENDENTE);
+        Fr = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Documentos.Pos.GuiaTransporte);
+        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.REFERENCIA_DE_ENTIDADE);
+        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.IMPORTAR_DOCUMENTO);
+        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.DESCONTO);
+        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.CANCELAR);
+        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.FINALIZAR);
+        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.DEIXAR_PENDENTE);
         #endregion
 
         #region PROFORMA
-        Fr = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.Proforma);
-        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.REFERÊNCIA_DE_ENTIDADE);
-        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.IMPORTAR_DOCUMENTO);
-        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.DESCONTO);
-        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.CANCELAR);
-        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.FINALIZAR);
-        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.DEIXAR_PENDENTE);
+        Fr = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Documentos.Pos.Proforma);
+        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.REFERENCIA_DE_ENTIDADE);
+        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.IMPORTAR_DOCUMENTO);
+        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.DESCONTO);
+        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.CANCELAR);
+        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.FINALIZAR);
+        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.DEIXAR_PENDENTE);
         #endregion
 
         #region ORÇAMENTO
-        Fr = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.Orcamento);
-        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.REFERÊNCIA_DE_ENTIDADE);
-        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.IMPORTAR_DOCUMENTO);
-        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.DESCONTO);
-        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.CANCELAR);
-        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.FINALIZAR);
-        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.DEIXAR_PENDENTE);
+        Fr = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Documentos.Pos.Orcamento);
+        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.REFERENCIA_DE_ENTIDADE);
+        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.IMPORTAR_DOCUMENTO);
+        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.DESCONTO);
+        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.CANCELAR);
+        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.FINALIZAR);
+        refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.DEIXAR_PENDENTE);
         #endregion
 
         // These entries sit directly under POS, not under a document type. Fr is only reassigned,
         // and its value is not used afterwards.
-        Fr = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.TrocarDocumento);
-        Fr = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.DocumentosPendentes);
-        Fr = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.ConverterDocumentos);
-        Fr = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.TurnoPos);
-        Fr = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.Historico);
-        Fr = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.GestaoStock);
-        Fr = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.OrdemServico);
-        Fr = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.Definicoes);
+        Fr = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Documentos.Pos.TrocarDocumento);
+        Fr = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Documentos.Pos.DocumentosPendentes);
+        Fr = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Documentos.Pos.ConverterDocumentos);
+        Fr = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Documentos.Pos.TurnoPos);
+        Fr = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Documentos.Pos.Historico);
+        Fr = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Documentos.Pos.GestaoStock);
+        Fr = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Documentos.Pos.OrdemServico);
+        Fr = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Documentos.Pos.Definicoes);
         #endregion
 
         #region EMITIDOS
         // Pos is reused for the next branch under DOCUMENTOS. From here on, children attach to
         // EMITIDOS.
-        Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.EMITIDOS);
-        Fr = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Emitidos.Visualizar);
-        Fr = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Emitidos.Anular);
+        Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Documentos.EMITIDOS);
+        Fr = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Documentos.Emitidos.Visualizar);
+        Fr = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Documentos.Emitidos.Anular);
         #endregion
 
         #region RECIBO
-        Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.RECIBO);
+        Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Documentos.RECIBO);
         #endregion
 
         #region DEPOSITO
-        Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.DEPOSITO_NA_CONTA_CORRENTE);
+        Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Documentos.DEPOSITO_NA_CONTA_CORRENTE);
         #endregion
 
         #region NOTA DE PAGAMENTO
-        Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.NOTA_DE_PAGAMENTO);
+        Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Documentos.NOTA_DE_PAGAMENTO);
         #endregion
 
         #region PAGAMENTO FORNECEDOR
-        Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.PAGAMENTO_FORNECEDOR);
+        Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Documentos.PAGAMENTO_FORNECEDOR);
         #endregion
         #endregion
 
         #region Financas
         // Principal is reassigned for each new root. Each section below must start with its own
         // root call before writing children.
-        Principal = Gravar(Motor.Modulo, 0, EvsaLin.AcessoRentatix.Acessos.Financas.FINANCAS);
+        Principal = Gravar(Motor.Modulo, 0, AcessoRentatix.Acessos.Financas.FINANCAS);
 
-        Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Financas.TransferenciaValores);
-        Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Financas.SaftAo);
+        Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Financas.TransferenciaValores);
+        Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Financas.SaftAo);
         #endregion
 
         #region Usuarios
-        Principal = Gravar(Motor.Modulo, 0, EvsaLin.AcessoRentatix.Acessos.Usuarios.USUARIOS);
-        Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Usuarios.PerfilUsuarios);
-        Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Usuarios.AlterarSenha);
+        Principal = Gravar(Motor.Modulo, 0, AcessoRentatix.Acessos.Usuarios.USUARIOS);
+        Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Usuarios.PerfilUsuarios);
+        Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Usuarios.AlterarSenha);
         #endregion
 
         #region Cadastros
-        Principal = Gravar(Motor.Modulo, 0, EvsaLin.AcessoRentatix.Acessos.Cadastros.CADASTROS);
+        Principal = Gravar(Motor.Modulo, 0, AcessoRentatix.Acessos.Cadastros.CADASTROS);
 
         #region  ENTIDADES
-        Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Cadastros.ENTIDADES);
-        AcessoRentatix Sub = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Cadastros.Entidades.Utilizadores);
-        Sub = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Cadastros.Entidades.Clientes);
-        Sub = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Cadastros.Entidades.Fornecedores);
+        Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Cadastros.ENTIDADES);
+        AcessoRentatix Sub = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Cadastros.Entidades.Utilizadores);
+        Sub = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Cadastros.Entidades.Clientes);
+        Sub = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Cadastros.Entidades.Fornecedores);
         #endregion
         
         #region  ARMAZEM
-        Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Cadastros.ARMAZEM);
-        Sub = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Cadastros.Armazem.Servicos);
-        Sub = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Cadastros.Armazem.Produtos);
+        Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Cadastros.ARMAZEM);
+        Sub = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Cadastros.Armazem.Servicos);
+        Sub = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Cadastros.Armazem.Produtos);
         #endregion
 
         #region  FINANCAS
-        Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Cadastros.FINANCAS);
-        Sub = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Cadastros.Financas.Cambios);
-        Sub = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Cadastros.Financas.ContaBancaria);
-        Sub = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Cadastros.Financas.FormaPagamento);
-        Sub = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Cadastros.Financas.FinalidadePagamento);
-        Sub = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Cadastros.Financas.Moedas);
-        Sub = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Cadastros.Financas.Bancos);
+        Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Cadastros.FINANCAS);
+        Sub = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Cadastros.Financas.Cambios);
+        Sub = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Cadastros.Financas.ContaBancaria);
+        Sub = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Cadastros.Financas.FormaPagamento);
+        Sub = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Cadastros.Financas.FinalidadePagamento);
+        Sub = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Cadastros.Financas.Moedas);
+        Sub = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Cadastros.Financas.Bancos);
         #endregion
 
         #region LAVANDARIA
-        Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Cadastros.LAVANDARIA);
-        Sub = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Cadastros.Lavandaria.Tipo_de_Peças);
-        Sub = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Cadastros.Lavandaria.Marcas);
+        Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Cadastros.LAVANDARIA);
+        Sub = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Cadastros.Lavandaria.Tipo_de_Peças);
+        Sub = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Cadastros.Lavandaria.Marcas);
         #endregion
 
         #region OUTROS
-        Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Cadastros.OUTROS);
-        Sub = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Cadastros.Outros.Veiculos);
-        Sub = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Cadastros.Outros.Familia);
-        Sub = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Cadastros.Outros.Armazem);
-        Sub = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Cadastros.Outros.Unidades);
+        Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Cadastros.OUTROS);
+        Sub = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Cadastros.Outros.Veiculos);
+        Sub = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Cadastros.Outros.Familia);
+        Sub = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Cadastros.Outros.Armazem);
+        Sub = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Cadastros.Outros.Unidades);
         #endregion
 
         #endregion
 
         #region Stock
-        Principal = Gravar(Motor.Modulo, 0, EvsaLin.AcessoRentatix.Acessos.GestaoStock.GESTAO_STOCK);
-        Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.GestaoStock.EntradaStock);
-        Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.GestaoStock.Transferencias);
-        Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.GestaoStock.Baixa);
-        Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.GestaoStock.Inventario);
+        Principal = Gravar(Motor.Modulo, 0, AcessoRentatix.Acessos.GestaoStock.GESTAO_STOCK);
+        Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.GestaoStock.EntradaStock);
+        Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.GestaoStock.Transferencias);
+        Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.GestaoStock.Baixa);
+        Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.GestaoStock.Inventario);
         #endregion
 
         #region Turno
-        Principal = Gravar(Motor.Modulo, 0, EvsaLin.AcessoRentatix.Acessos.Turno.TURNO);
-        Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Turno.MEU_TURNO);
-        Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Turno.TURNO_GERAL);
-        Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Turno.CONMFIRMACAO);
-        Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Turno.VISUALIZAR);
+        Principal = Gravar(Motor.Modulo, 0, AcessoRentatix.Acessos.Turno.TURNO);
+        Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Turno.MEU_TURNO);
+        Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Turno.TURNO_GERAL);
+        Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Turno.CONMFIRMACAO);
+        Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Turno.VISUALIZAR);
         #endregion
 
         #region Definições
-        Principal = Gravar(Motor.Modulo, 0, EvsaLin.AcessoRentatix.Acessos.Definicoes.DEFINICOES);
-        Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Definicoes.DADOS_DA_EMPRESA);
-        Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Definicoes.IMPRESSORAS);
-        Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Definicoes.DISPOSITIVOS);
-        Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Definicoes.FINANCAS);
-        Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Definicoes.SEGURANCA);
-        Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Definicoes.ASPECTO);
-        Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Definicoes.PAPEL);
-        Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Definicoes.POSTO_DE_VENDA);
+        Principal = Gravar(Motor.Modulo, 0, AcessoRentatix.Acessos.Definicoes.DEFINICOES);
+        Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Definicoes.DADOS_DA_EMPRESA);
+        Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Definicoes.IMPRESSORAS);
+        Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Definicoes.DISPOSITIVOS);
+        Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Definicoes.FINANCAS);
+        Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Definicoes.SEGURANCA);
+        Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Definicoes.ASPECTO);
+        Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Definicoes.PAPEL);
+        Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Definicoes.POSTO_DE_VENDA);
         #endregion
 
         #region Relatorios
-        Principal = Gravar(Motor.Modulo, 0, EvsaLin.AcessoRentatix.Acessos.Relatorios.RELATORIOS);
-        Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Relatorios.COMÉRCIO);
-        Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Relatorios.FINANCA);
-        Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Relatorios.IMPOSTO);
-        Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Relatorios.PRODUTOS);
-        Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Relatorios.ARMAZENS);
-        Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Relatorios.DOCUMENTOS);
-        Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Relatorios.LAVANDARIA);
+        Principal = Gravar(Motor.Modulo, 0, AcessoRentatix.Acessos.Relatorios.RELATORIOS);
+        Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Relatorios.COMÉRCIO);
+        Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Relatorios.FINANCA);
+        Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Relatorios.IMPOSTO);
+        Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Relatorios.PRODUTOS);
+        Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Relatorios.ARMAZENS);
+        Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Relatorios.DOCUMENTOS);
+        Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Relatorios.LAVANDARIA);
         #endregion
 
         #region Notificacoes
-        Principal = Gravar(Motor.Modulo, 0, EvsaLin.AcessoRentatix.Acessos.NOTIFICACOES);
+        Principal = Gravar(Motor.Modulo, 0, AcessoRentatix.Acessos.NOTIFICACOES);
         #endregion
     }catch{
             }
@@ -632,191 +632,191 @@ namespace ObteTo.Business
             try
             {
                 #region DOCUMENTOS
-                AcessoRentatix Principal = Gravar(Motor.Modulo, 0, EvsaLin.AcessoRentatix.Acessos.Documentos.DOCUMENTOS);
+                AcessoRentatix Principal = Gravar(Motor.Modulo, 0, AcessoRentatix.Acessos.Documentos.DOCUMENTOS);
 
                 #region POS
-                AcessoRentatix Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.POS);
+                AcessoRentatix Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Documentos.POS);
                 #region FACTURA RECIBO
-                AcessoRentatix Fr = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.FacturaRecibo);
-                AcessoRentatix refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.REFERÊNCIA_DE_ENTIDADE);
-                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.IMPORTAR_DOCUMENTO);
-                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.DESCONTO);
-                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.CANCELAR);
-                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.FINALIZAR);
-                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.DEIXAR_PENDENTE);
+                AcessoRentatix Fr = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Documentos.Pos.FacturaRecibo);
+                AcessoRentatix refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.REFERENCIA_DE_ENTIDADE);
+                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.IMPORTAR_DOCUMENTO);
+                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.DESCONTO);
+                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.CANCELAR);
+                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.FINALIZAR);
+                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.DEIXAR_PENDENTE);
                 #endregion
 
                 #region FACTURA
-                Fr = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.Factura);
-                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.REFERÊNCIA_DE_ENTIDADE);
-                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.IMPORTAR_DOCUMENTO);
-                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.DESCONTO);
-                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.CANCELAR);
-                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.FINALIZAR);
-                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.DEIXAR_PENDENTE);
+                Fr = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Documentos.Pos.Factura);
+                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.REFERENCIA_DE_ENTIDADE);
+                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.IMPORTAR_DOCUMENTO);
+                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.DESCONTO);
+                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.CANCELAR);
+                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.FINALIZAR);
+                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.DEIXAR_PENDENTE);
                 #endregion
 
                 #region GUIA DE REMESSA
-                Fr = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.GuiaRemessa);
-                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.REFERÊNCIA_DE_ENTIDADE);
-                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.IMPORTAR_DOCUMENTO);
-                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.DESCONTO);
-                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.CANCELAR);
-                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.FINALIZAR);
-                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.DEIXAR_PENDENTE);
+                Fr = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Documentos.Pos.GuiaRemessa);
+                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.REFERENCIA_DE_ENTIDADE);
+                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.IMPORTAR_DOCUMENTO);
+                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.DESCONTO);
+                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.CANCELAR);
+                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.FINALIZAR);
+                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.DEIXAR_PENDENTE);
                 #endregion
 
                 #region GUIA DE TRANSPORTE
-                Fr = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.GuiaTransporte);
-                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.REFERÊNCIA_DE_ENTIDADE);
-                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.IMPORTAR_DOCUMENTO);
-                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.DESCONTO);
-                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.CANCELAR);
-                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.FINALIZAR);
-                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.DEIXAR_PENDENTE);
+                Fr = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Documentos.Pos.GuiaTransporte);
+                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.REFERENCIA_DE_ENTIDADE);
+                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.IMPORTAR_DOCUMENTO);
+                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.DESCONTO);
+                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.CANCELAR);
+                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.FINALIZAR);
+                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.DEIXAR_PENDENTE);
                 #endregion
 
                 #region PROFORMA
-                Fr = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.Proforma);
-                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.REFERÊNCIA_DE_ENTIDADE);
-                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.IMPORTAR_DOCUMENTO);
-                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.DESCONTO);
-                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.CANCELAR);
-                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.FINALIZAR);
-                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.DEIXAR_PENDENTE);
+                Fr = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Documentos.Pos.Proforma);
+                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.REFERENCIA_DE_ENTIDADE);
+                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.IMPORTAR_DOCUMENTO);
+                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.DESCONTO);
+                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.CANCELAR);
+                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.FINALIZAR);
+                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.DEIXAR_PENDENTE);
                 #endregion
 
                 #region ORÇAMENTO
-                Fr = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.Orcamento);
-                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.REFERÊNCIA_DE_ENTIDADE);
-                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.IMPORTAR_DOCUMENTO);
-                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.DESCONTO);
-                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.CANCELAR);
-                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.FINALIZAR);
-                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.DEIXAR_PENDENTE);
+                Fr = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Documentos.Pos.Orcamento);
+                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.REFERENCIA_DE_ENTIDADE);
+                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.IMPORTAR_DOCUMENTO);
+                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.DESCONTO);
+                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.CANCELAR);
+                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.FINALIZAR);
+                refEntidade = Gravar(Motor.Modulo, Fr.Codigo, AcessoRentatix.Acessos.Documentos.Pos.DEIXAR_PENDENTE);
                 #endregion
 
-                Fr = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.TrocarDocumento);
-                Fr = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.DocumentosPendentes);
-                Fr = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.ConverterDocumentos);
-                Fr = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.TurnoPos);
-                Fr = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.Historico);
-                Fr = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.GestaoStock);
-                Fr = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Pos.Definicoes);
+                Fr = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Documentos.Pos.TrocarDocumento);
+                Fr = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Documentos.Pos.DocumentosPendentes);
+                Fr = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Documentos.Pos.ConverterDocumentos);
+                Fr = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Documentos.Pos.TurnoPos);
+                Fr = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Documentos.Pos.Historico);
+                Fr = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Documentos.Pos.GestaoStock);
+                Fr = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Documentos.Pos.Definicoes);
                 #endregion
 
                 #region EMITIDOS
-                Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.EMITIDOS);
-                Fr = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Emitidos.Visualizar);
-                Fr = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.Emitidos.Anular);
+                Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Documentos.EMITIDOS);
+                Fr = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Documentos.Emitidos.Visualizar);
+                Fr = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Documentos.Emitidos.Anular);
                 #endregion
 
                 #region RECIBO
-                Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.RECIBO);
+                Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Documentos.RECIBO);
                 #endregion
 
                 #region DEPOSITO
-                Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.DEPOSITO_NA_CONTA_CORRENTE);
+                Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Documentos.DEPOSITO_NA_CONTA_CORRENTE);
                 #endregion
 
                 #region NOTA DE PAGAMENTO
-                Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.NOTA_DE_PAGAMENTO);
+                Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Documentos.NOTA_DE_PAGAMENTO);
                 #endregion
 
                 #region PAGAMENTO FORNECEDOR
-                Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Documentos.PAGAMENTO_FORNECEDOR);
+                Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Documentos.PAGAMENTO_FORNECEDOR);
                 #endregion
                 #endregion
 
                 #region Financas
-                Principal = Gravar(Motor.Modulo, 0, EvsaLin.AcessoRentatix.Acessos.Financas.FINANCAS);
+                Principal = Gravar(Motor.Modulo, 0, AcessoRentatix.Acessos.Financas.FINANCAS);
 
-                Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Financas.TransferenciaValores);
-                Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Financas.SaftAo);
+                Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Financas.TransferenciaValores);
+                Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Financas.SaftAo);
                 #endregion
 
                 #region Usuarios
-                Principal = Gravar(Motor.Modulo, 0, EvsaLin.AcessoRentatix.Acessos.Usuarios.USUARIOS);
-                Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Usuarios.PerfilUsuarios);
-                Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Usuarios.AlterarSenha);
+                Principal = Gravar(Motor.Modulo, 0, AcessoRentatix.Acessos.Usuarios.USUARIOS);
+                Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Usuarios.PerfilUsuarios);
+                Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Usuarios.AlterarSenha);
                 #endregion
 
                 #region Cadastros
-                Principal = Gravar(Motor.Modulo, 0, EvsaLin.AcessoRentatix.Acessos.Cadastros.CADASTROS);
+                Principal = Gravar(Motor.Modulo, 0, AcessoRentatix.Acessos.Cadastros.CADASTROS);
 
                 #region  ENTIDADES
-                Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Cadastros.ENTIDADES);
-                AcessoRentatix Sub = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Cadastros.Entidades.Utilizadores);
-                Sub = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Cadastros.Entidades.Clientes);
-                Sub = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Cadastros.Entidades.Fornecedores);
+                Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Cadastros.ENTIDADES);
+                AcessoRentatix Sub = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Cadastros.Entidades.Utilizadores);
+                Sub = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Cadastros.Entidades.Clientes);
+                Sub = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Cadastros.Entidades.Fornecedores);
                 #endregion
 
                 #region  ARMAZEM
-                Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Cadastros.ARMAZEM);
-                Sub = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Cadastros.Armazem.Servicos);
-                Sub = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Cadastros.Armazem.Produtos);
+                Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Cadastros.ARMAZEM);
+                Sub = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Cadastros.Armazem.Servicos);
+                Sub = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Cadastros.Armazem.Produtos);
                 #endregion
 
                 #region  FINANCAS
-                Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Cadastros.FINANCAS);
-                Sub = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Cadastros.Financas.Cambios);
-                Sub = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Cadastros.Financas.ContaBancaria);
-                Sub = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Cadastros.Financas.FormaPagamento);
-                Sub = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Cadastros.Financas.FinalidadePagamento);
-                Sub = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Cadastros.Financas.Moedas);
-                Sub = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Cadastros.Financas.Bancos);
+                Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Cadastros.FINANCAS);
+                Sub = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Cadastros.Financas.Cambios);
+                Sub = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Cadastros.Financas.ContaBancaria);
+                Sub = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Cadastros.Financas.FormaPagamento);
+                Sub = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Cadastros.Financas.FinalidadePagamento);
+                Sub = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Cadastros.Financas.Moedas);
+                Sub = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Cadastros.Financas.Bancos);
                 #endregion
 
                 #region OUTROS
-                Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Cadastros.OUTROS);
-                Sub = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Cadastros.Outros.Veiculos);
-                Sub = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Cadastros.Outros.Familia);
-                Sub = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Cadastros.Outros.Armazem);
-                Sub = Gravar(Motor.Modulo, Pos.Codigo, EvsaLin.AcessoRentatix.Acessos.Cadastros.Outros.Unidades);
+                Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Cadastros.OUTROS);
+                Sub = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Cadastros.Outros.Veiculos);
+                Sub = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Cadastros.Outros.Familia);
+                Sub = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Cadastros.Outros.Armazem);
+                Sub = Gravar(Motor.Modulo, Pos.Codigo, AcessoRentatix.Acessos.Cadastros.Outros.Unidades);
                 #endregion
 
                 #endregion
 
                 #region Stock
-                Principal = Gravar(Motor.Modulo, 0, EvsaLin.AcessoRentatix.Acessos.GestaoStock.GESTAO_STOCK);
-                Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.GestaoStock.EntradaStock);
-                Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.GestaoStock.Transferencias);
-                Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.GestaoStock.Baixa);
-                Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.GestaoStock.Inventario);
+                Principal = Gravar(Motor.Modulo, 0, AcessoRentatix.Acessos.GestaoStock.GESTAO_STOCK);
+                Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.GestaoStock.EntradaStock);
+                Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.GestaoStock.Transferencias);
+                Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.GestaoStock.Baixa);
+                Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.GestaoStock.Inventario);
                 #endregion
 
                 #region Turno
-                Principal = Gravar(Motor.Modulo, 0, EvsaLin.AcessoRentatix.Acessos.Turno.TURNO);
-                Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Turno.MEU_TURNO);
-                Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Turno.TURNO_GERAL);
-                Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Turno.CONMFIRMACAO);
-                Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Turno.VISUALIZAR);
+                Principal = Gravar(Motor.Modulo, 0, AcessoRentatix.Acessos.Turno.TURNO);
+                Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Turno.MEU_TURNO);
+                Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Turno.TURNO_GERAL);
+                Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Turno.CONMFIRMACAO);
+                Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Turno.VISUALIZAR);
                 #endregion
 
                 #region Definições
-                Principal = Gravar(Motor.Modulo, 0, EvsaLin.AcessoRentatix.Acessos.Definicoes.DEFINICOES);
-                Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Definicoes.DADOS_DA_EMPRESA);
-                Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Definicoes.IMPRESSORAS);
-                Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Definicoes.DISPOSITIVOS);
-                Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Definicoes.FINANCAS);
-                Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Definicoes.SEGURANCA);
-                Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Definicoes.ASPECTO);
-                Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Definicoes.PAPEL);
-                Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Definicoes.POSTO_DE_VENDA);
+                Principal = Gravar(Motor.Modulo, 0, AcessoRentatix.Acessos.Definicoes.DEFINICOES);
+                Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Definicoes.DADOS_DA_EMPRESA);
+                Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Definicoes.IMPRESSORAS);
+                Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Definicoes.DISPOSITIVOS);
+                Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Definicoes.FINANCAS);
+                Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Definicoes.SEGURANCA);
+                Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Definicoes.ASPECTO);
+                Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Definicoes.PAPEL);
+                Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Definicoes.POSTO_DE_VENDA);
                 #endregion
 
                 #region Relatorios
-                Principal = Gravar(Motor.Modulo, 0, EvsaLin.AcessoRentatix.Acessos.Relatorios.RELATORIOS);
-                Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Relatorios.COMÉRCIO);
-                Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Relatorios.FINANCA);
-                Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Relatorios.IMPOSTO);
-                Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Relatorios.PRODUTOS);
-                Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Relatorios.ARMAZENS);
-                Pos = Gravar(Motor.Modulo, Principal.Codigo, EvsaLin.AcessoRentatix.Acessos.Relatorios.DOCUMENTOS);
+                Principal = Gravar(Motor.Modulo, 0, AcessoRentatix.Acessos.Relatorios.RELATORIOS);
+                Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Relatorios.COMÉRCIO);
+                Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Relatorios.FINANCA);
+                Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Relatorios.IMPOSTO);
+                Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Relatorios.PRODUTOS);
+                Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Relatorios.ARMAZENS);
+                Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Relatorios.DOCUMENTOS);
                 #endregion
 
                 #region Notificacoes
-                Principal = Gravar(Motor.Modulo, 0, EvsaLin.AcessoRentatix.Acessos.NOTIFICACOES);
+                Principal = Gravar(Motor.Modulo, 0, AcessoRentatix.Acessos.NOTIFICACOES);
                 #endregion
             }
             catch{

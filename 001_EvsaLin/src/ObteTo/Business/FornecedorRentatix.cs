@@ -1,4 +1,5 @@
 using EvsaLin;
+using Comunicacao;
 using ObteTo.Definicoes;
 using ObteTo.Utilidades;
 using System.Collections.Generic;

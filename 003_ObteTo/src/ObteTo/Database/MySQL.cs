@@ -33,6 +33,7 @@ namespace ObteTo.Database
             b.AllowUserVariables = true;
             b.ConvertZeroDateTime = true;
             b.AllowPublicKeyRetrieval = true;
+            b.PersistSecurityInfo = true;
             return b.ConnectionString;
         }
 
@@ -43,13 +44,16 @@ namespace ObteTo.Database
             return Executar(b.ConnectionString, "CREATE DATABASE IF NOT EXISTS `" + nome.Replace("`", "") + "`", null) >= 0;
         }
 
-        public DataTable Select(string sql)
+        /// <summary>
+        /// Os valores, quando os há, vão como parâmetros @p0, @p1...
+        /// </summary>
+        public DataTable Select(string sql, params object[] valores)
         {
             DataTable tabela = new DataTable();
             try
             {
                 using (MySqlConnection con = new MySqlConnection(StrConecao))
-                using (MySqlDataAdapter adapter = new MySqlDataAdapter(sql, con))
+                using (MySqlDataAdapter adapter = new MySqlDataAdapter(Comando(con, sql, valores)))
                 {
                     adapter.Fill(tabela);
                 }

@@ -1,5 +1,4 @@
-using SettingsDB;
-using ObteTo.Definicoes.Constante;
+using static ObteTo.Definicoes.Constante;
 using System;
 using System.Collections.Generic;
 using System.Data;
