@@ -15,7 +15,7 @@ namespace BackEnd.Tests
         public static MySQL Nova(bool dadosPadrao = false)
         {
             Definicoes.ServidorBD = "127.0.0.1";
-            Definicoes.PortaBanco = "3306";
+            Definicoes.PortaBanco = Environment.GetEnvironmentVariable("TEST_DB_PORT") ?? "3306";
             Definicoes.UsuarioBD = Environment.GetEnvironmentVariable("TEST_DB_USER") ?? "app";
             Definicoes.SenhaBanco = Environment.GetEnvironmentVariable("TEST_DB_PASS") ?? "apppass";
             Definicoes.BancoDadosNome = "teste_" + Guid.NewGuid().ToString("N").Substring(0, 12);
