@@ -14,17 +14,22 @@ namespace BackEnd.Tests
     {
         public static MySQL Nova(bool dadosPadrao = false)
         {
-            Definicoes.ServidorBD = "127.0.0.1";
-            Definicoes.PortaBanco = Environment.GetEnvironmentVariable("TEST_DB_PORT") ?? "3306";
-            Definicoes.UsuarioBD = Environment.GetEnvironmentVariable("TEST_DB_USER") ?? "app";
-            Definicoes.SenhaBanco = Environment.GetEnvironmentVariable("TEST_DB_PASS") ?? "apppass";
-            Definicoes.BancoDadosNome = "teste_" + Guid.NewGuid().ToString("N").Substring(0, 12);
-            Motor.Conexao.ConfigurarStringConexao();
+            Configurar("teste_" + Guid.NewGuid().ToString("N").Substring(0, 12));
             Motor.Conexao.CREATE_DATABASE(Definicoes.BancoDadosNome);
             Controller.CriarTabelas();
             if (dadosPadrao)
                 BdGerador.Executar();
             return Motor.Conexao;
+        }
+
+        public static void Configurar(string banco)
+        {
+            Definicoes.ServidorBD = "127.0.0.1";
+            Definicoes.PortaBanco = Environment.GetEnvironmentVariable("TEST_DB_PORT") ?? "3306";
+            Definicoes.UsuarioBD = Environment.GetEnvironmentVariable("TEST_DB_USER") ?? "app";
+            Definicoes.SenhaBanco = Environment.GetEnvironmentVariable("TEST_DB_PASS") ?? "apppass";
+            Definicoes.BancoDadosNome = banco;
+            Motor.Conexao.ConfigurarStringConexao();
         }
     }
 }

@@ -43,7 +43,10 @@ namespace ObteTo.Inicio
             timer1.Start();
             if (!await Rentatix.DataBase.Backup.Backup.RestaurarBackup(caminho,Key))
             {
-
+                timer1.Stop();
+                timerSave.Stop();
+                MessageBox.Show("Não foi possível restaurar a cópia de segurança.", "Restaurar", MessageBoxButton.OK, MessageBoxImage.Error);
+                Close();
             }
         }
         #region timer

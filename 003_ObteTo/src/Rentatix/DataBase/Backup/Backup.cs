@@ -66,7 +66,7 @@ namespace Rentatix.DataBase.Backup
 
         {
 
-            // With daycreate 0, every ".onebackup" file is old enough to delete on the next
+            // With daycreate 0, every ".dylbackup" file is old enough to delete on the next
             // backup. Nothing is deleted while delete is false.
             totalday = daycreate;
             Remove = delete;
@@ -125,8 +125,7 @@ namespace Rentatix.DataBase.Backup
             // within one minute keep only the first.
             if (!File.Exists(filenome))
             {
-                // With ASCII encoding, any character outside 0–127 is written as '?'.
-                StreamWriter swfile = new StreamWriter(filenome, true, System.Text.Encoding.ASCII);
+                StreamWriter swfile = new StreamWriter(filenome, true, new System.Text.UTF8Encoding(false));
                 swfile.Write(dados);
                 swfile.Dispose();
             }
@@ -189,9 +188,9 @@ namespace Rentatix.DataBase.Backup
                 // as 1 day old even if it is only minutes old.
                 TimeSpan totaldias = DateTime.Now.Date - f.LastWriteTime.Date;
 
-                // Only ".onebackup" files are aged out. Other files in the folder are never
-                // removed here.
-                if (f.Extension == ".onebackup")
+                // Only ".dylbackup" files, the ones BackupAutomatico writes, are aged out. Other
+                // files in the folder are never removed here.
+                if (f.Extension == ".dylbackup")
                 {
                     if (totaldias.Days >= totalday)
                     {
@@ -337,9 +336,7 @@ namespace Rentatix.DataBase.Backup
                                 mb.ExportToFile(sv.FileName);
 
                                 con.Close();
-                                // scriptDb is not cleared at the start of this method, so anything
-                                // left in it from an earlier call ends up in front of the export.
-                                scriptDb = scriptDb + txtLerTodoArquivo(sv.FileName);
+                                scriptDb = txtLerTodoArquivo(sv.FileName);
                                 File.Delete(sv.FileName);
                                 // When a path is given, it replaces the dated name in the backup
                                 // folder.

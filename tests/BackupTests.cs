@@ -1,0 +1,74 @@
+using System;
+using System.Data;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using Comunicacao;
+using ObteTo.Business;
+using ObteTo.Database;
+using Xunit;
+
+namespace BackEnd.Tests
+{
+    [Collection("BaseDados")]
+    public class BackupTests
+    {
+        [Fact]
+        public void CopiaDeSeguranca_RestauraAsLinhasNumaBaseNova()
+        {
+            BaseDados.Nova(true);
+            new EntidadeRentatix { Nome = "Conceição João", Contribuinte = "004512345LA041", status = 1 }.Inserir();
+            string origem = Definicoes.BancoDadosNome;
+            string ficheiro = Path.Combine(Path.GetTempPath(), origem + ".dylbackup");
+
+            Assert.True(ComEcra(ficheiro));
+            Assert.Contains("Conceição João", File.ReadAllText(ficheiro));
+
+            Definicoes.BancoDadosNome = origem + "_r";
+            Motor.Conexao.ConfigurarStringConexao();
+            Assert.True(Rentatix.DataBase.Backup.Backup.RestaurarBackup(ficheiro, "").GetAwaiter().GetResult());
+
+            string consulta = "select Codigo, Nome, Contribuinte from entidades order by Codigo";
+            DataTable restaurada = Motor.Conexao.Select(consulta);
+            Assert.Contains(restaurada.Rows.Cast<DataRow>(), r => r["Nome"].ToString() == "Conceição João");
+            Definicoes.BancoDadosNome = origem;
+            Motor.Conexao.ConfigurarStringConexao();
+            DataTable original = Motor.Conexao.Select(consulta);
+            Assert.Equal(original.Rows.Count, restaurada.Rows.Count);
+            for (int i = 0; i < original.Rows.Count; i++)
+                Assert.Equal(original.Rows[i].ItemArray, restaurada.Rows[i].ItemArray);
+        }
+
+        /// <summary>
+        /// BackupAutomatico cria um SaveFileDialog, que no Mono precisa de um servidor X: corre num
+        /// AppDomain próprio com um Xvfb, para que o resto dos testes continue sem ecrã.
+        /// </summary>
+        private static bool ComEcra(string ficheiro)
+        {
+            Process xvfb = Process.Start(new ProcessStartInfo("Xvfb", ":91 -nolisten tcp") { UseShellExecute = false });
+            AppDomain dominio = AppDomain.CreateDomain("backup", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                System.Threading.Thread.Sleep(1000);
+                Environment.SetEnvironmentVariable("DISPLAY", ":91");
+                dominio.SetData("ficheiro", ficheiro);
+                dominio.SetData("banco", Definicoes.BancoDadosNome);
+                dominio.DoCallBack(FazerBackup);
+                return (bool)dominio.GetData("resultado");
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("DISPLAY", null);
+                AppDomain.Unload(dominio);
+                xvfb.Kill();
+            }
+        }
+
+        private static void FazerBackup()
+        {
+            AppDomain d = AppDomain.CurrentDomain;
+            BaseDados.Configurar((string)d.GetData("banco"));
+            d.SetData("resultado", Rentatix.DataBase.Backup.Backup.BackupAutomatico((string)d.GetData("ficheiro")).GetAwaiter().GetResult());
+        }
+    }
+}
