@@ -12,6 +12,10 @@ namespace ObteTo.Utilidades
         public LicenseType Modulo { get; set; }
         public DateTime DataExpiracao { get; set; }
         public int DiasValidos { get; set; }
+        /// <summary>
+        /// A linha não se deixou ler: sem chave ou sem data de expiração.
+        /// </summary>
+        public bool Erro { get { return string.IsNullOrEmpty(Licenca) || DataExpiracao == DateTime.MinValue; } }
     }
 
     public enum Edition

@@ -1,5 +1,4 @@
 using System;
-using ObteTo.Definicoes.V1;
 
 namespace ObteTo
 {

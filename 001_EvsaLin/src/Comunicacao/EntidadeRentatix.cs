@@ -9,7 +9,7 @@ using System.Drawing;
 
 namespace Comunicacao
 {
-    public class EntidadeRentatix
+    public class EntidadeRentatix : ObteTo.Definicoes.BaseRentatix
     {
         public int Codigo { get; set; }
         public string Contribuinte { get; set; }

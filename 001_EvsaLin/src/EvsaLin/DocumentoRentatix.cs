@@ -21,7 +21,7 @@ using EvsaLin.SaftAO;
 
 namespace EvsaLin
 {
-    public class DocumentoRentatix
+    public class DocumentoRentatix : ObteTo.Definicoes.BaseRentatix
     {
         public static string Tabela = Constante.Tabela.Documentos;
         /// <summary>
@@ -511,7 +511,7 @@ namespace EvsaLin
         /// reloaded, and only then hashed. The hash therefore uses the stored date, time, number
         /// and total, and this document is already counted as closed by the numbering queries.
         /// </summary>
-        public static void FecharDocumento(int NumeroDocumento, double Total, string Morada, string Observacao)
+        public static void FecharDocumento(int NumeroDocumento, double Total, string Morada, string Observacao = "")
         {
             try
             {
@@ -958,7 +958,7 @@ namespace EvsaLin
         /// level passes ciclos−1 to entities that take a depth. A missing code or row yields a
         /// fresh empty document; an exception yields null.
         /// </summary>
-        public DocumentoRentatix Get(int ciclos)
+        public DocumentoRentatix Get(int ciclos = 1)
         {
             try
             {

@@ -308,7 +308,7 @@ public class PagamentoRentatix
     /// the codes of the document, payment form and shift are filled; above 0 the document is loaded
     /// with one less cycle, which stops endless loading between documents and their payments.
     /// </summary>
-    public PagamentoRentatix Get(int ciclos)
+    public PagamentoRentatix Get(int ciclos = 1)
         {
         try
             {

@@ -7,7 +7,7 @@ using static ObteTo.Definicoes.Constante;
 
 namespace EvsaLin
 {
-    public class ProdutoRentatix
+    public class ProdutoRentatix : ObteTo.Definicoes.BaseRentatix
     {
 
         public int Codigo { get; set; }

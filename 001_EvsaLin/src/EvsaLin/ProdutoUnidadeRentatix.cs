@@ -10,7 +10,7 @@ namespace EvsaLin
     /// <summary>
     /// Produto Unidade
     /// </summary>
-    public class ProdutoUnidadeRentatix
+    public class ProdutoUnidadeRentatix : ObteTo.Definicoes.BaseRentatix
     {
 
         /// <summary>

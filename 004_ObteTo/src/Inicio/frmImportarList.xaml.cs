@@ -1,6 +1,4 @@
 using Rentatix.DataBase.Backup;
-using Rentatix.DataBase.Restore;
-using Rentatix.mensagens;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -1,6 +1,4 @@
-using Rentatix.arquivos.Target;
 using Rentatix.Cache;
-using Rentatix.comandos.MessageValidation;
 using Rentatix.comandos.Execucao;
 using Rentatix.comandos.OFileDialog;
 using EvsaLin;
@@ -10,7 +8,6 @@ using ObteTo.Definicoes;
 using ObteTo.Pages.Documentos;
 using ObteTo.Utilidades;
 using ObteTo.Utilidades.Cryptography;
-using ObteTo.Validator;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -31,7 +28,6 @@ using Brush = System.Windows.Media.Brush;
 using ObteTo.Utilidades.PCINFO;
 using System.Net.NetworkInformation;
 using System.Data.Common;
-using Rentatix.comandos.AcessoDispositivos.Print;
 
 namespace ObteTo.Inicio
 {

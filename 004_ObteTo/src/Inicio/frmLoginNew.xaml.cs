@@ -2,16 +2,11 @@ using Rentatix.Cache;
 using EvsaLin;
 using Rentatix.comandos.Execucao;
 using Rentatix.comandos.OFileDialog;
-using Rentatix.Inicio;
 using EvsaLin;
 using ObteTo.Business;
 using ObteTo.Definicoes;
 using ObteTo.Inicio;
-using ObteTo.Inicio.backups;
 using ObteTo.Pages.Definicoes;
-using ObteTo.Pages.Definicoes.Contribuinte;
-using ObteTo.Pages.Definicoes.Pergunta;
-using ObteTo.Pages.Definicoes.Senhaexpirada;
 using ObteTo.Pages.Documentos;
 using ObteTo.Utilidades;
 using ObteTo.Utilidades.Cryptography;
@@ -184,7 +179,7 @@ Se continuar enfrentando problemas, entre em contato com o suporte técnico.");
                 #region Remover o erro 1112 ao gravar os documentos
 
                 Motor.Conexao.Delete(Constante.Tabela.Documentos, " CodTipoDocumento = " + TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.NOTA_DE_CREDITO).Codigo.ToString()
-                    + " and CodEstado = " + EstadoRentatix.GetIdEstado(EstadoRentatix.Status.NaoPaga).ToString());
+                    + " and CodEstado = " + EstadoRentatix.GetIdEstado(EstadoRentatix.Status.ABERTO).ToString());
 
 
                 #endregion Remover o erro 1112 ao gravar os documentos

@@ -4,12 +4,9 @@ using System.Windows;
 using System.Windows.Controls;
 using ObteTo.Business;
 using ObteTo.Definicoes;
-using Microsoft.VisualStudio.PlatformUI;
-using AForge.Video.DirectShow;
 using Rentatix.comandos.Execucao;
 using EvsaLin;
 using Image = System.Windows.Controls.Image;
-using AForge.Video;
 
 namespace ObteTo.Inicio
 {

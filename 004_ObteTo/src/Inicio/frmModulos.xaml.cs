@@ -3,12 +3,9 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using ObteTo.Business;
 using ObteTo.Definicoes;
-using Microsoft.VisualStudio.PlatformUI;
-using AForge.Video.DirectShow;
 using Rentatix.comandos.Execucao;
 using EvsaLin;
 using Image = System.Windows.Controls.Image;
-using AForge.Video;
 
 namespace ObteTo.Inicio
 {

@@ -1,6 +1,5 @@
-using ObteTo.Business.Efetuar;
 using ObteTo.Business;
-using ObteTo.Definicoes.Constante;
+using static ObteTo.Definicoes.Constante;
 using ObteTo.Pages.Dialogo;
 using ObteTo.Report.Print;
 using ObteTo.Utilidades;

@@ -1,5 +1,3 @@
-using AForge.Video;
-using AForge.Video.DirectShow;
 using ObteTo.Business;
 using ObteTo.Database;
 using System;

@@ -1,6 +1,6 @@
 using Rentatix.Cache;
 using ObteTo.Business;
-using ObteTo.Definicoes.Constante;
+using static ObteTo.Definicoes.Constante;
 using ObteTo.Utilidades;
 using ObteTo.Utilidades.Cryptography;
 using System;

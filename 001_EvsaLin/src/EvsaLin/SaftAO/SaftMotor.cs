@@ -1,4 +1,7 @@
 using System;
+using System.Runtime.Serialization;
+using System.Text;
+using System.Xml;
 using ObteTo.Business;
 
 namespace EvsaLin.SaftAO
@@ -38,6 +41,17 @@ namespace EvsaLin.SaftAO
         public static string GetInvocieType(string descricaoTipoDocumento)
         {
             return TipoDocumentoRentatix.GetByDescricao(descricaoTipoDocumento).Abreviatura;
+        }
+
+        /// <summary>
+        /// Grava o ficheiro SAF-T: o objecto em XML UTF-8, com a raiz AuditFile no espaço de nomes
+        /// do SAF-T AO.
+        /// </summary>
+        public static void ObjectParaXML(AuditFileF ficheiro, string caminho)
+        {
+            DataContractSerializer serializador = new DataContractSerializer(typeof(AuditFileF), "AuditFile", "urn:OECD:StandardAuditFile-Tax:AO_1.01_01");
+            using (XmlWriter escritor = XmlWriter.Create(caminho, new XmlWriterSettings { Indent = true, Encoding = new UTF8Encoding(false) }))
+                serializador.WriteObject(escritor, ficheiro);
         }
 
         public static string GetInvoiceStatus(string estado, string descricaoTipoDocumento)

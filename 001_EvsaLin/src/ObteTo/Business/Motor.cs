@@ -58,10 +58,171 @@ namespace ObteTo.Business
         public static string NIFRentatix { get; set; } = "<SOFTWARE_PRODUCER_NIF>";
         public static string Rentatix { get; set; } = "Rentatix";
         public static string CodigoValidacaoSoftware { get; set; } = global::Rentatix.Cache.CacheRentatix.Certificacao;
+        /// <summary>
+        /// Identificação desta máquina (ComputerInfo.GetComputerId2), gravada em chaveserver.
+        /// </summary>
+        public static string Maquina { get; set; }
+        public static bool Carregando { get; set; }
+        public static bool GerarEtiquetaTroco { get; set; }
+        public static string ValorExtenso { get; set; } = "";
+        public static string MensagemA4 { get { return global::Rentatix.Cache.CacheRentatix.Processo; } }
+
+        /// <summary>
+        /// O administrador ainda sem número de contribuinte (NIF) na sua entidade.
+        /// </summary>
+        public static bool ContribuinteAdmin
+        {
+            get
+            {
+                if (UtizadorCodPerfil != 1) return false;
+                DataTable dt = Conexao.Select("SELECT Contribuinte FROM " + Tabela.Entidades + " WHERE Codigo = @p0", UtilizadorCodEntidade);
+                return dt.Rows.Count > 0 && string.IsNullOrWhiteSpace(Conversor.GetString(dt.Rows[0][0]));
+            }
+        }
+
+        /// <summary>
+        /// O utilizador da sessão ainda não respondeu às perguntas de segurança.
+        /// </summary>
+        public static bool PerguntasSegunca
+        {
+            get { return Conexao.Select("SELECT Codigo FROM " + Tabela.Perguntas + " WHERE CodUsuario = @p0", UtilizadorCodigo).Rows.Count == 0; }
+        }
+
+        /// <summary>
+        /// A palavra-passe activa do utilizador (passowordexpis, estado ATIVO) já expirou.
+        /// </summary>
+        public static bool PalavraPasseExpirada
+        {
+            get
+            {
+                return Conexao.Select("SELECT Codigo FROM " + Tabela.Passowordexpi + " WHERE CodUsuario = @p0 AND CodEstado = @p1 AND DataExpiracao <= @p2",
+                    UtilizadorCodigo, EstadoRentatix.GetIdEstado(EstadoRentatix.Status.ATIVO), getDataActual().Date).Rows.Count > 0;
+            }
+        }
+
+        /// <summary>
+        /// As contas bancárias activas da empresa, uma por linha: banco, conta e IBAN.
+        /// </summary>
+        public static string ContasBancarias
+        {
+            get
+            {
+                DataTable dt = Conexao.Select("SELECT bancos.Descricao AS Banco, contabancaria.Descricao AS Conta, contabancaria.Iban FROM contabancaria"
+                    + " JOIN bancos ON bancos.Codigo = contabancaria.CodBanco WHERE contabancaria.status = 1 AND contabancaria.CodEmpresa = @p0", Empresa.Codigo);
+                return string.Join(Environment.NewLine, dt.Rows.Cast<DataRow>().Select(r => r["Banco"] + " - " + r["Conta"] + " - " + r["Iban"]));
+            }
+        }
+
+        #endregion
+
+        #region Servidor e versão
+
+        public static class ConfiguracaoServidor
+        {
+            /// <summary>
+            /// Ficheiro, ao lado do programa, com o nome do servidor da base de dados.
+            /// </summary>
+            public static string Servidor = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "servidor.txt");
+        }
+
+        public static void ServidorBD(string servidor)
+        {
+            Database.Definicoes.ServidorBD = servidor;
+        }
+
+        public static string GetServidorName()
+        {
+            return "localhost";
+        }
+
+        /// <summary>
+        /// Cria a base de dados configurada, se não existe; false quando o servidor não responde.
+        /// </summary>
+        public static bool Conecta()
+        {
+            Conexao.ConfigurarStringConexao();
+            return Conexao.CREATE_DATABASE(Database.Definicoes.BancoDadosNome) && Conexao.BancoDadosExiste();
+        }
+
+        /// <summary>
+        /// A versão gravada em versaobd; 0 sem base ou sem linha.
+        /// </summary>
+        public static int VersaoBD
+        {
+            get
+            {
+                DataTable dt = Conexao.Select("SELECT Versao FROM " + Tabela.versaobd + " ORDER BY Codigo LIMIT 1");
+                return dt.Rows.Count > 0 ? Conversor.GetNumero(dt.Rows[0][0]) : 0;
+            }
+        }
+
+        public static void ActualizarVersaoBD()
+        {
+            Conexao.Update("UPDATE " + Tabela.versaobd + " SET Versao = " + ObteTo.Definicoes.Constante.VersaoApp);
+        }
 
         #endregion
 
         #region Consultas
+
+        public static int GetCodigoPelaDescricao(string tabela, object descricao)
+        {
+            return BuscarCodigoPelaDescricao(tabela, Conversor.GetString(descricao));
+        }
+
+        public static int GetCodigoPeloNome(string tabela, string nome)
+        {
+            return BuscarCodigoPeloNome(tabela, nome);
+        }
+
+        /// <summary>
+        /// O valor de campo na linha com o Codigo dado; vazio quando não existe.
+        /// </summary>
+        public static string GetPorCodigo(string tabela, object codigo, string campo)
+        {
+            DataTable dt = Conexao.Select("SELECT " + campo + " FROM " + tabela + " WHERE Codigo = @p0", Conversor.GetNumero(codigo));
+            return dt.Rows.Count > 0 ? Conversor.GetString(dt.Rows[0][0]) : "";
+        }
+
+        /// <summary>
+        /// O campoRetorno da linha cujo campoProcura é o valor dado, escrito como literal SQL entre
+        /// plicas ('texto'); 0 quando não existe.
+        /// </summary>
+        public static int ProcurarCodigo(string tabela, string valor, string campoRetorno, string campoProcura)
+        {
+            if (valor.Length >= 2 && valor.StartsWith("'") && valor.EndsWith("'"))
+                valor = valor.Substring(1, valor.Length - 2).Replace("''", "'");
+            DataTable dt = Conexao.Select("SELECT " + campoRetorno + " FROM " + tabela + " WHERE " + campoProcura + " = @p0 LIMIT 1", valor);
+            return dt.Rows.Count > 0 ? Conversor.GetNumero(dt.Rows[0][0]) : 0;
+        }
+
+        /// <summary>
+        /// Se há uma linha com campo igual ao valor.
+        /// </summary>
+        public static bool CheckAllMain(string tabela, string campo, string valor)
+        {
+            return Conexao.Select("SELECT 1 FROM " + tabela + " WHERE " + campo + " = @p0 LIMIT 1", valor).Rows.Count > 0;
+        }
+
+        /// <summary>
+        /// O cabeçalho de um documento para impressão: o documento, o seu tipo, estado e entidade.
+        /// </summary>
+        public static DataTable CabecalhoRelatorio(int codDocumento)
+        {
+            return Conexao.Select("SELECT documentos.*, tipodocumento.Descricao AS TipoDocumento, estado.Descricao AS Estado, entidades.Nome AS NomeEntidade,"
+                + " entidades.Contribuinte, entidades.Telefone, entidades.Email FROM documentos"
+                + " JOIN tipodocumento ON tipodocumento.Codigo = documentos.CodTipoDocumento LEFT JOIN estado ON estado.Codigo = documentos.CodEstado"
+                + " LEFT JOIN entidades ON entidades.Codigo = documentos.CodEntidade WHERE documentos.Codigo = @p0", codDocumento);
+        }
+
+        /// <summary>
+        /// Antes do SAF-T: os valores nulos das linhas dos documentos passam a 0.
+        /// </summary>
+        public static void EntradasNulas()
+        {
+            foreach (string campo in new[] { Campo.Qtdade, Campo.Preco, Campo.Desconto, Campo.Taxa })
+                Conexao.Update("UPDATE " + Tabela.StockSaida + " SET " + campo + " = 0 WHERE " + campo + " IS NULL");
+        }
 
         public static DataTable BuscarTabela(string tabela)
         {
@@ -188,6 +349,32 @@ namespace ObteTo.Business
             public static string NomeCliente { get; set; }
             public static string MensagemProcessamento { get; set; }
             public static string Codigo { get; set; }
+            public static bool Alterou { get; set; }
+            public static int CodigoFamilia { get; set; }
+            public static int CodigoMesa { get; set; }
+            public static int CodigoMesaConta { get; set; }
+            public static int CodigoUnidade { get; set; }
+            public static string Descricao { get; set; }
+            public static string Mesa { get; set; }
+            public static double Numerario { get; set; }
+            public static double NumerarioFornecedor { get; set; }
+            public static string Obs { get; set; }
+            public static TipoDocumentoRentatix TipoDocumento { get; set; }
+        }
+
+        /// <summary>
+        /// O lote da entrada em stock que está a ser lançada (frmLoteproduto, EntradaPage,
+        /// TransferenciaPage).
+        /// </summary>
+        public static class StockEntrada
+        {
+            public static string Lote { get; set; }
+            public static int DiasLote { get; set; }
+            public static DateTime DataFabrico { get; set; }
+            public static DateTime DataExpiracao { get; set; }
+            public static int CodEntrada { get; set; }
+            public static int CodProdutoUnidade { get; set; }
+            public static string Descricao { get; set; }
         }
 
         public static class StockStockSaida
@@ -201,6 +388,22 @@ namespace ObteTo.Business
             {
                 EmpresasRentatix empresa = new EmpresasRentatix(codEmpresa).Get();
                 global::Rentatix.Cache.CacheEmpresa.LoadCache(Linha(Tabela.Empresas, codEmpresa, "Codigo"), empresa.Logotipo);
+            }
+        }
+
+        public static class CacheSeguranc
+        {
+            public static void LoadCache(int codEmpresa)
+            {
+                global::Rentatix.Cache.CacheSeguranca.LoadCache(codEmpresa, Linha(Tabela.Conf_seguranca, codEmpresa));
+            }
+        }
+
+        public static class CachePrin
+        {
+            public static void LoadCache(int codEmpresa)
+            {
+                ObteTo.Definicoes.CachePrint.LoadCache(Linha(Tabela.Conf_print, codEmpresa));
             }
         }
 

@@ -3,7 +3,7 @@ namespace ObteTo.Pages.Cadastros
     using EvsaLin.Financeiro;
     using ObteTo.Business;
     using static ObteTo.Business.Motor;
-    using ObteTo.Definicoes.Constante;
+    using static ObteTo.Definicoes.Constante;
     using MahApps.Metro.Controls;
     using ObteTo.Utilidades;
     using System;

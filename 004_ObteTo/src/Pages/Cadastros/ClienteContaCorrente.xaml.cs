@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Navigation;
 using ObteTo.Business;
-using ObteTo.Definicoes.Constante;
+using static ObteTo.Definicoes.Constante;
 using ObteTo.Report.Print;
 using ObteTo.Utilidades;
 using EvsaLin;
@@ -74,7 +74,7 @@ namespace ObteTo.Pages.Cadastros
                 // Open invoices are those with PorPagar above zero, in the current module, in the
                 // Emitida state, for this entity and of type FACTURA. Their PorPagar values are
                 // summed as Total.
-                SqlFactura += string.Format(" where documentos.PorPagar>0.00 and CodModulo={0} and documentos.CodEstado= {1}", Motor.Modulo, EstadoRentatix.GetIdEstado(EstadoRentatix.Status.Emitida));
+                SqlFactura += string.Format(" where documentos.PorPagar>0.00 and CodModulo={0} and documentos.CodEstado= {1}", Motor.Modulo, EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO));
                 SqlFactura += string.Format(" And documentos.CodEntidade ={0} and documentos.CodTipoDocumento={1} ", Entidade.Codigo, EvsaLin.TipoDocumentoRentatix.GetByDescricao(TipoDocumentos.FACTURA).Codigo);
                 DataTable facturas = new DataTable();
                 facturas = (DataTable)Motor.Conexao.Select(SqlFactura);

@@ -1,3 +1,4 @@
+using Comunicacao;
 using System;
 using System.Linq;
 using System.Windows;
@@ -33,7 +34,7 @@ namespace ObteTo.Pages.Cadastros
                 lblTitulo.Text = "CADASTRO DE CLIENTE";
             }
           
-            if (Motor.Modulo != Motor.BuscarCodigoPelaDescricao(Definicoes.Constante.Tabela.Modulos, Definicoes.Constante.Modulos.ENERGIA))
+            if (Motor.Modulo != Motor.BuscarCodigoPelaDescricao(ObteTo.Definicoes.Constante.Tabela.Modulos, ObteTo.Definicoes.Constante.Modulos.ENERGIA))
             {
            
                 txtPotencia.Visibility = Visibility.Hidden;
@@ -200,7 +201,7 @@ namespace ObteTo.Pages.Cadastros
                 {
                     GravaMorada();
                     
-                    if(Motor.BuscarTabela_com_Criterio(Definicoes.Constante.Tabela.cliente, "CodEntidade=" + Entidade.Codigo.ToString()).Rows.Count ==0)
+                    if(Motor.BuscarTabela_com_Criterio(ObteTo.Definicoes.Constante.Tabela.cliente, "CodEntidade=" + Entidade.Codigo.ToString()).Rows.Count ==0)
                     {
                         EvsaLin.ClientesRentatix Clidgrav = new EvsaLin.ClientesRentatix();
                         Clidgrav.Codigo = Entidade.Codigo;

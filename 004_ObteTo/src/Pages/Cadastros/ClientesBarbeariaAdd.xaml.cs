@@ -7,7 +7,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;
 using System.IO;
-using ObteTo.Definicoes.Constante;
+using static ObteTo.Definicoes.Constante;
 
 
 namespace ObteTo.Pages.Cadastros

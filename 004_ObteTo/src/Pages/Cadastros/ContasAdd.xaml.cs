@@ -131,7 +131,7 @@ namespace ObteTo.Pages.Cadastros
                 {
                     // Looks up the link code for this account and method pair before the record is
                     // built from it.
-                    int cod = FormaPagamentoContaRentatix.GetCodigoFormaPagamentoConta(CodConta,Utilidades.Conversor.GetNumero(dtforma.Rows[i]["Codigo"]));
+                    int cod = EvsaLin.FormaPagamentoContaRentatix.GetCodigoFormaPagamentoConta(CodConta,Utilidades.Conversor.GetNumero(dtforma.Rows[i]["Codigo"]));
                     int CodForma = Utilidades.Conversor.GetNumero(dtforma.Rows[i]["Codigo"]);
 
                     FormaPagamentoContaRentatix FormaPagamentoContaRentatix = new FormaPagamentoContaRentatix(cod).Get(0);

@@ -62,7 +62,7 @@ namespace ObteTo.Pages.Cadastros
                     return;
                 // A duplicate description is refused before saving. The trimmed text and the
                 // current key are both passed to the check.
-                if(FormaPagamentoRentatix.Verificar(txtDescricao.Text.Trim(), Utilidades.Conversor.GetNumero(idForma))
+                if(EvsaLin.FormaPagamentoRentatix.Verificar(txtDescricao.Text.Trim(), Utilidades.Conversor.GetNumero(idForma))
                     )
                 {
                     MessageBox.Show("Essa Forma já foi cadastrada");

@@ -1,5 +1,5 @@
-using ObteTo.Comunicacao;
-using ObteTo.Definicoes.Constante;
+using Comunicacao;
+using static ObteTo.Definicoes.Constante;
 using ObteTo.Utilidades;
 using System;
 using System.Data;

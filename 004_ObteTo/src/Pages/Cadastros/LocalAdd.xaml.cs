@@ -63,7 +63,7 @@ namespace ObteTo.Pages.Cadastros
                     return;
                 // A duplicate description is refused before saving. The trimmed text and the
                 // current key are both passed to the check.
-                if (LocalRentatix.Verificar(txtDescricao.Text.Trim(), Utilidades.Conversor.GetNumero(idLocal))
+                if (ObteTo.Business.Restaurante.LocalRentatix.Verificar(txtDescricao.Text.Trim(), Utilidades.Conversor.GetNumero(idLocal))
                     )
                 {
                     MessageBox.Show("Essa Local já foi cadastrada");

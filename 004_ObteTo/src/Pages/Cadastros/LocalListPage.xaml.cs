@@ -1,6 +1,7 @@
-using ObteTo.Business.Motor;
+using ObteTo.Business;
+using static ObteTo.Business.Motor;
 using ObteTo.Business.Restaurante;
-using ObteTo.Definicoes.Constante;
+using static ObteTo.Definicoes.Constante;
 using System;
 using System.Data;
 using System.Linq;

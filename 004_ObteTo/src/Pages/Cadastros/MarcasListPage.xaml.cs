@@ -1,7 +1,8 @@
 using ObteTo.Business.Lavandaria;
-using ObteTo.Business.Motor;
+using ObteTo.Business;
+using static ObteTo.Business.Motor;
 using ObteTo.Business.Restaurante;
-using ObteTo.Definicoes.Constante;
+using static ObteTo.Definicoes.Constante;
 using System;
 using System.Data;
 using System.Linq;

@@ -3,8 +3,9 @@ using System.Data;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using ObteTo.Business.Motor;
-using ObteTo.Definicoes.Constante;
+using ObteTo.Business;
+using static ObteTo.Business.Motor;
+using static ObteTo.Definicoes.Constante;
 using WPFModernVerticalMenu;
 
 namespace ObteTo.Pages.Cadastros

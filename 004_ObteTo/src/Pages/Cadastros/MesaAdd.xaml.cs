@@ -1,6 +1,7 @@
-using ObteTo.Business.Motor;
+using ObteTo.Business;
+using static ObteTo.Business.Motor;
 using ObteTo.Business.Restaurante;
-using ObteTo.Definicoes.Constante;
+using static ObteTo.Definicoes.Constante;
 using ObteTo.Utilidades;
 using MahApps.Metro.Controls;
 using System;
@@ -114,7 +115,7 @@ namespace ObteTo.Pages.Cadastros
                 Mesa.Local.Codigo = Motor.ProcurarCodigo(Tabela.Local, "'" + cboLocal.Text.Replace("'", "''") + "'", "Codigo", "Descricao");
                 // The state is set to Livre on every save, so editing an existing table also marks
                 // it free.
-                Mesa.Estado.Codigo = EvsaLin.EstadoRentatix .GetIdEstado(EvsaLin.EstadoRentatix.Status.Livre);
+                Mesa.Estado.Codigo = EvsaLin.EstadoRentatix .GetIdEstado(EvsaLin.EstadoRentatix.Status.ATIVO);
                 Mesa.Inserir();
                     
 

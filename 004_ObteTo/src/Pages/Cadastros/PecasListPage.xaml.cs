@@ -1,4 +1,5 @@
-using ObteTo.Business.Motor;
+using ObteTo.Business;
+using static ObteTo.Business.Motor;
 using ObteTo.Business.Lavandaria;
 using ObteTo.Utilidades;
 using System;

@@ -1,5 +1,4 @@
 using EvsaLin;
-using ObteTo.ModernVerticalMenuStyle.ViewModel;
 using ObteTo.Pages.Dialogo;
 using ObteTo.Utilidades;
 using System;

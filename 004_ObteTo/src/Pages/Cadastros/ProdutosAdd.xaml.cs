@@ -55,7 +55,7 @@ namespace ObteTo.Pages.Cadastros
             LoadDados();
             CodigoProduto = Conversor.GetNumero(CodProduto);
             // The technician checkbox is shown only when the active module is the barbershop one.
-            if (Modulo == BuscarCodigoPelaDescricao(ModuloRentatix.Tabela, Definicoes.Constante.Modulos.BARBEARIA))
+            if (Modulo == BuscarCodigoPelaDescricao(ModuloRentatix.Tabela, ObteTo.Definicoes.Constante.Modulos.BARBEARIA))
             {
                 chkTecnico.Visibility = Visibility.Visible;
             }

@@ -3,6 +3,7 @@ using ObteTo.Business;
 using ObteTo.Pages.Dialogo;
 using ObteTo.Utilidades;
 using Microsoft.Win32;
+using Comunicacao;
 using System;
 using System.Data;
 using System.IO;

@@ -1,5 +1,6 @@
 using EvsaLin;
-using ObteTo.Business.Motor;
+using ObteTo.Business;
+using static ObteTo.Business.Motor;
 using ObteTo.Utilidades;
 using System;
 using System.Data;

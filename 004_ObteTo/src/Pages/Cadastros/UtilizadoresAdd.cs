@@ -1,7 +1,6 @@
 using ObteTo.Business;
 using ObteTo.Definicoes;
-using ObteTo.Definicoes.Constante;
-using ObteTo.Pages.Caixa;
+using static ObteTo.Definicoes.Constante;
 using ObteTo.Pages.Cadastros;
 using ObteTo.Pages.Dialogo;
 using ObteTo.Utilidades;
@@ -18,7 +17,7 @@ using System.Windows.Media.Imaging;
 using DataGridViewAutoSizeColumnMode = System.Windows.Forms.DataGridViewAutoSizeColumnMode;
 using MessageBox = System.Windows.Forms.MessageBox;
 using UserControl = System.Windows.Controls.UserControl;
-using Comunicacao = EvsaLin;
+using EvsaLin;
 namespace ObteTo.Pages.Cadastros
 {
     /// <summary>
@@ -26,14 +25,14 @@ namespace ObteTo.Pages.Cadastros
     /// </summary>
     public partial class UtilizadoresAdd : Window
     {
-        private Comunicacao.UsuariosRentatix Usuarios = new EvsaLin.UsuariosRentatix();
+        private EvsaLin.UsuariosRentatix Usuarios = new EvsaLin.UsuariosRentatix();
         DataTable dtMorada = new DataTable();
         String selectedImagePath;
         List<string> armazempermicaoAtributos = new List<string> { "CodUsuario", "Codarmazem", "status" };
         public UtilizadoresAdd(string Codigo = "0")
         {
             InitializeComponent();
-            Usuarios = new Comunicacao.UsuariosRentatix(Codigo).Get(2);
+            Usuarios = new EvsaLin.UsuariosRentatix(Codigo).Get(2);
             if (Codigo != "0")
             {
                 lblTitulo.Text = "EDITAR UTILIZADOR";
@@ -85,7 +84,7 @@ namespace ObteTo.Pages.Cadastros
 
                     if (dtMorada.Rows.Count > 0)
                     {
-                        txtMorada.Text = dtMorada.Rows[0][Comunicacao.MoradaRentatix.Campos.Descricao].ToString();
+                        txtMorada.Text = dtMorada.Rows[0][EvsaLin.MoradaRentatix.Campos.Descricao].ToString();
                     }
                 }
             }
@@ -104,10 +103,10 @@ namespace ObteTo.Pages.Cadastros
         {
             BuscarMunicipio();
         }
-        DataTable dtGenero = Motor.BuscarTabela(Comunicacao.SexosRentatix.Tabela);
-        DataTable dtEstadoCivil = Motor.BuscarTabela(Comunicacao.EstadoCivilRentatix.Tabela);
+        DataTable dtGenero = Motor.BuscarTabela(EvsaLin.SexosRentatix.Tabela);
+        DataTable dtEstadoCivil = Motor.BuscarTabela(EvsaLin.EstadoCivilRentatix.Tabela);
         DataTable dtProvincia = Motor.BuscarTabela(Comunicacao.ProvinciasRentatix.Tabela);
-        DataTable dtPerfil = Motor.BuscarTabela(Comunicacao.PerfilRentatix.Tabela);
+        DataTable dtPerfil = Motor.BuscarTabela(EvsaLin.PerfilRentatix.Tabela);
         private void BuscarProvincia()
         {
             cmbProvincia.Items.Clear();
@@ -318,7 +317,7 @@ namespace ObteTo.Pages.Cadastros
         {
             try
             {
-                Comunicacao.UsuariosRentatix usuario = new Comunicacao.UsuariosRentatix(Usuarios.Codigo);
+                EvsaLin.UsuariosRentatix usuario = new EvsaLin.UsuariosRentatix(Usuarios.Codigo);
                 usuario.Funcionario.Codigo = Conversor.GetNumero(Usuarios.Funcionario.Codigo);
                 usuario.Username = txtNomeUtilizador.Text.Trim();
                 usuario.Password = RentatixCryptography.EncryptN(Usuarios.Codigo == 0 ? "rentatix" : "");
@@ -344,7 +343,7 @@ namespace ObteTo.Pages.Cadastros
                 }
                 if (Checkpermicao() == true && check == false)
                 {
-                    if (new Comunicacao.PerfilRentatix(cmbPerfil.SelectedValue.GetNumero()).Get().Descricao != Constante.Perfil.ADMINISTRADOR)
+                    if (new EvsaLin.PerfilRentatix(cmbPerfil.SelectedValue.GetNumero()).Get().Descricao != Constante.Perfil.ADMINISTRADOR)
                     {
                         insertpermicao(Codigo.GetString());
                     }
@@ -369,13 +368,13 @@ namespace ObteTo.Pages.Cadastros
         {
             try
             {
-                Comunicacao.FuncionariosRentatix funcionario = new Comunicacao.FuncionariosRentatix();
+                EvsaLin.FuncionariosRentatix funcionario = new EvsaLin.FuncionariosRentatix();
                 funcionario.Codigo = Usuarios.Funcionario.Codigo;
                 funcionario.Entidade.Codigo = Usuarios.Funcionario.Entidade.Codigo;
                 funcionario.DataNascimento = Conversor.GetDateTime(dtpDataNascimento.Text);
                 funcionario.Municipio.Codigo = Motor.GetCodigoPelaDescricao(Comunicacao.MunicipiosRentatix.Tabela, cmbMunicipio.Text);
-                funcionario.EstadoCivil.Codigo = dtEstadoCivil.Rows[cmbEstadoCivil.SelectedIndex][Comunicacao.EstadoCivilRentatix.Campos.Codigo].GetNumero();
-                funcionario.Sexo.Codigo = dtGenero.Rows[cmbGenero.SelectedIndex][Comunicacao.SexosRentatix.Campos.Codigo].GetNumero();
+                funcionario.EstadoCivil.Codigo = dtEstadoCivil.Rows[cmbEstadoCivil.SelectedIndex][EvsaLin.EstadoCivilRentatix.Campos.Codigo].GetNumero();
+                funcionario.Sexo.Codigo = dtGenero.Rows[cmbGenero.SelectedIndex][EvsaLin.SexosRentatix.Campos.Codigo].GetNumero();
                 funcionario.Email = txtEmail.Text;
                 funcionario.Telefone = txtTelefone1.Text;
                 funcionario.Telefone2 = txtTelefone2.Text;
@@ -396,7 +395,7 @@ namespace ObteTo.Pages.Cadastros
                 {
                     CodMorada = Conversor.GetNumero(dtMorada.Rows[0][0]);
                 }
-                Comunicacao.MoradaRentatix morada = new Comunicacao.MoradaRentatix();
+                EvsaLin.MoradaRentatix morada = new EvsaLin.MoradaRentatix();
                 morada.Codigo = CodMorada;
                 morada.Entidade.Codigo = Usuarios.Funcionario.Entidade.Codigo;
                 morada.Descricao = txtMorada.Text;

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Windows;
 using ObteTo.Business;
-using ObteTo.Model;
 using System.Windows.Forms;
 using Rentatix.comandos.Execucao;
 using ObteTo.Utilidades;

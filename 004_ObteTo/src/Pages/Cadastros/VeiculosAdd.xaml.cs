@@ -1,9 +1,8 @@
 using EvsaLin;
 using ObteTo;
 using ObteTo.Business;
-using ObteTo.Comunicacao;
+using Comunicacao;
 using ObteTo.Definicoes;
-using ObteTo.Model;
 using ObteTo.Utilidades;
 using System;
 using System.Collections.Generic;
@@ -64,7 +63,7 @@ namespace ObteTo.Pages.Cadastros
                 cmbEstado.SelectedValuePath = "Codigo";
 
                 //carregar o combustivel
-                query = "SELECT * FROM " + Definicoes.Constante.Tabela.Combustivel;
+                query = "SELECT * FROM " + ObteTo.Definicoes.Constante.Tabela.Combustivel;
                 dt = new DataTable();
                 dt = (DataTable)Motor.Conexao.Select(query);
                 cmbCombustivel.Items.Clear();

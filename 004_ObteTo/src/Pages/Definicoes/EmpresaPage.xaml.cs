@@ -1,3 +1,4 @@
+using Comunicacao;
 using System;
 using System.Windows;
 using System.Windows.Controls;
@@ -16,7 +17,6 @@ using EvsaLin;
 using ObteTo.Business;
 using ObteTo.Definicoes;
 using System.Data;
-using EvsaLin.Arquivo;
 
 
 using MessageBox = System.Windows.MessageBox;
@@ -118,8 +118,8 @@ namespace ObteTo.Pages.Definicoes
                 // The combo shows Descricao and holds Codigo as its value, but the save stores the
                 // displayed text (empr.Provincia = txtProvincia.Text), not the code.
                 txtProvincia.ItemsSource = dtProvincia.DefaultView;
-                txtProvincia.DisplayMemberPath = ProvinciasRentatix.Descricao;
-                txtProvincia.SelectedValuePath = ProvinciasRentatix.Codigo;
+                txtProvincia.DisplayMemberPath = ProvinciasRentatix.Campos.Descricao;
+                txtProvincia.SelectedValuePath = ProvinciasRentatix.Campos.Codigo;
 
             }
             catch { }

@@ -1,4 +1,4 @@
-using ObteTo.Definicoes.Constante;
+using static ObteTo.Definicoes.Constante;
 using ObteTo.Report.Print;
 using ObteTo.Utilidades;
 using System.Collections.Generic;

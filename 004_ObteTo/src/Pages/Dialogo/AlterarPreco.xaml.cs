@@ -53,7 +53,7 @@ namespace ObteTo.Pages.Dialogo
                                     and stock.CodArmazem={2}
                                     group by produtounidade.Codigo
                                     -- and (stockentrada.Actual!=0.00 or produtos.Servico=1) ",
-                    EstadoRentatix.GetIdEstado(EstadoRentatix.Status.Activo)
+                    EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO)
                     , StockRentatix.Codigo
                     , StockRentatix.Armazem.Codigo
                 );

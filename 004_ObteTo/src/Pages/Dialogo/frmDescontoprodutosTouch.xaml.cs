@@ -3,7 +3,8 @@ using System.Data;
 using System.Windows;
 using System.Windows.Controls;
 using EvsaLin;
-using ObteTo.Business.Motor;
+using ObteTo.Business;
+using static ObteTo.Business.Motor;
 using ObteTo.Utilidades;
 using MouseKeyboardActivityMonitor.Controls;
 

@@ -285,7 +285,7 @@ namespace ObteTo.Pages.Dialogo
                                 inner join funcionarios on funcionarios.Codigo = usuarios.CodFuncionario
                                 inner join tipodocumento on tipodocumento.Codigo = documentos.CodTipoDocumento
                                 where documentos.CodEstado= {0} and documentos.CodModulo={1} and funcionarios.codentidade={2}
-                                group by tipodocumento.Descricao;", GetIdEstado(Status.Aberto), Modulo, UtilizadorCodEntidade.ToString()));
+                                group by tipodocumento.Descricao;", GetIdEstado(Status.ABERTO), Modulo, UtilizadorCodEntidade.ToString()));
 
                 if (dt.Rows.Count > 0)
                 {

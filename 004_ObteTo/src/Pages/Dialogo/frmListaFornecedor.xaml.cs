@@ -4,7 +4,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using EvsaLin;
-using ObteTo.Business.Motor;
+using ObteTo.Business;
+using static ObteTo.Business.Motor;
 using MahApps.Metro.Controls;
 using Microsoft.Reporting.WinForms;
 
@@ -74,7 +75,7 @@ namespace ObteTo.Pages.Dialogo
             try
             {
                 // Reloads the grid only when the editor dialog returns true.
-                ObteTo.Pages.Cadastros.FornecedoresAdd entidade = new ObteTo.Pages.Cadastros.FornecedoresAdd(id: "0");
+                ObteTo.Pages.Cadastros.FornecedoresAdd entidade = new ObteTo.Pages.Cadastros.FornecedoresAdd(idfornecedor: "0");
 
                 if ((bool) entidade.ShowDialog())
                 {
@@ -93,7 +94,7 @@ namespace ObteTo.Pages.Dialogo
                 if (GradeFornecedores.SelectedItem != null)
                 {
                     var Selecionado = GradeFornecedores.SelectedItem as DataRowView;
-                    ObteTo.Pages.Cadastros.FornecedoresAdd entidade = new ObteTo.Pages.Cadastros.FornecedoresAdd(id: Selecionado[0].ToString());
+                    ObteTo.Pages.Cadastros.FornecedoresAdd entidade = new ObteTo.Pages.Cadastros.FornecedoresAdd(idfornecedor: Selecionado[0].ToString());
 
                     if ((bool)entidade.ShowDialog())
                     {

@@ -1,4 +1,5 @@
-using ObteTo.Business.Motor;
+using ObteTo.Business;
+using static ObteTo.Business.Motor;
 using System;
 using System.Collections.Generic;
 using System.Data;

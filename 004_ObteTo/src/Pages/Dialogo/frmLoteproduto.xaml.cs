@@ -3,7 +3,8 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using ObteTo.Business.Motor;
+using ObteTo.Business;
+using static ObteTo.Business.Motor;
 using ObteTo.Utilidades;
 
 namespace ObteTo.Pages.Dialogo

@@ -1,12 +1,9 @@
 using EvsaLin;
 using ObteTo.Business;
-using ObteTo.Definicoes.Constante;
-using ObteTo.Definicoes.Utilitario;
+using static ObteTo.Definicoes.Constante;
 using ObteTo.Inicio;
 using ObteTo.Report;
 using ObteTo.Utilidades;
-using LiveCharts;
-using LiveCharts.Wpf;
 using MahApps.Metro.Controls;
 using MahApps.Metro.Controls.Dialogs;
 using System;
@@ -249,7 +246,7 @@ namespace ObteTo.Pages.Dialogo
                  and tipodocumento.Descricao!='{2}'
                  and documentos.Total>0.00
                  group by documentos.Codigo order by tipodocumento.Descricao
-                    ", CodTurno, EstadoRentatix.GetIdEstado(EstadoRentatix.Status.Fechado), TipoDocumentos.NOTA_DE_PAGAMENTO);
+                    ", CodTurno, EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO), TipoDocumentos.NOTA_DE_PAGAMENTO);
 
                 var result = (DataTable)Motor.Conexao.Select(sql);
                 GradeDocumentos.ItemsSource = result.DefaultView;
@@ -402,7 +399,7 @@ namespace ObteTo.Pages.Dialogo
                              and tipodocumento.Descricao!='{4}'
                              and tipodocumento.Descricao!='{5}' 
                              and tipodocumento.Financeiro!='ISENTO'
-                             order by documentos.Codigo desc ", CodTurno, EstadoRentatix.GetIdEstado(EstadoRentatix.Status.Fechado),
+                             order by documentos.Codigo desc ", CodTurno, EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO),
                                  TipoDocumentos.COMPRA, TipoDocumentos.NOTA_DE_CREDITO, TipoDocumentos.FACTURA,
                                  TipoDocumentos.TRANSFERENCIADEVALOR);
 
@@ -467,7 +464,7 @@ namespace ObteTo.Pages.Dialogo
                             and documentos.CodEstado={1}
                             group by stock.CodProduto,stock.CodArmazem
                             order by sum(stocksaida.qtdade) DESC
-                                        ", CodTurno, EstadoRentatix.GetIdEstado(EstadoRentatix.Status.Fechado));
+                                        ", CodTurno, EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO));
 
                 var result = (DataTable)Motor.Conexao.Select(sql);
                 GradeDocumentos.Columns.Clear();

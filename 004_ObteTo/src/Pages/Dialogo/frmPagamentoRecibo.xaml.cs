@@ -1,16 +1,16 @@
 using EvsaLin;
-using ObteTo.Definicoes.Constante;
+using static ObteTo.Definicoes.Constante;
 using ObteTo.Pages;
 using ObteTo.Utilidades;
 using MouseKeyboardActivityMonitor.Controls;
+using ObteTo.Definicoes;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Windows;
 using System.Windows.Controls;
-using ObteTo.Business.Motor;
-using ObteTo.Definicoes.Classes.Empresa;
-using ObteTo.Utilidades.Enums;
+using ObteTo.Business;
+using static ObteTo.Business.Motor;
 using Keys = System.Windows.Forms.Keys;
 using MessageBox = System.Windows.Forms.MessageBox;
 

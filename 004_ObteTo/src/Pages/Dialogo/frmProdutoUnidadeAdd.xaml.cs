@@ -62,7 +62,7 @@ namespace ObteTo.Pages.Dialogo
                 validar += Conversor.GetDouble(TxtPreco.Text) <= 0 ? "Preço de venda," : "";
                 bool clair = Verificar.CaposObrigatorios(validar);
                 if (!clair) return;
-                if (ProdutoUnidadeRentatix.VerificarUnidade(Produto.Codigo, Conversor.GetNumero(dtUnidade.Rows[CmbUnidade.SelectedIndex][ObteTo.Definicoes.UnidadeRentatix.Campos.Codigo]), ProdutoUnidade.Codigo))
+                if (ProdutoUnidadeRentatix.VerificarUnidade(Produto.Codigo, Conversor.GetNumero(dtUnidade.Rows[CmbUnidade.SelectedIndex][EvsaLin.UnidadeRentatix.Campos.Codigo]), ProdutoUnidade.Codigo))
                 {
                     MessageBox.Show("Unidade já existente", "Unidade", MessageBoxButton.OK, MessageBoxImage.Warning);
                     return;
@@ -71,7 +71,7 @@ namespace ObteTo.Pages.Dialogo
                 ProdutoUnidadeRentatix produtounidade = new ProdutoUnidadeRentatix();
                 produtounidade.Codigo = ProdutoUnidade.Codigo;
                 produtounidade.Produto.Codigo = Produto.Codigo;
-                produtounidade.Unidade.Codigo = Conversor.GetNumero(dtUnidade.Rows[CmbUnidade.SelectedIndex][ObteTo.Definicoes.UnidadeRentatix.Campos.Codigo]);
+                produtounidade.Unidade.Codigo = Conversor.GetNumero(dtUnidade.Rows[CmbUnidade.SelectedIndex][EvsaLin.UnidadeRentatix.Campos.Codigo]);
                 produtounidade.Qtdade = Conversor.GetDouble(TxtQtdade.Text);
                 produtounidade.Preco = preco;
                 produtounidade.PrecoVenda = preco + (Produto.Taxa.Taxa * preco) / 100;

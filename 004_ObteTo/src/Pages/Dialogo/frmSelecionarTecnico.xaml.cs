@@ -127,12 +127,12 @@ namespace ObteTo.Pages.Dialogo
             {
                 foreach (var item in TecnicoQtdCollection)
                 {
-                    Motor.Conexao.Insert(Definicoes.Constante.Tabela.StockSaidaTecnico,
+                    Motor.Conexao.Insert(ObteTo.Definicoes.Constante.Tabela.StockSaidaTecnico,
                         new List<string>()
                         {
-                            Definicoes.Constante.Campo.CodStockSaida,
-                            Definicoes.Constante.Campo.CodFuncionario,
-                            Definicoes.Constante.Campo.Qtdade,
+                            ObteTo.Definicoes.Constante.Campo.CodStockSaida,
+                            ObteTo.Definicoes.Constante.Campo.CodFuncionario,
+                            ObteTo.Definicoes.Constante.Campo.Qtdade,
                         },
                         new List<object>()
                         {

@@ -38,7 +38,7 @@ namespace ObteTo.Pages.Dialogo
             {
                 string strsql = "select documentos.Codigo, documentos.Hora, tipodocumento.descricao as documento, tipodocumento.financeiro, entidades.nome, documentos.Total from documentos";
                 strsql += " join tipodocumento on tipodocumento.codigo = documentos.codtipodocumento join entidades on entidades.codigo = documentos.codentidade join usuarios on usuarios.codigo = documentos.codusuario";
-                strsql += " where documentos.codempresa=" + Motor.Empresa.Codigo.ToString() + string.Format(" and documentos.codtipodocumento < 3 and documentos.CodEstado = {0}", EstadoRentatix.GetIdEstado(EstadoRentatix.Status.ativo));
+                strsql += " where documentos.codempresa=" + Motor.Empresa.Codigo.ToString() + string.Format(" and documentos.codtipodocumento < 3 and documentos.CodEstado = {0}", EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO));
 
                 strsql += " order by documentos.codigo desc";
                 DADOSHISTORICO = (System.Data.DataTable)Motor.Conexao.Select(strsql);

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using MouseKeyboardActivityMonitor.WinApi;
 
 namespace ObteTo.Pages.Dialogo
 {
@@ -101,7 +100,7 @@ namespace ObteTo.Pages.Dialogo
                "inner join stock on stockentrada.CodStock = stock.Codigo\n" +
                 "left join entradalote on entradalote.CodEntrada=stockentrada.Codigo \n" +
                 "where stock.CodArmazem={0} and produtounidade.CodProduto={1} and \n" +
-                "documentos.CodEstado={2} and stockentrada.Actual > 0 ", this.IDarmazenOrigem, this.IdProduto, EvsaLin.EstadoRentatix.GetIdEstado(EvsaLin.EstadoRentatix.Status.normal));
+                "documentos.CodEstado={2} and stockentrada.Actual > 0 ", this.IDarmazenOrigem, this.IdProduto, EvsaLin.EstadoRentatix.GetIdEstado(EvsaLin.EstadoRentatix.Status.FECHADO));
 
                 dt = Business.Motor.Conexao.Select(Sql);
 

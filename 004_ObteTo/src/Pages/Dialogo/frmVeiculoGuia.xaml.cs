@@ -118,7 +118,7 @@ namespace ObteTo.Pages.Dialogo
             try
             {
                 string sql = string.Format("SELECT Codigo,Descricao,Matricula FROM veiculos  where CodEstado={0} ",
-                                               EvsaLin.EstadoRentatix.GetIdEstado(EvsaLin.EstadoRentatix.Status.activo));
+                                               EvsaLin.EstadoRentatix.GetIdEstado(EvsaLin.EstadoRentatix.Status.ATIVO));
 
                 var dtVeiculos = Business.Motor.Conexao.Select(sql);
 

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Data;
 using System.Windows;
 using System.Windows.Controls;
-using ObteTo.WPFModernVerticalMenu;
+using WPFModernVerticalMenu;
 
 namespace ObteTo.Pages.Dialogo
 {

@@ -1,7 +1,7 @@
 using EvsaLin;
 using ObteTo.Business;
 using static ObteTo.Business.Motor;
-using ObteTo.Definicoes.Constante;
+using static ObteTo.Definicoes.Constante;
 using ObteTo.Pages.Dialogo;
 using ObteTo.Report;
 using ObteTo.Utilidades;

@@ -1,3 +1,4 @@
+using Comunicacao;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -281,7 +282,7 @@ namespace ObteTo.Pages.Documentos
                 if (Retificado > 0)
                 {
                     doc.Foto = Conversor.ImageFromBytes(Properties.Resources.ANULADO);
-                    doc.Estado.Codigo = EstadoRentatix.GetIdEstado(EstadoRentatix.Status.Anulado);
+                    doc.Estado.Codigo = EstadoRentatix.GetIdEstado(EstadoRentatix.Status.ANULADO);
                     doc.Actualizar();
                 }
 

@@ -1,8 +1,7 @@
 using EvsaLin;
 using ObteTo.Business;
-using ObteTo.Definicoes.Constante;
+using static ObteTo.Definicoes.Constante;
 using ObteTo.Pages.Dialogo;
-using ObteTo.Pages.Menu;
 using ObteTo.Report;
 using ObteTo.Utilidades;
 using System;
@@ -309,7 +308,7 @@ namespace ObteTo.Pages.Documentos
                 var codigo = ((DataRowView)btn.Tag).Row[0];
                 DocumentoRentatix doc = new DocumentoRentatix(codigo).Get(2);
 
-                if (doc.Estado.Codigo != EstadoRentatix.GetIdEstado(EstadoRentatix.Status.Fechado))
+                if (doc.Estado.Codigo != EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO))
                 {
                     MessageBox.Show("Este documento ainda se encontra aberto");
                     return;

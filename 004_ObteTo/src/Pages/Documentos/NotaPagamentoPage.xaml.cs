@@ -1,10 +1,11 @@
 using EvsaLin;
 using ObteTo.Business;
 using static ObteTo.Business.Motor;
-using ObteTo.Definicoes.Constante;
+using static ObteTo.Definicoes.Constante;
 using ObteTo.Pages.Dialogo;
 using ObteTo.Report;
 using ObteTo.Utilidades;
+using Comunicacao;
 using System;
 using System.Collections.Generic;
 using System.Data;

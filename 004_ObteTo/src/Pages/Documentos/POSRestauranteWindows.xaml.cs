@@ -42,7 +42,7 @@ namespace ObteTo.Pages.Documentos
         private int CodEntidade = 2;
         private string Idarmazemuso = "0";
 
-        private POSTYPE POS = POSTYPE.FaturaRecibo;
+        private POSTYPE POS = POSTYPE.FACTURARECIBO;
 
         public int NumeroProformaOrcamento = 0;
         private string IdPartilha = "0";
@@ -500,31 +500,31 @@ namespace ObteTo.Pages.Documentos
                 carrega = true;
                 if (TipoDocumento.Descricao == Constante.TipoDocumentos.Factura_Recibo)
                 {
-                    POS = POSTYPE.FaturaRecibo;
+                    POS = POSTYPE.FACTURARECIBO;
                 }
                 else if (TipoDocumento.Descricao == Constante.TipoDocumentos.FACTURA)
                 {
-                    POS = POSTYPE.Fatura;
+                    POS = POSTYPE.FACTURA;
                 }
                 else if (TipoDocumento.Descricao == Constante.TipoDocumentos.PROFORMA)
                 {
-                    POS = POSTYPE.Proforma;
+                    POS = POSTYPE.PROFORMA;
                 }
                 else if (TipoDocumento.Descricao == Constante.TipoDocumentos.ORCAMENTO)
                 {
-                    POS = POSTYPE.Orcamento;
+                    POS = POSTYPE.ORCAMENTO;
                 }
                 else if (TipoDocumento.Descricao == Constante.TipoDocumentos.GUIA_DE_REMESSA)
                 {
-                    POS = POSTYPE.GuiaDeRemessa;
+                    POS = POSTYPE.GUIADEREMESSA;
                 }
                 else if (TipoDocumento.Descricao == Constante.TipoDocumentos.GUIA_DE_TRANSPORTE)
                 {
-                    POS = POSTYPE.GuiaDeTransporte;
+                    POS = POSTYPE.GUIATRANSPORTE;
                 }
                 else if (TipoDocumento.Descricao == Constante.TipoDocumentos.NOTA_DE_CREDITO)
                 {
-                    POS = POSTYPE.NotaCredito;
+                    POS = POSTYPE.NOTADECREDITO;
                 }
 
                 LerVendaAberta();
@@ -896,7 +896,7 @@ namespace ObteTo.Pages.Documentos
                         }
                     }
 
-                    if (CachePostodevenda.ConsumidorAltenativo && CodEntidade == 2 && Produtos.Count == 0 && lblEntidade.Text == "CONSUMIDOR FINAL" && POS == POSTYPE.FaturaRecibo)
+                    if (CachePostodevenda.ConsumidorAltenativo && CodEntidade == 2 && Produtos.Count == 0 && lblEntidade.Text == "CONSUMIDOR FINAL" && POS == POSTYPE.FACTURARECIBO)
                     {
                         // The global key hook is turned off while a modal dialog is open and
                         // turned back on at every exit, including cancel. The dialogs below follow
@@ -1021,7 +1021,7 @@ namespace ObteTo.Pages.Documentos
                     Atalho.Enabled = false;
                     // Zeroed again so the price typed above is not taken as the quantity.
                     frmPrecovariadoTouch.preco = 0;
-                    if (new frmPrecovariadoTouch(false).ShowDialog() == false || frmPrecovariadoTouch.preco <= 0)
+                    if (new frmPrecovariadoTouch(false, 0).ShowDialog() == false || frmPrecovariadoTouch.preco <= 0)
                     {
                         Atalho.Enabled = true;
                         LeitorFocus();
@@ -1162,7 +1162,7 @@ namespace ObteTo.Pages.Documentos
                 IdDocumento = Documento.Codigo.ToString();
 
 
-                if (POS == POSTYPE.GuiaDeRemessa || POS == POSTYPE.GuiaDeTransporte)
+                if (POS == POSTYPE.GUIADEREMESSA || POS == POSTYPE.GUIATRANSPORTE)
                 {
                     // A guia needs a vehicle, which the first launch asks for. If none is chosen,
                     // the document is annulled, its guia record removed and a new sale started.
@@ -1471,7 +1471,7 @@ namespace ObteTo.Pages.Documentos
                 {
                     frmListfill.Titulo = "Veiculos";
                     frmListfill.Titulopesquisa = "Procurar em veiculos";
-                    frmListfill.Query = $"SELECT Codigo,Descricao,Matricula FROM veiculos  where codEstado={EvsaLin.EstadoRentatix.GetIdEstado(EvsaLin.EstadoRentatix.Status.Ativo)} ";
+                    frmListfill.Query = $"SELECT Codigo,Descricao,Matricula FROM veiculos  where codEstado={EvsaLin.EstadoRentatix.GetIdEstado(EvsaLin.EstadoRentatix.Status.ATIVO)} ";
                     frmListfill.campos.Clear();
                     frmListfill.QueryPesquisa = " and Descricao like'%****%'";
                     frmListfill.campos.Add("Descricao");
@@ -1499,7 +1499,7 @@ namespace ObteTo.Pages.Documentos
         {
             string query = string.Empty;
             bool result = true;
-            if (POS == POSTYPE.GuiaDeRemessa || POS == POSTYPE.GuiaDeTransporte)
+            if (POS == POSTYPE.GUIADEREMESSA || POS == POSTYPE.GUIATRANSPORTE)
             {
                 DataTable dt = new DataTable();
                 query = "SELECT codigo FROM veiculos  limit 1";
@@ -1512,7 +1512,7 @@ namespace ObteTo.Pages.Documentos
                 }
                 else
                 {
-                    string title = (POS == POSTYPE.GuiaDeRemessa) ? "Guia de remessa" : "Guia de transporte";
+                    string title = (POS == POSTYPE.GUIADEREMESSA) ? "Guia de remessa" : "Guia de transporte";
                     Pages.Cadastros.VeiculosAdd frmVeiculos = new Pages.Cadastros.VeiculosAdd("0");
                     if (frmVeiculos.ShowDialog() == false)
                     {
@@ -1710,7 +1710,7 @@ namespace ObteTo.Pages.Documentos
             {
                 bool Check = false;
 
-                if (POS == POSTYPE.Fatura)
+                if (POS == POSTYPE.FACTURA)
                 {
                     if (CachePermicaoSoft.VENDAS.FACTURA.REFERENCIADEENTIDADE == false)
                     {
@@ -1718,14 +1718,14 @@ namespace ObteTo.Pages.Documentos
                     }
                 }
 
-                if (POS == POSTYPE.FaturaRecibo)
+                if (POS == POSTYPE.FACTURARECIBO)
                 {
                     if (CachePermicaoSoft.VENDAS.FACTURARECIBO.REFERENCIADEENTIDADE == false)
                     {
                         Check = true;
                     }
                 }
-                if (POS == POSTYPE.FaturaRascunho)
+                if (POS == POSTYPE.FACTURARASCUNHO)
                 {
                     if (CachePermicaoSoft.VENDAS.FACTURARASCUNHO.REFERENCIADEENTIDADE == false)
                     {
@@ -1733,7 +1733,7 @@ namespace ObteTo.Pages.Documentos
                     }
                 }
 
-                if (POS == POSTYPE.Orcamento)
+                if (POS == POSTYPE.ORCAMENTO)
                 {
                     if (CachePermicaoSoft.VENDAS.ORCAMENTO.REFERENCIADEENTIDADE == false)
                     {
@@ -1741,7 +1741,7 @@ namespace ObteTo.Pages.Documentos
                     }
                 }
 
-                if (POS == POSTYPE.Proforma)
+                if (POS == POSTYPE.PROFORMA)
                 {
                     if (CachePermicaoSoft.VENDAS.PROFORMA.REFERENCIADEENTIDADE == false)
                     {
@@ -1749,7 +1749,7 @@ namespace ObteTo.Pages.Documentos
                     }
                 }
 
-                if (POS == POSTYPE.GuiaDeRemessa)
+                if (POS == POSTYPE.GUIADEREMESSA)
                 {
                     if (CachePermicaoSoft.VENDAS.GUIADEREMESSA.REFERENCIADEENTIDADE == false)
                     {
@@ -1757,7 +1757,7 @@ namespace ObteTo.Pages.Documentos
                     }
                 }
 
-                if (POS == POSTYPE.Factura_Rascunho)
+                if (POS == POSTYPE.CONVERSAORASCUNHOFACTURA)
                 {
                     if (CachePermicaoSoft.VENDAS.FACTURARASCUNHO.REFERENCIADEENTIDADE == false)
                     {
@@ -1765,7 +1765,7 @@ namespace ObteTo.Pages.Documentos
                     }
                 }
 
-                if (POS == POSTYPE.FaturaReciboRascunho)
+                if (POS == POSTYPE.CONVERSAORASCUNHOFACTURARECIBO)
                 {
                     if (CachePermicaoSoft.VENDAS.FACTURARASCUNHO.REFERENCIADEENTIDADE == false)
                     {
@@ -1880,7 +1880,7 @@ namespace ObteTo.Pages.Documentos
 
         private bool CheckConvsersaorascunho()
         {
-            if (POS == POSTYPE.Factura_Rascunho || POS == POSTYPE.FaturaReciboRascunho)
+            if (POS == POSTYPE.CONVERSAORASCUNHOFACTURA || POS == POSTYPE.CONVERSAORASCUNHOFACTURARECIBO)
             {
                 return true;
             }
@@ -1902,7 +1902,7 @@ namespace ObteTo.Pages.Documentos
                 Button btn = sender as Button;
 
                 frmPrecovariadoTouch.preco = 0;
-                frmPrecovariadoTouch frmPrecovariado = new frmPrecovariadoTouch(false);
+                frmPrecovariadoTouch frmPrecovariado = new frmPrecovariadoTouch(false, 0);
                 frmPrecovariado.ShowDialog();
 
                 var itemParaAtualizar = CartItems.FirstOrDefault(ci => ci.CodSaida == Conversor.GetNumero(btn.Tag));
@@ -2189,7 +2189,7 @@ namespace ObteTo.Pages.Documentos
             {
                 bool Check = false;
 
-                if (POS == POSTYPE.Fatura)
+                if (POS == POSTYPE.FACTURA)
                 {
                     if (CachePermicaoSoft.VENDAS.FACTURA.DESCONTO == false)
                     {
@@ -2197,14 +2197,14 @@ namespace ObteTo.Pages.Documentos
                     }
                 }
 
-                if (POS == POSTYPE.FaturaRecibo)
+                if (POS == POSTYPE.FACTURARECIBO)
                 {
                     if (CachePermicaoSoft.VENDAS.FACTURARECIBO.DESCONTO == false)
                     {
                         Check = true;
                     }
                 }
-                if (POS == POSTYPE.FaturaRascunho)
+                if (POS == POSTYPE.FACTURARASCUNHO)
                 {
                     if (CachePermicaoSoft.VENDAS.FACTURARASCUNHO.DESCONTO == false)
                     {
@@ -2212,7 +2212,7 @@ namespace ObteTo.Pages.Documentos
                     }
                 }
 
-                if (POS == POSTYPE.Orcamento)
+                if (POS == POSTYPE.ORCAMENTO)
                 {
                     if (CachePermicaoSoft.VENDAS.ORCAMENTO.DESCONTO == false)
                     {
@@ -2220,7 +2220,7 @@ namespace ObteTo.Pages.Documentos
                     }
                 }
 
-                if (POS == POSTYPE.Proforma)
+                if (POS == POSTYPE.PROFORMA)
                 {
                     if (CachePermicaoSoft.VENDAS.PROFORMA.DESCONTO == false)
                     {
@@ -2228,7 +2228,7 @@ namespace ObteTo.Pages.Documentos
                     }
                 }
 
-                if (POS == POSTYPE.GuiaDeRemessa)
+                if (POS == POSTYPE.GUIADEREMESSA)
                 {
                     if (CachePermicaoSoft.VENDAS.GUIADEREMESSA.DESCONTO == false)
                     {
@@ -2236,7 +2236,7 @@ namespace ObteTo.Pages.Documentos
                     }
                 }
 
-                if (POS == POSTYPE.Factura_Rascunho)
+                if (POS == POSTYPE.CONVERSAORASCUNHOFACTURA)
                 {
                     if (CachePermicaoSoft.VENDAS.FACTURARASCUNHO.DESCONTO == false)
                     {
@@ -2244,7 +2244,7 @@ namespace ObteTo.Pages.Documentos
                     }
                 }
 
-                if (POS == POSTYPE.FaturaReciboRascunho)
+                if (POS == POSTYPE.CONVERSAORASCUNHOFACTURARECIBO)
                 {
                     if (CachePermicaoSoft.VENDAS.FACTURARASCUNHO.DESCONTO == false)
                     {
@@ -2330,7 +2330,7 @@ namespace ObteTo.Pages.Documentos
 
                 bool resultado22 = Business.Motor.Conexao.Delete(Constante.Tabela.guiaremessa, "CodDocumento=" + Documento.Codigo);
 
-                string query = $" SELECT produtos.codigo as CodProduto, produtos.Descricao,\r\n\t\t\t                    sum(if(stockentrada.Actual is null,0.00,stockentrada.Actual)) as Quantidade,stock.CodArmazem,\r\n                                 stock.Codigo as CodStock\r\n                                -- stockentrada.CodProdutoUnidade, stockentrada.codigo as Codstockentrada\r\n                                FROM produtos\r\n\t\t\t                    join produtounidade on produtounidade.CodProduto = produtos.Codigo\r\n\t\t\t                    join stock on stock.CodProduto = produtos.Codigo\r\n\t\t\t                    inner join stockentrada on stockentrada.CodProdutoUnidade=produtounidade.Codigo    \r\n\t\t\t                    inner join documentos on documentos.Codigo=stockentrada.CodDocumento   \r\n\t\t\t                    where produtos.Servico=0 and  \r\n\t\t\t                    stock.Codigo={stockSaidaEntradaD.StockEntrada.Stock.Codigo} and documentos.CodEstado= {EvsaLin.EstadoRentatix.GetIdEstado(EvsaLin.EstadoRentatix.Status.Anulado)}\r\n\t\t\t                    and stockentrada.Actual!=0.00 ";
+                string query = $" SELECT produtos.codigo as CodProduto, produtos.Descricao,\r\n\t\t\t                    sum(if(stockentrada.Actual is null,0.00,stockentrada.Actual)) as Quantidade,stock.CodArmazem,\r\n                                 stock.Codigo as CodStock\r\n                                -- stockentrada.CodProdutoUnidade, stockentrada.codigo as Codstockentrada\r\n                                FROM produtos\r\n\t\t\t                    join produtounidade on produtounidade.CodProduto = produtos.Codigo\r\n\t\t\t                    join stock on stock.CodProduto = produtos.Codigo\r\n\t\t\t                    inner join stockentrada on stockentrada.CodProdutoUnidade=produtounidade.Codigo    \r\n\t\t\t                    inner join documentos on documentos.Codigo=stockentrada.CodDocumento   \r\n\t\t\t                    where produtos.Servico=0 and  \r\n\t\t\t                    stock.Codigo={stockSaidaEntradaD.StockEntrada.Stock.Codigo} and documentos.CodEstado= {EvsaLin.EstadoRentatix.GetIdEstado(EvsaLin.EstadoRentatix.Status.ANULADO)}\r\n\t\t\t                    and stockentrada.Actual!=0.00 ";
                 query += @"  group by produtos.Codigo, stock.Codigo
 			                    order by produtos.Descricao asc  ";
 
@@ -2471,27 +2471,27 @@ namespace ObteTo.Pages.Documentos
         {
             bool Check = false;
 
-            if (POS == POSTYPE.Fatura && AcessoRentatix.TemAcesso("FACTURA", acesso))
+            if (POS == POSTYPE.FACTURA && AcessoRentatix.TemAcesso("FACTURA", acesso))
             {
                 Check = true;
             }
 
-            if (POS == POSTYPE.FaturaRecibo && AcessoRentatix.TemAcesso("FACTURA RECIBO", acesso))
+            if (POS == POSTYPE.FACTURARECIBO && AcessoRentatix.TemAcesso("FACTURA RECIBO", acesso))
             {
                 Check = true;
             }
 
-            if (POS == POSTYPE.Orcamento && AcessoRentatix.TemAcesso("ORÇAMENTO", acesso))
+            if (POS == POSTYPE.ORCAMENTO && AcessoRentatix.TemAcesso("ORÇAMENTO", acesso))
             {
                 Check = true;
             }
 
-            if (POS == POSTYPE.Proforma && AcessoRentatix.TemAcesso("PROFORMA", acesso))
+            if (POS == POSTYPE.PROFORMA && AcessoRentatix.TemAcesso("PROFORMA", acesso))
             {
                 Check = true;
             }
 
-            if (POS == POSTYPE.GuiaDeRemessa && AcessoRentatix.TemAcesso("GUIA DE REMESSA", acesso))
+            if (POS == POSTYPE.GUIADEREMESSA && AcessoRentatix.TemAcesso("GUIA DE REMESSA", acesso))
             {
                 Check = true;
             }
@@ -2571,9 +2571,9 @@ namespace ObteTo.Pages.Documentos
         {
             try
             {
-                if (POS == POSTYPE.Factura_Rascunho || POS == POSTYPE.FaturaReciboRascunho)
+                if (POS == POSTYPE.CONVERSAORASCUNHOFACTURA || POS == POSTYPE.CONVERSAORASCUNHOFACTURARECIBO)
                 {
-                    if (POS == POSTYPE.Factura_Rascunho)
+                    if (POS == POSTYPE.CONVERSAORASCUNHOFACTURA)
                     {
                         showRelatorio(DocumentoIdPrint.Factura, IdDocumento, lbtituloPO.Text.ToUpper());
                     }
@@ -2586,40 +2586,40 @@ namespace ObteTo.Pages.Documentos
                     return;
                 }
 
-                if (POS == POSTYPE.Proforma)
+                if (POS == POSTYPE.PROFORMA)
                 {
                     showRelatorio(DocumentoIdPrint.Proforma, IdDocumento, lbtituloPO.Text.ToUpper());
                 }
 
-                if (POS == POSTYPE.Fatura)
+                if (POS == POSTYPE.FACTURA)
                 {
                     showRelatorio(DocumentoIdPrint.Factura, IdDocumento, lbtituloPO.Text.ToUpper());
                 }
-                if (POS == POSTYPE.NotaDebito)
+                if (POS == POSTYPE.NOTADEDEBITO)
                 {
                     showRelatorio(DocumentoIdPrint.NotaDebito, IdDocumento, lbtituloPO.Text.ToUpper());
                 }
 
-                if (POS == POSTYPE.FaturaRecibo)
+                if (POS == POSTYPE.FACTURARECIBO)
                 {
                     showRelatorio(DocumentoIdPrint.FacturaRecibo, IdDocumento, lbtituloPO.Text.ToUpper());
                 }
-                if (POS == POSTYPE.Orcamento)
+                if (POS == POSTYPE.ORCAMENTO)
                 {
                     showRelatorio(DocumentoIdPrint.Orcamento, IdDocumento, lbtituloPO.Text.ToUpper());
                 }
 
-                if (POS == POSTYPE.GuiaDeRemessa)
+                if (POS == POSTYPE.GUIADEREMESSA)
                 {
                     showRelatorio(DocumentoIdPrint.GuiaRemessa, IdDocumento, lbtituloPO.Text.ToUpper());
                 }
 
-                if (POS == POSTYPE.GuiaDeTransporte)
+                if (POS == POSTYPE.GUIATRANSPORTE)
                 {
                     showRelatorio(DocumentoIdPrint.GuiaTransporte, IdDocumento, lbtituloPO.Text.ToUpper());
                 }
 
-                if (POS == POSTYPE.FaturaRascunho)
+                if (POS == POSTYPE.FACTURARASCUNHO)
                 {
                     showRelatorio(DocumentoIdPrint.FacturaRascunho, IdDocumento, lbtituloPO.Text.ToUpper());
                 }
@@ -2945,35 +2945,35 @@ namespace ObteTo.Pages.Documentos
                 carrega = true;
                 if (TipoDocumento.Descricao == Constante.TipoDocumentos.Factura_Recibo)
                 {
-                    POS = POSTYPE.FaturaRecibo;
+                    POS = POSTYPE.FACTURARECIBO;
                 }
                 else if (TipoDocumento.Descricao == Constante.TipoDocumentos.FACTURA)
                 {
-                    POS = POSTYPE.Fatura;
+                    POS = POSTYPE.FACTURA;
                 }
                 else if (TipoDocumento.Descricao == Constante.TipoDocumentos.PROFORMA)
                 {
-                    POS = POSTYPE.Proforma;
+                    POS = POSTYPE.PROFORMA;
                 }
                 else if (TipoDocumento.Descricao == Constante.TipoDocumentos.ORCAMENTO)
                 {
-                    POS = POSTYPE.Orcamento;
+                    POS = POSTYPE.ORCAMENTO;
                 }
                 else if (TipoDocumento.Descricao == Constante.TipoDocumentos.GUIA_DE_REMESSA)
                 {
-                    POS = POSTYPE.GuiaDeRemessa;
+                    POS = POSTYPE.GUIADEREMESSA;
                 }
                 else if (TipoDocumento.Descricao == Constante.TipoDocumentos.GUIA_DE_TRANSPORTE)
                 {
-                    POS = POSTYPE.GuiaDeTransporte;
+                    POS = POSTYPE.GUIATRANSPORTE;
                 }
                 else if (TipoDocumento.Descricao == Constante.TipoDocumentos.NOTA_DE_CREDITO)
                 {
-                    POS = POSTYPE.NotaCredito;
+                    POS = POSTYPE.NOTADECREDITO;
                 }
                 else if (TipoDocumento.Descricao == Constante.TipoDocumentos.NOTA_DE_DEBITO)
                 {
-                    POS = POSTYPE.NotaDebito;
+                    POS = POSTYPE.NOTADEDEBITO;
                 }
                 LerVendaAberta();
 
@@ -3013,7 +3013,7 @@ namespace ObteTo.Pages.Documentos
 
                 EvsaLin.DocumentoRentatix documento = new EvsaLin.DocumentoRentatix(Documento.Codigo).Get(0);
                 documento.Pendente = 1;
-                documento.Estado.Codigo = EvsaLin.EstadoRentatix.GetIdEstado(EvsaLin.EstadoRentatix.Status.Pendente);
+                documento.Estado.Codigo = EvsaLin.EstadoRentatix.GetIdEstado(EvsaLin.EstadoRentatix.Status.PENDENTE);
 
                 if (documento.Actualizar())
                 {
@@ -3475,7 +3475,7 @@ namespace ObteTo.Pages.Documentos
 
                 CodEntidade = doc.Entidade.Codigo;
 
-                if (CachePostodevenda.ConsumidorAltenativo && CodEntidade == 2 && lblEntidade.Text == "CONSUMIDOR FINAL" && POS == POSTYPE.FaturaRecibo)
+                if (CachePostodevenda.ConsumidorAltenativo && CodEntidade == 2 && lblEntidade.Text == "CONSUMIDOR FINAL" && POS == POSTYPE.FACTURARECIBO)
                 {
                     Atalho.Enabled = false;
                     frmDescricaoforma frmDescricaoforma = new frmDescricaoforma();

@@ -447,7 +447,7 @@ namespace ObteTo.Pages.Documentos
                 }
                 else if(TipoDocumento.Descricao == Constante.TipoDocumentos.GUIA_DE_TRANSPORTE)
                 {
-                    POS = ObteTo.Definicoes.Constante.POSTYPE.GUIADETRANSPORTE;
+                    POS = ObteTo.Definicoes.Constante.POSTYPE.GUIATRANSPORTE;
                 }
                 else if (TipoDocumento.Descricao == Constante.TipoDocumentos.NOTA_DE_CREDITO)
                 {
@@ -995,7 +995,7 @@ namespace ObteTo.Pages.Documentos
 
                 // Delivery and transport guides need a vehicle. If none is chosen, the guide row
                 // is removed, the document is annulled and a new sale is started.
-                if (POS == Constante.POSTYPE.GUIADEREMESSA || POS == Constante.POSTYPE.GUIADETRANSPORTE)
+                if (POS == Constante.POSTYPE.GUIADEREMESSA || POS == Constante.POSTYPE.GUIATRANSPORTE)
                 {
 
                     if (Idveiculo == "0")
@@ -1301,7 +1301,7 @@ namespace ObteTo.Pages.Documentos
         {
             string sql = string.Empty;
             bool CheckVeiculoGuis = true;
-            if (POS == Constante.POSTYPE.GUIADEREMESSA || POS == Constante.POSTYPE.GUIADETRANSPORTE)
+            if (POS == Constante.POSTYPE.GUIADEREMESSA || POS == Constante.POSTYPE.GUIATRANSPORTE)
             {
                 DataTable dt = new DataTable();
                 sql = "SELECT codigo FROM veiculos " +
@@ -1482,11 +1482,11 @@ namespace ObteTo.Pages.Documentos
                 {
                     valor = true;
                 }
-                if (POS == Constante.POSTYPE.RASCUNHO && !Rentatix.Cache.CachePermicaoSoft.VENDAS.FACTURARASCUNHO.REFERENCIADEENTIDADE)
+                if (POS == Constante.POSTYPE.CONVERSAORASCUNHOFACTURA && !Rentatix.Cache.CachePermicaoSoft.VENDAS.FACTURARASCUNHO.REFERENCIADEENTIDADE)
                 {
                     valor = true;
                 }
-                if (POS == Constante.POSTYPE.CONVERTERRASCUNHO && !Rentatix.Cache.CachePermicaoSoft.VENDAS.FACTURARASCUNHO.REFERENCIADEENTIDADE)
+                if (POS == Constante.POSTYPE.CONVERSAORASCUNHOFACTURARECIBO && !Rentatix.Cache.CachePermicaoSoft.VENDAS.FACTURARASCUNHO.REFERENCIADEENTIDADE)
                 {
                     valor = true;
                 }
@@ -1582,7 +1582,7 @@ namespace ObteTo.Pages.Documentos
 
         private bool CheckConvsersaorascunho()
         {
-            if (POS == Constante.POSTYPE.CONVERTERRASCUNHO || POS == Constante.POSTYPE.RASCUNHO)
+            if (POS == Constante.POSTYPE.CONVERSAORASCUNHOFACTURARECIBO || POS == Constante.POSTYPE.CONVERSAORASCUNHOFACTURA)
             {
                 return true;
             }
@@ -1855,11 +1855,11 @@ namespace ObteTo.Pages.Documentos
                 {
                     valor = true;
                 }
-                if (POS == Constante.POSTYPE.RASCUNHO && !Rentatix.Cache.CachePermicaoSoft.VENDAS.FACTURARASCUNHO.DESCONTO)
+                if (POS == Constante.POSTYPE.CONVERSAORASCUNHOFACTURA && !Rentatix.Cache.CachePermicaoSoft.VENDAS.FACTURARASCUNHO.DESCONTO)
                 {
                     valor = true;
                 }
-                if (POS == Constante.POSTYPE.CONVERTERRASCUNHO && !Rentatix.Cache.CachePermicaoSoft.VENDAS.FACTURARASCUNHO.DESCONTO)
+                if (POS == Constante.POSTYPE.CONVERSAORASCUNHOFACTURARECIBO && !Rentatix.Cache.CachePermicaoSoft.VENDAS.FACTURARASCUNHO.DESCONTO)
                 {
                     valor = true;
                 }
@@ -2149,9 +2149,9 @@ namespace ObteTo.Pages.Documentos
         {
             try
             {
-                if (POS == Constante.POSTYPE.RASCUNHO || POS == Constante.POSTYPE.CONVERTERRASCUNHO)
+                if (POS == Constante.POSTYPE.CONVERSAORASCUNHOFACTURA || POS == Constante.POSTYPE.CONVERSAORASCUNHOFACTURARECIBO)
                 {
-                    if (POS == Constante.POSTYPE.RASCUNHO)
+                    if (POS == Constante.POSTYPE.CONVERSAORASCUNHOFACTURA)
                     {
                         showRelatorio(Report.DocumentoIdPrint.Factura, IdDocumento, this.lbtituloPO.Text.ToUpper());
                     }
@@ -2189,7 +2189,7 @@ namespace ObteTo.Pages.Documentos
                 {
                     showRelatorio(Report.DocumentoIdPrint.GuiaRemessa, IdDocumento, this.lbtituloPO.Text.ToUpper());
                 }
-                if (POS == Constante.POSTYPE.GUIADETRANSPORTE)
+                if (POS == Constante.POSTYPE.GUIATRANSPORTE)
                 {
                     showRelatorio(Report.DocumentoIdPrint.GuiaTransporte, IdDocumento, this.lbtituloPO.Text.ToUpper());
                 }
@@ -2508,7 +2508,7 @@ namespace ObteTo.Pages.Documentos
                 }
                 else if (TipoDocumento.Descricao == Constante.TipoDocumentos.GUIA_DE_TRANSPORTE)
                 {
-                    POS = Constante.POSTYPE.GUIADETRANSPORTE;
+                    POS = Constante.POSTYPE.GUIATRANSPORTE;
                 }
                 else if (TipoDocumento.Descricao == Constante.TipoDocumentos.NOTA_DE_CREDITO)
                 {
@@ -2674,7 +2674,7 @@ namespace ObteTo.Pages.Documentos
                     }
                     else if (TipoDocumento.Descricao == Constante.TipoDocumentos.GUIA_DE_TRANSPORTE)
                     {
-                        POS = Constante.POSTYPE.GUIADETRANSPORTE;
+                        POS = Constante.POSTYPE.GUIATRANSPORTE;
                     }
                     else if (TipoDocumento.Descricao == Constante.TipoDocumentos.NOTA_DE_CREDITO)
                     {

@@ -1,4 +1,5 @@
-using ObteTo.Business.Motor;
+using ObteTo.Business;
+using static ObteTo.Business.Motor;
 using ObteTo.Definicoes;
 using ObteTo.Pages.Dialogo;
 using ObteTo.Report;
@@ -176,7 +177,7 @@ namespace ObteTo.Pages.Documentos
 			query += $" where " +
 					 $"documentos.PorPagar>0.00 and " +
 					 $"CodModulo={Modulo} and " +
-					 $"documentos.CodEstado= {EstadoRentatix.GetIdEstado(EstadoRentatix.Status.Confirmado)}";
+					 $"documentos.CodEstado= {EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO)}";
 
 
 			query += $" And documentos.CodEntidade ={idEntidacadastro}" +
@@ -258,7 +259,7 @@ namespace ObteTo.Pages.Documentos
 			query += $" where " +
 					 $"documentos.PorPagar>0.00 and " +
 					 $"CodModulo={Modulo} and " +
-					 $"documentos.CodEstado= {EstadoRentatix.GetIdEstado(EstadoRentatix.Status.Confirmado)}";
+					 $"documentos.CodEstado= {EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO)}";
 
 
 			query += $" And documentos.CodEntidade ={idEntidacadastro}" +
@@ -322,7 +323,7 @@ namespace ObteTo.Pages.Documentos
 			query += $" where " +
 					 $"documentos.PorPagar>0.00 and " +
 					 $"CodModulo={Modulo} and " +
-					 $"documentos.CodEstado= {EstadoRentatix.GetIdEstado(EstadoRentatix.Status.Confirmado)}";
+					 $"documentos.CodEstado= {EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO)}";
 
 
 			query += $" And documentos.CodEntidade ={idEntidacadastro}" +
@@ -499,7 +500,7 @@ namespace ObteTo.Pages.Documentos
 				if (rbNumerario.IsChecked == true)
 				{
 					var documento = new DocumentoRentatix(IdDocumento).Get();
-					if (new frmPrecovariadoTouch(true).ShowDialog() == false)
+					if (new frmPrecovariadoTouch(true, 0).ShowDialog() == false)
 						return;
 
 					// The amount may not exceed the shown balance, and it must be strictly below
@@ -575,7 +576,7 @@ namespace ObteTo.Pages.Documentos
 							forma.Codigo);
 
 						var documento = new DocumentoRentatix(IdDocumento).Get();
-						if(new frmPrecovariadoTouch(true).ShowDialog()==false)
+						if(new frmPrecovariadoTouch(true, 0).ShowDialog()==false)
 						 return;
 
 						if (frmPrecovariadoTouch.preco > txtSaldo.Text.GetDouble() || 

@@ -48,7 +48,7 @@ namespace ObteTo.Pages.Documentos
         /// <summary>
         /// The receipt document type is resolved once, when the page is constructed.
         /// </summary>
-        TipoDocumentoRentatix TipoDocumento = TipoDocumentoRentatix.GetByDescricao(Definicoes.Constante.TipoDocumentos.RECIBO);
+        TipoDocumentoRentatix TipoDocumento = TipoDocumentoRentatix.GetByDescricao(ObteTo.Definicoes.Constante.TipoDocumentos.RECIBO);
 
         #endregion
         bool Carraga = false;
@@ -158,8 +158,8 @@ namespace ObteTo.Pages.Documentos
             // LoadDadosgrid read; renaming one breaks both.
             string sql = "SELECT Documentos.Codigo, Documentos.Numdocumento as ordem, Documentos.data as DataFecho,Documentos.PorPagar as Total FROM documentos ";
             sql += " inner join entidades on documentos.CodEntidade=entidades.Codigo   ";
-            sql += $" where documentos.PorPagar>0.00 and CodModulo={Business.Motor.Modulo} and documentos.CodEstado= {EstadoRentatix.GetIdEstado(EvsaLin.EstadoRentatix.Status.Pendente)}";
-            sql += $" And documentos.CodEntidade ={idEntidacadastro} and documentos.CodTipoDocumento={EvsaLin.TipoDocumentoRentatix.GetByDescricao(Definicoes.Constante.TipoDocumentos.FACTURA).Codigo} ";
+            sql += $" where documentos.PorPagar>0.00 and CodModulo={Business.Motor.Modulo} and documentos.CodEstado= {EstadoRentatix.GetIdEstado(EvsaLin.EstadoRentatix.Status.FECHADO)}";
+            sql += $" And documentos.CodEntidade ={idEntidacadastro} and documentos.CodTipoDocumento={EvsaLin.TipoDocumentoRentatix.GetByDescricao(ObteTo.Definicoes.Constante.TipoDocumentos.FACTURA).Codigo} ";
             // The date filter and the count limit never apply together: when the box is ticked the
             // range replaces the order and limit. Otherwise only the oldest invoices by Codigo are
             // returned, e.g. Numero = 3 gives "order by documentos.Codigo limit 3".
@@ -226,10 +226,10 @@ namespace ObteTo.Pages.Documentos
         {
             string sql = "SELECT Documentos.Codigo, Documentos.Numdocumento as ordem, Documentos.data as DataFecho,Documentos.PorPagar as Total FROM documentos ";
             sql += " inner join entidades on documentos.CodEntidade=entidades.Codigo   ";
-            sql += $" where documentos.PorPagar>0.00 and CodModulo={Business.Motor.Modulo} and documentos.CodEstado= {EstadoRentatix.GetIdEstado(EvsaLin.EstadoRentatix.Status.Pendente)}";
+            sql += $" where documentos.PorPagar>0.00 and CodModulo={Business.Motor.Modulo} and documentos.CodEstado= {EstadoRentatix.GetIdEstado(EvsaLin.EstadoRentatix.Status.FECHADO)}";
             // This overload shows only the document given to the constructor, with no date filter
             // and no count limit.
-            sql += $" And documentos.CodEntidade ={idEntidacadastro} and documentos.CodTipoDocumento={EvsaLin.TipoDocumentoRentatix.GetByDescricao(Definicoes.Constante.TipoDocumentos.FACTURA).Codigo} and Documentos.Codigo = {codigo} ";
+            sql += $" And documentos.CodEntidade ={idEntidacadastro} and documentos.CodTipoDocumento={EvsaLin.TipoDocumentoRentatix.GetByDescricao(ObteTo.Definicoes.Constante.TipoDocumentos.FACTURA).Codigo} and Documentos.Codigo = {codigo} ";
             try
             {
                 DataTable dtfacturas = new DataTable();
@@ -286,8 +286,8 @@ namespace ObteTo.Pages.Documentos
             // counts every pending invoice of the customer.
             string sql = "SELECT Documentos.Codigo FROM documentos ";
             sql += " inner join entidades on documentos.CodEntidade=entidades.codigo ";
-            sql += $" where documentos.PorPagar>0.00 and CodModulo={Business.Motor.Modulo} and documentos.CodEstado= {EstadoRentatix.GetIdEstado(EvsaLin.EstadoRentatix.Status.Pendente)}";
-            sql += $" And documentos.CodEntidade ={idEntidacadastro} and documentos.CodTipoDocumento={EvsaLin.TipoDocumentoRentatix.GetByDescricao(Definicoes.Constante.TipoDocumentos.FACTURA).Codigo}";
+            sql += $" where documentos.PorPagar>0.00 and CodModulo={Business.Motor.Modulo} and documentos.CodEstado= {EstadoRentatix.GetIdEstado(EvsaLin.EstadoRentatix.Status.FECHADO)}";
+            sql += $" And documentos.CodEntidade ={idEntidacadastro} and documentos.CodTipoDocumento={EvsaLin.TipoDocumentoRentatix.GetByDescricao(ObteTo.Definicoes.Constante.TipoDocumentos.FACTURA).Codigo}";
             sql += " order by documentos.Codigo  ";
 
             try

@@ -32,8 +32,8 @@ namespace ObteTo.Pages.Documentos
                 // These items must match the type descriptions exactly, since the selection
                 // handlers resolve cmbTipo.Text through GetByDescricao. Index 0 makes invoice the
                 // default target.
-                cmbTipo.Items.Add(Definicoes.Constante.TipoDocumentos.FACTURA);
-                cmbTipo.Items.Add(Definicoes.Constante.TipoDocumentos.Factura_Recibo);
+                cmbTipo.Items.Add(ObteTo.Definicoes.Constante.TipoDocumentos.FACTURA);
+                cmbTipo.Items.Add(ObteTo.Definicoes.Constante.TipoDocumentos.Factura_Recibo);
                 cmbTipo.SelectedIndex = 0;
             }
             catch { }
@@ -64,7 +64,7 @@ namespace ObteTo.Pages.Documentos
             // Lists only documents that are not yet invoiced, belong to the current company, are a
             // proforma, quote or service order, have a due date still after now, and have a date
             // inside the picker range. Both pickers must hold a value here.
-            sql += " where Facturado = 0 and documentos.codempresa=" + Motor.Empresa.Codigo.ToString() + " AND (documentos.CodTipodocumento=" + TipoDocumentoRentatix.GetByDescricao(Definicoes.Constante.TipoDocumentos.PROFORMA).Codigo.ToString() + " or documentos.codtipodocumento=" + TipoDocumentoRentatix.GetByDescricao(Definicoes.Constante.TipoDocumentos.ORCAMENTO).Codigo.ToString() + " or documentos.codtipodocumento=" + TipoDocumentoRentatix.GetByDescricao(Definicoes.Constante.TipoDocumentos.ORDEMSERVICO).Codigo.ToString() + ") and documentos.datavencimento>'" + Motor.GetDataMysql(Motor.getDataActual()) + "' and documentos.data between '" + Motor.GetDataMysql((DateTime)dtInicio.SelectedDateTime) + "' and '" + Motor.GetDataMysql((DateTime)dtFim.SelectedDateTime) + "'";
+            sql += " where Facturado = 0 and documentos.codempresa=" + Motor.Empresa.Codigo.ToString() + " AND (documentos.CodTipodocumento=" + TipoDocumentoRentatix.GetByDescricao(ObteTo.Definicoes.Constante.TipoDocumentos.PROFORMA).Codigo.ToString() + " or documentos.codtipodocumento=" + TipoDocumentoRentatix.GetByDescricao(ObteTo.Definicoes.Constante.TipoDocumentos.ORCAMENTO).Codigo.ToString() + " or documentos.codtipodocumento=" + TipoDocumentoRentatix.GetByDescricao(ObteTo.Definicoes.Constante.TipoDocumentos.ORDEMSERVICO).Codigo.ToString() + ") and documentos.datavencimento>'" + Motor.GetDataMysql(Motor.getDataActual()) + "' and documentos.data between '" + Motor.GetDataMysql((DateTime)dtInicio.SelectedDateTime) + "' and '" + Motor.GetDataMysql((DateTime)dtFim.SelectedDateTime) + "'";
             sql += " order by documentos.codigo desc";
             try
             {

@@ -10,7 +10,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using EvsaLin;
 using Rentatix.Cache;
-using EvsaLin.SQL;
 using MahApps.Metro.Controls.Dialogs;
 using System.Data;
 using ObteTo.Report;
@@ -207,7 +206,7 @@ namespace ObteTo.Pages.Documentos
                     obj.Add(this.txtEntidade.Tag);
                     obj.Add(Motor.getDataActual());
                     obj.Add((DateTime)this.dtinicio.SelectedDateTime);
-                    obj.Add(EstadoRentatix.GetIdEstado(EstadoRentatix.Status.ACORDAR));
+                    obj.Add(EstadoRentatix.GetIdEstado(EstadoRentatix.Status.ABERTO));
                     obj.Add(Documento.Codigo);
 
 

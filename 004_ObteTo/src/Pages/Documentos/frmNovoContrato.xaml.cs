@@ -1,6 +1,5 @@
 using ObteTo.Business;
 using ObteTo.Definicoes;
-using ObteTo.Definicoes.objectos;
 using ObteTo.Pages.Dialogo;
 using ObteTo.Utilidades;
 using MahApps.Metro.Controls;

@@ -1,7 +1,6 @@
 using Rentatix.Cache;
 using EvsaLin;
 using ObteTo.Business;
-using ObteTo.Definicoes.Sistema;
 using ObteTo.Pages.Dialogo;
 using ObteTo.Report;
 using ObteTo.Utilidades;
@@ -395,7 +394,7 @@ namespace ObteTo.Pages.Documentos
                                             "\t\t\t                    inner join documentos on documentos.Codigo=stockentrada.CodDocumento   \r\n" +
                                             "\t\t\t                    where produtos.Servico=0 and  \r\n" +
                                             "\t\t\t                    stock.Codigo={0} and documentos.CodEstado= {1}\r\n" +
-                                            "\t\t\t                    and stockentrada.Actual!=0.00 ", v.StockEntrada.Stock.Codigo, EvsaLin.EstadoRentatix.GetIdEstado(EvsaLin.EstadoRentatix.Status.Registado));
+                                            "\t\t\t                    and stockentrada.Actual!=0.00 ", v.StockEntrada.Stock.Codigo, EvsaLin.EstadoRentatix.GetIdEstado(EvsaLin.EstadoRentatix.Status.FECHADO));
                 query += "  group by produtos.Codigo, stock.Codigo\r\n" +
                                             "\t\t\t                    order by produtos.Descricao asc  ";
                 var dtsql = (DataTable)Motor.Conexao.Select(query);

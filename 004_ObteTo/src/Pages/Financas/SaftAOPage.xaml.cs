@@ -1,13 +1,9 @@
 using EvsaLin;
 using EvsaLin.SaftAO;
 using ObteTo.Business;
-using ObteTo.Business.Motor;
-using ObteTo.Business.UserClass.Compras;
+using ObteTo.Business;
+using static ObteTo.Business.Motor;
 using ObteTo.Definicoes;
-using ObteTo.Definicoes.Entity;
-using ObteTo.Definicoes.Entity.Sistema;
-using ObteTo.Definicoes.Listas;
-using ObteTo.Definicoes.Superclasses;
 using ObteTo.Utilidades;
 using MahApps.Metro.Controls;
 using Microsoft.Reporting.WinForms;

@@ -5,7 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using ObteTo.Business;
 using static ObteTo.Business.Motor;
-using ObteTo.Definicoes.Constante;
+using static ObteTo.Definicoes.Constante;
 using ObteTo.Utilidades;
 using EvsaLin;
 using Comunicacao;

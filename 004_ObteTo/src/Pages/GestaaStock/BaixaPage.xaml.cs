@@ -77,7 +77,7 @@ namespace ObteTo.Pages.GestaaStock
 			                    inner join documentos on documentos.Codigo=stockentrada.CodDocumento   
 			                    where produtos.Servico=0 and  
 			                    stock.CodArmazem={0} and documentos.CodEstado= {1}
-			                    and stockentrada.Actual!=0.00 ", CodArmazem, EvsaLin.EstadoRentatix.GetIdEstado(EvsaLin.EstadoRentatix.Status.PorPagar));
+			                    and stockentrada.Actual!=0.00 ", CodArmazem, EvsaLin.EstadoRentatix.GetIdEstado(EvsaLin.EstadoRentatix.Status.FECHADO));
                 // One row per product and stock record, with the remaining quantity summed across
                 // its entries.
                 sql += @"  group by produtos.Codigo, stock.Codigo
@@ -240,9 +240,9 @@ namespace ObteTo.Pages.GestaaStock
                             "inner join documentos on documentos.Codigo= stocksaida.CodDocumento\r\n                            join stocksaidaentrada on stocksaidaentrada.CodStockSaida = stocksaida.Codigo\r\n                            inner join stockentrada on stockentrada.Codigo= stocksaidaentrada.CodStockEntrada "
                         + "inner join stock on stock.Codigo = stockentrada.CodStock\r\n                            inner join produtounidade on stocksaida.CodProdutoUnidade = produtounidade.Codigo\r\n                            inner join produtos on produtos.Codigo = produtounidade.CodProduto "
                         + "inner join armazem on armazem.Codigo=stock.CodArmazem\r\n                            where documentos.CodEstado={0}  and documentos.CodModulo={1} and Documentos.CodEmpresa = {2}\r\n                            and documentos.CodTipoDocumento={3}  group by stocksaidaentrada.CodStockSaida  order by stocksaida.Codigo desc;",
-                            EvsaLin.EstadoRentatix.GetIdEstado(EvsaLin.EstadoRentatix.Status.PorLancar),
+                            EvsaLin.EstadoRentatix.GetIdEstado(EvsaLin.EstadoRentatix.Status.ABERTO),
                             Business.Motor.Modulo, Business.Motor.Empresa.Codigo,
-                            EvsaLin.TipoDocumentoRentatix.GetByDescricao(Definicoes.Constante.TipoDocumentos.BAIXA).Codigo);
+                            EvsaLin.TipoDocumentoRentatix.GetByDescricao(ObteTo.Definicoes.Constante.TipoDocumentos.BAIXA).Codigo);
                 res = (DataTable)Business.Motor.Conexao.Select(sql);
 
                 if (res.Rows.Count > 0)

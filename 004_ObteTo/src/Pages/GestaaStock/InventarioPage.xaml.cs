@@ -1,8 +1,7 @@
 using EvsaLin;
 using ObteTo.Business;
 using static ObteTo.Business.Motor;
-using ObteTo.Definicoes.Constante;
-using ObteTo.Evento;
+using static ObteTo.Definicoes.Constante;
 using ObteTo.Pages.Dialogo;
 using ObteTo.Report;
 using ObteTo.Utilidades;
@@ -142,7 +141,7 @@ namespace ObteTo.Pages.GestaaStock
                     string select = string.Format(" SELECT documentos.Descricao FROM stocksaida \r\n                    inner join documentos on documentos.Codigo=stocksaida.CodDocumento \r\n                    " +
                         "join produtounidade on produtounidade.Codigo = stocksaida.CodProdutoUnidade\r\n                    " +
                         "join stock on stock.CodProduto = produtounidade.CodProduto\r\n                   where " +
-                        "stock.CodArmazem={0} and documentos.CodEstado= {1} and documentos.CodModulo={2}  and  stock.status = 1\r\n                     group by documentos.Descricao ", Conversor.GetNumero(CodArmazem), EstadoRentatix.GetIdEstado(EstadoRentatix.Status.aberta), Motor.Modulo);
+                        "stock.CodArmazem={0} and documentos.CodEstado= {1} and documentos.CodModulo={2}  and  stock.status = 1\r\n                     group by documentos.Descricao ", Conversor.GetNumero(CodArmazem), EstadoRentatix.GetIdEstado(EstadoRentatix.Status.ABERTO), Motor.Modulo);
 
                     dt = (DataTable)Conexao.Select(select);
 

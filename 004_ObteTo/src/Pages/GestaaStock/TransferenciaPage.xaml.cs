@@ -3,6 +3,7 @@ using ObteTo.Definicoes;
 using ObteTo.Pages.Dialogo;
 using ObteTo.Report;
 using ObteTo.Utilidades;
+using Comunicacao;
 using System;
 using System.Data;
 using System.Linq;
@@ -113,7 +114,7 @@ namespace ObteTo.Pages.GestaaStock
 					inner join documentos on documentos.Codigo = stockentrada.CodDocumento
 					where produtos.Servico=0 and 
 
-                    stock.CodArmazem={IDarmazenOrigem} and documentos.CodEstado= {EstadoRentatix.GetIdEstado(EstadoRentatix.Status.Fechado)}
+                    stock.CodArmazem={IDarmazenOrigem} and documentos.CodEstado= {EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO)}
                     and stockentrada.Actual!=0.00  group by produtos.Codigo,stockentrada.Qtdade 
 					order by produtos.Descricao asc ;";
             DADOSPRODUTOSDESTINO = (DataTable)Conexao.Select(SQL);
@@ -355,7 +356,7 @@ namespace ObteTo.Pages.GestaaStock
                      inner join produtos on produtos.Codigo= produtounidade.CodProduto  
                      left join armazem on armazem.Codigo= transferenciaprodutoarmazem.CodArmazemOrigem  
                      left join armazem as destino on destino.Codigo = transferenciaprodutoarmazem.CodArmazemDestino  
-                     where documentos.CodEstado={EstadoRentatix.GetIdEstado(EstadoRentatix.Status.Aberto)} and documentos.CodModulo={Motor.Modulo}  and documentos.CodEmpresa = {Motor.Empresa.Codigo} 
+                     where documentos.CodEstado={EstadoRentatix.GetIdEstado(EstadoRentatix.Status.ABERTO)} and documentos.CodModulo={Motor.Modulo}  and documentos.CodEmpresa = {Motor.Empresa.Codigo} 
                      and documentos.CodTipoDocumento={TipoDocumentoRentatix.GetByDescricao(TipoDocumentos.Transferencia).Codigo} order by transferenciaprodutoarmazem.Codigo desc ";
 
 

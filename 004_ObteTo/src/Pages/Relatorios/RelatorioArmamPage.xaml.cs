@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Media;
-using static ObteTo.Business.Motor.Conexao;
 using Motor = ObteTo.Business.Motor;
 
 namespace ObteTo.Pages.Relatorios
@@ -60,7 +59,7 @@ namespace ObteTo.Pages.Relatorios
                     valuesArr.Rows.Add("0", "TODAS");
                     var valuesArr2 = new DataTable();
                     query = "SELECT Codigo as id, Descricao FROM familias order by Codigo asc";
-                    valuesArr2 = (DataTable)Select(query);
+                    valuesArr2 = (DataTable)Motor.Conexao.Select(query);
                     // Rows are appended after "TODAS" by position through LoadDataRow, so the
                     // SELECT column order must stay id, Descricao. The table has no primary key,
                     // so every row is added. An empty result leaves only "TODAS".
@@ -86,7 +85,7 @@ namespace ObteTo.Pages.Relatorios
                     // warehouses".
                     valuesArr.Rows.Add("0", "TODAS");
                     var valuesArr2 = new DataTable();
-                    valuesArr2 = (DataTable)Select(query);
+                    valuesArr2 = (DataTable)Motor.Conexao.Select(query);
                     valuesArr2.AsEnumerable().CopyToDataTable(valuesArr, LoadOption.OverwriteChanges);
                     CmbarmazemInventarioMercado.ItemsSource = valuesArr.DefaultView;
                     CmbarmazemInventarioMercado.DisplayMemberPath = "Descricao";
@@ -103,7 +102,7 @@ namespace ObteTo.Pages.Relatorios
                     valuesArr.Rows.Add("0", "TODAS");
                     var valuesArr2 = new DataTable();
                     query = "SELECT Codigo as id, Descricao FROM familias order by Codigo asc";
-                    valuesArr2 = (DataTable)Select(query);
+                    valuesArr2 = (DataTable)Motor.Conexao.Select(query);
                     valuesArr2.AsEnumerable().CopyToDataTable(valuesArr, LoadOption.OverwriteChanges);
                     CboFamiliaInventario.ItemsSource = valuesArr.DefaultView;
                     CboFamiliaInventario.DisplayMemberPath = "Descricao";
@@ -121,7 +120,7 @@ namespace ObteTo.Pages.Relatorios
                     valuesArr.Columns.Add("Descricao", typeof(string));
                     valuesArr.Rows.Add("0", "TODAS");
                     var valuesArr2 = new DataTable();
-                    valuesArr2 = (DataTable)Select(query);
+                    valuesArr2 = (DataTable)Motor.Conexao.Select(query);
                     valuesArr2.AsEnumerable().CopyToDataTable(valuesArr, LoadOption.OverwriteChanges);
                     CmbarmazemInventario.ItemsSource = valuesArr.DefaultView;
                     CmbarmazemInventario.DisplayMemberPath = "Descricao";
@@ -138,7 +137,7 @@ namespace ObteTo.Pages.Relatorios
                     valuesArr.Rows.Add("0", "TODAS");
                     var valuesArr2 = new DataTable();
                     query = "SELECT Codigo as id, Descricao FROM familias ";
-                    valuesArr2 = (DataTable)Select(query);
+                    valuesArr2 = (DataTable)Motor.Conexao.Select(query);
                     valuesArr2.AsEnumerable().CopyToDataTable(valuesArr, LoadOption.OverwriteChanges);
                     CboFamiliaContrlo.ItemsSource = valuesArr.DefaultView;
                     CboFamiliaContrlo.DisplayMemberPath = "Descricao";
@@ -155,7 +154,7 @@ namespace ObteTo.Pages.Relatorios
                     valuesArr.Columns.Add("Descricao", typeof(string));
                     valuesArr.Rows.Add("0", "TODAS");
                     var valuesArr2 = new DataTable();
-                    valuesArr2 = (DataTable)Select(query);
+                    valuesArr2 = (DataTable)Motor.Conexao.Select(query);
                     valuesArr2.AsEnumerable().CopyToDataTable(valuesArr, LoadOption.OverwriteChanges);
                     CmbarmazemControlo.ItemsSource = valuesArr.DefaultView;
                     CmbarmazemControlo.DisplayMemberPath = "Descricao";
@@ -172,7 +171,7 @@ namespace ObteTo.Pages.Relatorios
                     valuesArr.Rows.Add("0", "TODAS");
                     var valuesArr2 = new DataTable();
                     query = "SELECT Codigo as id, Descricao FROM familias order by Codigo asc";
-                    valuesArr2 = (DataTable)Select(query);
+                    valuesArr2 = (DataTable)Motor.Conexao.Select(query);
                     valuesArr2.AsEnumerable().CopyToDataTable(valuesArr, LoadOption.OverwriteChanges);
                     CboFamiliaPreco.ItemsSource = valuesArr.DefaultView;
                     CboFamiliaPreco.DisplayMemberPath = "Descricao";
@@ -189,7 +188,7 @@ namespace ObteTo.Pages.Relatorios
                     valuesArr.Columns.Add("Descricao", typeof(string));
                     valuesArr.Rows.Add("0", "TODAS");
                     var valuesArr2 = new DataTable();
-                    valuesArr2 = (DataTable)Select(query);
+                    valuesArr2 = (DataTable)Motor.Conexao.Select(query);
                     valuesArr2.AsEnumerable().CopyToDataTable(valuesArr, LoadOption.OverwriteChanges);
                     CmbarmazemPreco.ItemsSource = valuesArr.DefaultView;
                     CmbarmazemPreco.DisplayMemberPath = "Descricao";
@@ -281,14 +280,14 @@ namespace ObteTo.Pages.Relatorios
                         group by stock.CodProduto
                         order by produtos.Descricao
                  ",
-                     EvsaLin.EstadoRentatix.GetIdEstado(EvsaLin.EstadoRentatix.Status.Fechado),
+                     EvsaLin.EstadoRentatix.GetIdEstado(EvsaLin.EstadoRentatix.Status.FECHADO),
                      cmbArmazem,
                       Motor.Empresa.Codigo,
                       cmbFamilia);
                 // If the grid does not exist, the report stops before querying. Titulo and Filtros
                 // have already changed by then.
                 if (gradeArmazem == null) return;
-                var dt = (DataTable)Select(query);
+                var dt = (DataTable)Motor.Conexao.Select(query);
                 // Products whose summed stock is zero or negative are dropped. ToTable copies only
                 // the visible rows into a new table, so the grid and the exports both see the
                 // filtered set.
@@ -344,12 +343,12 @@ namespace ObteTo.Pages.Relatorios
                         group by produtos.Codigo
                         order by produtos.Descricao
                  ",
-                     EvsaLin.EstadoRentatix.GetIdEstado(EvsaLin.EstadoRentatix.Status.Fechado),
+                     EvsaLin.EstadoRentatix.GetIdEstado(EvsaLin.EstadoRentatix.Status.FECHADO),
                      cmbArmazem,
                       Motor.Empresa.Codigo,
                       cmbFamilia);
                 if (gradeArmazem == null) return;
-                var dt = (DataTable)Select(query);
+                var dt = (DataTable)Motor.Conexao.Select(query);
 
                 gradeArmazem.ItemsSource = null;
                 gradeArmazem.Columns.Clear();
@@ -390,12 +389,12 @@ namespace ObteTo.Pages.Relatorios
                         group by produtos.Codigo
                         order by produtos.Descricao
                  ",
-                     EvsaLin.EstadoRentatix.GetIdEstado(EvsaLin.EstadoRentatix.Status.Fechado),
+                     EvsaLin.EstadoRentatix.GetIdEstado(EvsaLin.EstadoRentatix.Status.FECHADO),
                      cmbArmazem,
                       Motor.Empresa.Codigo,
                       cmbFamilia);
                 if (gradeArmazem == null) return;
-                var dt = (DataTable)Select(query);
+                var dt = (DataTable)Motor.Conexao.Select(query);
 
                 gradeArmazem.ItemsSource = null;
                 gradeArmazem.Columns.Clear();
@@ -438,7 +437,7 @@ namespace ObteTo.Pages.Relatorios
                                     cmbArmazem,
                                     cmbFamilia);
                 if (gradeArmazem == null) return;
-                var dt = (DataTable)Select(query);
+                var dt = (DataTable)Motor.Conexao.Select(query);
 
                 gradeArmazem.ItemsSource = null;
                 gradeArmazem.Columns.Clear();

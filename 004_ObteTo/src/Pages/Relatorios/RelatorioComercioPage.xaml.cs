@@ -11,7 +11,6 @@ using ObteTo.Pages.Dialogo;
 using ObteTo.Business;
 using ObteTo.Database;
 using ObteTo.Definicoes;
-using ObteTo.Classes;
 using ObteTo.Utilidades;
 
 namespace ObteTo.Pages.Relatorios
@@ -172,7 +171,7 @@ namespace ObteTo.Pages.Relatorios
 
                 //recolha dos documentos
                 querylistaginas = String.Format(querylistaginas,
-                EstadoRentatix.GetIdEstado(EstadoRentatix.Status.Activo),
+                EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO),
                 ObteTo.Business.Motor.GetCodigoPelaDescricao(ObteTo.Definicoes.Constante.Tabela.TipoDocumento, ObteTo.Definicoes.Constante.TipoDocumentos.FACTURA),//A
                 ObteTo.Business.Motor.GetCodigoPelaDescricao(ObteTo.Definicoes.Constante.Tabela.TipoDocumento, ObteTo.Definicoes.Constante.TipoDocumentos.Factura_Recibo),//A
                 Motor.Empresa.Codigo,
@@ -296,7 +295,7 @@ namespace ObteTo.Pages.Relatorios
 
                 //recolha dos documentos
                 querylistaginas = String.Format(querylistaginas,
-                EstadoRentatix.GetIdEstado(EstadoRentatix.Status.Activo),
+                EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO),
                 ObteTo.Business.Motor.GetCodigoPelaDescricao(ObteTo.Definicoes.Constante.Tabela.TipoDocumento, ObteTo.Definicoes.Constante.TipoDocumentos.FACTURA),//A
                 ObteTo.Business.Motor.GetCodigoPelaDescricao(ObteTo.Definicoes.Constante.Tabela.TipoDocumento, ObteTo.Definicoes.Constante.TipoDocumentos.Factura_Recibo),//A
                 Motor.Empresa.Codigo,
@@ -395,7 +394,7 @@ string querylistaginas = @"
 
                 //recolha dos documentos
                 querylistaginas = String.Format(querylistaginas,
-                EstadoRentatix.GetIdEstado(EstadoRentatix.Status.Activo),
+                EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO),
                 ObteTo.Business.Motor.GetCodigoPelaDescricao(ObteTo.Definicoes.Constante.Tabela.TipoDocumento, ObteTo.Definicoes.Constante.TipoDocumentos.FACTURA),//A
                 ObteTo.Business.Motor.GetCodigoPelaDescricao(ObteTo.Definicoes.Constante.Tabela.TipoDocumento, ObteTo.Definicoes.Constante.TipoDocumentos.Factura_Recibo),//A
                 Motor.Empresa.Codigo,
@@ -491,7 +490,7 @@ string querylistaginas = @"
 
                 //recolha dos documentos
                 querylistaginas = String.Format(querylistaginas,
-                EstadoRentatix.GetIdEstado(EstadoRentatix.Status.Activo),
+                EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO),
                 ObteTo.Business.Motor.GetCodigoPelaDescricao(ObteTo.Definicoes.Constante.Tabela.TipoDocumento, ObteTo.Definicoes.Constante.TipoDocumentos.FACTURA),//A
                 ObteTo.Business.Motor.GetCodigoPelaDescricao(ObteTo.Definicoes.Constante.Tabela.TipoDocumento, ObteTo.Definicoes.Constante.TipoDocumentos.Factura_Recibo),//A
                 Motor.Empresa.Codigo,
@@ -606,7 +605,7 @@ string querylistaginas = @"
                                 condtprocuto,
                                 condtfuncionario,
 
-                                EstadoRentatix.GetIdEstado(EstadoRentatix.Status.Activo),
+                                EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO),
                      Conversor.GetDataTimeMysqlStartAnd(dtInicioLucro.SelectedDate.Value, true),
                     Conversor.GetDataTimeMysqlStartAnd(dtFimLucro.SelectedDate.Value, false)
                                 );
@@ -804,7 +803,7 @@ string querylistaginas = @"
 
                 //recolha dos documentos
                 querylistaginas = String.Format(querylistaginas,
-                                EstadoRentatix.GetIdEstado(EstadoRentatix.Status.Activo),
+                                EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO),
                                 ObteTo.Business.Motor.GetCodigoPelaDescricao(ObteTo.Definicoes.Constante.Tabela.TipoDocumento, ObteTo.Definicoes.Constante.TipoDocumentos.FACTURA),//A
                                 ObteTo.Business.Motor.GetCodigoPelaDescricao(ObteTo.Definicoes.Constante.Tabela.TipoDocumento, ObteTo.Definicoes.Constante.TipoDocumentos.Factura_Recibo),//A
                                 txtCliente.Tag,
@@ -967,7 +966,7 @@ string querylistaginas = @"
 
                 //recolha dos documentos
                 querylistaginas = String.Format(querylistaginas,
-                                EstadoRentatix.GetIdEstado(EstadoRentatix.Status.Activo),
+                                EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO),
                                 ObteTo.Business.Motor.GetCodigoPelaDescricao(ObteTo.Definicoes.Constante.Tabela.TipoDocumento, ObteTo.Definicoes.Constante.TipoDocumentos.FACTURA),//A
                                 ObteTo.Business.Motor.GetCodigoPelaDescricao(ObteTo.Definicoes.Constante.Tabela.TipoDocumento, ObteTo.Definicoes.Constante.TipoDocumentos.Factura_Recibo),//A
                                 Motor.Empresa.Codigo,

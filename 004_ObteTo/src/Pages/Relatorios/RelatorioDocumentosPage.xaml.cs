@@ -137,7 +137,7 @@ namespace ObteTo.Pages.Relatorios
            inner join entidades on entidades.Codigo=funcionarios.CodEntidade
 		   inner join permicoes on permicoes.Codigo=usuarios.CodPerfil
            where documentos.CodModulo={Motor.Modulo} and tipodocumento.Financeiro='CREDITO' and documentos.CodEmpresa = {Motor.Empresa.Codigo}
-           and documentos.CodEstado={EstadoRentatix.GetIdEstado(EstadoRentatix.Status.Fechada)} 
+           and documentos.CodEstado={EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO)} 
            and documentos.PorPagar = documentos.Total
                     {contaFluxoCaixa}
            and tipodocumento.descricao != '{Constante.TipoDocumentos.RECIBO}' 
@@ -180,7 +180,7 @@ namespace ObteTo.Pages.Relatorios
            inner join entidades on entidades.Codigo=funcionarios.CodEntidade
            inner join permicoes on permicoes.Codigo=usuarios.CodPerfil
            where documentos.CodModulo={Motor.Modulo} and documentos.CodEmpresa = {Motor.Empresa.Codigo}
-           and tipodocumento.Financeiro='CREDITO'  and documentos.PorPagar < documentos.Total and tipodocumento.descricao != '{Constante.TipoDocumentos.RECIBO}' and documentos.CodEstado = {EstadoRentatix.GetIdEstado(EstadoRentatix.Status.Fechada)}
+           and tipodocumento.Financeiro='CREDITO'  and documentos.PorPagar < documentos.Total and tipodocumento.descricao != '{Constante.TipoDocumentos.RECIBO}' and documentos.CodEstado = {EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO)}
            and documentos.Data between '{Conversor.GetDataTimeMysqlStartAnd(dtInicioComPagamento.SelectedDate.Value, true)}' and '{Conversor.GetDataTimeMysqlStartAnd(dtFimComPagamento.SelectedDate.Value, false)}'
                     {contaFluxoCaixa}
                 group by documentos.Codigo

@@ -116,7 +116,7 @@ namespace ObteTo.Pages.Relatorios
                         join produtos on produtos.Codigo = produtounidade.CodProduto 
                         where documentos.CodModulo={Motor.Modulo} 
                         and documentos.Codempresa = {Motor.Empresa.Codigo}
-                        and documentos.CodEstado={GetIdEstado(Status.AtivoSQL)}
+                        and documentos.CodEstado={GetIdEstado(Status.FECHADO)}
                         and tipodocumento.Financeiro='CREDITO'
                         and documentos.Data between '{Conversor.GetDataTimeMysqlStartAnd(dtInicioIva.SelectedDate.Value)}' and '{Conversor.GetDataTimeMysqlStartAnd(dtFimIva.SelectedDate.Value, false)}'
                         group by documentos.Codigo, documentos.Numdocumento
@@ -160,7 +160,7 @@ namespace ObteTo.Pages.Relatorios
                     where tipodocumento.Financeiro='CREDITO' 
                     and documentos.CodModulo={Motor.Modulo} 
                     and documentos.Codempresa = {Motor.Empresa.Codigo}
-                    and documentos.CodEstado={GetIdEstado(Status.AtivoSQL)}
+                    and documentos.CodEstado={GetIdEstado(Status.FECHADO)}
                     and documentos.Data between '{Conversor.GetDataTimeMysqlStartAnd(dtInicioRetencao.SelectedDate.Value)}' and '{Conversor.GetDataTimeMysqlStartAnd(dtFimRetencao.SelectedDate.Value, false)}'
                     group by documentos.Codigo
                     order by documentos.numdocumento  
@@ -196,7 +196,7 @@ namespace ObteTo.Pages.Relatorios
                     join stocksaida on stocksaida.CodDocumento = documentos.Codigo
                     where tipodocumento.Financeiro='CREDITO' 
                     and documentos.CodModulo={Motor.Modulo} 
-                    and documentos.CodEstado={GetIdEstado(Status.AtivoSQL)}
+                    and documentos.CodEstado={GetIdEstado(Status.FECHADO)}
                     and documentos.Codempresa = {Motor.Empresa.Codigo}
                     and documentos.Data between '{Conversor.GetDataTimeMysqlStartAnd(dtInicioSelo.SelectedDate.Value)}' and '{Conversor.GetDataTimeMysqlStartAnd(dtFimSelo.SelectedDate.Value, false)}'
                     group by documentos.Codigo

@@ -263,7 +263,7 @@ namespace ObteTo.Pages.Relatorios
                         GROUP BY stocksaidaentrada.CodStockSaida,stock.CodProduto HAVING(SUM(stocksaida.Qtdade)) >  {txtNumNaoMovimentado.Value}
                         )) 
                         and stockentrada.Actual > 0  and  stock.status = 1 
-                        and  documentos.CodEstado={GetIdEstado(EvsaLin.EstadoRentatix.Status.Activo)}
+                        and  documentos.CodEstado={GetIdEstado(EvsaLin.EstadoRentatix.Status.FECHADO)}
                         and stock.CodArmazem = {CmbarmazemNaoMovimentado.SelectedValue} GROUP BY stocksaidaentrada.CodStockSaida,stock.CodProduto limit {txtNumNaoMovimentado.Value}
                  ");
                 var dt = (DataTable)Conexao.Select(sql);
@@ -291,7 +291,7 @@ namespace ObteTo.Pages.Relatorios
                         inner join familias on produtos.CodFamilia = familias.Codigo
                         inner join documentos on documentos.Codigo = stockentrada.CodDocumento
                         inner join stock on stock.Codigo = stockentrada.CodStock
-                        where documentos.CodEstado={GetIdEstado(EvsaLin.EstadoRentatix.Status.Activo)} 
+                        where documentos.CodEstado={GetIdEstado(EvsaLin.EstadoRentatix.Status.FECHADO)} 
                         and stock.CodArmazem={CmbarmazemApoio.SelectedValue}  and  stock.status = 1 
                         and documentos.Codempresa = {Empresa.Codigo}
                         group by stock.CodProduto
@@ -504,7 +504,7 @@ namespace ObteTo.Pages.Relatorios
                              join documentos on documentos.Codigo = stocksaida.CodDocumento 
                              join tipodocumento on tipodocumento.Codigo = documentos.CodTipoDocumento
                              where tipodocumento.Financeiro = 'CREDITO' 
-                             and documentos.CodEstado={GetIdEstado(EvsaLin.EstadoRentatix.Status.Activo)}
+                             and documentos.CodEstado={GetIdEstado(EvsaLin.EstadoRentatix.Status.FECHADO)}
                              and documentos.CodModulo={Motor.Modulo} 
                              and documentos.Codempresa = {Empresa.Codigo}
                              and documentos.Data between '{Conversor.GetDataTimeMysqlStartAnd(dtInicioAbc.SelectedDate.Value, true)}' and '{Conversor.GetDataTimeMysqlStartAnd(dtFimAbc.SelectedDate.Value, false)}'
@@ -580,7 +580,7 @@ namespace ObteTo.Pages.Relatorios
 			                        join stock on stock.CodProduto = produtos.Codigo
 			                        inner join stockentrada on stockentrada.CodProdutoUnidade=produtounidade.Codigo    
 			                        inner join documentos on documentos.Codigo=stockentrada.CodDocumento   
-			                        where produtos.Servico=0 {familia} and documentos.CodEstado= {GetIdEstado(EvsaLin.EstadoRentatix.Status.Activo)}
+			                        where produtos.Servico=0 {familia} and documentos.CodEstado= {GetIdEstado(EvsaLin.EstadoRentatix.Status.FECHADO)}
                                     and documentos.Codempresa = {Empresa.Codigo}  and  stock.status = 1
 			                        and stock.Qtdade!=0.00 
                                     and stock.CodArmazem={Cmbarmazem.SelectedValue}  ");

@@ -1,5 +1,6 @@
-using ObteTo.Business.Motor;
-using ObteTo.Definicoes.Constante;
+using ObteTo.Business;
+using static ObteTo.Business.Motor;
+using static ObteTo.Definicoes.Constante;
 using ObteTo.Inicio;
 using ObteTo.Pages.Dialogo;
 using ObteTo.Report;
@@ -269,7 +270,7 @@ namespace ObteTo.Pages.Turno
                  and tipodocumento.Descricao!='{2}'
                  and documentos.Total>0.00
                  group by documentos.Codigo order by tipodocumento.Descricao
-                    ", Motor.CodigoTurnoAberto, EstadoRentatix.GetIdEstado(EstadoRentatix.Status.Confirmado), TipoDocumentos.NOTA_DE_PAGAMENTO);
+                    ", Motor.CodigoTurnoAberto, EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO), TipoDocumentos.NOTA_DE_PAGAMENTO);
 
                 DataTable dt = (DataTable)Motor.Conexao.Select(sql);
 
@@ -444,7 +445,7 @@ namespace ObteTo.Pages.Turno
                              and tipodocumento.Descricao!='{4}'
                              and tipodocumento.Descricao!='{5}' 
                              and tipodocumento.Financeiro!='ISENTO'
-                             order by documentos.Codigo desc ", Motor.CodigoTurnoAberto, EstadoRentatix.GetIdEstado(EstadoRentatix.Status.Confirmado), TipoDocumentos.COMPRA, TipoDocumentos.NOTA_DE_CREDITO,
+                             order by documentos.Codigo desc ", Motor.CodigoTurnoAberto, EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO), TipoDocumentos.COMPRA, TipoDocumentos.NOTA_DE_CREDITO,
                                                                 TipoDocumentos.FACTURA, TipoDocumentos.TRANSFERENCIADEVALOR);
 
                 DataTable dt = (DataTable)Motor.Conexao.Select(sql);
@@ -516,7 +517,7 @@ namespace ObteTo.Pages.Turno
                             and documentos.CodEstado={1}
                             group by stock.CodProduto,stock.CodArmazem
                             order by sum(stocksaida.qtdade) DESC
-                                        ", Motor.CodigoTurnoAberto, EstadoRentatix.GetIdEstado(EstadoRentatix.Status.Confirmado));
+                                        ", Motor.CodigoTurnoAberto, EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO));
 
                 DataTable dt = (DataTable)Motor.Conexao.Select(sql);
 

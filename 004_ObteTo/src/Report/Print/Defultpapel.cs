@@ -5,7 +5,11 @@ namespace ObteTo.Report.Print
      ESCOLHA,
      A4, 
      TICKETNORMAL,
-     TICKETPEQUENA
+     TICKETPEQUENA,
+     /// <summary>
+     /// O papel que o utilizador escolhe na janela de impressão, como ESCOLHA.
+     /// </summary>
+     PDF = ESCOLHA
     
     }
 }

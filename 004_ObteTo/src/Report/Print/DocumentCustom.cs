@@ -1,6 +1,6 @@
 using EvsaLin;
 using ObteTo.Business;
-using ObteTo.Definicoes.Constante;
+using static ObteTo.Definicoes.Constante;
 using ObteTo.Utilidades;
 using System;
 using System.Data;

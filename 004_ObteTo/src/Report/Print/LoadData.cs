@@ -1,7 +1,8 @@
 using Rentatix.Cache;
 using EvsaLin;
 using EvsaLin.Financeiro;
-using ObteTo.Business.Motor;
+using ObteTo.Business;
+using static ObteTo.Business.Motor;
 using ObteTo.Definicoes;
 using ObteTo.Report.CacheDatas.Documento;
 using ObteTo.Report.CacheDatas.Guiaremessa;
@@ -417,7 +418,7 @@ where ordens_servicos.CodDocumento = " + IdDocumento + @"
                              and tipodocumento.Descricao!='{4}'
                              and tipodocumento.Descricao!='{5}' 
                              and tipodocumento.Financeiro!='ISENTO'
-                             order by documentos.Codigo desc ", IdDocumento, EstadoRentatix.GetIdEstado(EstadoRentatix.Status.Concluido), Constante.TipoDocumentos.COMPRA, Constante.TipoDocumentos.NOTA_DE_CREDITO, Constante.TipoDocumentos.FACTURA, Constante.TipoDocumentos.TRANSFERENCIADEVALOR);
+                             order by documentos.Codigo desc ", IdDocumento, EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO), Constante.TipoDocumentos.COMPRA, Constante.TipoDocumentos.NOTA_DE_CREDITO, Constante.TipoDocumentos.FACTURA, Constante.TipoDocumentos.TRANSFERENCIADEVALOR);
             DataTable Dados = (DataTable)Conexao.Select(query);
             Pagamento = (from DataRow dts in Dados.AsEnumerable()
                          select new Cachepagamento
@@ -467,7 +468,7 @@ cliente.Contribuinte as ContribuenteEntidade, empresas.nif as ContribuenteEmpres
                  and tipodocumento.Descricao!='{2}'
                  and documentos.Total>0.00
                  group by documentos.Codigo order by tipodocumento.Descricao
-                    ", IdDocumento, EstadoRentatix.GetIdEstado(EstadoRentatix.Status.Concluido), Constante.TipoDocumentos.NOTA_DE_PAGAMENTO);
+                    ", IdDocumento, EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO), Constante.TipoDocumentos.NOTA_DE_PAGAMENTO);
             try
             {
 
@@ -544,7 +545,7 @@ cliente.Contribuinte as ContribuenteEntidade, empresas.nif as ContribuenteEmpres
                             and documentos.CodEstado={1} 
                             group by stock.CodProduto,stock.CodArmazem 
                             order by sum(stocksaida.qtdade) DESC 
-                                        ", IdDocumento, EstadoRentatix.GetIdEstado(EstadoRentatix.Status.Concluido));
+                                        ", IdDocumento, EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO));
 
             DataTable Dados = (DataTable)Conexao.Select(query);
             Produto = (from DataRow dts in Dados.AsEnumerable()
@@ -1135,7 +1136,7 @@ where transferenciavalor.CodDocumento=" + IdDocumento + @"
                                quantidade = double.Parse((dts[1]).ToString()).ToString(),
                                obspedido = dts[2].ToString(),
                                Mesa = dts[3].ToString(),
-                               Operador = Empresa.UtilizadorNome,
+                               Operador = UtilizadorNome,
                                Data = DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss"),
                                NumeroPedido = Idmovvenda
                            }).ToList();

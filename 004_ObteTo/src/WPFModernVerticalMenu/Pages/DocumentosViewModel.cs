@@ -55,7 +55,7 @@ namespace WPFModernVerticalMenu.Pages
                 // CREDITO filter is commented out. Bars run from the smallest total to the
                 // largest.
                 string sql = $@"select sum(documentos.Total) Total, tipodocumento.Descricao  from documentos 
-    join tipodocumento on tipodocumento.Codigo=documentos.CodTipoDocumento where documentos.CodEstado = {EstadoRentatix.GetIdEstado(EstadoRentatix.Status.ACTIVO)}
+    join tipodocumento on tipodocumento.Codigo=documentos.CodTipoDocumento where documentos.CodEstado = {EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO)}
  -- AND tipodocumento.Financeiro like 'CREDITO' 
 and documentos.Data between '{Motor.GetDataMysql(inicio)}' and '{Motor.GetDataMysql(fim)}' AND documentos.CodModulo = {Motor.Modulo} and documentos.CodEmpresa = {Motor.Empresa.Codigo} 
     group by tipodocumento.Descricao order by Total";
@@ -78,7 +78,7 @@ and documentos.Data between '{Motor.GetDataMysql(inicio)}' and '{Motor.GetDataMy
             try
             {
                 string sql = $@"select sum(documentos.Total) Total, tipodocumento.Descricao  from documentos 
-        join tipodocumento on tipodocumento.Codigo=documentos.CodTipoDocumento where documentos.CodEstado = {EstadoRentatix.GetIdEstado(EstadoRentatix.Status.ACTIVO)} 
+        join tipodocumento on tipodocumento.Codigo=documentos.CodTipoDocumento where documentos.CodEstado = {EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO)} 
             -- AND  tipodocumento.Financeiro like 'CREDITO'
         and documentos.Data between '{Motor.GetDataMysql(dataInicio)}' and '{Motor.GetDataMysql(dataFim)}' AND documentos.CodModulo = {Motor.Modulo} and documentos.CodEmpresa = {Motor.Empresa.Codigo} 
         group by tipodocumento.Descricao order by Total";

@@ -1,6 +1,6 @@
 using EvsaLin;
 using ObteTo.Business;
-using ObteTo.Definicoes.Constante;
+using static ObteTo.Definicoes.Constante;
 using ObteTo.Utilidades;
 using LiveCharts;
 using LiveCharts.Wpf;
@@ -95,7 +95,7 @@ namespace WPFModernVerticalMenu.Pages
                 if(tipodocumento.Financeiro = 'DEBITO', sum(documentos.Total), 0) as DEBITO
                 FROM documentos 
                 JOIN tipodocumento ON tipodocumento.Codigo = documentos.CodTipoDocumento
-                WHERE documentos.CodEstado = {EstadoRentatix.GetIdEstado(EstadoRentatix.Status.ACTIVO)}
+                WHERE documentos.CodEstado = {EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO)}
                 and (documentos.CodTipoDocumento <> {TipoDocumentoRentatix.GetByDescricao(TipoDocumentos.NOTA_DE_CREDITO).Codigo}
                 or documentos.CodTipoDocumento = {TipoDocumentoRentatix.GetByDescricao(TipoDocumentos.COMPRA).Codigo}
                 or documentos.CodTipoDocumento = {TipoDocumentoRentatix.GetByDescricao(TipoDocumentos.Factura_Recibo).Codigo}
@@ -196,7 +196,7 @@ namespace WPFModernVerticalMenu.Pages
                 string sql = $@"SELECT Count(documentos.Codigo) as total
         FROM documentos 
         JOIN tipodocumento ON tipodocumento.Codigo = documentos.CodTipoDocumento
-        WHERE documentos.CodEstado = {EstadoRentatix.GetIdEstado(EstadoRentatix.Status.ACTIVO)}
+        WHERE documentos.CodEstado = {EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO)}
         AND (documentos.CodTipoDocumento = {TipoDocumentoRentatix.GetByDescricao(TipoDocumentos.Factura_Recibo).Codigo}
         or documentos.CodTipoDocumento = {TipoDocumentoRentatix.GetByDescricao(TipoDocumentos.FACTURA).Codigo})
         AND documentos.Data BETWEEN '{Motor.GetDataMysql(DataInicio)}' AND '{Motor.GetDataMysql(DataFim)}'
@@ -219,7 +219,7 @@ namespace WPFModernVerticalMenu.Pages
         SELECT documentos.Data, tipodocumento.Financeiro, tipodocumento.Descricao, documentos.Total
         FROM documentos 
         JOIN tipodocumento ON tipodocumento.Codigo = documentos.CodTipoDocumento
-        WHERE documentos.CodEstado = {EstadoRentatix.GetIdEstado(EstadoRentatix.Status.ACTIVO)}
+        WHERE documentos.CodEstado = {EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO)}
         AND (documentos.CodTipoDocumento <> {TipoDocumentoRentatix.GetByDescricao(TipoDocumentos.NOTA_DE_CREDITO).Codigo}
         or documentos.CodTipoDocumento = {TipoDocumentoRentatix.GetByDescricao(TipoDocumentos.COMPRA).Codigo}
         or documentos.CodTipoDocumento = {TipoDocumentoRentatix.GetByDescricao(TipoDocumentos.Factura_Recibo).Codigo}
@@ -247,7 +247,7 @@ namespace WPFModernVerticalMenu.Pages
                                 join tipodocumento on tipodocumento.Codigo = documentos.CodTipoDocumento
                                 where documentos.CodModulo = {Motor.Modulo} and (tipodocumento.codigo  = {Motor.GetCodigoPelaDescricao(Tabela.TipoDocumento, TipoDocumentos.FACTURA)} or tipodocumento.codigo  = {Motor.GetCodigoPelaDescricao(Tabela.TipoDocumento, TipoDocumentos.Factura_Recibo)} ) 
                                 and documentos.Data between  '{Motor.GetDataMysql(DataInicio)}' AND '{Motor.GetDataMysql(DataFim)}'
-                                AND documentos.CodEmpresa = {Motor.Empresa.Codigo} and  documentos.CodEstado = {EstadoRentatix.GetIdEstado(EstadoRentatix.Status.ACTIVO)}
+                                AND documentos.CodEmpresa = {Motor.Empresa.Codigo} and  documentos.CodEstado = {EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO)}
                                 ;";
 
                 dt = (DataTable)Motor.Conexao.Select(sql);

@@ -742,7 +742,11 @@ namespace ObteTo.Definicoes
             GUIATRANSPORTE,
             GUIADEREMESSA,
             NOTADECREDITO,
-            NOTADEDEBITO
+            NOTADEDEBITO,
+            /// <summary>
+            /// Fora do ponto de venda (por exemplo a autorização pedida noutro ecrã).
+            /// </summary>
+            NOPOS
         }
         /// <summary>
         /// Entity kinds. As in POSTYPE, each value is its position: CLIENTES = 0 … ANO_LETIVO = 15.
