@@ -606,7 +606,7 @@ namespace EvsaLin
                 string sql = "select Hash from documentos where Codtipodocumento = " + CodTipoDocumento + "" +
                    " and codEmpresa=" + Empresa.Codigo + "" +
                    string.Format(" and CodEstado <> {0}  and CodEstado <> {1}", EstadoRentatix.GetIdEstado( EstadoRentatix.Status.ABERTO), EstadoRentatix.GetIdEstado( EstadoRentatix.Status.PENDENTE)) +
-                   string.Format(" and hora < '{0}'", GetDataTimeMysql(hora.ToLongDateString())) +
+                   string.Format(" and hora < '{0}'", GetDataTimeMysql(hora.ToString())) +
                    " and data between '" + GetDataMysql(GetDate(Inicio)) + "' and '" + GetDataMysql(GetDate(Termino)) + "'" +
                    " order by Hora desc limit 1 ";
                 object Val = Conexao.Select(sql);
@@ -1728,7 +1728,7 @@ documentos.CodEntidade = {2} order by pagamentos.Data  desc
 
                 if (pagamento.Inserir())
                 {
-
+                    resp = true;
                 }
             }
             catch (Exception) { }

@@ -168,7 +168,7 @@ namespace EvsaLin
             {
                 // Rows of this product are excluded by CodProduto. LIKE is used, so % or _ in the
                 // barcode match as wildcards.
-                string sql = "select stock.codigo, armazem.descricao from stock join armazem on armazem.codigo=stock.codarmazem  where Barra like '" + EscaparTexto(Barra) + "' and codarmazem = " + ArmazemRentatix.GetArmazemPadrao().ToString() + $" and stock.CodProduto!={Codigo} and stock.status=1";
+                string sql = "select stock.codigo, armazem.descricao from stock join armazem on armazem.codigo=stock.codarmazem join produtos on produtos.Codigo=stock.CodProduto where produtos.Barra like '" + EscaparTexto(Barra) + "' and codarmazem = " + ArmazemRentatix.GetArmazemPadrao().ToString() + $" and stock.CodProduto!={Codigo} and stock.status=1";
                 DataTable DataTable = (DataTable)ObteTo.Business.Motor.Conexao.Select(sql);
 
                 if (DataTable.Rows.Count == 0)
@@ -505,7 +505,7 @@ namespace EvsaLin
 
             try
             {
-                string sql = "select stock.codigo, armazem.descricao from stock join armazem on armazem.codigo=stock.codarmazem  where Barra like '" + EscaparTexto(Barra) + "' and codarmazem = " + ArmazemRentatix.GetArmazemPadrao().ToString() + $" and stock.CodProduto!={CodProduto} and stock.status=1";
+                string sql = "select stock.codigo, armazem.descricao from stock join armazem on armazem.codigo=stock.codarmazem join produtos on produtos.Codigo=stock.CodProduto where produtos.Barra like '" + EscaparTexto(Barra) + "' and codarmazem = " + ArmazemRentatix.GetArmazemPadrao().ToString() + $" and stock.CodProduto!={CodProduto} and stock.status=1";
                 DataTable DataTable = (DataTable)ObteTo.Business.Motor.Conexao.Select(sql);
 
                 if (DataTable.Rows.Count > 0)
@@ -624,8 +624,8 @@ namespace EvsaLin
         }
 
         /// <summary>
-        /// Counts lots still in stock whose expiry date plus DiaLote days is on or before today and
-        /// which have not yet been flagged (PorExpirar = 0). It uses the database date (CURDATE),
+        /// Counts lots still in stock that expire within DiaLote days (expiry date minus DiaLote days
+        /// on or before today) and which have not yet been flagged (PorExpirar = 0). It uses the database date (CURDATE),
         /// while TotalExpirados uses the application date.
         /// </summary>
         public static int TotalPorExpirar()
@@ -638,7 +638,7 @@ namespace EvsaLin
                 string sql = $@"SELECT COUNT(*) AS Quantidade_Expirando
                                 FROM StockEntrada
                                 join EntradaLote on EntradaLote.CodEntrada = StockEntrada.Codigo
-                                WHERE DATE_ADD(DataVencimento, INTERVAL DiaLote DAY) <= CURDATE() and StockEntrada.Actual>0 and PorExpirar = 0;
+                                WHERE DATE_SUB(DataVencimento, INTERVAL DiaLote DAY) <= CURDATE() and StockEntrada.Actual>0 and PorExpirar = 0;
                                 ";
                 DataTable = (DataTable)ObteTo.Business.Motor.Conexao.Select(sql);
 
@@ -665,7 +665,7 @@ namespace EvsaLin
             
             try
             {
-                resultado = ObteTo.Business.Motor.Conexao.Update($"update entradalote join StockEntrada on entradalote.CodEntrada = StockEntrada.Codigo set PorExpirar = 1 where DATE_ADD(DataVencimento, INTERVAL DiaLote DAY) <= CURDATE() and StockEntrada.Actual>0 and PorExpirar = 0 ");
+                resultado = ObteTo.Business.Motor.Conexao.Update($"update entradalote join StockEntrada on entradalote.CodEntrada = StockEntrada.Codigo set PorExpirar = 1 where DATE_SUB(DataVencimento, INTERVAL DiaLote DAY) <= CURDATE() and StockEntrada.Actual>0 and PorExpirar = 0 ");
 
             }
             catch (Exception ex)

@@ -74,6 +74,10 @@ namespace ObteTo.Inicio
                         frmSemconexao f = new frmSemconexao();
                         f.ShowDialog();
                     }
+                    else
+                    {
+                        frmSemconexao.conexao = true;
+                    }
                 }
                 else
                 {
