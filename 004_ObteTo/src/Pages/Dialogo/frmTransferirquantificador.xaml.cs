@@ -93,7 +93,7 @@ namespace ObteTo.Pages.Dialogo
 
                 dt = new DataTable();
                 Sql = string.Format("  SELECT stockentrada.Codigo, produtos.Descricao, stockentrada.Actual as QtdAtual, if(entradalote.Descricao is null,'SEM LOTE',entradalote.Descricao) as Lote,\n" +
-                    "if(entradalote.DataVencimento is null,'SEM VALIDADE',entradalote.Descricao) as Validade,documentos.Data as Data,stockentrada.custo, produtounidade.PrecoVenda, documentos.NumDocumento  FROM stockentrada \n" +
+                    "if(entradalote.DataVencimento is null,'SEM VALIDADE',entradalote.DataVencimento) as Validade,documentos.Data as Data,stockentrada.custo, produtounidade.PrecoVenda, documentos.NumDocumento  FROM stockentrada \n" +
                      "inner join produtounidade on produtounidade.Codigo = stockentrada.CodProdutoUnidade\n" +
                 "inner join produtos on produtos.Codigo= produtounidade.CodProduto \n" +
                "inner join documentos on stockentrada.CodDocumento=documentos.Codigo \n" +

@@ -353,6 +353,9 @@ namespace ObteTo.Pages.GestaaStock
                 if (CodDocumento == "0")
                     return;
 
+                // Taken from CodDocumento, as in Cancelar_Click, because a document resumed at page
+                // load is never loaded into Documento.
+                Documento.Codigo = ObteTo.Utilidades.Conversor.GetNumero(CodDocumento);
                 // Closes with total from the pending-document query, not with TotalGeral.
                 EvsaLin.DocumentoRentatix.FecharDocumento(Documento.Codigo, total,"","");
 

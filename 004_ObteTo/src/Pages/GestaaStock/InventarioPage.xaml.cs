@@ -136,12 +136,12 @@ namespace ObteTo.Pages.GestaaStock
 
                     DataTable dt = new DataTable();
 
-                    // Lists open documents of the current module that have stock exits in this
-                    // warehouse. Counting is refused while any exist.
-                    string select = string.Format(" SELECT documentos.Descricao FROM stocksaida \r\n                    inner join documentos on documentos.Codigo=stocksaida.CodDocumento \r\n                    " +
+                    // Lists the types of open documents of the current module that have stock exits
+                    // in this warehouse. Counting is refused while any exist.
+                    string select = string.Format(" SELECT tipodocumento.Descricao FROM stocksaida \r\n                    inner join documentos on documentos.Codigo=stocksaida.CodDocumento \r\n                    inner join tipodocumento on tipodocumento.Codigo=documentos.CodTipoDocumento \r\n                    " +
                         "join produtounidade on produtounidade.Codigo = stocksaida.CodProdutoUnidade\r\n                    " +
                         "join stock on stock.CodProduto = produtounidade.CodProduto\r\n                   where " +
-                        "stock.CodArmazem={0} and documentos.CodEstado= {1} and documentos.CodModulo={2}  and  stock.status = 1\r\n                     group by documentos.Descricao ", Conversor.GetNumero(CodArmazem), EstadoRentatix.GetIdEstado(EstadoRentatix.Status.ABERTO), Motor.Modulo);
+                        "stock.CodArmazem={0} and documentos.CodEstado= {1} and documentos.CodModulo={2}  and  stock.status = 1\r\n                     group by tipodocumento.Descricao ", Conversor.GetNumero(CodArmazem), EstadoRentatix.GetIdEstado(EstadoRentatix.Status.ABERTO), Motor.Modulo);
 
                     dt = (DataTable)Conexao.Select(select);
 
@@ -497,7 +497,7 @@ namespace ObteTo.Pages.GestaaStock
 
         private void showRelatorio(string CodDocumento)
         {
-            ObteTo.Pages.Dialogo.frmPrintsetting frm = new ObteTo.Pages.Dialogo.frmPrintsetting(ObteTo.Report.DocumentoIdPrint.baixaproduto, "INVENTÁRIO");
+            ObteTo.Pages.Dialogo.frmPrintsetting frm = new ObteTo.Pages.Dialogo.frmPrintsetting(ObteTo.Report.DocumentoIdPrint.Inventario, "INVENTÁRIO");
 
             // Cancelling the print settings skips the report. The inventory is already closed at
             // this point.

@@ -261,6 +261,10 @@ namespace ObteTo.Pages.GestaaStock
                 {
                     return;
                 }
+                // The quantity was checked against the entry picked in the dialog, so the line
+                // leaves that entry and takes its product unit.
+                Motor.StockEntrada.CodEntrada = frmTransferirquantificador.CodStockEntrada;
+                Motor.StockEntrada.CodProdutoUnidade = new StockEntradaRentatix(frmTransferirquantificador.CodStockEntrada).Get(0).ProdutoUnidade.Codigo;
                
                 // Both grids are reloaded afterwards so the source list shows the reduced stock.
                 InserirProdutos(Motor.StockEntrada.Descricao, frmTransferirquantificador.Quantidade, Motor.StockEntrada.CodEntrada, Motor.StockEntrada.CodProdutoUnidade);
@@ -479,12 +483,12 @@ namespace ObteTo.Pages.GestaaStock
                 DataView dv = (DataView)GradeProdutoTranferidos.ItemsSource;
                 for (int i = 0; i < dv.Count; i++)
                 {
-                    TransferenciaProdutoArmazemRentatix ts = new TransferenciaProdutoArmazemRentatix(dv[i][0]).Get(4);
+                    // Column 0 of the grid is IdDocumento; each row's own line is CodTransferencia.
+                    TransferenciaProdutoArmazemRentatix ts = new TransferenciaProdutoArmazemRentatix(dv[i]["CodTransferencia"]).Get(2);
                     DataTable dtstock = TransferenciaProdutoArmazemRentatix.BuscarTransferencia(Conversor.GetNumero(dv[i][0]));
-                    // If a line cannot be found, the whole save stops. The document stays open and
+                    // If the document has no lines, the whole save stops. The document stays open and
                     // earlier lines remain booked into the destination.
                     if (dtstock.Rows.Count <= 0) return;
-                    ts = new TransferenciaProdutoArmazemRentatix(dtstock.Rows[0][0]).Get(2);
                     if (ts.Codigo > 0)
                     {
                         // Looks up the product's stock row in the destination. It is read again
@@ -521,7 +525,7 @@ namespace ObteTo.Pages.GestaaStock
 
         private void showRelatorio(string CodDocumento)
         {
-            frmPrintsetting frmp = new frmPrintsetting(Report.DocumentoIdPrint.baixaproduto, "TRANSFERÊNCIA DE PRODUTO");
+            frmPrintsetting frmp = new frmPrintsetting(Report.DocumentoIdPrint.transferenciaproduto, "TRANSFERÊNCIA DE PRODUTO");
             if (frmp.ShowDialog() != true) return;
             frmRelatorioView frm = new frmRelatorioView(Report.DocumentoIdPrint.transferenciaproduto, CodDocumento, frmPrintsetting.DataPrint2);
 

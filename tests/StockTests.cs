@@ -1,0 +1,272 @@
+using System;
+using System.Data;
+using Comunicacao;
+using EvsaLin;
+using ObteTo.Business;
+using ObteTo.Definicoes;
+using ObteTo.Utilidades;
+using Xunit;
+
+namespace BackEnd.Tests
+{
+    /// <summary>
+    /// Gestão de stock (Pages/GestaaStock): cada teste segue o que a página faz, pelas classes que
+    /// ela chama e com os valores que lhe passa.
+    /// </summary>
+    [Collection("BaseDados")]
+    public class StockTests
+    {
+        /// <summary>
+        /// Empresa com o armazém padrão, o administrador com sessão no módulo COMERCIAL e um turno
+        /// aberto, como o login e TurnoVendedorRentatix.AberturaCaixa os deixam.
+        /// </summary>
+        static void Sessao()
+        {
+            ProdutoTests.EmpresaComArmazem();
+            Assert.True(UsuariosRentatix.login("admin", "rentatix"));
+            Motor.Modulo = Motor.BuscarCodigoPelaDescricao(ModuloRentatix.Tabela, Constante.Modulos.COMERCIAL);
+            Motor.CodigoTurnoAberto = TurnoVendedorRentatix.AberturaCaixa(0).Codigo;
+        }
+
+        static int Tipo(string descricao) => TipoDocumentoRentatix.GetByDescricao(descricao).Codigo;
+
+        /// <summary>
+        /// Um produto com stock no armazém padrão e uma unidade de porUnidade unidades base.
+        /// Devolve { produto, stock, produtounidade }.
+        /// </summary>
+        static int[] Produto(string nome, double porUnidade, int lote = 0)
+        {
+            int codigo = new ProdutoRentatix { Descricao = nome, Lote = lote }.Inserir();
+            int armazem = ArmazemRentatix.GetArmazemPadrao();
+            new StockRentatix { Armazem = { Codigo = armazem }, Produto = { Codigo = codigo } }.Inserir();
+            new ProdutoUnidadeRentatix { Produto = { Codigo = codigo }, Unidade = { Codigo = Motor.BuscarCodigoPelaDescricao(UnidadeRentatix.Tabela, "UNIDADE") }, Qtdade = porUnidade, Preco = 100, PrecoVenda = 150 }.Inserir();
+            return new[] { codigo, StockRentatix.GetByProdutoArmazem(codigo, armazem), Motor.BuscarTabela_com_Criterio(ProdutoUnidadeRentatix.Tabela, "CodProduto = " + codigo).Rows[0]["Codigo"].GetNumero() };
+        }
+
+        /// <summary>
+        /// EntradaPage: InserirProdutos (a COMPRA do fornecedor, a linha e, para produtos com lote,
+        /// o lote que frmLoteproduto deixou em Motor.StockEntrada) e depois Gravar.
+        /// </summary>
+        static int Comprar(int codStock, int codProdutoUnidade, double qtdade, double custo)
+        {
+            int fornecedor = new EntidadeRentatix { Nome = "FORNECEDOR LDA", Contribuinte = "5417000000", status = 1 }.Inserir();
+            Motor.Carrega.NomeCliente = "FORNECEDOR LDA";
+            DocumentoRentatix documento = DocumentoRentatix.Criar(Tipo(Constante.TipoDocumentos.COMPRA), fornecedor);
+            ProdutoUnidadeRentatix prodUnid = new ProdutoUnidadeRentatix(codProdutoUnidade).Get(1);
+            StockEntradaRentatix linha = new StockEntradaRentatix
+            {
+                Custo = custo, Taxa = 0, PrecoCompra = custo, Qtdade = qtdade, Descricao = prodUnid.Produto.Descricao, Total = custo * qtdade,
+                Abreviatura = prodUnid.Unidade.Unidade, QtdadeUnidade = prodUnid.Qtdade, Actual = Motor.AdicionarQuantidadeUnidade(prodUnid.Codigo, qtdade), Revendedor = 0, CodFornecedor = fornecedor,
+                Documento = { Codigo = documento.Codigo }, ProdutoUnidade = { Codigo = codProdutoUnidade }, Stock = { Codigo = codStock },
+            };
+            if (linha.Inserir() && prodUnid.Produto.Lote > 0)
+                new StockEntradaLoteRentatix { Descricao = Motor.StockEntrada.Lote, Entrada = { Codigo = linha.Codigo }, Dias = Motor.StockEntrada.DiasLote, DataExpiracao = Motor.StockEntrada.DataExpiracao, DataFabrico = Motor.StockEntrada.DataFabrico }.Inserir();
+
+            // Gravar: o valor em dívida, o custo da unidade e o stock de cada linha, e o fecho.
+            DataTable linhas = StockEntradaRentatix.GetByDocumento(documento.Codigo, "");
+            double totalGeral = 0;
+            foreach (DataRow r in linhas.Rows) totalGeral += Conversor.GetDouble(r[StockEntradaRentatix.Campos.Total]);
+            DocumentoRentatix aberto = new DocumentoRentatix(documento.Codigo).Get(0);
+            aberto.PorPagar = totalGeral;
+            aberto.Actualizar();
+            foreach (DataRow r in linhas.Rows)
+            {
+                StockEntradaRentatix entrada = new StockEntradaRentatix(r["Codigo"]).Get(1);
+                ProdutoUnidadeRentatix pu = new ProdutoUnidadeRentatix(entrada.ProdutoUnidade.Codigo).Get(0);
+                pu.Custo = entrada.Custo;
+                pu.Actualizar();
+                StockRentatix.AumetarStock(entrada.Stock.Codigo, Motor.AdicionarQuantidadeUnidade(Conversor.GetNumero(r["CodProdutoUnidade"]), Conversor.GetDouble(r["Qtdade"])));
+            }
+            DocumentoRentatix.FecharDocumento(documento.Codigo, totalGeral, "", "");
+            return documento.Codigo;
+        }
+
+        static int PrimeiraEntrada(int codStock) => Motor.BuscarTabela_com_Criterio(StockEntradaRentatix.Tabela, "CodStock = " + codStock + " ORDER BY Codigo").Rows[0]["Codigo"].GetNumero();
+
+        static double Stock(int codStock) => new StockRentatix(codStock).Get(0).Qtdade;
+
+        static void Lote(string lote, int dias, DateTime validade)
+        {
+            Motor.StockEntrada.Lote = lote;
+            Motor.StockEntrada.DiasLote = dias;
+            Motor.StockEntrada.DataFabrico = DateTime.Today.AddMonths(-1);
+            Motor.StockEntrada.DataExpiracao = validade;
+        }
+
+        static void Fechado(int codDocumento, string abreviatura)
+        {
+            DocumentoRentatix d = new DocumentoRentatix(codDocumento).Get(1);
+            Assert.Equal(EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO), d.Estado.Codigo);
+            Assert.StartsWith(abreviatura + " ", d.NumDocumento);
+        }
+
+        [Fact]
+        public void Entrada_CompraEmCaixasComLote_SobeOStockEmUnidadesBase()
+        {
+            Sessao();
+            int[] iogurte = Produto("IOGURTE", 12, lote: 1);
+            Lote("L-0425", 10, DateTime.Today.AddMonths(2));
+
+            int compra = Comprar(iogurte[1], iogurte[2], 2, 600);
+
+            Fechado(compra, "CP");
+            DocumentoRentatix documento = new DocumentoRentatix(compra).Get(0);
+            Assert.Equal(1200, documento.Total);
+            Assert.Equal(1200, documento.PorPagar);
+            StockEntradaRentatix entrada = new StockEntradaRentatix(PrimeiraEntrada(iogurte[1])).Get(0);
+            Assert.Equal(compra, entrada.Documento.Codigo);
+            Assert.Equal(24, entrada.Actual);
+            Assert.Equal(24, Stock(iogurte[1]));
+            Assert.Equal(600, new ProdutoUnidadeRentatix(iogurte[2]).Get(0).Custo);
+            DataTable lote = Motor.BuscarTabela_com_Criterio(StockEntradaLoteRentatix.Tabela, "CodEntrada = " + entrada.Codigo);
+            Assert.Equal("L-0425", lote.Rows[0]["Descricao"]);
+            Assert.Equal(10, lote.Rows[0]["DiaLote"].GetNumero());
+            Assert.Equal(DateTime.Today.AddMonths(2), Conversor.GetDateTime(lote.Rows[0]["DataVencimento"]));
+        }
+
+        [Fact]
+        public void Baixa_SaiDaEntradaEscolhida()
+        {
+            Sessao();
+            int[] arroz = Produto("ARROZ", 1);
+            Comprar(arroz[1], arroz[2], 10, 50);
+            int entrada = PrimeiraEntrada(arroz[1]);
+
+            // BaixaPage.GradeProdutos_CellDoubleClick, com a entrada e a quantidade escolhidas em
+            // frmTransferirquantificador; depois Gravar_Click.
+            Motor.Carrega.NomeCliente = new EntidadeRentatix(Motor.UtilizadorCodEntidade).Get(0).Nome;
+            DocumentoRentatix baixa = DocumentoRentatix.Criar(Tipo(Constante.TipoDocumentos.BAIXA), Motor.UtilizadorCodEntidade).Get(3);
+            StockEntradaRentatix stockEntrada = new StockEntradaRentatix(entrada).Get(2);
+            baixa.LancarSaidaStock(stockEntrada.Stock, stockEntrada.ProdutoUnidade, 3, 0, false, false, stockEntrada.ProdutoUnidade.PrecoVenda, false, "", entrada);
+            DocumentoRentatix.FecharDocumento(baixa.Codigo, 150, "", "");
+
+            Fechado(baixa.Codigo, "BX");
+            Assert.Equal(7, new StockEntradaRentatix(entrada).Get(0).Actual);
+            Assert.Equal(7, Stock(arroz[1]));
+            DataTable saida = StockSaidaRentatix.GetByDocumento(baixa.Codigo);
+            Assert.Equal(3, Conversor.GetDouble(saida.Rows[0]["Qtdade"]));
+            Assert.Equal(3, Conversor.GetDouble(Motor.BuscarTabela_com_Criterio(Constante.Tabela.StockSaidaEntrada, "CodStockEntrada = " + entrada).Rows[0]["Qtdade"]));
+        }
+
+        [Fact]
+        public void Inventario_QuantidadeContadaPassaASerOStock()
+        {
+            Sessao();
+            int[] feijao = Produto("FEIJAO", 1);
+            Comprar(feijao[1], feijao[2], 10, 50);
+
+            // InventarioPage.Lancar: 7 contados contra os 10 registados.
+            Motor.Carrega.NomeCliente = new EntidadeRentatix(Motor.UtilizadorCodEntidade).Get(0).Nome;
+            DocumentoRentatix inventario = DocumentoRentatix.Criar(Tipo(Constante.TipoDocumentos.INVENTARIO), Motor.UtilizadorCodEntidade);
+            StockRentatix stock = new StockRentatix().GetFromCodProduto(3, feijao[0]);
+            StockInventarioRentatix contagem = new StockInventarioRentatix { Descricao = stock.Produto.Descricao, StockFisico = 10, Qtdade = 7, Diferenca = 3, Total = 0, Observacao = "RUPTURA" };
+            contagem.Diferenca = -1 * contagem.Diferenca;
+            contagem.Documento.Codigo = inventario.Codigo;
+            contagem.Stock.Codigo = stock.Codigo;
+            contagem.produtoUnidade.Codigo = feijao[2];
+            Assert.True(contagem.Inserir());
+            stock.Inventario = 1;
+            stock.Actualizar();
+
+            // Gravar_Click (Finalizar): o inventário aberto retomado, cada contagem feita stock, e o fecho.
+            DocumentoRentatix aberto = new DocumentoRentatix(DocumentoRentatix.DocumentoAberto(Tipo(Constante.TipoDocumentos.INVENTARIO))).Get(1);
+            Assert.Equal(inventario.Codigo, aberto.Codigo);
+            DataTable contados = StockInventarioRentatix.BuscarProdutoInventario(aberto.Codigo);
+            Assert.Equal(feijao[0], contados.Rows[0]["CodProduto"].GetNumero());
+            Assert.Equal(7, Conversor.GetDouble(contados.Rows[0]["info"]));
+            foreach (DataRow r in Motor.Conexao.Select("SELECT * FROM stockinventario where CodDocumento=" + aberto.Codigo).Rows)
+            {
+                StockInventarioRentatix linha = new StockInventarioRentatix(r[0]).Get(1);
+                StockInventarioRentatix.FazerInventario(aberto.Codigo, linha.Stock.Codigo, linha.produtoUnidade.Codigo, linha.Qtdade, linha.Descricao);
+            }
+            DocumentoRentatix.FecharDocumento(aberto.Codigo, 0, "", "");
+
+            Fechado(aberto.Codigo, "IV");
+            StockRentatix depois = new StockRentatix(feijao[1]).Get(0);
+            Assert.Equal(7, depois.Qtdade);
+            Assert.Equal(0, depois.Inventario);
+            DataTable entradas = Motor.BuscarTabela_com_Criterio(StockEntradaRentatix.Tabela, "CodStock = " + feijao[1] + " ORDER BY Codigo");
+            Assert.Equal(0, Conversor.GetDouble(entradas.Rows[0]["Actual"]));
+            Assert.Equal(7, Conversor.GetDouble(entradas.Rows[1]["Actual"]));
+            Assert.Equal(aberto.Codigo, entradas.Rows[1]["CodDocumento"].GetNumero());
+        }
+
+        [Fact]
+        public void Transferencia_CadaLinhaSaiDaOrigemEChegaAoDestino()
+        {
+            Sessao();
+            int origem = ArmazemRentatix.GetArmazemPadrao();
+            new ArmazemRentatix { Descricao = "LOJA", Empresa = { Codigo = Motor.Empresa.Codigo }, Padrao = 0 }.Inserir();
+            int destino = Motor.BuscarCodigoPelaDescricao(ArmazemRentatix.Tabela, "LOJA");
+            int[] sumo = Produto("SUMO", 1), leite = Produto("LEITE", 1);
+            Comprar(sumo[1], sumo[2], 10, 40);
+            Comprar(leite[1], leite[2], 5, 80);
+
+            // TransferenciaPage.InserirProdutos, uma linha por produto, com a entrada e a
+            // quantidade vindas de frmTransferirquantificador.
+            Motor.Carrega.NomeCliente = new EntidadeRentatix(Motor.UtilizadorCodEntidade).Get(0).Nome;
+            DocumentoRentatix documento = DocumentoRentatix.Criar(Tipo(Constante.TipoDocumentos.Transferencia), Motor.UtilizadorCodEntidade);
+            foreach (var (p, qtdade) in new[] { (sumo, 4.0), (leite, 2.0) })
+            {
+                int entrada = PrimeiraEntrada(p[1]);
+                TransferenciaProdutoArmazemRentatix t = new TransferenciaProdutoArmazemRentatix { Qtdade = qtdade, Descricao = new ProdutoRentatix(p[0]).Get(0).Descricao };
+                t.Entrada.Codigo = entrada;
+                t.Documento.Codigo = documento.Codigo;
+                t.ProdutoUnidade.Codigo = p[2];
+                t.ArmazemOrigem.Codigo = origem;
+                t.ArmazemDestino.Codigo = destino;
+                if (t.Inserir())
+                    DocumentoRentatix.ReduzirStock(entrada, qtdade);
+            }
+
+            // Gravar: cada linha do documento entra no destino (stock criado se falta, a entrada
+            // com o custo da origem, o stock aumentado), e o fecho.
+            foreach (DataRow linha in TransferenciaProdutoArmazemRentatix.BuscarTransferencia(documento.Codigo).Rows)
+            {
+                TransferenciaProdutoArmazemRentatix ts = new TransferenciaProdutoArmazemRentatix(linha[0]).Get(2);
+                StockRentatix s = new StockRentatix(StockRentatix.GetByProdutoArmazem(ts.Entrada.Stock.Produto.Codigo, ts.ArmazemDestino.Codigo)).Get(0);
+                s.Armazem.Codigo = ts.ArmazemDestino.Codigo;
+                s.Produto.Codigo = ts.Entrada.Stock.Produto.Codigo;
+                Assert.True(s.Inserir());
+                StockRentatix sok = new StockRentatix(StockRentatix.GetByProdutoArmazem(ts.Entrada.Stock.Produto.Codigo, ts.ArmazemDestino.Codigo)).Get(0);
+                ProdutoUnidadeRentatix pu = new ProdutoUnidadeRentatix(ts.ProdutoUnidade.Codigo).Get(1);
+                new StockEntradaRentatix
+                {
+                    Documento = { Codigo = documento.Codigo }, ProdutoUnidade = { Codigo = pu.Codigo }, Stock = { Codigo = sok.Codigo }, Custo = ts.Entrada.Custo, Qtdade = ts.Qtdade,
+                    Descricao = ts.Descricao, Total = ts.Entrada.Custo * ts.Qtdade, Abreviatura = pu.Unidade.Descricao, QtdadeUnidade = pu.Qtdade, Actual = Motor.AdicionarQuantidadeUnidade(pu.Codigo, ts.Qtdade),
+                }.Inserir();
+                StockRentatix.AumetarStock(sok.Codigo, Motor.AdicionarQuantidadeUnidade(ts.ProdutoUnidade.Codigo, ts.Qtdade));
+            }
+            DocumentoRentatix.FecharDocumento(documento.Codigo, 0, "", "Transfêrencia de produtos para o armazém LOJA");
+
+            Fechado(documento.Codigo, "TF");
+            Assert.Equal(6, Stock(sumo[1]));
+            Assert.Equal(3, Stock(leite[1]));
+            Assert.Equal(4, Stock(StockRentatix.GetByProdutoArmazem(sumo[0], destino)));
+            Assert.Equal(2, Stock(StockRentatix.GetByProdutoArmazem(leite[0], destino)));
+            Assert.Equal(4, new StockEntradaRentatix(PrimeiraEntrada(StockRentatix.GetByProdutoArmazem(sumo[0], destino))).Get(0).Actual);
+            Assert.Equal(2, new StockEntradaRentatix(PrimeiraEntrada(StockRentatix.GetByProdutoArmazem(leite[0], destino))).Get(0).Actual);
+        }
+
+        [Fact]
+        public void Lotes_ExpiradosEPorExpirar_ContamNasNotificacoes()
+        {
+            Sessao();
+            int[] iogurte = Produto("IOGURTE", 1, lote: 1);
+            Lote("PERTO", 10, DateTime.Today.AddDays(5));
+            Comprar(iogurte[1], iogurte[2], 6, 100);
+            Lote("LONGE", 10, DateTime.Today.AddDays(60));
+            Comprar(iogurte[1], iogurte[2], 6, 100);
+
+            // MainWindow: os avisos contam os lotes com stock; Limpar marca os por expirar já vistos.
+            Assert.Equal(0, ProdutoRentatix.TotalExpirados());
+            Assert.Equal(1, ProdutoRentatix.TotalPorExpirar());
+            Assert.True(ProdutoRentatix.LimparPorExpirar());
+            Assert.Equal(0, ProdutoRentatix.TotalPorExpirar());
+
+            Lote("VENCIDO", 10, DateTime.Today.AddDays(-1));
+            Comprar(iogurte[1], iogurte[2], 6, 100);
+            Assert.Equal(1, ProdutoRentatix.TotalExpirados());
+        }
+    }
+}
