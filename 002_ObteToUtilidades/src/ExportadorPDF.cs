@@ -58,8 +58,12 @@ namespace ObteTo.Utilidades
                 novaPagina();
                 g.DrawString(titulo ?? "", fonteTitulo, XBrushes.Black, margem, y + 14);
                 y += 24;
-                foreach (string filtro in (filtros ?? new string[0]).Where(f => !string.IsNullOrWhiteSpace(f)))
+                // A plain loop, not a lambda: the compiler would keep a lambda in the same class as
+                // the DataGrid lambdas below, and this method must run without WPF loaded.
+                foreach (string filtro in filtros ?? new string[0])
                 {
+                    if (string.IsNullOrWhiteSpace(filtro))
+                        continue;
                     g.DrawString(filtro, fonte, XBrushes.Black, margem, y + 10);
                     y += alturaLinha;
                 }

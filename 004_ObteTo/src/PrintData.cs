@@ -1,5 +1,8 @@
 using System;
 
+// The tests (BackEnd.Tests) print through Returndados and LoadData, which are internal.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("BackEnd.Tests")]
+
 namespace ObteTo
 {
     namespace Report.Print

@@ -230,6 +230,14 @@ namespace ObteTo.Pages.Cadastros
       
         }
 
+        /// <summary>
+        /// Etiquetas dos produtos do armazém escolhido (frmEtiquetas → frmRelatorioView).
+        /// </summary>
+        private void Etiquetas_Click(object sender, RoutedEventArgs e)
+        {
+            new ObteTo.Pages.Dialogo.frmEtiquetas(cmbArmazem.SelectedValue) { Owner = window }.ShowDialog();
+        }
+
         private void Button_Click(object sender, RoutedEventArgs e)
         {
 

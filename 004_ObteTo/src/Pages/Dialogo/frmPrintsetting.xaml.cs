@@ -262,10 +262,10 @@ namespace ObteTo.Pages.Dialogo
 
             try
             {
-                // The column holds a Defultpapel code. Any value other than PDF is taken as a
-                // fixed paper: the stored settings become the result and the dialog closes itself.
-                // PDF means the user chooses.
-                Defultpapel Paper = (Defultpapel)(int)Setting.Rows[0][DocumentType];
+                // The column holds a Defultpapel code (an integer column, or a text one for PF, OT
+                // and PD). Any value other than PDF is taken as a fixed paper: the stored settings
+                // become the result and the dialog closes itself. PDF means the user chooses.
+                Defultpapel Paper = (Defultpapel)Utilidades.Conversor.GetNumero(Setting.Rows[0][DocumentType]);
                 if (Paper != Defultpapel.PDF)
                 {
                     printData.PAPEL = Paper;

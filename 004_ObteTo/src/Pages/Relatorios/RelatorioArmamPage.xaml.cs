@@ -253,46 +253,16 @@ namespace ObteTo.Pages.Relatorios
         {
             try
             {
-                string query = string.Empty;
                 Filtros = new string[2];
                 // Column 1 of the row is Descricao, so the export header reads e.g. "Familia :
                 // TODAS". Filtros is rebuilt on each load, so an export always carries the filters
                 // of the report loaded last.
                 Filtros[0] = "Familia : " + (CboFamiliaInventarioMercado.SelectedItem == null ? "" : ((DataRowView)CboFamiliaInventarioMercado.SelectedItem)[1]);
                 Filtros[1] = "Armazem : " + (CmbarmazemInventarioMercado.SelectedItem == null ? "" : ((DataRowView)CmbarmazemInventarioMercado.SelectedItem)[1]);
-                var cmbFamilia = CboFamiliaInventarioMercado.SelectedIndex == 0 ? "" : string.Format(" and produtos.CodFamilia={0}", CboFamiliaInventarioMercado.SelectedValue);
-                var cmbArmazem = CmbarmazemInventarioMercado.SelectedIndex == 0 ? "" : string.Format(" and stock.CodArmazem={0}", CmbarmazemInventarioMercado.SelectedValue);
-                // Only entries linked to a document in the closed state are counted, because
-                // documentos is an inner join here. Custo and PrecoVenda are not aggregated, while
-                // quantity is summed per product.
-                query = string.Format(@"SELECT produtos.Descricao, 
-                        sum(stockentrada.Actual) as Qtdade, produtounidade.PrecoVenda,
-                        stockentrada.Custo, familias.Descricao as familia  FROM stockentrada
-                        inner join stock on stock.codigo = stockentrada.CodStock
-                        inner join produtounidade on  produtounidade.Codigo = stockentrada.CodProdutoUnidade
-                        inner join produtos on stock.CodProduto = produtos.Codigo
-                        left join familias on produtos.CodFamilia = familias.Codigo
-                        inner join documentos on documentos.Codigo = stockentrada.CodDocumento
-                        where documentos.CodEstado={0} 
-                        {1}
-                        and documentos.Codempresa = {2}  and  stock.status = 1
-                        {3}
-                        group by stock.CodProduto
-                        order by produtos.Descricao
-                 ",
-                     EvsaLin.EstadoRentatix.GetIdEstado(EvsaLin.EstadoRentatix.Status.FECHADO),
-                     cmbArmazem,
-                      Motor.Empresa.Codigo,
-                      cmbFamilia);
                 // If the grid does not exist, the report stops before querying. Titulo and Filtros
                 // have already changed by then.
                 if (gradeArmazem == null) return;
-                var dt = (DataTable)Motor.Conexao.Select(query);
-                // Products whose summed stock is zero or negative are dropped. ToTable copies only
-                // the visible rows into a new table, so the grid and the exports both see the
-                // filtered set.
-                dt.DefaultView.RowFilter = "Qtdade>0.00";
-                dt = dt.DefaultView.ToTable();
+                var dt = RelatoriosDados.ValorizacaoMercadoria(CboFamiliaInventarioMercado.SelectedIndex == 0 ? null : CboFamiliaInventarioMercado.SelectedValue, CmbarmazemInventarioMercado.SelectedIndex == 0 ? null : CmbarmazemInventarioMercado.SelectedValue);
 
                 // The grid is unbound before its columns are cleared, then rebound before new
                 // columns are added. AutoGenerateColumns is off, so only the columns added below

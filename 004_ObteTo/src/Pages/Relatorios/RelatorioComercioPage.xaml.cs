@@ -141,69 +141,7 @@ namespace ObteTo.Pages.Relatorios
                    "Inicio : "+dtInicioResumo.SelectedDate.Value.ToString()+" Fim : "+dtFimResumo.SelectedDate.Value.ToString()
                 };
 
-                //Documentos 
-                string querylistaginas = @"
-            SELECT 
-                documentos.Nome, 
-                SUM(stocksaida.Preco * stocksaida.Qtdade * stocksaida.Taxa / 100) AS Imposto,
-                SUM(stocksaida.Desconto) AS Desconto,
-                SUM(stocksaida.Preco * stocksaida.Qtdade) AS Total, 
-                documentos.NumDocumento, 
-                documentos.Hora
-            FROM stocksaida
-            INNER JOIN produtounidade ON produtounidade.Codigo = stocksaida.CodProdutoUnidade
-            INNER JOIN stock ON stock.CodProduto = produtounidade.CodProduto
-            INNER JOIN armazem ON armazem.Codigo = stock.CodArmazem
-            INNER JOIN produtos ON produtos.Codigo = produtounidade.CodProduto
-            INNER JOIN documentos ON documentos.Codigo = stocksaida.CodDocumento
-            INNER JOIN turnovendedor ON turnovendedor.Codigo = documentos.CodTurno
-            INNER JOIN tipodocumento ON tipodocumento.Codigo = documentos.CodTipoDocumento
-            INNER JOIN entidades ON entidades.Codigo = documentos.CodEntidade
-            WHERE documentos.CodEstado = {0}
-              AND (tipodocumento.codigo = {1} 
-                   OR tipodocumento.codigo = {2})
-              AND armazem.Codempresa = {3}
-              AND documentos.Data BETWEEN '{4}'
-                                      AND '{5}'
-            GROUP BY documentos.Codigo
-            ORDER BY documentos.Data, documentos.NumDocumento, documentos.Nome, documentos.CodEntidade
-        ";
-
-                //recolha dos documentos
-                querylistaginas = String.Format(querylistaginas,
-                EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO),
-                ObteTo.Business.Motor.GetCodigoPelaDescricao(ObteTo.Definicoes.Constante.Tabela.TipoDocumento, ObteTo.Definicoes.Constante.TipoDocumentos.FACTURA),//A
-                ObteTo.Business.Motor.GetCodigoPelaDescricao(ObteTo.Definicoes.Constante.Tabela.TipoDocumento, ObteTo.Definicoes.Constante.TipoDocumentos.Factura_Recibo),//A
-                Motor.Empresa.Codigo,
-                    Conversor.GetDataTimeMysqlStartAnd(dtInicioResumo.SelectedDate.Value, true),
-                    Conversor.GetDataTimeMysqlStartAnd(dtFimResumo.SelectedDate.Value, false)
-                    );
-                // GROUP BY documentos.Codigo gives one row per document, ordered by date and then
-                // document number. Imposto per line is Preco * Qtdade * Taxa / 100; for example,
-                // 200 × 3 at 14 gives 84.
-                var tabela = (DataTable)Motor.Conexao.Select(querylistaginas);
-
-                // The loop runs before the totals row is added, so the totals are not counted into
-                // themselves.
-                decimal totalvalor = 0;
-                decimal totalimpostos = 0;
-                decimal totalDesconto = 0;
-                foreach (DataRow dr in tabela.Rows)
-                {
-                    totalvalor += Conversor.GetDecimal(dr["Total"]);
-                    totalimpostos += Conversor.GetDecimal(dr["Imposto"]);
-                    totalDesconto += Conversor.GetDecimal(dr["Desconto"]);
-                }
-                //Colunas para totais
-                DataRow numerostot = tabela.NewRow();
-                // Only Nome and the three sums are set. Hora and NumDocumento stay DBNull, so the
-                // DATA and DOCUMENTO cells of this row are blank. The label goes in Nome because
-                // the CLIENTE column shows it.
-                numerostot["Nome"] = "TOTAL GERAL";
-                numerostot["Total"] = totalvalor;
-                numerostot["Imposto"] = totalimpostos;
-                numerostot["Desconto"] = totalDesconto;
-                tabela.Rows.Add(numerostot);
+                var tabela = RelatoriosDados.ResumoVendas(dtInicioResumo.SelectedDate.Value, dtFimResumo.SelectedDate.Value);
 
                 // AutoGenerateColumns is False in the XAML, so only columns added here appear.
                 // Clear drops the previous report's columns, which would otherwise pile up on each

@@ -89,7 +89,7 @@ namespace ObteTo.Pages.Relatorios
                 {
                     // Titulo is read by the export handlers, so it must be set whenever the
                     // visible grid changes.
-                    Titulo = "LISTA DE PRODUTOS";
+                    Titulo = "LISTA DE DOCUMENTOS";
                     LoadListaProdutos();
                     gradeLista.Visibility = Visibility.Visible;
                     gradeSemPagamento.Visibility = Visibility.Collapsed;
@@ -202,31 +202,7 @@ namespace ObteTo.Pages.Relatorios
         {
             try
             {
-                // This list only excludes ISENTO, so both CREDITO and DEBITO can be chosen here.
-                string contaFluxoCaixa = cboTipoLista.SelectedIndex == 0 ? "" : $"AND tipodocumento.Financeiro='{((ComboBoxItem)cboTipoLista.SelectedItem).Content}'";
-
-                // In this query the administrator suffix has spaces on both sides ("X -
-                // ADMINISTRADOR"). The other two queries produce "X -ADMINISTRADOR".
-                string queryLista = $@" SELECT tipodocumento.Descricao, documentos.numdocumento AS Ndoc, tipodocumento.Financeiro AS TIPO, 
-                                           documentos.data AS DataAbertura, estado.descricao AS Estado, documentos.Total, 
-                                           IF(permicoes.Descricao='ADMINISTRADOR', CONCAT(entidades.Nome,' - ','ADMINISTRADOR'), entidades.Nome) AS Nome 
-                                    FROM documentos
-                                    INNER JOIN tipodocumento ON documentos.CodTipoDocumento = tipodocumento.Codigo
-                                    INNER JOIN turnovendedor ON documentos.CodTurno = turnovendedor.Codigo
-                                    INNER JOIN estado ON documentos.CodEstado = estado.Codigo
-                                    INNER JOIN usuarios ON usuarios.Codigo = turnovendedor.CodUsuario
-                                    INNER JOIN funcionarios ON funcionarios.Codigo = usuarios.CodFuncionario
-                                    INNER JOIN entidades ON entidades.Codigo = funcionarios.CodEntidade
-                                    INNER JOIN permicoes ON permicoes.Codigo = usuarios.CodPerfil
-                                    WHERE documentos.CodModulo = {Motor.Modulo} 
-                                    AND documentos.CodEmpresa = {Motor.Empresa.Codigo}
-                                    AND tipodocumento.Financeiro != 'ISENTO' 
-                                    {contaFluxoCaixa}
-                                    AND documentos.Data BETWEEN '{Conversor.GetDataTimeMysqlStartAnd(dtInicioLista.SelectedDate.Value, true)}' 
-                                    AND '{Conversor.GetDataTimeMysqlStartAnd(dtFimLista.SelectedDate.Value, false)}'
-                                    ORDER BY tipodocumento.Descricao";
-
-                DataTable tabela = Motor.Conexao.Select(queryLista);
+                DataTable tabela = RelatoriosDados.ListaDocumentos(dtInicioLista.SelectedDate.Value, dtFimLista.SelectedDate.Value, cboTipoLista.SelectedIndex == 0 ? null : ((ComboBoxItem)cboTipoLista.SelectedItem).Content);
 
                 var cv = System.Windows.Data.CollectionViewSource.GetDefaultView(tabela.DefaultView);
                 cv.GroupDescriptions.Add(new PropertyGroupDescription("Descricao"));

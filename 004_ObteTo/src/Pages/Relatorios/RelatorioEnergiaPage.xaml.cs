@@ -142,30 +142,7 @@ namespace ObteTo.Pages.Relatorios
                         int mes = cmbMes.SelectedIndex + 1;
                 // The year items were added as ints, so the unboxing cast holds.
                 int ano = (int)cmbAno.SelectedItem;
-                string mesAno = $"{mes}/{ano}";
-                // Atraso counts days from day DiaMulta of the payment's own month. Paid on the
-                // 14th with DiaMulta 10 gives 4, and a negative value means paid before that day.
-                string sql = $@"
-                    SELECT 
-                        DATE_FORMAT(doc.Data, '%d/%m/%Y') AS data,
-                        e.Serie AS serie,
-                        c.NumDocumento AS ficha,
-                        e.Nome AS nome,
-                        e.Potencia AS potencia,
-                        DATEDIFF(
-                            doc.Data,
-                            STR_TO_DATE(CONCAT(YEAR(doc.Data), '-', MONTH(doc.Data), '-', {CachePostodevenda.DiaMulta}), '%Y-%m-%d')
-                        ) AS atraso,
-                        pc.Total AS VALOR
-                    FROM pagamentocontrato pc
-                    JOIN documentos doc ON doc.Codigo = pc.CodRecibo
-                    JOIN contrato c ON c.Codigo = pc.CodContrato
-                    JOIN entidades e ON e.Codigo = c.CodEntidade
-                    WHERE (pc.NumDocumento = '{mesAno}' or  pc.NumDocumento = '0{mesAno}')
-                    ORDER BY doc.Data DESC;
-                ";
-
-                DataTable dadosMes = (DataTable)Motor.Conexao.Select(sql);
+                DataTable dadosMes = RelatoriosDados.PagamentosEnergia(mes, ano);
                 gradeImposto.Columns.Clear();
 
                 gradeImposto.ItemsSource = dadosMes.DefaultView;

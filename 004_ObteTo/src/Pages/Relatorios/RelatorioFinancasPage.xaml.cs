@@ -150,17 +150,7 @@ namespace ObteTo.Pages.Relatorios
                 // If a date picker is cleared, .Value throws here, before the grid is touched. The
                 // catch then leaves the previous rows on screen.
                 Filtros[1] = "Inicio : " + dtInicioContaCorrente.SelectedDate.Value.ToString() + " Fim : " + dtFimContaCorrente.SelectedDate.Value.ToString();
-                // Extrato returns debits at index 0 and credits at index 1. Credit rows are copied
-                // into the debit table, so the two tables' columns must line up.
-                object[] extractData = DocumentCustom.Extrato(txtCliente.Tag.ToString(), dtInicioContaCorrente.SelectedDate.Value, dtFimContaCorrente.SelectedDate.Value);
-                DataTable dtDebito = (DataTable)extractData[0];
-                DataTable dtCredito = (DataTable)extractData[1];
-                dtCredito.AsEnumerable().CopyToDataTable(dtDebito, LoadOption.OverwriteChanges);
-                // Sorting the view by DATA and calling ToTable produces a new table already in
-                // date order. Debits and credits are interleaved chronologically rather than
-                // grouped by type.
-                dtDebito.DefaultView.Sort = ("DATA");
-                dtDebito = dtDebito.DefaultView.ToTable();
+                DataTable dtDebito = RelatoriosDados.ContaCorrente(txtCliente.Tag.ToString(), dtInicioContaCorrente.SelectedDate.Value, dtFimContaCorrente.SelectedDate.Value);
                 gradeContaCorrente.Columns.Clear();
                 gradeContaCorrente.ItemsSource = dtDebito.DefaultView;
                 gradeContaCorrente.Columns.Add(new DataGridTextColumn { Binding = new Binding("DATA") { StringFormat = "dd/MM/yyyy" }, Header = "DATA" });

@@ -103,32 +103,7 @@ namespace ObteTo.Pages.Relatorios
                 // The dates are formatted with DateTime.ToString() in the current culture, so the
                 // export header also shows the time.
                 Filtros[0] = "Inicio : " + dtInicioIva.SelectedDate.Value.ToString() + " Fim : " + dtFimIva.SelectedDate.Value.ToString();
-                // Only active CREDITO documents of the current module and company are included.
-                // VAT per line is Taxa × discounted price × Qtdade / 100. For example, Taxa 14,
-                // Preco 1000, desconto 10 and Qtdade 2 give 14 × 900 × 2 / 100 = 252.
-                string query = $@"
-                  select tipodocumento.descricao, documentos.NumDocumento as Ndoc, stocksaida.Taxa as Imposto, 
-                        sum(stocksaida.Taxa * (stocksaida.Preco - (stocksaida.Preco * stocksaida.desconto / 100)) * stocksaida.Qtdade / 100) as Valor, 
-                        sum(stocksaida.Total) as Total from stocksaida
-                        join documentos on stocksaida.CodDocumento = documentos.Codigo 
-                        join tipodocumento on tipodocumento.Codigo = documentos.CodTipoDocumento 
-                        join produtounidade on produtounidade.Codigo = stocksaida.CodProdutoUnidade
-                        join produtos on produtos.Codigo = produtounidade.CodProduto 
-                        where documentos.CodModulo={Motor.Modulo} 
-                        and documentos.Codempresa = {Motor.Empresa.Codigo}
-                        and documentos.CodEstado={GetIdEstado(Status.FECHADO)}
-                        and tipodocumento.Financeiro='CREDITO'
-                        and documentos.Data between '{Conversor.GetDataTimeMysqlStartAnd(dtInicioIva.SelectedDate.Value)}' and '{Conversor.GetDataTimeMysqlStartAnd(dtFimIva.SelectedDate.Value, false)}'
-                        group by documentos.Codigo, documentos.Numdocumento
-                        order by documentos.Numdocumento
-               ";
-
-                DataTable dt = Motor.Conexao.Select(query);
-
-                // Documents with no VAT are dropped. ToTable copies only the filtered rows, so the
-                // grid binds to them alone.
-                dt.DefaultView.RowFilter = $"Valor>0.00";
-                dt = dt.DefaultView.ToTable();
+                DataTable dt = RelatoriosDados.MapaIva(dtInicioIva.SelectedDate.Value, dtFimIva.SelectedDate.Value);
 
                 // Each tab has its own columns, and AutoGenerateColumns is off, so the columns are
                 // rebuilt on every load.

@@ -351,27 +351,9 @@ WHERE
 
             try
             {
-                string sql = string.Empty;
                 Filter = "";
 
-                // COUNT(DISTINCT) is needed because the join repeats an order once per piece line;
-                // otherwise an order with three lines would count as 3. TotalFaturado sums
-                // quantity times unit price, e.g. 3 × 500 + 2 × 250 = 2000.
-                sql = @" SELECT 
-                                DATE(os.Dataentrada) AS Data,
-                                COUNT(DISTINCT os.Codigo) AS TotalPedidos,
-                                SUM(po.Quantiadade) AS TotalPecas,
-                                SUM(po.Quantiadade * po.Precounitario) AS TotalFaturado
-                            FROM 
-                                ordens_servicos os
-                            INNER JOIN 
-                                pecas_ordem po ON os.Codigo = po.CodOrdem
-                            WHERE   os.Dataentrada BETWEEN '" + ObteTo.Utilidades.Conversor.GetDataTimeMysqlStartAnd(dtInicioFaturacao.SelectedDate.Value, true) + "' AND '" + ObteTo.Utilidades.Conversor.GetDataTimeMysqlStartAnd(dtFimFaturacao.SelectedDate.Value, true) + @"'
-                            GROUP BY 
-                                DATE(os.Dataentrada)
-                            ORDER BY 
-                                Data; ";
-                DataTable data = (DataTable)Conexao.Select(sql);
+                DataTable data = RelatoriosDados.FaturacaoLavandaria(dtInicioFaturacao.SelectedDate.Value, dtFimFaturacao.SelectedDate.Value);
                 gradeProdutos.ItemsSource = null;
                 gradeProdutos.Columns.Clear();
                 gradeProdutos.ItemsSource = data.DefaultView;

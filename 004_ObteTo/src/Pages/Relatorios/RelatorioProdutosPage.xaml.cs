@@ -498,47 +498,7 @@ namespace ObteTo.Pages.Relatorios
         {
             try
             {
-                string sql = string.Format($@"
-                             select stocksaida.descricao, stocksaida.Preco as Precounitario, sum(stocksaida.qtdade) as qtdade, 
-                             sum(stocksaida.Preco * stocksaida.qtdade) as Total, '' as Individual, '' as Acumulada, '' as Classificacao from stocksaida
-                             join documentos on documentos.Codigo = stocksaida.CodDocumento 
-                             join tipodocumento on tipodocumento.Codigo = documentos.CodTipoDocumento
-                             where tipodocumento.Financeiro = 'CREDITO' 
-                             and documentos.CodEstado={GetIdEstado(EvsaLin.EstadoRentatix.Status.FECHADO)}
-                             and documentos.CodModulo={Motor.Modulo} 
-                             and documentos.Codempresa = {Empresa.Codigo}
-                             and documentos.Data between '{Conversor.GetDataTimeMysqlStartAnd(dtInicioAbc.SelectedDate.Value, true)}' and '{Conversor.GetDataTimeMysqlStartAnd(dtFimAbc.SelectedDate.Value, false)}'
-                             group by stocksaida.descricao, stocksaida.Preco order by sum(stocksaida.Preco * stocksaida.qtdade) desc
-                 ");
-                var dt = (DataTable)Conexao.Select(sql);
-                double vendas = EvsaLin.DocumentoRentatix.GetTotalSaida(dtInicioAbc.SelectedDate.Value, dtFimAbc.SelectedDate.Value);
-                double ac = 0;
-                string classificacao = "";
-
-                for (int i = 0; i < dt.Rows.Count; i++)
-                {
-                    double individual = Conversor.GetDouble(dt.Rows[i]["Total"]) / vendas * 100;
-                    ac += individual;
-
-                    dt.Rows[i]["Individual"] = individual.ToString("N2");
-                    dt.Rows[i]["Acumulada"] = ac.ToString("N2");
-                    if (ac <= 80)
-                    {
-                        classificacao = "A";
-                    }
-                    else if (ac > 80 && ac <= 95)
-                    {
-                        classificacao = "B";
-                    }
-                    else
-                    {
-                        if (ac > 95)
-                        {
-                            classificacao = "C";
-                        }
-                    }
-                    dt.Rows[i]["Classificacao"] = classificacao;
-                }
+                var dt = RelatoriosDados.CurvaAbc(dtInicioAbc.SelectedDate.Value, dtFimAbc.SelectedDate.Value);
                 gradeProdutos.ItemsSource = null;
                 gradeProdutos.Columns.Clear();
                 gradeProdutos.ItemsSource = dt.DefaultView;

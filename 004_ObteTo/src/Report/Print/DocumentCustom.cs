@@ -80,7 +80,7 @@ namespace ObteTo.Report.Print
     and tipodocumento.Descricao!='{6}'
     and documentos.Data between '{7}' 
     and '{8}' order by documentos.Data  desc
-                     ", join, CodEntidade, EstadoRentatix.GetIdEstado(EstadoRentatix.Status.ATIVO), TipoDocumentos.NOTA_DE_PAGAMENTO, TipoDocumentos.NOTA_DE_CREDITO, TipoDocumentos.DEPOSITO_CONTA_CORRENTE, TipoDocumentos.RECIBO,
+                     ", join, CodEntidade, EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO), TipoDocumentos.NOTA_DE_PAGAMENTO, TipoDocumentos.NOTA_DE_CREDITO, TipoDocumentos.DEPOSITO_CONTA_CORRENTE, TipoDocumentos.RECIBO,
                      Conversor.GetDataTimeMysql(InicioReal.ToString()), Conversor.GetDataTimeMysql(TerminoReal.ToString()), "CRÉDITO", "DÉBITO");
                 TableCredito = Conexao.Select(Query);
 
@@ -161,7 +161,7 @@ namespace ObteTo.Report.Print
                      ", TipoDocumentos.RECIBO
                       , TipoDocumentos.RECIBO
                      , join
-                     , CodEntidade, EstadoRentatix.GetIdEstado(EstadoRentatix.Status.ATIVO)
+                     , CodEntidade, EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO)
                      , TipoDocumentos.NOTA_DE_PAGAMENTO
                      , TipoDocumentos.NOTA_DE_CREDITO
                      , TipoDocumentos.DEPOSITO_CONTA_CORRENTE
@@ -191,7 +191,7 @@ namespace ObteTo.Report.Print
     and tipodocumento.Descricao!='{5}'
     and documentos.Data between '{6}' 
     and '{7}' order by documentos.Data  desc
-                     ", CodEntidade, EstadoRentatix.GetIdEstado(EstadoRentatix.Status.ATIVO)
+                     ", CodEntidade, EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO)
                       , "CRÉDITO"
                       , TipoDocumentos.NOTA_DE_PAGAMENTO
                       , TipoDocumentos.NOTA_DE_CREDITO
@@ -202,7 +202,7 @@ namespace ObteTo.Report.Print
                 // DEBITO and CREDITO in that order.
                 TableDebito.AsEnumerable().CopyToDataTable(TableCredito, LoadOption.OverwriteChanges);
 
-                // Active payments become CREDITO rows, excluding invoice, credit-note, purchase
+                // Payments of closed documents become CREDITO rows, excluding invoice, credit-note, purchase
                 // and invoice-receipt documents. The filter is on the payment date.
                 Query = $@"
               SELECT 
@@ -216,7 +216,7 @@ namespace ObteTo.Report.Print
               inner join turnovendedor on turnovendedor.Codigo=documentos.CodTurno
               where documentos.CodEntidade=
                 {CodEntidade}  
-              and pagamentos.CodEstado={EstadoRentatix.GetIdEstado(EstadoRentatix.Status.ATIVO)} and 
+              and documentos.CodEstado={EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO)} and 
               tipodocumento.Descricao!='{TipoDocumentos.FACTURA}' 
               and tipodocumento.Descricao!='{TipoDocumentos.NOTA_DE_CREDITO}'
               and tipodocumento.Descricao!='{TipoDocumentos.COMPRA}'

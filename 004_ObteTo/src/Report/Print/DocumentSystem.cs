@@ -269,7 +269,7 @@ namespace ObteTo.Report.Print
                             inner join documentos on pagamentos.CodDocumento=documentos.Codigo
                             inner join tipodocumento on tipodocumento.Codigo = documentos.CodTipoDocumento
                             inner join formapagamento on pagamentos.CodFormaPagamento=formapagamento.Codigo
-                            where documentos.CodEstado={EstadoRentatix.GetIdEstado(EstadoRentatix.Status.ATIVO)}
+                            where documentos.CodEstado={EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO)}
                             and documentos.CodTurno={Idturno}
                             group by tipodocumento.Financeiro, pagamentos.CodFormaPagamento;
              ";

@@ -17,7 +17,8 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using System.Windows;
+// The printing code (Returndados, the report viewer) shows its errors in WinForms message boxes.
+using MessageBox = System.Windows.Forms.MessageBox;
 using ObteTo.Report.CacheDatas.Avisovencimento;
 using ObteTo.Report.CacheDatas.Recibo;
 using ObteTo.Properties;
@@ -366,7 +367,8 @@ where ordens_servicos.CodDocumento = " + IdDocumento + @"
                     inner join funcionarios on funcionarios.Codigo = usuarios.CodFuncionario
                     inner join entidades on entidades.Codigo = funcionarios.CodEntidade
                     left join confirmarturno on confirmarturno.CodTurno=turnovendedor.Codigo
-                     left join entidades as  superv on superv.Codigo=confirmarturno.CodSupervisor
+                     left join funcionarios as fsuperv on fsuperv.Codigo=confirmarturno.CodSupervisor
+                     left join entidades as  superv on superv.Codigo=fsuperv.CodEntidade
                     where  turnovendedor.Codigo=" + IdDocumento + @"
                     ";
 
@@ -842,7 +844,7 @@ where transferenciavalor.CodDocumento=" + IdDocumento + @"
  inner join armazem on armazem.Codigo = stock.CodArmazem
  where produtos.Servico = {0} 
   and stock.CodArmazem={1} 
- group by produtos.CodFamilia,produtounidade.PrecoVenda ORDER BY produtos.Descricao ASC ;", (Produto ? 0 : 1), IdArmazem);
+ group by produtos.Codigo,produtounidade.PrecoVenda ORDER BY produtos.Descricao ASC ;", (Produto ? 0 : 1), IdArmazem);
 
 
 
