@@ -350,7 +350,7 @@ namespace EvsaLin
             String Sql = "select tipodocumento.financeiro, sum(pagamentos.valor) as Total from pagamentos ";
 
             Sql += " join documentos on documentos.codigo=pagamentos.coddocumento join tipodocumento on tipodocumento.codigo = documentos.codtipodocumento ";
-            Sql += " where  documentos.codturno =" + CodCaixa + " and documentos.estado like 'FECHADO' group by tipodocumento.financeiro";
+            Sql += " where  documentos.codturno =" + CodCaixa + " and documentos.codestado = " + EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO) + " group by tipodocumento.financeiro";
 
             try
             {

@@ -90,12 +90,12 @@ namespace EvsaLin.SaftAO
 
                        TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.BAIXA).Codigo.ToString();
 
-                sql += " and documentos.data between '" + Motor.GetDataMysql(inicio) +
+                sql += " and documentos.codempresa = @p0 and documentos.data between '" + Motor.GetDataMysql(inicio) +
                        "' and '" + Motor.GetDataMysql(fim) + "'";
 
                 sql += " group by produtos.codigo, Produtos.barra, Produtos.descricao, familias.descricao, Produtos.Servico";
 
-                object Resultado = Motor.Conexao.Select(sql);
+                object Resultado = Motor.Conexao.Select(sql, Motor.Empresa.Codigo);
                 DataTable dados = (DataTable)Resultado;
 
                 for (int i = 0; i < dados.Rows.Count; i++)

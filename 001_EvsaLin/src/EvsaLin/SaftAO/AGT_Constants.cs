@@ -495,10 +495,10 @@ namespace EvsaLin.SaftAO
                 Query_Select += " where Tipodocumento.stock = 'DEBITO' AND Tipodocumento.Financeiro = 'CREDITO' AND estado.Descricao = 'FECHADO'";
                 // The dates are pasted into the SQL text. Both bounds are inclusive because of
                 // between.
-                Query_Select += " and documentos.data between '" + Motor.GetDataMysql(inicio) + "' and '" + Motor.GetDataMysql(fim) + "'";
+                Query_Select += " and documentos.codempresa = @p0 and documentos.data between '" + Motor.GetDataMysql(inicio) + "' and '" + Motor.GetDataMysql(fim) + "'";
                 Query_Select += " GROUP BY impostotaxa.codigo, impostos.abreviatura, stocksaida.taxa";
 
-                object retorno = Motor.Conexao.Select(Query_Select);
+                object retorno = Motor.Conexao.Select(Query_Select, Motor.Empresa.Codigo);
                 DataTable dtI = (DataTable)retorno;
 
                 if (dtI.Rows.Count > 0)
@@ -526,10 +526,10 @@ namespace EvsaLin.SaftAO
                 string strSel = "select entidades.codigo, entidades.nome, entidades.Contribuinte, count(Documentos.Codigo) as Documentos from Documentos";
                 strSel += " join entidades on documentos.codentidade = entidades.codigo join Tipodocumento on tipodocumento.codigo = documentos.codtipodocumento  join estado on estado.Codigo = documentos.CodEstado ";
                 strSel += " where Tipodocumento.codigo<> " + TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.INVENTARIO).Codigo.ToString() + " and Tipodocumento.codigo<> " + TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.BAIXA).Codigo.ToString() + " AND estado.Descricao = 'FECHADO' ";
-                strSel += " and documentos.data between '" + Motor.GetDataMysql(inicio) + "' and '" + Motor.GetDataMysql(fim) + "'";
+                strSel += " and documentos.codempresa = @p0 and documentos.data between '" + Motor.GetDataMysql(inicio) + "' and '" + Motor.GetDataMysql(fim) + "'";
                 strSel += " group by entidades.codigo, entidades.nome, entidades.Contribuinte";
 
-                object ret = Motor.Conexao.Select(strSel);
+                object ret = Motor.Conexao.Select(strSel, Motor.Empresa.Codigo);
                 DataTable dt = (DataTable)ret;
 
                 for (int i = 0; i < dt.Rows.Count; i++)

@@ -50,7 +50,7 @@ namespace EvsaLin.SaftAO
                 // null and the file is produced without documents.
                 try
                 {
-                    // Financial documents, closed or cancelled, excluding purchases and debit
+                    // Financial documents of the working company, closed or cancelled, excluding purchases and debit
                     // notes, ordered by time.
                     string sql = "select documentos.codigo, documentos.numdocumento, documentos.hash, Documentos.Hora, tipodocumento.descricao, documentos.data,";
 
@@ -62,12 +62,12 @@ namespace EvsaLin.SaftAO
                            " AND Tipodocumento.codigo <> " + TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.COMPRA).Codigo.ToString() +
                            " AND Tipodocumento.codigo <> " + TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.NOTA_DE_DEBITO).Codigo.ToString();
 
-                    sql += " and documentos.data between '" + Motor.GetDataMysql(inicio) +
+                    sql += " and documentos.codempresa = @p0 and documentos.data between '" + Motor.GetDataMysql(inicio) +
                            "' and '" + Motor.GetDataMysql(fim) + "'";
 
                     sql += " order by Hora asc";
 
-                    object Resultado = Motor.Conexao.Select(sql);
+                    object Resultado = Motor.Conexao.Select(sql, Motor.Empresa.Codigo);
                     DataTable DadosFinanceiros = (DataTable)Resultado;
 
 
@@ -86,12 +86,12 @@ namespace EvsaLin.SaftAO
                            TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.Salario).Codigo.ToString() +
                            " AND estado.Descricao = 'FECHADO'";
 
-                    sql += " and documentos.data between '" + Motor.GetDataMysql(inicio) +
+                    sql += " and documentos.codempresa = @p0 and documentos.data between '" + Motor.GetDataMysql(inicio) +
                            "' and '" + Motor.GetDataMysql(fim) + "'";
 
                     sql += " order by Hora asc";
 
-                    Resultado = Motor.Conexao.Select(sql);
+                    Resultado = Motor.Conexao.Select(sql, Motor.Empresa.Codigo);
                     DataTable DadosNaoFinanceiros = (DataTable)Resultado;
 
                     sql = "select documentos.numdocumento, pagamentos.codformapagamento, estado.Descricao as Estado, documentos.codEntidade, pagamentos.data, pagamentos.hora, tipodocumento.Financeiro, Pagamentos.descricao," +
@@ -102,7 +102,7 @@ namespace EvsaLin.SaftAO
 
                     // Closed receipts in the period, with payment values summed per document,
                     // description, method, date and time.
-                    sql += " where estado.Descricao  like 'FECHADO' and documentos.codTipoDocumento=" +
+                    sql += " where estado.Descricao  like 'FECHADO' and documentos.codempresa = @p0 and documentos.codTipoDocumento=" +
                            TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.RECIBO).Codigo.ToString() + " and documentos.data between '" +
                           Motor.GetDataMysql(inicio) + "' and '" + Motor.GetDataMysql(fim) + "'";
 
@@ -110,7 +110,7 @@ namespace EvsaLin.SaftAO
                            " pagamentos.hora, tipodocumento.Financeiro, documentos.codEntidade ";
                     sql += " order by pagamentos.hora asc";
 
-                    Resultado = Motor.Conexao.Select(sql);
+                    Resultado = Motor.Conexao.Select(sql, Motor.Empresa.Codigo);
                     DataTable DadosTipoRecibo = (DataTable)Resultado;
 
 

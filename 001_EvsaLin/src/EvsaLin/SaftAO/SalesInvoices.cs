@@ -20,7 +20,7 @@
             public InvoiceF[] Invoice1 = new InvoiceF[0];
 
             /// <summary>
-            /// Returns one invoice per closed or cancelled sales document dated between inicio and
+            /// Returns one invoice per closed or cancelled sales document of the working company dated between inicio and
             /// fim, ordered by time; if nothing matches or any step throws, an empty SalesInvoices
             /// with zero totals comes back.
             /// </summary>
@@ -39,9 +39,9 @@
                              "AND Tipodocumento.Financeiro <> 'ISENTO' AND  (estado.Descricao = 'FECHADO' or estado.Descricao = 'ANULADO') " +
                              $" AND Tipodocumento.codigo <> {TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.COMPRA).Codigo}" +
                              $" AND Tipodocumento.codigo <> {TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.NOTA_DE_DEBITO).Codigo}";
-                    select += " and documentos.data between '" + ObteTo.Business.Motor.GetDataMysql(inicio) + "' and '" + ObteTo.Business.Motor.GetDataMysql(fim) + "'";
+                    select += " and documentos.codempresa = @p0 and documentos.data between '" + ObteTo.Business.Motor.GetDataMysql(inicio) + "' and '" + ObteTo.Business.Motor.GetDataMysql(fim) + "'";
                     select += " order by Hora asc";
-                    object o = ObteTo.Business.Motor.Conexao.Select(select);
+                    object o = ObteTo.Business.Motor.Conexao.Select(select, ObteTo.Business.Motor.Empresa.Codigo);
                     DataTable tabela = (DataTable)o;
                     // With no rows the try block falls through to the empty result below, so
                     // NumberOfEntries stays 0 and both totals stay "0".

@@ -38,11 +38,11 @@
                     select += " join impostos on impostos.codigo = impostotaxa.codimposto join documentos on documentos.codigo = stocksaida.coddocumento";
                     select += " join Tipodocumento on tipodocumento.codigo = documentos.codtipodocumento join estado on estado.Codigo = documentos.CodEstado";
                     select += " where Tipodocumento.stock = 'DEBITO' AND Tipodocumento.Financeiro = 'CREDITO'" + " AND estado.Descricao = 'FECHADO'";
-                    select += " and documentos.data between '" + ObteTo.Business.Motor.GetDataMysql(inicio) + "' and '" + ObteTo.Business.Motor.GetDataMysql(fim) + "'";
+                    select += " and documentos.codempresa = @p0 and documentos.data between '" + ObteTo.Business.Motor.GetDataMysql(inicio) + "' and '" + ObteTo.Business.Motor.GetDataMysql(fim) + "'";
                     // Grouping on the rate as well means that one tax code used at two rates gives
                     // two entries.
                     select += " GROUP BY impostotaxa.codigo, impostos.abreviatura, stocksaida.taxa";
-                    object o = ObteTo.Business.Motor.Conexao.Select(select);
+                    object o = ObteTo.Business.Motor.Conexao.Select(select, ObteTo.Business.Motor.Empresa.Codigo);
                     DataTable tabela = (DataTable)o;
                     for (int i = 0; i < tabela.Rows.Count; i++)
                     {

@@ -281,7 +281,7 @@ namespace ObteTo.Pages.Dialogo
                 dt = Conexao.Select(string.Format(@"SELECT tipodocumento.Descricao FROM stocksaida 
                                 inner join documentos on documentos.Codigo = stocksaida.CodDocumento 
                                 inner join turnovendedor on turnovendedor.Codigo=documentos.CodTurno 
-                                inner join usuarios on usuarios.CodFuncionario = turnovendedor.CodUsuario
+                                inner join usuarios on usuarios.Codigo = turnovendedor.CodUsuario
                                 inner join funcionarios on funcionarios.Codigo = usuarios.CodFuncionario
                                 inner join tipodocumento on tipodocumento.Codigo = documentos.CodTipoDocumento
                                 where documentos.CodEstado= {0} and documentos.CodModulo={1} and funcionarios.codentidade={2}

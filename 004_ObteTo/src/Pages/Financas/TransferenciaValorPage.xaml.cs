@@ -157,7 +157,7 @@ namespace ObteTo.Pages.Financas
 
                 if (dataConta.Rows.Count > 0)
                 {
-                    txtSaldo.Text = FormaPagamentoRentatix.BuscarSaldoBancario(dataConta.Rows[0][0].ToString()).ToString("N2");
+                    txtSaldo.Text = FormaPagamentoRentatix.BuscarSaldoNumerario().ToString("N2");
                     string txtAjuda = SMSHtml.Replace("#", "Conta").Replace("***", dataConta.Rows[0][1].ToString());
                     cboContaDestino.ToolTip = txtAjuda;
                     cboContaDestino.SelectedIndex = 0;

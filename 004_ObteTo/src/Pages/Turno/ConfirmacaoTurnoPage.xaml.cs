@@ -40,7 +40,7 @@ namespace ObteTo.Pages.Turno
                             TIMEDIFF(turnovendedor.Fecho, turnovendedor.Abertura) AS TempoAberto,
                             TIMEDIFF(NOW(), turnovendedor.Fecho) AS TempoFechado FROM turnovendedor
                             inner join usuarios on usuarios.Codigo= turnovendedor.CodUsuario
-                            inner join funcionarios on funcionarios.Codigo = usuarios.Codigo
+                            inner join funcionarios on funcionarios.Codigo = usuarios.CodFuncionario
                             inner join entidades on entidades.Codigo = funcionarios.CodEntidade
                             left join confirmarturno on confirmarturno.CodTurno = turnovendedor.Codigo
                             where CodModulo={0} and turnovendedor.Estado='FECHADO'  and  confirmarturno.CodTurno is null  order by turnovendedor.Fecho desc", Motor.Modulo);
@@ -83,7 +83,7 @@ namespace ObteTo.Pages.Turno
 
                     Valor.Add(rowView["CodTurno"].ToString());
                     Valor.Add(Conversor.GetDataTimeMysql(Motor.getDataActual().ToString()));
-                    Valor.Add(Motor.UtilizadorCodEntidade.ToString());
+                    Valor.Add(Motor.Utilizador.Funcionario.Codigo.ToString());
 
                     // The report and the reload happen only when the insert succeeds. After the
                     // reload, the confirmed shift no longer appears.
