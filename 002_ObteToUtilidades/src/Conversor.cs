@@ -54,17 +54,21 @@ namespace ObteTo.Utilidades
         }
 
         /// <summary>
-        /// '1', "1" e "True" dão true; o resto dá false.
+        /// '1', "1", "True" e o 'S' (sim) que BdGerador.GravarConfig e UtilizadoresAdd gravam dão
+        /// true; o resto dá false.
         /// </summary>
         public static bool GetStringToBool(object Valor)
         {
             string texto = GetString(Valor).Trim();
-            return texto == "1" || texto.Equals("true", StringComparison.OrdinalIgnoreCase);
+            return texto == "1" || texto == "S" || texto.Equals("true", StringComparison.OrdinalIgnoreCase);
         }
 
         public static bool GetBooleano(object Valor)
         {
             if (Valor is bool b)
+                return b;
+            // A bool stored in a text column (the '' as selected grids) reads back as "True".
+            if (Valor is string texto && bool.TryParse(texto, out b))
                 return b;
             return GetNumero(Valor) == 1;
         }

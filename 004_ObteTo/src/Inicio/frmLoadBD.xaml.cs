@@ -11,9 +11,16 @@ namespace ObteTo.Inicio
 {
     public partial class frmLoadBD : Window
     {
+        private DispatcherTimer timer1;
+
         public frmLoadBD()
         {
             InitializeComponent();
+            // Animates the dots of txtMensagem while the database is being created.
+            timer1 = new DispatcherTimer();
+            timer1.Interval = TimeSpan.FromMilliseconds(500);
+            timer1.Tick += this.timer1_Tick;
+            timer1.Start();
         }
 
         private void mediaElement_MediaEnded(object sender, RoutedEventArgs e)

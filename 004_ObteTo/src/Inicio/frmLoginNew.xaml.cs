@@ -531,7 +531,7 @@ Se continuar enfrentando problemas, entre em contato com o suporte técnico.");
                 try
                 {
                     txtUsuario.Text = "admin";
-                    txtPalavraPasse.Password = "DEFAULT_ADMIN_PASSWORD";
+                    txtPalavraPasse.Password = "rentatix";
                     txtPalavraPasse.IsEnabled = false;
                     txtUsuario.IsEnabled = false;
                     string tabela = "SELECT* FROM passowordexpis WHERE CodUsuario = " + 1.ToString();

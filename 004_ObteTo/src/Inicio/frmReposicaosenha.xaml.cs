@@ -162,7 +162,7 @@ namespace ObteTo.Inicio
                 var dt = DateTime.Now;
                 dt = dt.AddDays(Rentatix.Cache.CacheSeguranca.Diaexpiracao);
                 listvalues.Add(Utilidades.Conversor.GetDataMysql(dt.ToString()));
-                List<string> listcomand = new List<string>() { "CodUsuario,", "CodEstado,", "Senha,", "DataExpiracao" };
+                List<string> listcomand = new List<string>() { "CodUsuario", "CodEstado", "Senha", "DataExpiracao" };
                 Conexao.Insert("passowordexpis", listcomand, listvalues);
                 DialogResult = true;
                 Close();

@@ -14,7 +14,7 @@ namespace ObteTo.Pages
             InitializeComponent();
             CarregarPermissoes();
 
-            if (Transferencia.IsEnabled)
+            if (Transferencia.Visibility == Visibility.Visible)
                 Transferencia_Click(null, null);
         }
 

@@ -13,7 +13,7 @@ namespace ObteTo.Pages
         {
             InitializeComponent();
             CarregarPermissoes();
-            if (Turno.IsEnabled)
+            if (Turno.Visibility == Visibility.Visible)
                 MeuTurno_Click(null, null);
         }
         private void CarregarPermissoes()

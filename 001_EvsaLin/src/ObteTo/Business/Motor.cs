@@ -68,7 +68,8 @@ namespace ObteTo.Business
         public static string MensagemA4 { get { return global::Rentatix.Cache.CacheRentatix.Processo; } }
 
         /// <summary>
-        /// O administrador ainda sem número de contribuinte (NIF) na sua entidade.
+        /// O administrador ainda sem número de contribuinte (NIF) na sua entidade: vazio, ou o
+        /// "ADMINISTRADOR" que BdGerador lá põe.
         /// </summary>
         public static bool ContribuinteAdmin
         {
@@ -76,7 +77,7 @@ namespace ObteTo.Business
             {
                 if (UtizadorCodPerfil != 1) return false;
                 DataTable dt = Conexao.Select("SELECT Contribuinte FROM " + Tabela.Entidades + " WHERE Codigo = @p0", UtilizadorCodEntidade);
-                return dt.Rows.Count > 0 && string.IsNullOrWhiteSpace(Conversor.GetString(dt.Rows[0][0]));
+                return dt.Rows.Count > 0 && (string.IsNullOrWhiteSpace(Conversor.GetString(dt.Rows[0][0])) || Conversor.GetString(dt.Rows[0][0]) == "ADMINISTRADOR");
             }
         }
 
@@ -85,7 +86,7 @@ namespace ObteTo.Business
         /// </summary>
         public static bool PerguntasSegunca
         {
-            get { return Conexao.Select("SELECT Codigo FROM " + Tabela.Perguntas + " WHERE CodUsuario = @p0", UtilizadorCodigo).Rows.Count == 0; }
+            get { return Conexao.Select("SELECT CodUsuario FROM " + Tabela.Perguntas + " WHERE CodUsuario = @p0", UtilizadorCodigo).Rows.Count == 0; }
         }
 
         /// <summary>
@@ -387,7 +388,7 @@ namespace ObteTo.Business
             public static void LoadCache(int codEmpresa)
             {
                 EmpresasRentatix empresa = new EmpresasRentatix(codEmpresa).Get();
-                global::Rentatix.Cache.CacheEmpresa.LoadCache(Linha(Tabela.Empresas, codEmpresa, "Codigo"), empresa.Logotipo);
+                global::Rentatix.Cache.CacheEmpresa.LoadCache(Conexao.Select("SELECT * FROM " + Tabela.Empresas + " WHERE Codigo = @p0", codEmpresa), empresa.Logotipo);
             }
         }
 
@@ -395,7 +396,7 @@ namespace ObteTo.Business
         {
             public static void LoadCache(int codEmpresa)
             {
-                global::Rentatix.Cache.CacheSeguranca.LoadCache(codEmpresa, Linha(Tabela.Conf_seguranca, codEmpresa));
+                global::Rentatix.Cache.CacheSeguranca.LoadCache(codEmpresa, Linha(Tabela.Conf_seguranca, codEmpresa, Modulo));
             }
         }
 
@@ -403,7 +404,7 @@ namespace ObteTo.Business
         {
             public static void LoadCache(int codEmpresa)
             {
-                ObteTo.Definicoes.CachePrint.LoadCache(Linha(Tabela.Conf_print, codEmpresa));
+                ObteTo.Definicoes.CachePrint.LoadCache(Linha(Tabela.Conf_print, codEmpresa, Modulo));
             }
         }
 
@@ -411,7 +412,7 @@ namespace ObteTo.Business
         {
             public static void LoadCache(int codEmpresa)
             {
-                global::Rentatix.Cache.CacheFinanca.LoadCache(Linha(Tabela.Conf_financa, codEmpresa));
+                global::Rentatix.Cache.CacheFinanca.LoadCache(Linha(Tabela.Conf_financa, codEmpresa, Modulo));
             }
         }
 
@@ -419,7 +420,7 @@ namespace ObteTo.Business
         {
             public static void LoadCache(int codModulo, int codEmpresa)
             {
-                global::Rentatix.Cache.CachePostodevenda.LoadCache(codModulo, codEmpresa, Linha(Tabela.Conf_postovenda, codEmpresa));
+                global::Rentatix.Cache.CachePostodevenda.LoadCache(codModulo, codEmpresa, Linha(Tabela.Conf_postovenda, codEmpresa, codModulo));
             }
         }
 
@@ -427,13 +428,17 @@ namespace ObteTo.Business
         {
             public static void LoadCache(int codEmpresa)
             {
-                global::Rentatix.Cache.CacheSistemadesempenho.LoadCache(codEmpresa, Linha(Tabela.Conf_sistemdesempenho, codEmpresa));
+                global::Rentatix.Cache.CacheSistemadesempenho.LoadCache(codEmpresa, Linha(Tabela.Conf_sistemdesempenho, codEmpresa, Modulo));
             }
         }
 
-        private static DataTable Linha(string tabela, int codEmpresa, string campo = "CodEmpresa")
+        /// <summary>
+        /// A linha de configuração (conf_*) da empresa e do módulo, como GravarConfig as grava e as
+        /// páginas das definições as lêem.
+        /// </summary>
+        private static DataTable Linha(string tabela, int codEmpresa, int codModulo)
         {
-            return Conexao.Select("SELECT * FROM " + tabela + " WHERE " + campo + " = @p0 LIMIT 1", codEmpresa);
+            return Conexao.Select("SELECT * FROM " + tabela + " WHERE CodEmpresa = @p0 AND CodModulo = @p1 LIMIT 1", codEmpresa, codModulo);
         }
 
         #endregion

@@ -17,10 +17,15 @@ namespace ObteTo.Database
         public static string ServidorBD = "localhost";
         public static string BancoDadosNome = "rentatix";
 
+        /// <summary>
+        /// The remote licence server is not rebuilt: these point at this machine, which holds no
+        /// licence server (no remote_user, no remote_db), so licence activation and recovery are
+        /// refused.
+        /// </summary>
         public static string SenhaBancoRemoto = "<REMOTE_DB_PASSWORD>";
         public static string PortaBancoRemoto = "3306";
         public static string UsuarioBDRemoto = "remote_user";
-        public static string ServidorBDRemoto = "db.example";
+        public static string ServidorBDRemoto = "127.0.0.1";
         public static string BancoDadosNomeRemoto = "remote_db";
 
         public static string BdLogs = "bdlogs.txt";

@@ -287,7 +287,8 @@ namespace ObteTo.Pages.Definicoes
                 "CopiasTictet",
                 "Visualizar",
                 "CodModulo",
-                "Mensagem"
+                "Mensagem",
+                "CodEmpresa"
         };
         List<object> Dados = new List<object>()
             {
@@ -300,6 +301,7 @@ namespace ObteTo.Pages.Definicoes
                   Conversor.GetBoolToString( tbVisualizar.IsChecked.GetValueOrDefault()),
                    Modulo.ToString()
                    , txtMensagem.Text
+                   , Empresa.Codigo
 
             };
 

@@ -17,6 +17,7 @@ namespace ObteTo.Pages.Definicoes
             this.InitializeComponent();
             LoadDados();
         }
+        string IdSeguranca;
 
         /// <summary>
         /// Reads the settings row for the current company and module, and uses only the first row.
@@ -30,6 +31,7 @@ namespace ObteTo.Pages.Definicoes
                 DataTable dt = new DataTable();
                 var cmd = string.Format("SELECT * FROM conf_seguranca where  CodEmpresa = {0} and CodModulo = {1}", Empresa.Codigo, Modulo);
                 dt = Conexao.Select(cmd);
+                IdSeguranca = dt.Rows[0]["Codigo"].ToString();
                 guna2NumericUpDown1.Value = double.Parse(dt.Rows[0]["Diaexpiracao"].ToString());
                 guna2CheckBox1.IsChecked = Conversor.GetStringToBool(dt.Rows[0]["Minimo"]);
                 guna2CheckBox4.IsChecked = Conversor.GetStringToBool(dt.Rows[0]["Maiscula"]);
@@ -45,7 +47,8 @@ namespace ObteTo.Pages.Definicoes
 
         /// <summary>
         /// Field names and values are paired by position, so both lists must stay in the same
-        /// order. Numero comes from guna2CheckBox2 and Especial from guna2CheckBox5.
+        /// order. Numero comes from guna2CheckBox2 and Especial from guna2CheckBox5. The row
+        /// updated is the one LoadDados read for the company and module.
         /// </summary>
         private void UpdateDados()
         {
@@ -68,7 +71,7 @@ namespace ObteTo.Pages.Definicoes
             values.Add(Conversor.GetBoolToString(guna2CheckBox2.IsChecked.GetValueOrDefault()));
             values.Add(Conversor.GetBoolToString(guna2CheckBox5.IsChecked.GetValueOrDefault()));
             values.Add(Conversor.GetBoolToString(guna2ToggleSwitch1.IsChecked.GetValueOrDefault()));
-            if (Conexao.Update("conf_seguranca", fields, values, "Codigo", Empresa.Codigo.ToString()))
+            if (Conexao.Update("conf_seguranca", fields, values, "Codigo", IdSeguranca))
                 MessageBox.Show("Dados atualizados com sucesso!!!");
             // The cache is reloaded whether or not Update reported success.
             CacheSeguranc.LoadCache(Empresa.Codigo);

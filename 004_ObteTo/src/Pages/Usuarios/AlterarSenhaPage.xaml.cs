@@ -109,9 +109,9 @@ namespace ObteTo.Pages.Usuarios
                 };
                 var camp = new List<string>
                    {
-                      "CodUsuario,",
-                      "CodEstado,",
-                      "Senha,",
+                      "CodUsuario",
+                      "CodEstado",
+                      "Senha",
                         "DataExpiracao"
                 };
                 if (Conexao.Insert("passowordexpis", camp, val))

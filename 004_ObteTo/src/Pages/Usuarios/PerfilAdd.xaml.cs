@@ -82,6 +82,30 @@ namespace ObteTo.Pages.Usuarios
             }
         }
 
+        /// <summary>
+        /// Grava a descrição escrita: actualiza o perfil aberto ou, se ainda não existe, cria-o
+        /// activo como BuscarPerfil_Click. O DialogResult true fecha a janela e diz a PerfilPage
+        /// que refresque a grelha.
+        /// </summary>
+        private void btnGuardar_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                Perfil.Descricao = txtDescricao.Text;
+                if (Perfil.Codigo == 0)
+                    Perfil.Status = 1;
+                if (Perfil.Inserir() > 0)
+                {
+                    MenuItemModel.PerfilRentatixAtual = Perfil;
+                    DialogResult = true;
+                }
+            }
+            catch
+            {
+
+            }
+        }
+
         private void BuscarPerfil_Click(object sender, RoutedEventArgs e)
         {
             try

@@ -24,9 +24,10 @@ namespace Rentatix.Cache
                 // so callers can test for null alone.
                 Email = string.IsNullOrWhiteSpace(Dados.Rows[0]["Email"].ToString()) ? null : Dados.Rows[0]["Email"].ToString();
                 WebSite = string.IsNullOrWhiteSpace(Dados.Rows[0]["Site"].ToString()) ? null : Dados.Rows[0]["Site"].ToString();
-                // Joins five address columns in upper case with ", "; empty columns still add
-                // their separator, so the text can hold ", ," runs.
-                Endereco = Dados.Rows[0]["Provincia"].ToString().ToUpper() + ", " + Dados.Rows[0]["Cidade"].ToString().ToUpper() + ", " + Dados.Rows[0]["rua"].ToString().ToUpper() + ", " + Dados.Rows[0]["Edificio"].ToString().ToUpper() + ", " + Dados.Rows[0]["Casa"].ToString().ToUpper();
+                // Joins four address columns in upper case with ", " (empresas has no Casa: the
+                // Edificio column holds "Edifício/Casa"); empty columns still add their separator,
+                // so the text can hold ", ," runs.
+                Endereco = Dados.Rows[0]["Provincia"].ToString().ToUpper() + ", " + Dados.Rows[0]["Cidade"].ToString().ToUpper() + ", " + Dados.Rows[0]["rua"].ToString().ToUpper() + ", " + Dados.Rows[0]["Edificio"].ToString().ToUpper();
                 Provincia = Dados.Rows[0]["Provincia"].ToString().ToUpper();
                 Indicativo =Dados.Rows[0]["Identificador"].ToString();
                 RazaoSocial = Dados.Rows[0]["RazaoSocial"].ToString();
