@@ -595,7 +595,9 @@ namespace EvsaLin
 
         /// <summary>
         /// The previous hash excludes open and pending documents, so only closed or annulled
-        /// documents of the type form the chain. Any failure returns "", which starts a new chain.
+        /// documents of the type form the chain. The previous one is the latest closed up to this
+        /// document's time, itself left out, so two documents closed in the same second still
+        /// chain. Any failure returns "", which starts a new chain.
         /// </summary>
         public static string GetUltimoHash(object CodTipoDocumento, int CodDocumento, DateTime hora)
         {
@@ -606,9 +608,9 @@ namespace EvsaLin
                 string sql = "select Hash from documentos where Codtipodocumento = " + CodTipoDocumento + "" +
                    " and codEmpresa=" + Empresa.Codigo + "" +
                    string.Format(" and CodEstado <> {0}  and CodEstado <> {1}", EstadoRentatix.GetIdEstado( EstadoRentatix.Status.ABERTO), EstadoRentatix.GetIdEstado( EstadoRentatix.Status.PENDENTE)) +
-                   string.Format(" and hora < '{0}'", GetDataTimeMysql(hora.ToString())) +
+                   string.Format(" and hora <= '{0}' and Codigo <> {1}", GetDataTimeMysql(hora.ToString()), CodDocumento) +
                    " and data between '" + GetDataMysql(GetDate(Inicio)) + "' and '" + GetDataMysql(GetDate(Termino)) + "'" +
-                   " order by Hora desc limit 1 ";
+                   " order by Hora desc, Codigo desc limit 1 ";
                 object Val = Conexao.Select(sql);
                 DataTable tabela = (DataTable)Val;
                 if (tabela.Rows.Count > 0)
@@ -1327,16 +1329,17 @@ namespace EvsaLin
         }
         /// <summary>
         /// This mirrors GravarDocumentoRecibo for suppliers. The amount goes to "Entregue" in
-        /// PagamentoFornecedor, and PorPagar is reduced first.
+        /// PagamentoFornecedor, and PorPagar is reduced first. The amount is the receipt's paid
+        /// total, or Entregue when given (one receipt paying several purchases).
         /// </summary>
-        public static double GravarDocumentoPagamentoFornecedor(int codDocumento, int codRecibo)
+        public static double GravarDocumentoPagamentoFornecedor(int codDocumento, int codRecibo, double Entregue = -1)
         {
             double TotalRecebido = 0;
             try
             {
                 string tipoPagamento = "parcial";
                 double Recuperado = RecuperadoFornecedor(codDocumento);
-                double val = PagamentoRentatix.GetValorReciboActual(codRecibo);
+                double val = Entregue >= 0 ? Entregue : PagamentoRentatix.GetValorReciboActual(codRecibo);
                 TotalRecebido = val;
                 DocumentoRentatix doc = new DocumentoRentatix(codDocumento).Get(1);
                 doc.PorPagar = doc.PorPagar - val;
@@ -2924,9 +2927,9 @@ documentos.CodEntidade = {2} order by pagamentos.Data  desc
             try
             {
                 StockRentatix stk = new StockRentatix();
-                // The stock is looked up in the store with code 2 for this product, and the line's
-                // unit cost is the entry cost divided by the unit's quantity per entry unit.
-                stk = stk.GetFromCodProduto(2, stock.ProdutoUnidade.Produto.Codigo);//armazem de servico
+                // The product's first stock row is read two levels deep, and the line's unit cost
+                // is the entry cost divided by the unit's quantity per entry unit.
+                stk = stk.GetFromCodProduto(2, stock.ProdutoUnidade.Produto.Codigo);
                 StockEntradaRentatix Entrada = StockEntrada(stk.Codigo, Isento, new List<StockEntradaRentatix>());
                 StockSaidaRentatix stockSaida = new StockSaidaRentatix();
                 stockSaida.Codigo = 0;

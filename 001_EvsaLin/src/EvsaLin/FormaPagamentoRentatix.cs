@@ -62,12 +62,13 @@ namespace EvsaLin
             try
             {
                 // Null or empty returns an empty instance. Otherwise the first row that matches
-                // wins, and Codigo on this instance is left unchanged.
+                // wins, and its Codigo is what the caller pays with.
                 if (string.IsNullOrEmpty(descricao)) return new FormaPagamentoRentatix();
                 DataTable DT = Motor.BuscarTabela_com_Criterio(Tabela, Constante.Campo.Descricao + " ='" +  Escapar(descricao) + "'" );
                 
                 if (DT.Rows.Count <= 0) return new FormaPagamentoRentatix();
 
+                Codigo = Conversor.GetNumero(DT.Rows[0][Campos.Codigo]);
                 Descricao = DT.Rows[0][Campos.Descricao].ToString();
                 Numero = Conversor.GetNumero(DT.Rows[0][Campos.Numero]);
                 return this;

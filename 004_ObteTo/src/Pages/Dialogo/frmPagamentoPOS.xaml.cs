@@ -59,9 +59,9 @@ namespace ObteTo.Pages.Dialogo
             try
             {
                 System.Data.DataTable dt = new System.Data.DataTable();
-                // The source is chosen only here, and this runs only from the constructor.
-                // Toggling tsMisto later does not reload the rows, while Finalizar reads tsMisto
-                // again on its own.
+                // Misto lists one row per account link (Codigo = FormaPagamentoConta), otherwise
+                // one row per method (Codigo = FormaPagamento). Toggling tsMisto reloads the rows,
+                // so Finalizar reads each code with the meaning tsMisto gives it.
                 if (tsMisto.IsChecked.GetValueOrDefault())
                 {
                     dt = EvsaLin.FormaPagamentoRentatix.BuscarValidaPorConta();
@@ -329,10 +329,11 @@ namespace ObteTo.Pages.Dialogo
                     {
                         ajuste -= Conversor.GetDouble(data[2]);
                         // In mixed mode, index 0 of the row goes to FormaPagamentoContaRentatix; a
-                        // null value instead uses the NUMERARIO method with account 0.
+                        // null value (the cash row, read as DBNull) instead uses the NUMERARIO
+                        // method with account 0.
                         if (tsMisto.IsChecked.GetValueOrDefault())
                         {
-                            if (data[0] == null)
+                            if (data[0] == null || data[0] is DBNull)
                             {
                                 EvsaLin.FormaPagamentoRentatix fp = new EvsaLin.FormaPagamentoRentatix().Get("NUMERARIO");
                                 if (ajuste >= 0)
@@ -455,11 +456,15 @@ namespace ObteTo.Pages.Dialogo
         private void tsMisto_Checked(object sender, RoutedEventArgs e)
         {
             More();
+            LoadFormas();
+            CalcularTotais();
         }
 
         private void tsMisto_Unchecked(object sender, RoutedEventArgs e)
         {
             More();
+            LoadFormas();
+            CalcularTotais();
         }
 
         /// <summary>

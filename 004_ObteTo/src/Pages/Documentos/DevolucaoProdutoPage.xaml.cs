@@ -313,14 +313,15 @@ namespace ObteTo.Pages.Documentos
 
                     if (dtPagamento.Rows.Count > 0)
                     {
-                        // Only the first payment's method decides the account used for the refund.
-                        DataTable dt = Motor.BuscarTabela_com_Criterio(PagamentoFormaContaRentatix.Tabela, PagamentoFormaContaRentatix.Campos.CodFormaConta + "=" + dtPagamento.Rows[0]["CodFormaPagamento"]?.ToString());
+                        // Only the first payment decides the method and the account used for the
+                        // refund; the account is the one its payment link row names.
+                        DataTable dt = Motor.BuscarTabela_com_Criterio(PagamentoFormaContaRentatix.Tabela, PagamentoFormaContaRentatix.Campos.CodPagamento + "=" + dtPagamento.Rows[0]["Codigo"]?.ToString());
                         int CodContaEntrada = 0;
                         if (dt.Rows.Count > 0)
                         {
-                            CodContaEntrada = Conversor.GetNumero(dt.Rows[0]["Codigo"]);
+                            CodContaEntrada = Conversor.GetNumero(dt.Rows[0][PagamentoFormaContaRentatix.Campos.CodFormaConta]);
                         }
-                        doc.EfectuarPagamento(Conversor.GetNumero(dtPagamento.Rows[0]["CodFormaPagamento"]), "", Totalvolta, Totalvolta, CodContaEntrada, 0, Motor.Moeda, false);
+                        docCorrecao.EfectuarPagamento(Conversor.GetNumero(dtPagamento.Rows[0]["CodFormaPagamento"]), "", Totalvolta, Totalvolta, CodContaEntrada, 0, Motor.Moeda, false);
                     }
 
                     // The debit document is closed for the selected amount before its payments are
@@ -502,9 +503,10 @@ namespace ObteTo.Pages.Documentos
 
                 if (selectedRow != null)
                 {
-                    bool isSelected = Convert.ToBoolean(selectedRow[2]);
+                    // The row's new state: column 5 ("selected") toggled.
+                    bool isSelected = !Conversor.GetBooleano(selectedRow[5]);
 
-                    selectedRow[5] = !isSelected;
+                    selectedRow[5] = isSelected;
 
                     string codigo = selectedRow["Codigo"].ToString();
                     // Keeps the table copy in step with the view row.

@@ -91,10 +91,10 @@ namespace ObteTo.Pages.Documentos
                 sql += " join entidades as ent on ent.codigo = documentos.codentidade";
                 sql += " join funcionarios on funcionarios.Codigo = usuarios.CodFuncionario join entidades on entidades.codigo = funcionarios.codentidade";
                 sql += "  join estado on estado.Codigo = documentos.CodEstado ";
-                sql += " where documentos.codmodulo=" + Motor.Modulo.ToString() + " and documentos.data between '" + Conversor.GetDataTimeMysqlStartAnd(!this.dtInicio.SelectedDateTime.HasValue ? DateTime.Now : data, true) + "' and '" + Conversor.GetDataTimeMysqlStartAnd(!this.dtFim.SelectedDateTime.HasValue ? DateTime.Now : data1, true) + "' and documentos.CodEmpresa = " + Motor.Empresa.Codigo.ToString() + " ";
+                sql += " where documentos.codmodulo=" + Motor.Modulo.ToString() + " and documentos.data between '" + Conversor.GetDataTimeMysqlStartAnd(!this.dtInicio.SelectedDateTime.HasValue ? DateTime.Now : data, true) + "' and '" + Conversor.GetDataTimeMysqlStartAnd(!this.dtFim.SelectedDateTime.HasValue ? DateTime.Now : data1, false) + "' and documentos.CodEmpresa = " + Motor.Empresa.Codigo.ToString() + " ";
                 if (cboDocumentos.SelectedIndex > 0)
                 {
-                    sql += " and tipodocumento.Descricao like '" + Conversor.GetNumero(cboDocumentos.SelectedValue) + "'";
+                    sql += " and tipodocumento.Descricao like '" + cboDocumentos.SelectedValue + "'";
                 }
 
                 if (!string.IsNullOrWhiteSpace(((ComboBoxItem)cboEstado.SelectedValue).Content.ToString().Trim()) && ((ComboBoxItem)cboEstado.SelectedValue).Content.ToString() != "TODOS")
@@ -166,6 +166,11 @@ namespace ObteTo.Pages.Documentos
         }
 
         private void txtPesquisa_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            CarregarDocumentos();
+        }
+
+        private void btnPesquisa_Click(object sender, RoutedEventArgs e)
         {
             CarregarDocumentos();
         }
@@ -250,10 +255,6 @@ namespace ObteTo.Pages.Documentos
                 {
                     showRelatorio(DocumentoIdPrint.EntradaSaidavalor, doc.Codigo, doc.TipoDocumento.Descricao);
                 }
-                if (doc.TipoDocumento.Descricao == TipoDocumentos.COMPRA)
-                {
-                    showRelatorio(DocumentoIdPrint.Compraaforncedor, doc.Codigo, doc.TipoDocumento.Descricao);
-                }
                 if (doc.TipoDocumento.Descricao == TipoDocumentos.TRANSFERENCIADEVALOR)
                 {
                     showRelatorio(DocumentoIdPrint.transferenciavalor, doc.Codigo, doc.TipoDocumento.Descricao);
@@ -264,10 +265,6 @@ namespace ObteTo.Pages.Documentos
                     showRelatorio(DocumentoIdPrint.Inventario, doc.Codigo, doc.TipoDocumento.Descricao);
                 }
 
-                if (doc.TipoDocumento.Descricao == TipoDocumentos.DEBITO || doc.TipoDocumento.Descricao == TipoDocumentos.CREDITO)
-                {
-                    showRelatorio(DocumentoIdPrint.EntradaSaidavalor, doc.Codigo, doc.TipoDocumento.Descricao);
-                }
                 if (doc.TipoDocumento.Descricao == TipoDocumentos.DEPOSITO_CONTA_CORRENTE)
                 {
                     showRelatorio(DocumentoIdPrint.DepositoContacorrente, doc.Codigo, doc.TipoDocumento.Descricao);

@@ -245,7 +245,7 @@ namespace ObteTo.Pages.Documentos {
         }
 
 
-        private void Concluir_Click(object sender, System.Windows.RequestBringIntoViewEventArgs e)
+        private void Concluir_Click(object sender, RoutedEventArgs e)
         {
             // verificando turno aberto
             #region turno

@@ -2162,7 +2162,7 @@ namespace ObteTo.Pages.Documentos
             {
                 Button button = sender as Button;
 
-                if (!CheckPermicao("CANCELAR"))
+                if (!CheckPermicao("DESCONTO"))
                 {
                     return;
                 }
@@ -3362,7 +3362,8 @@ namespace ObteTo.Pages.Documentos
                         buttonMESA.Tag = "Active";
                         botao3 = buttonMESA;
                     }
-                    if (mesasOcupadas.ContainsKey(Codigo) && mesasOcupadas[Codigo])
+                    // Occupancy is keyed by the table's Numero, the text written under Carrega.Mesa.
+                    if (mesasOcupadas.ContainsKey(nome) && mesasOcupadas[nome])
                     {
                         buttonMESA.FontWeight = FontWeights.Bold;
                     }
@@ -3429,7 +3430,7 @@ namespace ObteTo.Pages.Documentos
         {
             try
             {
-                if (!CheckPermicaoPOS("DOCUMENTOS PENDENTES"))
+                if (!CheckPermicao("IMPORTAR DOCUMENTO"))
                 {
                     return;
                 }
@@ -3512,9 +3513,10 @@ namespace ObteTo.Pages.Documentos
                 {
                     EvsaLin.StockRentatix stockD = new EvsaLin.StockRentatix(dt.Rows[i]["CodStock"]).Get(2);
                     EvsaLin.StockSaidaRentatix stockSaidaD = new EvsaLin.StockSaidaRentatix(dt.Rows[i]["codigo"]).Get(2);
-                    // The stored price is raised by the tax rate t over 100 + t. Example: price 1
-                    // 000 at rate 14 gives 1 000 + 14 000 / 114 = 1 122.81.
-                    double cc = stockSaidaD.Preco + ((stockSaidaD.Preco * stockD.Produto.Taxa.Taxa) / ((100 + stockD.Produto.Taxa.Taxa)));
+                    // The stored net price is raised by the tax rate t over 100, the tax-inclusive
+                    // price LancarSaidaStock expects. Example: price 1 000 at rate 14 gives
+                    // 1 000 + 14 000 / 100 = 1 140, posted again as 1 000.
+                    double cc = stockSaidaD.Preco + ((stockSaidaD.Preco * stockD.Produto.Taxa.Taxa) / 100);
                     Documento.LancarSaidaStock(stockD, "", stockSaidaD.ProdutoUnidade, stockSaidaD.Qtdade, 0, StockIsento, TemRetencao(), cc, false, 0, 0);
                     Tecnico(stockSaidaD.ProdutoUnidade);
 
@@ -3551,7 +3553,8 @@ namespace ObteTo.Pages.Documentos
             }
         }
         /// <summary>
-        /// Buttons with no TagOriginal or no occupancy entry keep their current weight.
+        /// Occupancy is keyed by the button's text (the table Numero, or "Take Away"), the value
+        /// written under Carrega.Mesa. Buttons with no occupancy entry keep their current weight.
         /// </summary>
         private void AtualizarVisualDasMesas()
         {
@@ -3559,7 +3562,7 @@ namespace ObteTo.Pages.Documentos
             {
                 if (child is Button btn)
                 {
-                    string numeroMesa = GetTagOriginal(btn)?.ToString();
+                    string numeroMesa = btn.Content?.ToString();
 
                     if (numeroMesa != null && mesasOcupadas.TryGetValue(numeroMesa, out bool ocupada))
                     {

@@ -453,6 +453,10 @@ namespace ObteTo.Pages.Documentos
                 {
                     POS = Constante.POSTYPE.NOTADECREDITO;
                 }
+                else if (TipoDocumento.Descricao == Constante.TipoDocumentos.NOTA_DE_DEBITO)
+                {
+                    POS = Constante.POSTYPE.NOTADEDEBITO;
+                }
                 // Carregar uma venda previamente aberta
                 LerVendaAberta();
                 // Carregar produtos
@@ -994,7 +998,8 @@ namespace ObteTo.Pages.Documentos
                 IdDocumento = Documento.Codigo.ToString();
 
                 // Delivery and transport guides need a vehicle. If none is chosen, the guide row
-                // is removed, the document is annulled and a new sale is started.
+                // is removed, the document is annulled, a new sale is started and the line is not
+                // posted.
                 if (POS == Constante.POSTYPE.GUIADEREMESSA || POS == Constante.POSTYPE.GUIATRANSPORTE)
                 {
 
@@ -1012,6 +1017,7 @@ namespace ObteTo.Pages.Documentos
                         EvsaLin.DocumentoRentatix.AnularDocumentoSaidaStock(Documento.Codigo);
                         MessageBox.Show("Documento anulado com sucesso");
                         NovaVenda();
+                        return;
                     }
 
                 }
@@ -1807,7 +1813,7 @@ namespace ObteTo.Pages.Documentos
             try
             {
                 Button btn = sender as Button;
-                if (!CheckPermicao("CANCELAR")) {
+                if (!CheckPermicao("DESCONTO")) {
                     return;
                 }
 
@@ -2890,7 +2896,7 @@ namespace ObteTo.Pages.Documentos
         {
             try
             {
-                if (!CheckPermicaoPOS("DOCUMENTOS PENDENTES")) {
+                if (!CheckPermicao("IMPORTAR DOCUMENTO")) {
                     return;
                 }
 
@@ -2960,9 +2966,10 @@ namespace ObteTo.Pages.Documentos
                 {
                     EvsaLin.StockRentatix Dstock = new EvsaLin.StockRentatix(Dt.Rows[i]["CodStock"]).Get(2);
                     EvsaLin.StockSaidaRentatix saida = new EvsaLin.StockSaidaRentatix(Dt.Rows[i]["codigo"]).Get(2);
-                    // The posted price is recomputed from the source price and the product's tax
-                    // rate: 1000 at 14 gives 1000 + 14000 / 114 ≈ 1122.81.
-                    double iva = saida.Preco + saida.Preco * Dstock.Produto.Taxa.Taxa / (100 + Dstock.Produto.Taxa.Taxa);
+                    // The net source price is raised back to the tax-inclusive price that
+                    // LancarSaidaStock expects: 1000 at 14 gives 1000 + 14000 / 100 = 1140, which
+                    // it turns back into 1000.
+                    double iva = saida.Preco + saida.Preco * Dstock.Produto.Taxa.Taxa / 100;
                     Documento.LancarSaidaStock(Dstock, "", saida.ProdutoUnidade, saida.Qtdade, 0.00, StockIsento, TemRetencao(), iva, false, 0, 0.00);
                     Tecnico(saida.ProdutoUnidade);
                     // Each copied line is read back into the cart as it is posted.

@@ -53,8 +53,6 @@ namespace ObteTo.Pages.Documentos
 		/// </summary>
 		private TipoDocumentoRentatix TipoDocumento = TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.PAGAMENTO_FORNECEDOR);
 
-		private bool Carraga = false;
-
 		public PagamentoFornecedor()
 		{
 			InitializeComponent();
@@ -424,7 +422,7 @@ namespace ObteTo.Pages.Documentos
 				// LoadDadosgrid(true) adds one value per row, so dtFactura needs its single Codigo
 				// column first.
 				dtFactura.Columns.Add("Codigo");
-				Carraga = true;
+				carrega = true;
 			}
 			catch (Exception ex)
 			{	
@@ -596,7 +594,7 @@ namespace ObteTo.Pages.Documentos
 							return;
 
 						if (Recibo.EfectuarPagamento(frmFomaSelect.Codigo.GetNumero(),
-							frmPagamentoRecibo.Descritivo,
+							observacao,
 							valorrecibo, 
 							frmPrecovariadoTouch.preco, 
 							formaconta.Codigo,0,Moeda,true))
@@ -750,7 +748,7 @@ namespace ObteTo.Pages.Documentos
 		}
 
         /// <summary>
-        /// Pays the whole listed total on one receipt.
+        /// Pays the whole listed total on one receipt, settling each listed purchase.
         /// </summary>
         private void GerarRecibo()
         {
@@ -787,7 +785,7 @@ namespace ObteTo.Pages.Documentos
                     if (Recibo.EfectuarPagamento(1, observacao, valorrecibo,
                         valorrecibo, 0,0, Moeda,false))
                     {
-                        double preco = DocumentoRentatix.GravarDocumentoPagamentoFornecedor(documento.Codigo, Recibo.Codigo);
+                        SaldarCompras();
 
                         DataTable dtfact = PagamentoRentatix.GetByDocumento(Recibo.Codigo);
                         for (int i = 0; i < dtfact.Rows.Count; i++)
@@ -801,9 +799,6 @@ namespace ObteTo.Pages.Documentos
 							pag.Actualizar();
 						}
 
-
-                        documento.PorPagar -= valorrecibo;
-                        documento.Actualizar();
 
                         DocumentoRentatix.FecharDocumento(Recibo.Codigo, valorrecibo, documento.Morada, "");
 
@@ -851,7 +846,7 @@ namespace ObteTo.Pages.Documentos
                             valorrecibo,
                             formaconta.Codigo,0,Moeda,false))
                         {
-                            double preco = DocumentoRentatix.GravarDocumentoPagamentoFornecedor(documento.Codigo, Recibo.Codigo);
+                            SaldarCompras();
 
                             DataTable dtfact = PagamentoRentatix.GetByDocumento(Recibo.Codigo);
 
@@ -866,8 +861,6 @@ namespace ObteTo.Pages.Documentos
 								pag.Actualizar();
 							}
 
-                            documento.PorPagar -= valorrecibo;
-                            documento.Actualizar();
 
                             DocumentoRentatix.FecharDocumento(Recibo.Codigo, valorrecibo, documento.Morada, "");
 
@@ -886,6 +879,19 @@ namespace ObteTo.Pages.Documentos
             catch (Exception ex)
             {
 
+            }
+        }
+
+        /// <summary>
+        /// Total mode pays every listed purchase on one receipt: each one (dtFactura) gets its own
+        /// pagamentofornecedor row for what it still owes, and its PorPagar drops to 0.
+        /// </summary>
+        private void SaldarCompras()
+        {
+            for (int f = 0; f < dtFactura.Rows.Count; f++)
+            {
+                DocumentoRentatix compra = new DocumentoRentatix(dtFactura.Rows[f][0]).Get(0);
+                DocumentoRentatix.GravarDocumentoPagamentoFornecedor(compra.Codigo, Recibo.Codigo, compra.PorPagar);
             }
         }
 

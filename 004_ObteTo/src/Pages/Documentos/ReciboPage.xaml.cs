@@ -51,7 +51,6 @@ namespace ObteTo.Pages.Documentos
         TipoDocumentoRentatix TipoDocumento = TipoDocumentoRentatix.GetByDescricao(ObteTo.Definicoes.Constante.TipoDocumentos.RECIBO);
 
         #endregion
-        bool Carraga = false;
         #region construtores
         public ReciboPage()
         {
@@ -386,7 +385,7 @@ namespace ObteTo.Pages.Documentos
                 // then throws and is swallowed, so the table keeps its single column.
                 dtFactura.Columns.Add("Codigo");
 
-                Carraga = true;
+                carrega = true;
             }
             catch (Exception)
             {

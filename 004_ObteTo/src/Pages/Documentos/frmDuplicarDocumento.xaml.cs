@@ -48,7 +48,7 @@ namespace ObteTo.Pages.Documentos
                 tmpSQL += "  join estado on estado.Codigo = documentos.CodEstado ";
                 // Only point-of-sale document types are listed, with debit notes left out, limited
                 // to the current module and company.
-                tmpSQL += $" where tipodocumento.Pos = 1 and tipodocumento.Codigo <> {EvsaLin.TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.NOTA_DE_DEBITO).Codigo} and documentos.codmodulo=" + Modulo + " and documentos.data between '" + Utilidades.Conversor.GetDataTimeMysqlStartAnd(!dtInicio.SelectedDateTime.HasValue ? DateTime.Now : todata, true) + "' and '" + Utilidades.Conversor.GetDataTimeMysqlStartAnd(!dtFim.SelectedDateTime.HasValue ? DateTime.Now : todata1, true) + "' and documentos.CodEmpresa = " + Empresa.Codigo + " ";
+                tmpSQL += $" where tipodocumento.Pos = 1 and tipodocumento.Codigo <> {EvsaLin.TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.NOTA_DE_DEBITO).Codigo} and documentos.codmodulo=" + Modulo + " and documentos.data between '" + Utilidades.Conversor.GetDataTimeMysqlStartAnd(!dtInicio.SelectedDateTime.HasValue ? DateTime.Now : todata, true) + "' and '" + Utilidades.Conversor.GetDataTimeMysqlStartAnd(!dtFim.SelectedDateTime.HasValue ? DateTime.Now : todata1, false) + "' and documentos.CodEmpresa = " + Empresa.Codigo + " ";
                 tmpSQL += $" and estado.Codigo = {EvsaLin.EstadoRentatix.GetIdEstado(EvsaLin.EstadoRentatix.Status.FECHADO)} ";
 
                 // A blank or whitespace-only search adds no filter; otherwise the text matches

@@ -206,7 +206,7 @@ namespace ObteTo.Pages.Documentos
                     obj.Add(this.txtEntidade.Tag);
                     obj.Add(Motor.getDataActual());
                     obj.Add((DateTime)this.dtinicio.SelectedDateTime);
-                    obj.Add(EstadoRentatix.GetIdEstado(EstadoRentatix.Status.ABERTO));
+                    obj.Add(EstadoRentatix.GetIdEstado(EstadoRentatix.Status.PENDENTE));
                     obj.Add(Documento.Codigo);
 
 
@@ -356,8 +356,9 @@ namespace ObteTo.Pages.Documentos
 
 
 
-                    // Grouping by stock.Codigo yields one row per stock record, and each row
-                    // becomes one stock exit in the loop below.
+                    // Grouping by pecas_ordem.Codigo yields one row per garment line (the unit and
+                    // stock joins would otherwise repeat it), and each row becomes one stock exit
+                    // in the loop below.
                     string strquery = string.Format(
                            @" SELECT pecas_ordem.Quantiadade, pecas_ordem.Precounitario, produtounidade.Codigo as CodProdutoUnidade, stock.Codigo as Codstock FROM pecas_ordem 
 join produtos on produtos.Codigo = pecas_ordem.CodServico
@@ -368,7 +369,7 @@ join stock on stock.CodProduto = produtos.Codigo
                         join tipo_pecas on tipo_pecas.Codigo = pecas_ordem.CodPeca
                         left join marcas on marcas.Codigo = pecas_ordem.CodMarca
                         where CodOrdem = {0}
-                        group by stock.Codigo 
+                        group by pecas_ordem.Codigo 
                             ;", CodOrdem);
 
                     DataTable dados = (DataTable)Motor.Conexao.Select(strquery);
