@@ -67,7 +67,7 @@ namespace ObteTo.Utilidades
         {
             if (Valor is bool b)
                 return b;
-            // A bool stored in a text column (the '' as selected grids) reads back as "True".
+            // Uma marca gravada numa coluna de texto (as grelhas que seleccionam '' como coluna) volta como "True".
             if (Valor is string texto && bool.TryParse(texto, out b))
                 return b;
             return GetNumero(Valor) == 1;

@@ -128,6 +128,25 @@ namespace EvsaLin
             return Result;
         }
 
+        /// <summary>
+        /// Removes the account's payment-method links (formapagamentocontabancaria) and then the
+        /// account itself; false when the delete fails.
+        /// </summary>
+        public bool Eliminar()
+        {
+            bool Result = false;
+            try
+            {
+                FormaPagamentoContaRentatix.EliminarPorConta(Codigo);
+                Result = Motor.Conexao.Delete(Tabela, Campos.Codigo + " = " + Codigo.ToString());
+            }
+            catch (Exception e)
+            {
+                return false;
+            }
+            return Result;
+        }
+
         public static System.Data.DataTable BuscarContaBancaria()
         {
             System.Data.DataTable Tab = new System.Data.DataTable();

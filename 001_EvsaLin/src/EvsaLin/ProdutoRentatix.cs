@@ -497,11 +497,15 @@ namespace EvsaLin
 
         /// <summary>
         /// Same duplicate test as VerificarCodigoBarra, but for a barcode and product given as
-        /// arguments. An empty barcode is not rejected here.
+        /// arguments. An empty barcode gives false, as there, since products saved without one
+        /// all store an empty Barra.
         /// </summary>
         public static bool VerificarBarraNaEmpresa(string Barra, int CodProduto)
         {
             bool resultado = false;
+
+            if (string.IsNullOrEmpty(Barra))
+                return false;
 
             try
             {

@@ -176,7 +176,8 @@ namespace ObteTo.Database
         /// Importa produtos de um ficheiro de texto, uma linha por produto, com as colunas
         /// separadas por ';' (ou por tabulação ou vírgula): [0] família, [1] descrição,
         /// [2] quantidade (zero: produto para orçamento), [3] preço de venda, [4] custo. Cria a
-        /// família que falte e, para cada produto novo, a unidade base "UNIDADE", o stock no
+        /// família que falte e, para cada produto novo, a unidade base "UNIDADE" (como ProdutosAdd:
+        /// PrecoVenda o preço de venda com IVA, Preco o mesmo sem o IVA de 14%), o stock no
         /// armazém padrão e a entrada inicial (com a quantidade do ficheiro se incluirQtd). As
         /// linhas que não têm preço (por exemplo o cabeçalho) e os produtos que já existem são
         /// saltados. Devolve quantos produtos entraram.
@@ -206,7 +207,7 @@ namespace ObteTo.Database
                 if (produto == 0)
                     continue;
                 int produtoUnidade = Convert.ToInt32("0" + InsertGetCodigo("ProdutoUnidade", new[] { "CodProduto", "CodUnidade", "Qtdade", "Preco", "PrecoVenda", "Custo" },
-                    new object[] { produto, unidade, 1, custo, preco, custo }));
+                    new object[] { produto, unidade, 1, taxa > 0 ? Math.Round(preco / 1.14, 2) : preco, preco, custo }));
                 double quantidade = incluirQtd ? qtd : 0;
                 int stock = Convert.ToInt32("0" + InsertGetCodigo("Stock", new[] { "CodProduto", "CodArmazem", "Qtdade", "Inventario", "status" },
                     new object[] { produto, armazem, quantidade, 0, 1 }));

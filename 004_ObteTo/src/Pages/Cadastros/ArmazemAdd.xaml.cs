@@ -74,8 +74,10 @@ namespace ObteTo.Pages.Cadastros
                 ArmazemRentatix Armazem = new ArmazemRentatix(idArmazem);
                 Armazem.Descricao = txtDescricao.Text.Trim();
                 Armazem.Localizacao = txtLoacalizacao.Text.Trim();
-                // The warehouse is tied to the company held in Motor.Empresa.
+                // The warehouse is tied to the company held in Motor.Empresa. An edit keeps the
+                // default flag loaded by editloadDados (Inserir sets it for a new one).
                 Armazem.Empresa.Codigo = Motor.Empresa.Codigo;
+                Armazem.Padrao = this.Armazem.Padrao;
                 Armazem.Inserir();
                 if (idArmazem != "0")
                 {

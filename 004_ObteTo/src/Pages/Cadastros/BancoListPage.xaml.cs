@@ -113,11 +113,11 @@ namespace ObteTo.Pages.Cadastros
                 if (lin[0].GetNumero() > 3)
                 {
 
-                    // A single referencing row in produtoBanco is enough to block deletion, hence
+                    // A single bank account of this bank is enough to block deletion, hence
                     // limit 1.
-                    var proc = $"select * from produtoBanco where produtoBanco.CodBanco = {lin[0]} limit 1";
+                    var proc = "select * from contabancaria where contabancaria.CodBanco = @p0 limit 1";
                     DataTable dt = new DataTable();
-                    dt = Conexao.Select(proc);
+                    dt = Conexao.Select(proc, lin[0]);
                     if (dt.Rows.Count > 0)
                     {
                         MessageBox.Show($"Não é possivel eliminar a Banco {lin[0]} porque está ser usada.", "Eliminar Banco");

@@ -120,23 +120,10 @@ namespace ObteTo.Pages.Cadastros
                 // Lower codes are skipped without a message.
                 if (lin[0].GetNumero() > 3)
                 {
-
-                    // Any row in produtoCambio referencing this rate blocks deletion.
-                    var proc = $"select * from produtoCambio where produtoCambio.CodCambio = {lin[0]} limit 1";
-                    DataTable dt = new DataTable();
-                    dt = Conexao.Select(proc);
-                    if (dt.Rows.Count > 0)
-                    {
-                        System.Windows.Forms.MessageBox.Show($"Não é possivel eliminar a Cambio {lin[0]} porque está ser usada.",
-                            "Eliminar Cambio", System.Windows.Forms.MessageBoxButtons.OK);
-                        return;
-                    }
-                    else
-                    {
-
-                        CambioRentatix cambio = new CambioRentatix(lin[0]);
-                        cambio.Eliminar();
-                    }
+                    // No table keeps a reference to a rate (a closed document copies the currency
+                    // and the counter-value), so there is no use to check before the delete.
+                    CambioRentatix cambio = new CambioRentatix(lin[0]);
+                    cambio.Eliminar();
                 }
             }
             catch

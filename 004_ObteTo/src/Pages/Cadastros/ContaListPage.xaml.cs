@@ -102,10 +102,10 @@ namespace ObteTo.Pages.Cadastros
                 // Codes 3 and below never reach the usage check.
                 if (Utilidades.Conversor.GetNumero(dataRow[0]) > 3)
                 {
-                    // One linked product is enough to block deletion.
-                    string sql = $"select * from produtoConta where produtoConta.CodConta = {dataRow[0]} limit 1";
+                    // One payment through this account is enough to block deletion.
+                    string sql = "select pagamentoconta.* from pagamentoconta join formapagamentocontabancaria on formapagamentocontabancaria.Codigo = pagamentoconta.CodFormaConta where formapagamentocontabancaria.CodConta = @p0 limit 1";
                     DataTable dt = new DataTable();
-                    dt = (DataTable)Business.Motor.Conexao.Select(sql);
+                    dt = (DataTable)Business.Motor.Conexao.Select(sql, dataRow[0]);
 
                     if (dt.Rows.Count > 0)
                     {
@@ -113,6 +113,7 @@ namespace ObteTo.Pages.Cadastros
                         return;
                     }
                     EvsaLin.ContaBancariaRentatix conta = new EvsaLin.ContaBancariaRentatix(dataRow[0]);
+                    conta.Eliminar();
 
                 }
 

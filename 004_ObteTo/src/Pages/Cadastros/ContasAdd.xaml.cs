@@ -93,7 +93,6 @@ namespace ObteTo.Pages.Cadastros
                 ContaRentatix.Empresa.Codigo = ObteTo.Business.Motor.Empresa.Codigo;
                 ContaRentatix.Status = chEstado.IsOn == true ? 1 : 0;
 
-                ContaRentatix.Inserir();
                 // Payment method links are written only when Inserir returns a value above zero.
                 // The dialog still closes with true either way.
                 if (ContaRentatix.Inserir() > 0)

@@ -113,7 +113,7 @@ namespace ObteTo.Pages.Cadastros
                     }
 
                     // Deletes by the same code that was checked against products.
-                    if (Conexao.Delete("Familia", "Codigo = " + Conversor.GetNumero(selItem[0]).ToString()))
+                    if (Conexao.Delete("Familias", "Codigo = " + Conversor.GetNumero(selItem[0]).ToString()))
                     {
                         System.Windows.Forms.MessageBox.Show("Familia eliminada com sucesso!");
                     }

@@ -111,7 +111,7 @@ namespace ObteTo.Pages.Cadastros
                     // Deletion order is supplier row, then addresses, then the entity itself. Each
                     // step runs only if the previous one returned true, and steps already done
                     // stay done.
-                    if (Motor.Conexao.Delete("Fornecedores",
+                    if (Motor.Conexao.Delete("Fornecedor",
                        "CodEntidade = " + Conversor.GetNumero(selItem[0]).ToString()))
                     {
                         if (Motor.Conexao.Delete("moradas",

@@ -109,7 +109,7 @@ namespace ObteTo.Pages.Cadastros
                 if (GradeMoedas.SelectedItem == null) return;
                 DataRowView rowView = GradeMoedas.SelectedItem as DataRowView;
 
-                if (MessageBox.Show(string.Format("Deseja realmente eliminar a Moeda {0}?", rowView["descricao"]),
+                if (MessageBox.Show(string.Format("Deseja realmente eliminar a Moeda {0}?", rowView["Moeda"]),
                      "Eliminar Moeda", MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
                 {
                     // The delete condition takes the first column of the selected row as Codigo.

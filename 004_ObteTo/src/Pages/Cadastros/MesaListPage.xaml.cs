@@ -32,9 +32,9 @@ namespace ObteTo.Pages.Cadastros
         {
             try
             {
-                // The columns are Numero, Lugares and the local's Descricao aliased as Local.
-                // Quotes and backslashes are doubled for the literal.
-                string cmd = string.Format("SELECT mesas.Numero, mesas.Lugares, local.Descricao as Local FROM rentatix.mesas join  local on local.Codigo = mesas.CodLocal where mesas.CodEmpresa = {0} and mesas.Numero like '%{1}%'",
+                // The columns are Codigo, Numero, Lugares and the local's Descricao aliased as
+                // Local. Quotes and backslashes are doubled for the literal.
+                string cmd = string.Format("SELECT mesas.Codigo, mesas.Numero, mesas.Lugares, local.Descricao as Local FROM mesas join  local on local.Codigo = mesas.CodLocal where mesas.CodEmpresa = {0} and mesas.Numero like '%{1}%'",
                     Empresa.Codigo, this.txtPesquisa.Text.Trim().Replace("\\", "\\\\").Replace("'", "''"));
 
                 dt = Conexao.Select(cmd);
@@ -84,7 +84,7 @@ namespace ObteTo.Pages.Cadastros
 
                     DataRowView rowView = GradeMesas.SelectedItem as DataRowView;
 
-                    // Row[0] here is mesas.Numero, the first column of the query in CarregarMesa,
+                    // Row[0] here is mesas.Codigo, the first column of the query in CarregarMesa,
                     // and it is passed as idMesa.
                     MesaAdd window = new MesaAdd(rowView.Row[0].ToString());
                     window.Owner = this.window;
@@ -107,7 +107,7 @@ namespace ObteTo.Pages.Cadastros
                 if (GradeMesas.SelectedItem == null) return;
                 DataRowView rowView = GradeMesas.SelectedItem as DataRowView;
 
-                if (MessageBox.Show(string.Format("Deseja realmente eliminar a Mesa {0}?", rowView["descricao"]),
+                if (MessageBox.Show(string.Format("Deseja realmente eliminar a Mesa {0}?", rowView["Numero"]),
                      "Eliminar Mesa", MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
                 {
                     if (Conexao.Delete(Tabela.Mesas, "Codigo=" + rowView[0]))

@@ -320,7 +320,9 @@ namespace ObteTo.Pages.Cadastros
                 EvsaLin.UsuariosRentatix usuario = new EvsaLin.UsuariosRentatix(Usuarios.Codigo);
                 usuario.Funcionario.Codigo = Conversor.GetNumero(Usuarios.Funcionario.Codigo);
                 usuario.Username = txtNomeUtilizador.Text.Trim();
-                usuario.Password = RentatixCryptography.EncryptN(Usuarios.Codigo == 0 ? "rentatix" : "");
+                // A new user starts with "rentatix". On an edit the password stays empty, and
+                // UsuariosRentatix leaves an empty one out of the update, so the stored one is kept.
+                usuario.Password = Usuarios.Codigo == 0 ? RentatixCryptography.EncryptN("rentatix") : "";
                 usuario.Perfil.Codigo = cmbPerfil.SelectedValue.GetNumero();
                 usuario.SomentePOS = chbpos.IsChecked.GetValueOrDefault() ? "S" : "N";
                 usuario.StatusPass = 1;

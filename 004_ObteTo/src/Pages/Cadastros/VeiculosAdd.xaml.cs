@@ -88,7 +88,7 @@ namespace ObteTo.Pages.Cadastros
                 if (idVeiculo == "0") return;
                 DataTable dt = new DataTable();
                 string query = " SELECT * FROM veiculos ";
-                query += " inner join combustivel on veiculos.CodCombustivel=combustivel.CodCombustivel ";
+                query += " inner join combustivel on veiculos.CodCombustivel=combustivel.Codigo ";
                 query += " inner join  estado on veiculos.CodEstado=estado.Codigo ";
                 int codigo;
                 // A non-numeric id leaves codigo at 0.
@@ -240,7 +240,7 @@ namespace ObteTo.Pages.Cadastros
                 values.Add(txtDescricao.Text.Trim());
                 values.Add(txtMatricula.Text);
                 values.Add(Conversor.GetDouble(txtKmHora.Text).ToString());
-                values.Add(Conversor.GetDouble(txtCapacidade.Text).ToString());
+                values.Add(Conversor.GetDouble(txtCapacidade.Text));
                 values.Add(dtpAnoFabrico.Text);
                 values.Add(txtModelo.Text);
                 values.Add(txtMarca.Text);
