@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Resources;
+using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
 using EvsaLin;
 using ObteTo.Business;
 using ObteTo.Utilidades;
@@ -405,5 +408,28 @@ namespace BackEnd.Tests
             Motor.UtizadorCodPerfil = 1;
             Assert.True(AcessoRentatix.TemAcesso(AcessoRentatix.Acessos.Principal, "DEFINICOES"));
         }
+
+        /// <summary>
+        /// A janela de arranque do App.xaml e cada página que o código abre por URI ("Pages/...xaml")
+        /// estão compiladas no programa com esse nome (ObteTo.g.resources).
+        /// </summary>
+        [Fact]
+        public void Paginas_AbertasPorUriEstaoNoPrograma()
+        {
+            var paginas = new HashSet<string>();
+            using (Stream s = typeof(ObteTo.Report.Print.Returndados).Assembly.GetManifestResourceStream("ObteTo.g.resources"))
+            using (var leitor = new ResourceReader(s))
+                foreach (System.Collections.DictionaryEntry e in leitor)
+                    paginas.Add((string)e.Key);
+            string src = Path.Combine(Path.GetDirectoryName(Fonte()), "..", "004_ObteTo", "src");
+            var uris = Directory.GetFiles(src, "*.*", SearchOption.AllDirectories).Where(f => f.EndsWith(".cs") || f.EndsWith(".xaml"))
+                .SelectMany(f => Regex.Matches(File.ReadAllText(f), @"(?:new Uri\(|StartupUri=)""([^""]+\.xaml)""").Cast<Match>().Select(m => m.Groups[1].Value))
+                .Distinct().ToList();
+            Assert.Contains("Inicio/frmLoginNew.xaml", uris);
+            Assert.True(uris.Count > 40);
+            Assert.All(uris, u => Assert.True(paginas.Contains(u.ToLowerInvariant().Replace(".xaml", ".baml")), u + " não está no programa"));
+        }
+
+        static string Fonte([CallerFilePath] string ficheiro = "") => ficheiro;
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using EvsaLin;
 using EvsaLin.SaftAO;
 using ObteTo.Business;
@@ -116,6 +117,28 @@ namespace BackEnd.Tests
             Assert.Equal(72, Conversor.GetDouble(pag["Troco"]), 2);
             // NUMERARIO (frmPagamentopos procura-o pela descrição) é o código 1 das páginas de numerário.
             Assert.Equal(1, Conversor.GetNumero(pag["CodFormaPagamento"]));
+        }
+
+        /// <summary>
+        /// Preços de milhares: o "N2" pt escreve "10 000,00" (espaço inseparável) e a linha lê-o de
+        /// volta (LancarSaidaStock), como as caixas dos ecrãs com GetDouble.
+        /// </summary>
+        [Fact]
+        public void D1_VendaDeMilhares_PrecosETotaisGuardados()
+        {
+            StockRentatix agua = Loja();
+            Assert.Equal(25000.50, Conversor.GetDouble(25000.50.ToString("N2")), 2);
+            StockRentatix entrega = Produto("ENTREGA", 1, 14);
+            DocumentoRentatix doc = DocumentoRentatix.Criar(Tipo(Constante.TipoDocumentos.Factura_Recibo), 2);
+            doc.LancarSaidaStock(agua, "", Unidade(agua), 1, 0.00, false, false, 11400, false, 0, 0.00);
+            doc.LancarSaidaStock(entrega, "", Unidade(entrega), 1, 0.00, false, false, 1140, false, 0, 0.00);
+
+            DocumentoRentatix fr = FecharPago(doc, "NUMERARIO", 13000);
+
+            var linhas = StockSaidaRentatix.GetByDocumento(fr.Codigo).Rows.Cast<DataRow>().Select(l => new StockSaidaRentatix(l["Codigo"]).Get(0)).OrderBy(l => l.Preco).ToList();
+            Assert.Equal(new[] { 1000.0, 10000.0 }, linhas.Select(l => l.Preco));
+            Assert.Equal(new[] { 1000.0, 10000.0 }, linhas.Select(l => l.Total));
+            Assert.Equal(12540, fr.Total, 2);
         }
 
         [Fact]

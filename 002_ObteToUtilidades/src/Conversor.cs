@@ -25,7 +25,7 @@ namespace ObteTo.Utilidades
         }
 
         /// <summary>
-        /// Um texto aceita vírgula decimal ("6,5", "1.234,56 Kz") e ponto decimal ("6.5").
+        /// Um texto aceita vírgula decimal ("6,5", "1.234,56 Kz", "1 234,56") e ponto decimal ("6.5").
         /// </summary>
         public static double GetDouble(object Valor)
         {
@@ -33,7 +33,11 @@ namespace ObteTo.Utilidades
             {
                 if (Valor is string texto)
                 {
-                    texto = texto.Replace("Kz", "").Replace("€", "").Replace("R$", "").Replace("$", "").Replace(" ", "").Trim();
+                    texto = texto.Replace("Kz", "").Replace("€", "").Replace("R$", "").Replace("$", "").Replace(" ", "").Replace("\u00A0", "").Replace("\u202F", "").Trim();
+                    // O separador de milhares do "N2" da cultura (espaço inseparável em pt); vírgula e ponto são tratados abaixo.
+                    string milhares = CultureInfo.CurrentCulture.NumberFormat.NumberGroupSeparator;
+                    if (milhares.Length > 0 && milhares != "," && milhares != ".")
+                        texto = texto.Replace(milhares, "");
                     if (texto.Contains(","))
                         texto = texto.Replace(".", "").Replace(",", ".");
                     return double.Parse(texto, NumberStyles.Any, CultureInfo.InvariantCulture);
