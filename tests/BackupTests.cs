@@ -20,9 +20,12 @@ namespace BackEnd.Tests
             new EntidadeRentatix { Nome = "Conceição João", Contribuinte = "004512345LA041", status = 1 }.Inserir();
             string origem = Definicoes.BancoDadosNome;
             string ficheiro = Path.Combine(Path.GetTempPath(), origem + ".dylbackup");
+            // O ficheiro escolhido já existe (o diálogo pediu para o substituir).
+            File.WriteAllText(ficheiro, "COPIA ANTIGA");
 
             Assert.True(ComEcra(ficheiro));
             Assert.Contains("Conceição João", File.ReadAllText(ficheiro));
+            Assert.DoesNotContain("COPIA ANTIGA", File.ReadAllText(ficheiro));
 
             Definicoes.BancoDadosNome = origem + "_r";
             Motor.Conexao.ConfigurarStringConexao();

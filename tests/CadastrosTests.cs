@@ -189,14 +189,13 @@ namespace BackEnd.Tests
         /// ClientesAdd / FornecedoresAdd / TecnicoAdd / UtilizadoresAdd: a entidade (com a
         /// verificação do NIF) e a morada. Devolve o código da entidade.
         /// </summary>
-        static int GravarEntidade(int codigo, string nome, string nif, string morada, bool daEmpresa = true)
+        static int GravarEntidade(int codigo, string nome, string nif, string morada)
         {
             if (Entidade.VerificarNif(nif, codigo))
                 return 0;
             Entidade e = new Entidade { Codigo = codigo, Nome = nome, Email = "", Contribuinte = nif.Trim(), Telefone = "923000000", status = 1, Foto = ConversorImagens.byteparaImagem(null) };
             e.TipoEntidade.Codigo = Motor.BuscarCodigoPelaDescricao(Comunicacao.TipoEntidadeRentatix.Tabela, "SINGULAR");
-            if (daEmpresa)
-                e.Empresas.Codigo = Motor.Empresa.Codigo;
+            e.Empresas.Codigo = Motor.Empresa.Codigo;
             codigo = e.Inserir();
             if (codigo > 0)
             {
@@ -270,7 +269,7 @@ namespace BackEnd.Tests
             int armazem = ArmazemRentatix.GetArmazemPadrao();
 
             // UtilizadoresAdd.btnGuardar: entidade e morada, funcionário, utilizador, perguntas, armazéns.
-            int entidade = GravarEntidade(0, "Joao Pedro", "004512378LA041", "CAZENGA", false);
+            int entidade = GravarEntidade(0, "Joao Pedro", "004512378LA041", "CAZENGA");
             int funcionario = new FuncionariosRentatix { Entidade = { Codigo = entidade }, DataNascimento = Conversor.GetDateTime("01/01/1990"), Municipio = { Codigo = municipio }, EstadoCivil = { Codigo = 1 }, Sexo = { Codigo = 1 }, Email = "", Telefone = "923000000", Telefone2 = "" }.Inserir();
             UsuariosRentatix novo = new UsuariosRentatix(0) { Funcionario = { Codigo = funcionario }, Username = "joao", Password = RentatixCryptography.EncryptN("rentatix"), Perfil = { Codigo = caixa }, SomentePOS = "N", StatusPass = 1, Status = 1 };
             int utilizador = novo.Inserir();
@@ -282,7 +281,7 @@ namespace BackEnd.Tests
 
             // Editar (UtilizadoresAdd com o código): tudo regravado, a palavra-passe fica.
             UsuariosRentatix lido = new UsuariosRentatix(utilizador).Get(2);
-            Assert.Equal(entidade, GravarEntidade(lido.Funcionario.Entidade.Codigo, "Joao Pedro Neto", "004512378LA041", "CAZENGA", false));
+            Assert.Equal(entidade, GravarEntidade(lido.Funcionario.Entidade.Codigo, "Joao Pedro Neto", "004512378LA041", "CAZENGA"));
             new FuncionariosRentatix { Codigo = lido.Funcionario.Codigo, Entidade = { Codigo = entidade }, Municipio = { Codigo = municipio }, EstadoCivil = { Codigo = 2 }, Sexo = { Codigo = 1 }, Telefone = "923000001" }.Inserir();
             UsuariosRentatix edicao = new UsuariosRentatix(lido.Codigo) { Funcionario = { Codigo = lido.Funcionario.Codigo }, Username = "", Password = "", Perfil = { Codigo = caixa }, SomentePOS = "S", StatusPass = 1, Status = 1 };
             Assert.Equal(utilizador, edicao.Inserir());
@@ -292,7 +291,7 @@ namespace BackEnd.Tests
             Assert.Equal(armazem, Conversor.GetNumero(ArmazemRentatix.MostrarArmazemEmpresa().Rows[0]["Codigo"]));
 
             // TecnicoAdd (Tecnico = 1) e TecnicoListPage.btnEliminar: sai o funcionário, a entidade fica inactiva.
-            int tecEntidade = GravarEntidade(0, "Maria Tecnica", "004512379LA042", "MAIANGA", false);
+            int tecEntidade = GravarEntidade(0, "Maria Tecnica", "004512379LA042", "MAIANGA");
             int tecnico = new FuncionariosRentatix { Entidade = { Codigo = tecEntidade }, Municipio = { Codigo = municipio }, EstadoCivil = { Codigo = 1 }, Sexo = { Codigo = 2 }, Telefone = "923", Tecnico = 1 }.Inserir();
             FuncionariosRentatix f = new FuncionariosRentatix(tecnico.ToString()).Get(2);
             Assert.Equal(1, f.Tecnico);
@@ -301,6 +300,32 @@ namespace BackEnd.Tests
             f.Entidade.Actualizar();
             Assert.Equal(0, new Entidade(tecEntidade).Get(0).status);
             Assert.Equal(0, new FuncionariosRentatix(tecnico).Get(0).Codigo);
+        }
+
+        [Fact]
+        public void Utilizador_GerenteDepoisDeUmTecnicoEliminado_NifUnico()
+        {
+            ProdutoTests.EmpresaComArmazem();
+            new PerfilRentatix { Descricao = "CAIXA", Status = 1 }.Inserir();
+            int gerente = new PerfilRentatix { Descricao = "GERENTE", Status = 1 }.Inserir();
+            int municipio = Motor.GetCodigoPelaDescricao(Comunicacao.MunicipiosRentatix.Tabela, "AMBRIZ");
+            int armazem = ArmazemRentatix.GetArmazemPadrao();
+            // TecnicoAdd e TecnicoListPage.btnEliminar: o funcionário sai.
+            int tecEntidade = GravarEntidade(0, "Maria Tecnica", "004512379LA042", "MAIANGA");
+            Assert.True(new FuncionariosRentatix(new FuncionariosRentatix { Entidade = { Codigo = tecEntidade }, Municipio = { Codigo = municipio }, EstadoCivil = { Codigo = 1 }, Sexo = { Codigo = 2 }, Telefone = "923", Tecnico = 1 }.Inserir()).Eliminar());
+
+            // UtilizadoresAdd.btnGuardar com o perfil GERENTE (3) e o armazém marcado.
+            int entidade = GravarEntidade(0, "Pedro Gerente", "004512378LA041", "CAZENGA");
+            int funcionario = new FuncionariosRentatix { Entidade = { Codigo = entidade }, DataNascimento = Conversor.GetDateTime("01/01/1990"), Municipio = { Codigo = municipio }, EstadoCivil = { Codigo = 1 }, Sexo = { Codigo = 1 }, Email = "", Telefone = "923000000", Telefone2 = "" }.Inserir();
+            int utilizador = new UsuariosRentatix(0) { Funcionario = { Codigo = funcionario }, Username = "pedro", Password = RentatixCryptography.EncryptN("rentatix"), Perfil = { Codigo = gerente }, SomentePOS = "N", StatusPass = 1, Status = 1 }.Inserir();
+            Assert.True(utilizador > 0);
+            Assert.True(Motor.Conexao.Insert("usuarioarmazem", new List<string> { "CodUsuario", "Codarmazem", "status" }, new List<object> { utilizador.ToString(), armazem.ToString(), "1" }));
+            Assert.True(UsuariosRentatix.login("pedro", "rentatix"));
+            Assert.Equal(3, Motor.UtizadorCodPerfil);
+            Assert.Equal(armazem, Conversor.GetNumero(ArmazemRentatix.MostrarArmazemEmpresa().Rows[0]["Codigo"]));
+
+            // Outro utilizador ou técnico com o mesmo NIF é recusado.
+            Assert.Equal(0, GravarEntidade(0, "Outro Pedro", "004512378LA041", "VIANA"));
         }
 
         [Fact]
@@ -349,6 +374,17 @@ namespace BackEnd.Tests
             Assert.Equal("CAMIAO GRANDE", Motor.GetPorCodigo(Constante.Tabela.Veiculos, veiculo, "Descricao"));
             Assert.True(Motor.Conexao.Delete("veiculos", "Codigo = " + veiculo));
             Assert.Equal(0, Motor.BuscarTabela(Constante.Tabela.Veiculos).Rows.Count);
+            // VeiculoListPage.CarregarVeiculos com o texto da pesquisa, na descrição ou na matrícula.
+            foreach (string[] v in new[] { new[] { "CAMIAO", "LD-12-34-AB" }, new[] { "CARRINHA", "LD-56-78-CD" } })
+            {
+                valores[1] = v[0];
+                valores[2] = v[1];
+                Assert.True(Motor.Conexao.Insert(Constante.Tabela.Veiculos, colunas, valores));
+            }
+            string lista = " SELECT veiculos.Codigo, veiculos.Descricao, estado.Descricao as Estado FROM veiculos  inner join combustivel on veiculos.CodCombustivel=combustivel.Codigo  inner join  estado on veiculos.CodEstado=estado.codigo  where veiculos.Descricao like @p0 or veiculos.Matricula like @p0   ORDER BY veiculos.Descricao ASC";
+            Assert.Equal("CAMIAO", Assert.Single(Motor.Conexao.Select(lista, "%CAMIAO%").Select())["Descricao"]);
+            Assert.Equal("CARRINHA", Assert.Single(Motor.Conexao.Select(lista, "%56-78%").Select())["Descricao"]);
+            Assert.Equal(2, Motor.Conexao.Select(lista, "%%").Rows.Count);
         }
 
         [Fact]

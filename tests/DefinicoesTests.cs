@@ -106,7 +106,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void PostoVenda_GravadoEmCache()
+        public void PostoVenda_GravadoEmCacheComMultaEmCentimos()
         {
             DoisModulos();
             DataRow posto = Linha("conf_postovenda", Motor.Modulo);
@@ -114,11 +114,12 @@ namespace BackEnd.Tests
             string idPosto = posto["Codigo"].ToString();
             int documento = TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.FACTURA).Codigo;
             Motor.Conexao.Update("conf_postovenda", new List<string> { "Altenativo", "Insufiente", "Modograde", "Leitorbarra", "Quantidade", "Ordenaralfabeto", "CodModulo", "Documento", "Prazo", "DiaMulta", "Multa", "Observacao" },
-                new List<object> { "0", "0", "1", "1", "0", "0", Motor.Modulo.ToString(), documento.ToString(), "5", "2", "100", "" }, "Codigo", idPosto);
+                new List<object> { "0", "0", "1", "1", "0", "0", Motor.Modulo.ToString(), documento.ToString(), "5", "2", (double?)2500.5, "" }, "Codigo", idPosto);
             Motor.CachePostodevend.LoadCache(Motor.Modulo, Motor.Empresa.Codigo);
             Assert.True(CachePostodevenda.Leitorbarra);
             Assert.Equal(documento, CachePostodevenda.Documento);
             Assert.Equal(5, CachePostodevenda.Prazo);
+            Assert.Equal(2500.5, CachePostodevenda.Multa);
         }
 
         [Fact]

@@ -42,7 +42,7 @@ namespace BackEnd.Tests
         /// </summary>
         private static bool RegistarEmpresa(string nome, string nif, string cidade)
         {
-            if (EmpresasRentatix.VerificarGeralNif(nif))
+            if (EmpresasRentatix.VerificarGeralNif(nif, true))
                 return false;
             EmpresasRentatix e = new EmpresasRentatix().Get();
             e.Descricao = Motor.RetirarCaracteresEspeciais(nome);
@@ -155,6 +155,8 @@ namespace BackEnd.Tests
             Assert.Equal("Padaria Conceicao", Motor.Empresa.Descricao);
             Assert.Equal("5417000001", CacheEmpresa.Nif);
             Assert.Equal("LUANDA, LUANDA, RUA 1, PREDIO 2", CacheEmpresa.Endereco);
+            // A segunda empresa, pelo menu de definições, com o NIF da empresa carregada.
+            Assert.False(RegistarEmpresa("Outra Padaria", "5417000001", "Benguela"));
         }
 
         [Fact]
@@ -373,7 +375,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void Perfil_CriadoComAcessosMarcadosERenomeado()
+        public void Perfil_CriadoComAcessosMarcadosRenomeadoEEliminado()
         {
             Arranque();
             PerfilRentatix perfil = PerfilCaixa();
@@ -386,6 +388,11 @@ namespace BackEnd.Tests
             Assert.Equal(perfil.Codigo, perfil.Inserir());
             Assert.Equal("CAIXA PRINCIPAL", new PerfilRentatix(perfil.Codigo).Get().Descricao);
             Assert.Equal(1, new PerfilRentatix(perfil.Codigo).Get().Status);
+
+            // PerfilPage.btnEliminar_Click: o perfil sai com os seus acessos.
+            Assert.True(perfil.Eliminar());
+            Assert.Empty(Motor.BuscarTabela_com_Criterio(PerfilRentatix.Tabela, "Codigo = " + perfil.Codigo).Rows);
+            Assert.Empty(Motor.BuscarTabela_com_Criterio(PerfilAcessoRentatix.Tabela, "CodPerfil = " + perfil.Codigo).Rows);
         }
 
         [Fact]
@@ -404,6 +411,12 @@ namespace BackEnd.Tests
                 Assert.False(AcessoRentatix.TemAcesso(AcessoRentatix.Acessos.Principal, menu), menu);
             Assert.False(AcessoRentatix.TemAcesso("TURNO", "MEU TURNO"));
             Assert.False(AcessoRentatix.TemAcesso("FINANÇAS", "TRANSFERENCIA DE VALORES"));
+
+            // MainDefinicoes: a aba IMPRESSORAS pela entrada raiz DEFINICOES, não pelo "DEFINIÇÕES" do POS.
+            AcessoRentatix definicoes = AcessoRentatix.GetListaPrincipais(Motor.Modulo).Single(a => a.Descricao == "DEFINICOES");
+            PerfilAcessoRentatix.Check(perfil.Codigo, AcessoRentatix.GetByParente(definicoes.Codigo).Single(a => a.Descricao == "IMPRESSORAS").Codigo, true);
+            Assert.True(AcessoRentatix.TemAcessoPrincipal("DEFINICOES", "IMPRESSORAS"));
+            Assert.False(AcessoRentatix.TemAcessoPrincipal("DEFINICOES", "PAPEL"));
 
             Motor.UtizadorCodPerfil = 1;
             Assert.True(AcessoRentatix.TemAcesso(AcessoRentatix.Acessos.Principal, "DEFINICOES"));

@@ -161,6 +161,33 @@ namespace BackEnd.Tests
         }
 
         [Fact]
+        public void ListaDeProdutos_TodasAsFamilias()
+        {
+            Loja();
+            FamiliaRentatix.Gravar()("BEBIDAS");
+            Produto("SUMO", Motor.BuscarCodigoPelaDescricao(FamiliaRentatix.Tabela, "BEBIDAS"));
+            // RelatorioProdutosPage.LoadListaProdutos (Todos) com TODAS em CboFamilia (sem filtro de
+            // família) e o primeiro armazém de Cmbarmazem, como LoadFiltros os deixa.
+            object armazem = Motor.Conexao.Select($"SELECT Codigo as IdArmazem, Descricao FROM armazem where CodEmpresa = {Motor.Empresa.Codigo} ").Rows[0]["IdArmazem"];
+            string familia = "";
+            string sql = $@" SELECT produtos.codigo as CodProduto, produtos.Descricao,
+                    sum(if(stockentrada.Actual is null,0.00,stockentrada.Actual)) as Quantidade,stock.CodArmazem,
+                    stock.Codigo as CodStock, produtounidade.PrecoVenda, produtounidade.Preco, produtounidade.custo
+                    FROM produtos
+                    join produtounidade on produtounidade.CodProduto = produtos.Codigo
+                    join stock on stock.CodProduto = produtos.Codigo
+                    join armazem on armazem.Codigo = stock.Codarmazem
+                    left join stockentrada on stockentrada.CodProdutoUnidade=produtounidade.Codigo
+                    where produtos.Servico=0 and stock.CodArmazem={armazem} and  stock.status = 1
+                    and armazem.Codempresa = {Motor.Empresa.Codigo}
+                    {familia}   group by produtos.Codigo, stock.Codigo
+                    order by produtos.Descricao asc  ";
+            var linhas = Motor.Conexao.Select(sql).Rows.Cast<System.Data.DataRow>();
+            Assert.Equal(new[] { "AGUA", "SUMO" }, linhas.Select(r => r["Descricao"].ToString()));
+            Assert.All(linhas, r => Assert.Equal(10, Conversor.GetDouble(r["Quantidade"])));
+        }
+
+        [Fact]
         public void RelatoriosLavandariaEEnergia_LinhasDoPeriodo()
         {
             StockRentatix servico = Loja();

@@ -109,11 +109,18 @@ namespace BackEnd.Tests
         public void H3_Reassinar_RefazACadeiaDeHash()
         {
             List<int> vendas = Vendas();
+            // A cadeia de outra empresa fica como está.
+            int empresa = Motor.Empresa.Codigo;
+            new EmpresasRentatix { Descricao = "OUTRA", Nif = "5000000001", status = 1 }.Inserir();
+            Motor.CarregarEmpresa(Motor.BuscarCodigoPelaDescricao(EmpresasRentatix.Tabela, "OUTRA"));
+            int outra = TurnoTests.Emitir(Constante.TipoDocumentos.Factura_Recibo, 1000);
+            string hashOutra = new DocumentoRentatix(outra).Get(0).Hash;
+            Motor.CarregarEmpresa(empresa);
             List<string> antes = vendas.Select(c => new DocumentoRentatix(c).Get(0).Hash).ToList();
             vendas.ForEach(c => DocumentoRentatix.GravarHash(c, "ADULTERADO"));
 
-            // SaftAOPage.Reassinar: os documentos por hora, cada um por CriarAssinatura.
-            foreach (DataRow linha in Motor.Conexao.Select("select*from Documentos order by hora asc").Rows)
+            // SaftAOPage.Reassinar: os documentos da empresa por hora, cada um por CriarAssinatura.
+            foreach (DataRow linha in Motor.Conexao.Select("select*from Documentos where codempresa=@p0 order by hora asc", Motor.Empresa.Codigo).Rows)
             {
                 DocumentoRentatix dados = new DocumentoRentatix(Conversor.GetNumero(linha["Codigo"])).Get(1);
                 string ultimo = DocumentoRentatix.GetUltimoHash(dados.TipoDocumento.Codigo, dados.Codigo, dados.Hora);
@@ -121,6 +128,7 @@ namespace BackEnd.Tests
             }
             Assert.Equal(antes, vendas.Select(c => new DocumentoRentatix(c).Get(0).Hash));
             Assert.All(antes, h => Assert.NotEmpty(h));
+            Assert.Equal(hashOutra, new DocumentoRentatix(outra).Get(0).Hash);
         }
     }
 }

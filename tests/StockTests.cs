@@ -4,6 +4,8 @@ using Comunicacao;
 using EvsaLin;
 using ObteTo.Business;
 using ObteTo.Definicoes;
+using ObteTo.Pages.Relatorios;
+using ObteTo.Report.Print;
 using ObteTo.Utilidades;
 using Xunit;
 
@@ -81,6 +83,43 @@ namespace BackEnd.Tests
             return documento.Codigo;
         }
 
+        /// <summary>
+        /// frmProdutoUnidadeAdd: uma unidade CAIXA de 12 do produto. Devolve o produtounidade.
+        /// </summary>
+        static int Caixa(int produto)
+        {
+            new UnidadeRentatix { Descricao = "CAIXA", Unidade = "CX" }.Inserir();
+            int caixa = Motor.BuscarCodigoPelaDescricao(UnidadeRentatix.Tabela, "CAIXA");
+            new ProdutoUnidadeRentatix { Produto = { Codigo = produto }, Unidade = { Codigo = caixa }, Qtdade = 12, Preco = 1000, PrecoVenda = 1500 }.Inserir();
+            return ProdutoUnidadeRentatix.GetByProdutoUnidade(produto, caixa);
+        }
+
+        /// <summary>
+        /// BaixaPage.GradeProdutos_CellDoubleClick: o documento é criado só se a página não tem
+        /// nenhum; a saída vem da entrada escolhida em frmTransferirquantificador, na unidade
+        /// (UNIDADE) em que o diálogo conferiu a quantidade.
+        /// </summary>
+        static DocumentoRentatix Baixar(DocumentoRentatix documento, int codStock, double qtdade)
+        {
+            if (documento.Codigo == 0)
+            {
+                Motor.Carrega.NomeCliente = new EntidadeRentatix(Motor.UtilizadorCodEntidade).Get(0).Nome;
+                documento = DocumentoRentatix.Criar(Tipo(Constante.TipoDocumentos.BAIXA), Motor.UtilizadorCodEntidade).Get(3);
+            }
+            int entrada = PrimeiraEntrada(codStock);
+            StockEntradaRentatix stockEntrada = new StockEntradaRentatix(entrada).Get(2);
+            ProdutoUnidadeRentatix unidade = new ProdutoUnidadeRentatix(ProdutoUnidadeRentatix.GetByProdutoUnidade(stockEntrada.Stock.Produto.Codigo, Motor.BuscarCodigoPelaDescricao(UnidadeRentatix.Tabela, "UNIDADE"))).Get(1);
+            documento.LancarSaidaStock(stockEntrada.Stock, unidade, qtdade, 0, false, false, unidade.PrecoVenda, false, "", entrada);
+            return documento;
+        }
+
+        /// <summary>O armazém LOJA da empresa, além do padrão.</summary>
+        static int Loja()
+        {
+            new ArmazemRentatix { Descricao = "LOJA", Empresa = { Codigo = Motor.Empresa.Codigo }, Padrao = 0 }.Inserir();
+            return Motor.BuscarCodigoPelaDescricao(ArmazemRentatix.Tabela, "LOJA");
+        }
+
         static int PrimeiraEntrada(int codStock) => Motor.BuscarTabela_com_Criterio(StockEntradaRentatix.Tabela, "CodStock = " + codStock + " ORDER BY Codigo").Rows[0]["Codigo"].GetNumero();
 
         static double Stock(int codStock) => new StockRentatix(codStock).Get(0).Qtdade;
@@ -125,27 +164,29 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void Baixa_SaiDaEntradaEscolhida()
+        public void Baixa_RetomadaFechaUmaVezComPrecoVezesQuantidade()
         {
             Sessao();
-            int[] arroz = Produto("ARROZ", 1);
+            int[] arroz = Produto("ARROZ", 1), cafe = Produto("CAFE", 1);
             Comprar(arroz[1], arroz[2], 10, 50);
-            int entrada = PrimeiraEntrada(arroz[1]);
+            Comprar(cafe[1], Caixa(cafe[0]), 2, 600);
 
-            // BaixaPage.GradeProdutos_CellDoubleClick, com a entrada e a quantidade escolhidas em
-            // frmTransferirquantificador; depois Gravar_Click.
-            Motor.Carrega.NomeCliente = new EntidadeRentatix(Motor.UtilizadorCodEntidade).Get(0).Nome;
-            DocumentoRentatix baixa = DocumentoRentatix.Criar(Tipo(Constante.TipoDocumentos.BAIXA), Motor.UtilizadorCodEntidade).Get(3);
-            StockEntradaRentatix stockEntrada = new StockEntradaRentatix(entrada).Get(2);
-            baixa.LancarSaidaStock(stockEntrada.Stock, stockEntrada.ProdutoUnidade, 3, 0, false, false, stockEntrada.ProdutoUnidade.PrecoVenda, false, "", entrada);
-            DocumentoRentatix.FecharDocumento(baixa.Codigo, 150, "", "");
+            // Uma baixa deixada pendente; a página reaberta retoma-a (LoadProdutobaixados carrega
+            // o documento) e a linha seguinte, 5 cafés em unidades, entra nela.
+            int baixa = Baixar(new DocumentoRentatix(), arroz[1], 3).Codigo;
+            DocumentoRentatix retomado = Baixar(new DocumentoRentatix(RelatoriosDados.BaixasPendentes().Rows[0]["CodDocumento"]).Get(3), cafe[1], 5);
 
-            Fechado(baixa.Codigo, "BX");
-            Assert.Equal(7, new StockEntradaRentatix(entrada).Get(0).Actual);
+            // Gravar_Click: fecha com o total das linhas pendentes.
+            DocumentoRentatix.FecharDocumento(retomado.Codigo, Conversor.GetDouble(RelatoriosDados.BaixasPendentes().Compute("sum(Total)", "Total>0")), "", "");
+
+            Assert.Equal(baixa, retomado.Codigo);
+            Fechado(baixa, "BX");
+            Assert.Equal(3 * 150 + 5 * 150, new DocumentoRentatix(baixa).Get(0).Total);
+            Assert.Equal(0, RelatoriosDados.BaixasPendentes().Rows.Count);
+            Assert.Equal(7, new StockEntradaRentatix(PrimeiraEntrada(arroz[1])).Get(0).Actual);
             Assert.Equal(7, Stock(arroz[1]));
-            DataTable saida = StockSaidaRentatix.GetByDocumento(baixa.Codigo);
-            Assert.Equal(3, Conversor.GetDouble(saida.Rows[0]["Qtdade"]));
-            Assert.Equal(3, Conversor.GetDouble(Motor.BuscarTabela_com_Criterio(Constante.Tabela.StockSaidaEntrada, "CodStockEntrada = " + entrada).Rows[0]["Qtdade"]));
+            Assert.Equal(19, new StockEntradaRentatix(PrimeiraEntrada(cafe[1])).Get(0).Actual);
+            Assert.Equal(19, Stock(cafe[1]));
         }
 
         [Fact]
@@ -154,16 +195,23 @@ namespace BackEnd.Tests
             Sessao();
             int[] feijao = Produto("FEIJAO", 1);
             Comprar(feijao[1], feijao[2], 10, 50);
+            int loja = Loja();
+            new StockRentatix { Armazem = { Codigo = loja }, Produto = { Codigo = feijao[0] } }.Inserir();
+            Comprar(StockRentatix.GetByProdutoArmazem(feijao[0], loja), feijao[2], 4, 50);
 
-            // InventarioPage.Lancar: 7 contados contra os 10 registados.
+            // InventarioPage: a lista de cada armazém mostra o stock das suas entradas.
+            Assert.Equal(4, Conversor.GetDouble(RelatoriosDados.ProdutosInventario(loja.ToString()).Rows[0]["Quantidade"]));
+            DataRow lista = RelatoriosDados.ProdutosInventario(ArmazemRentatix.GetArmazemPadrao().ToString()).Rows[0];
+
+            // InventarioPage.Lancar: 7 contados contra os 10 da lista.
             Motor.Carrega.NomeCliente = new EntidadeRentatix(Motor.UtilizadorCodEntidade).Get(0).Nome;
             DocumentoRentatix inventario = DocumentoRentatix.Criar(Tipo(Constante.TipoDocumentos.INVENTARIO), Motor.UtilizadorCodEntidade);
             StockRentatix stock = new StockRentatix().GetFromCodProduto(3, feijao[0]);
-            StockInventarioRentatix contagem = new StockInventarioRentatix { Descricao = stock.Produto.Descricao, StockFisico = 10, Qtdade = 7, Diferenca = 3, Total = 0, Observacao = "RUPTURA" };
-            contagem.Diferenca = -1 * contagem.Diferenca;
+            StockInventarioRentatix contagem = new StockInventarioRentatix { Descricao = stock.Produto.Descricao, StockFisico = Conversor.GetDouble(lista["Quantidade"]), Qtdade = 7, Total = 0, Observacao = "RUPTURA" };
+            contagem.Diferenca = -1 * (contagem.StockFisico - contagem.Qtdade);
             contagem.Documento.Codigo = inventario.Codigo;
             contagem.Stock.Codigo = stock.Codigo;
-            contagem.produtoUnidade.Codigo = feijao[2];
+            contagem.produtoUnidade.Codigo = lista["CodProdutoUnidade"].GetNumero();
             Assert.True(contagem.Inserir());
             stock.Inventario = 1;
             stock.Actualizar();
@@ -173,6 +221,7 @@ namespace BackEnd.Tests
             Assert.Equal(inventario.Codigo, aberto.Codigo);
             DataTable contados = StockInventarioRentatix.BuscarProdutoInventario(aberto.Codigo);
             Assert.Equal(feijao[0], contados.Rows[0]["CodProduto"].GetNumero());
+            Assert.Equal(-3, Conversor.GetDouble(contados.Rows[0]["diferenca"]));
             Assert.Equal(7, Conversor.GetDouble(contados.Rows[0]["info"]));
             foreach (DataRow r in Motor.Conexao.Select("SELECT * FROM stockinventario where CodDocumento=" + aberto.Codigo).Rows)
             {
@@ -192,27 +241,26 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void Transferencia_CadaLinhaSaiDaOrigemEChegaAoDestino()
+        public void Transferencia_CadaLinhaChegaAoDestinoEmUnidadesComOLote()
         {
             Sessao();
-            int origem = ArmazemRentatix.GetArmazemPadrao();
-            new ArmazemRentatix { Descricao = "LOJA", Empresa = { Codigo = Motor.Empresa.Codigo }, Padrao = 0 }.Inserir();
-            int destino = Motor.BuscarCodigoPelaDescricao(ArmazemRentatix.Tabela, "LOJA");
-            int[] sumo = Produto("SUMO", 1), leite = Produto("LEITE", 1);
+            int origem = ArmazemRentatix.GetArmazemPadrao(), destino = Loja();
+            int[] sumo = Produto("SUMO", 1), iogurte = Produto("IOGURTE", 1, lote: 1);
             Comprar(sumo[1], sumo[2], 10, 40);
-            Comprar(leite[1], leite[2], 5, 80);
+            Lote("L-0601", 10, DateTime.Today.AddDays(5));
+            int compra = Comprar(iogurte[1], Caixa(iogurte[0]), 2, 600);
 
             // TransferenciaPage.InserirProdutos, uma linha por produto, com a entrada e a
-            // quantidade vindas de frmTransferirquantificador.
+            // quantidade (em unidades) vindas de frmTransferirquantificador, na unidade UNIDADE.
             Motor.Carrega.NomeCliente = new EntidadeRentatix(Motor.UtilizadorCodEntidade).Get(0).Nome;
             DocumentoRentatix documento = DocumentoRentatix.Criar(Tipo(Constante.TipoDocumentos.Transferencia), Motor.UtilizadorCodEntidade);
-            foreach (var (p, qtdade) in new[] { (sumo, 4.0), (leite, 2.0) })
+            foreach (var (p, qtdade) in new[] { (sumo, 4.0), (iogurte, 6.0) })
             {
                 int entrada = PrimeiraEntrada(p[1]);
                 TransferenciaProdutoArmazemRentatix t = new TransferenciaProdutoArmazemRentatix { Qtdade = qtdade, Descricao = new ProdutoRentatix(p[0]).Get(0).Descricao };
                 t.Entrada.Codigo = entrada;
                 t.Documento.Codigo = documento.Codigo;
-                t.ProdutoUnidade.Codigo = p[2];
+                t.ProdutoUnidade.Codigo = ProdutoUnidadeRentatix.GetByProdutoUnidade(p[0], Motor.BuscarCodigoPelaDescricao(UnidadeRentatix.Tabela, "UNIDADE"));
                 t.ArmazemOrigem.Codigo = origem;
                 t.ArmazemDestino.Codigo = destino;
                 if (t.Inserir())
@@ -220,7 +268,7 @@ namespace BackEnd.Tests
             }
 
             // Gravar: cada linha do documento entra no destino (stock criado se falta, a entrada
-            // com o custo da origem, o stock aumentado), e o fecho.
+            // com o custo da origem na unidade da linha e o lote da origem, o stock aumentado), e o fecho.
             foreach (DataRow linha in TransferenciaProdutoArmazemRentatix.BuscarTransferencia(documento.Codigo).Rows)
             {
                 TransferenciaProdutoArmazemRentatix ts = new TransferenciaProdutoArmazemRentatix(linha[0]).Get(2);
@@ -230,22 +278,41 @@ namespace BackEnd.Tests
                 Assert.True(s.Inserir());
                 StockRentatix sok = new StockRentatix(StockRentatix.GetByProdutoArmazem(ts.Entrada.Stock.Produto.Codigo, ts.ArmazemDestino.Codigo)).Get(0);
                 ProdutoUnidadeRentatix pu = new ProdutoUnidadeRentatix(ts.ProdutoUnidade.Codigo).Get(1);
-                new StockEntradaRentatix
+                double custo = StockEntradaRentatix.GetCustoEntrada(ts.Entrada, ts.ProdutoUnidade);
+                StockEntradaRentatix se = new StockEntradaRentatix
                 {
-                    Documento = { Codigo = documento.Codigo }, ProdutoUnidade = { Codigo = pu.Codigo }, Stock = { Codigo = sok.Codigo }, Custo = ts.Entrada.Custo, Qtdade = ts.Qtdade,
-                    Descricao = ts.Descricao, Total = ts.Entrada.Custo * ts.Qtdade, Abreviatura = pu.Unidade.Descricao, QtdadeUnidade = pu.Qtdade, Actual = Motor.AdicionarQuantidadeUnidade(pu.Codigo, ts.Qtdade),
-                }.Inserir();
+                    Documento = { Codigo = documento.Codigo }, ProdutoUnidade = { Codigo = pu.Codigo }, Stock = { Codigo = sok.Codigo }, Custo = custo, Qtdade = ts.Qtdade,
+                    Descricao = ts.Descricao, Total = custo * ts.Qtdade, Abreviatura = pu.Unidade.Descricao, QtdadeUnidade = pu.Qtdade, Actual = Motor.AdicionarQuantidadeUnidade(pu.Codigo, ts.Qtdade),
+                };
+                if (se.Inserir())
+                {
+                    DataTable lote = Motor.Conexao.Select("SELECT Codigo FROM " + StockEntradaLoteRentatix.Tabela + " WHERE CodEntrada = @p0", ts.Entrada.Codigo);
+                    if (lote.Rows.Count > 0)
+                    {
+                        StockEntradaLoteRentatix l = new StockEntradaLoteRentatix(lote.Rows[0]["Codigo"]).Get(0);
+                        new StockEntradaLoteRentatix { Descricao = l.Descricao, Entrada = { Codigo = se.Codigo }, Dias = l.Dias, DataExpiracao = l.DataExpiracao, DataFabrico = l.DataFabrico }.Inserir();
+                    }
+                }
                 StockRentatix.AumetarStock(sok.Codigo, Motor.AdicionarQuantidadeUnidade(ts.ProdutoUnidade.Codigo, ts.Qtdade));
             }
             DocumentoRentatix.FecharDocumento(documento.Codigo, 0, "", "Transfêrencia de produtos para o armazém LOJA");
 
             Fechado(documento.Codigo, "TF");
             Assert.Equal(6, Stock(sumo[1]));
-            Assert.Equal(3, Stock(leite[1]));
+            Assert.Equal(18, Stock(iogurte[1]));
             Assert.Equal(4, Stock(StockRentatix.GetByProdutoArmazem(sumo[0], destino)));
-            Assert.Equal(2, Stock(StockRentatix.GetByProdutoArmazem(leite[0], destino)));
+            Assert.Equal(6, Stock(StockRentatix.GetByProdutoArmazem(iogurte[0], destino)));
             Assert.Equal(4, new StockEntradaRentatix(PrimeiraEntrada(StockRentatix.GetByProdutoArmazem(sumo[0], destino))).Get(0).Actual);
-            Assert.Equal(2, new StockEntradaRentatix(PrimeiraEntrada(StockRentatix.GetByProdutoArmazem(leite[0], destino))).Get(0).Actual);
+            StockEntradaRentatix chegada = new StockEntradaRentatix(PrimeiraEntrada(StockRentatix.GetByProdutoArmazem(iogurte[0], destino))).Get(0);
+            Assert.Equal(6, chegada.Actual);
+            Assert.Equal(50, chegada.Custo);
+            DataTable loteLoja = Motor.BuscarTabela_com_Criterio(StockEntradaLoteRentatix.Tabela, "CodEntrada = " + chegada.Codigo);
+            Assert.Equal("L-0601", loteLoja.Rows[0]["Descricao"]);
+            Assert.Equal(DateTime.Today.AddDays(5), Conversor.GetDateTime(loteLoja.Rows[0]["DataVencimento"]));
+            Assert.Equal(2, ProdutoRentatix.TotalPorExpirar());
+
+            // A compra reimpressa (LoadData.LoadProdutoEntrada) continua com a sua única linha.
+            Assert.Single(new LoadData().LoadProdutoEntrada(compra.ToString()));
         }
 
         [Fact]
@@ -267,6 +334,12 @@ namespace BackEnd.Tests
             Lote("VENCIDO", 10, DateTime.Today.AddDays(-1));
             Comprar(iogurte[1], iogurte[2], 6, 100);
             Assert.Equal(1, ProdutoRentatix.TotalExpirados());
+
+            // O aviso abre RelatorioProdutosPage, "Prestes a expirar": o lote PERTO e os dias que faltam.
+            DataTable prestes = RelatoriosDados.PrestesExpirar(ArmazemRentatix.GetArmazemPadrao(), "0");
+            Assert.Equal(1, prestes.Rows.Count);
+            Assert.Equal("PERTO", prestes.Rows[0]["lote"]);
+            Assert.InRange((int)prestes.Rows[0]["Diasutil"], 4, 5);
         }
     }
 }

@@ -284,6 +284,87 @@ namespace BackEnd.Tests
         }
 
         [Fact]
+        public void D1f_NotaDeDebitoEDuplicado_LevamONomeDoCliente()
+        {
+            StockRentatix stock = Loja();
+            DocumentoRentatix ft = Vender(stock, Constante.TipoDocumentos.FACTURA, Cliente("JOANA"), 1);
+            DocumentoRentatix.FecharDocumento(ft.Codigo, TotalVenda(ft), "LUANDA");
+            DocumentoRentatix origem = new DocumentoRentatix(ft.Codigo).Get(1);
+
+            // LancarProduto (ND) e DuplicarDocumentoSelecionado: o ecrã deixou CONSUMIDOR FINAL; o
+            // cliente e o nome vêm do documento de referência / de origem.
+            foreach (string tipo in new[] { Constante.TipoDocumentos.NOTA_DE_DEBITO, Constante.TipoDocumentos.FACTURA })
+            {
+                Motor.Carrega.NomeCliente = "CONSUMIDOR FINAL";
+                Motor.Carrega.NomeCliente = origem.Nome;
+                DocumentoRentatix doc = DocumentoRentatix.Criar(Tipo(tipo), origem.Entidade.Codigo);
+                Assert.Equal("JOANA", new DocumentoRentatix(doc.Codigo).Get(0).Nome);
+            }
+        }
+
+        [Fact]
+        public void D1g_ConverterOrcamentoComServico_FacturaComAsLinhas()
+        {
+            StockRentatix agua = Loja();
+            StockRentatix entrega = Produto("ENTREGA", 1, 14);
+            int cliente = Cliente("JOANA");
+            DocumentoRentatix or = Vender(agua, Constante.TipoDocumentos.ORCAMENTO, cliente, 1, true);
+            or.LancarSaidaStock(entrega, "", Unidade(entrega), 1, 0.00, true, false, 114, false, 0, 0.00);
+            DocumentoRentatix.FecharDocumento(or.Codigo, TotalVenda(or), "LUANDA");
+
+            // LancarProformaOrcamento: só os produtos com stock são comparados com a quantidade.
+            DataTable linhas = StockSaidaRentatix.GetByDocumento(or.Codigo);
+            foreach (DataRow l in linhas.Rows)
+            {
+                StockSaidaRentatix saida = new StockSaidaRentatix(l[0]).Get(1);
+                StockRentatix s = new StockRentatix().GetFromCodProduto(2, saida.ProdutoUnidade.Produto.Codigo);
+                Assert.False(s.Produto.Servico == 0 && s.Qtdade < saida.Qtdade);
+            }
+            DocumentoRentatix ft = DocumentoRentatix.Criar(Tipo(Constante.TipoDocumentos.FACTURA), cliente);
+            foreach (DataRow l in linhas.Rows)
+                ft.LancarSaidaStockDocumento(new StockSaidaRentatix(l[0]).Get(1), false);
+            DocumentoRentatix.FecharDocumento(ft.Codigo, TotalVenda(ft), "LUANDA", "");
+
+            Assert.Equal(228, new DocumentoRentatix(ft.Codigo).Get(0).Total, 2);
+            Assert.Equal(2, StockSaidaRentatix.GetByDocumento(ft.Codigo).Rows.Count);
+            Assert.Equal(9, Qtdade(agua));
+        }
+
+        [Fact]
+        public void D1h_PagamentoMistoComTroco_GuardaOValorCoberto()
+        {
+            StockRentatix stock = Loja();
+            DocumentoRentatix doc = Vender(stock, Constante.TipoDocumentos.Factura_Recibo, 2, 1);
+
+            // frmPagamentoPOS.Finalizar (misto), 150 em numerário para 114: ajuste = −36.
+            double dado = 150, ajuste = TotalVenda(doc) - dado;
+            Assert.True(doc.EfectuarPagamento(Forma("NUMERARIO"), "", dado + ajuste, dado, 0, 0, Motor.Moeda, false));
+            DocumentoRentatix.FecharDocumento(doc.Codigo, TotalVenda(doc), "", "");
+
+            DataRow pag = PagamentoRentatix.GetByDocumento(doc.Codigo).Rows[0];
+            Assert.Equal(114, Conversor.GetDouble(pag["Valor"]), 2);
+            Assert.Equal(36, Conversor.GetDouble(pag["Troco"]), 2);
+        }
+
+        [Fact]
+        public void D1i_VendaEmDoisLotes_GuardaAQuantidadePedida()
+        {
+            StockRentatix stock = Loja();
+            // Segundo lote (como EntradaPage): 10 que se juntam aos 10 do primeiro.
+            DocumentoRentatix compra = DocumentoRentatix.Criar(Tipo(Constante.TipoDocumentos.COMPRA), 3);
+            new StockEntradaRentatix { Documento = { Codigo = compra.Codigo }, ProdutoUnidade = { Codigo = Unidade(stock).Codigo }, Stock = { Codigo = stock.Codigo }, Custo = 50, Qtdade = 10, Actual = 10, Descricao = "AGUA", Total = 500, Abreviatura = "UN", QtdadeUnidade = 1, CodFornecedor = 3 }.Inserir();
+            StockRentatix.AumetarStock(stock.Codigo, 10);
+            DocumentoRentatix.FecharDocumento(compra.Codigo, 500, "");
+
+            // 12 saem dos dois lotes: 10 do primeiro e os 2 restantes do segundo.
+            DocumentoRentatix fr = FecharPago(Vender(stock, Constante.TipoDocumentos.Factura_Recibo, 2, 12), "NUMERARIO", 1368);
+
+            Assert.Equal(12, Conversor.GetDouble(StockSaidaRentatix.GetByDocumento(fr.Codigo).Rows[0]["Qtdade"]), 2);
+            Assert.Equal(1368, fr.Total, 2);
+            Assert.Equal(8, Qtdade(stock));
+        }
+
+        [Fact]
         public void D2_RestauranteMesa_ContaAbertaAteAoFecho()
         {
             StockRentatix stock = Loja(Constante.Modulos.HOTELARIA);
@@ -310,6 +391,47 @@ namespace BackEnd.Tests
         }
 
         [Fact]
+        public void D2b_UnirMesas_OPedidoPassaAEscolhidaEFechaNumaFR()
+        {
+            StockRentatix stock = Loja(Constante.Modulos.HOTELARIA);
+            new LocalRentatix { Descricao = "SALA" }.Inserir();
+            int[] mesas = new[] { "5", "7", "9" }.Select(n => new MesasRentatix { Numero = n, Lugares = 4, Local = { Codigo = Motor.BuscarCodigoPelaDescricao(LocalRentatix.Tabela, "SALA") }, Estado = { Codigo = Estado(EstadoRentatix.Status.ATIVO) } }.Inserir()).ToArray();
+            int fr = Tipo(Constante.TipoDocumentos.Factura_Recibo);
+            // LancarProduto nas mesas 5 e 9 (a 7 fica livre): Criar, AbrirMesa e uma linha.
+            foreach (int mesa in new[] { mesas[0], mesas[2] })
+            {
+                DocumentoRentatix doc = DocumentoRentatix.Criar(fr, 2, mesa);
+                MesasRentatix.AbrirMesa(mesa, doc.Codigo, doc.Entidade.Nome);
+                doc.LancarSaidaStock(stock, "", Unidade(stock), 1, 0.00, false, false, 114, false, 0, 0.00);
+            }
+
+            // btnUnir_Click → UnirMesas: o pedido da mesa actual vai para a escolhida (as linhas
+            // para o pedido aberto nela, ou o pedido todo quando lá não há); só depois a conta da
+            // mesa actual fecha.
+            void Unir(int actual, int escolhida)
+            {
+                int conta = Conversor.GetNumero(MesasRentatix.VerificarMesaOcupada(actual)[0]);
+                int origem = DocumentoRentatix.DocumentoMesaAberto(fr, actual), destino = DocumentoRentatix.DocumentoMesaAberto(fr, escolhida);
+                Assert.True(destino == 0 ? MesasRentatix.AbrirMesa(escolhida, origem, "CONSUMIDOR FINAL") > 0
+                    : Motor.Conexao.Update(StockSaidaRentatix.Tabela, new List<string> { Constante.Campo.CodDocumento }, new List<object> { destino }, Constante.Campo.CodDocumento, origem));
+                MesasRentatix.FecharMesa(conta, actual, origem);
+            }
+            Unir(mesas[0], mesas[1]);
+            Assert.Empty(MesasRentatix.VerificarMesaOcupada(mesas[0]));
+            Unir(mesas[1], mesas[2]);
+
+            // FecharVendaDinheiroCartao na mesa 9: uma FR com as duas linhas; nenhuma mesa ocupada.
+            int codigo = DocumentoRentatix.DocumentoMesaAberto(fr, mesas[2]);
+            DocumentoRentatix fechada = FecharPago(new DocumentoRentatix(codigo).Get(1), "NUMERARIO", 228);
+            MesasRentatix.FecharMesa(Conversor.GetNumero(MesasRentatix.VerificarMesaOcupada(mesas[2])[0]), mesas[2], codigo);
+            Assert.Equal("FR " + Ano + "/1", fechada.NumDocumento);
+            Assert.Equal(228, fechada.Total, 2);
+            Assert.Equal(2, StockSaidaRentatix.GetByDocumento(codigo).Rows.Count);
+            Assert.Empty(MesasRentatix.MesasOcupadas());
+            Assert.Equal(8, Qtdade(stock));
+        }
+
+        [Fact]
         public void D3_Emitidos_OFechadoSegueParaDevolucaoEOAbertoNao()
         {
             StockRentatix stock = Loja();
@@ -323,38 +445,76 @@ namespace BackEnd.Tests
             Assert.NotEqual(Estado(EstadoRentatix.Status.FECHADO), new DocumentoRentatix(aberto.Codigo).Get(2).Estado.Codigo);
         }
 
+        /// <summary>
+        /// DevolucaoProdutoPage.GerarNotaCredito com as linhas dadas escolhidas: a NC, a entrada e
+        /// a linha de cada uma, o devolvido reposto nas entradas ligadas, a origem anulada quando
+        /// toda creditada, e o reembolso (FR, documento DEBITO do operador com o método do primeiro
+        /// pagamento) ou a baixa do em dívida.
+        /// </summary>
+        static DocumentoRentatix Devolver(int codDocumento, out DocumentoRentatix correcao, params int[] linhas)
+        {
+            DocumentoRentatix documento = new DocumentoRentatix(codDocumento).Get(2);
+            double total = 0, totalVolta = 0;
+            foreach (int l in linhas)
+            {
+                // TotalSelecionado: o total de cada linha com o seu IVA.
+                StockSaidaRentatix linha = new StockSaidaRentatix(l).Get(0);
+                totalVolta += linha.Total * (1 + linha.Taxa / 100);
+            }
+            DocumentoRentatix nc = DocumentoRentatix.Criar(Tipo(Constante.TipoDocumentos.NOTA_DE_CREDITO), documento.Entidade.Codigo);
+            foreach (int l in linhas)
+            {
+                StockSaidaRentatix saida = new StockSaidaRentatix(l).Get(4);
+                total += saida.Total + saida.Preco * saida.Taxa * saida.Qtdade / 100;
+                DataTable ligacoes = Motor.Conexao.Select("select * from stocksaidaentrada where CodStockSaida = " + saida.Codigo);
+                var entrada = new EvsaLin.Stock.StockSaidaEntradaRentatix(ligacoes.Rows[0]["Codigo"]).Get(2).StockEntrada;
+                new StockEntradaRentatix { Documento = { Codigo = nc.Codigo }, ProdutoUnidade = { Codigo = saida.ProdutoUnidade.Codigo }, Stock = { Codigo = entrada.Stock.Codigo }, Custo = saida.Preco, Qtdade = saida.QtdadeNotaCredito, Descricao = saida.Descricao, Total = saida.Preco * saida.QtdadeNotaCredito, Abreviatura = Motor.Moeda, QtdadeUnidade = 1 }.Inserir();
+                nc.LancarSaidaStockNotaCredito(saida, saida.QtdadeNotaCredito);
+                foreach (DataRow r in ligacoes.Rows)
+                {
+                    var ligacao = new EvsaLin.Stock.StockSaidaEntradaRentatix(r["Codigo"]).Get(2);
+                    double qtdade = Motor.AdicionarQuantidadeUnidade(saida.ProdutoUnidade.Codigo, ligacao.Qtdade);
+                    StockEntradaRentatix.AumetarEntrada(ligacao.StockEntrada.Codigo, qtdade);
+                    StockRentatix.AumetarStock(ligacao.StockEntrada.Stock.Codigo, qtdade);
+                }
+                saida.QtdadeNotaCredito = 0;
+                saida.Actualizar();
+            }
+            double creditado = Conversor.GetDouble(Motor.Conexao.Select("SELECT sum(total + (total*taxa/100)) as total FROM stocksaida where CodDocumento=" + codDocumento + " and qtdadenotacredito = 0").Rows[0][0]);
+            bool anulada = documento.Total == Conversor.GetDouble(creditado.ToString("N2"));
+            DocumentoRentatix doc = new DocumentoRentatix(codDocumento).Get(1);
+            doc.Retificado = anulada ? 1 : 0;
+            if (anulada)
+            {
+                doc.Estado.Codigo = Estado(EstadoRentatix.Status.ANULADO);
+                doc.Actualizar();
+            }
+            correcao = null;
+            if (doc.TipoDocumento.Descricao.Equals(Constante.TipoDocumentos.Factura_Recibo))
+            {
+                correcao = DocumentoRentatix.Criar(Tipo(Constante.TipoDocumentos.DEBITO), Motor.UtilizadorCodEntidade);
+                Motor.Conexao.Insert(Constante.Tabela.DocumentoSaida, new[] { Constante.Campo.CodDocumento, Constante.Campo.Observacao }, new object[] { correcao.Codigo, "AVARIA" });
+                DataRow pago = PagamentoRentatix.GetByDocumento(codDocumento).Rows[0];
+                Assert.True(correcao.EfectuarPagamento(Conversor.GetNumero(pago["CodFormaPagamento"]), "", totalVolta, totalVolta, 0, 0, Motor.Moeda, false));
+                DocumentoRentatix.FecharDocumento(correcao.Codigo, totalVolta, "", "Devolução");
+            }
+            else
+            {
+                doc.PorPagar = documento.PorPagar - totalVolta;
+                doc.Actualizar();
+            }
+            Motor.Conexao.Insert("DocumentoNotaCredito", new[] { "coddocumento", "codnotacredito", "descricao", "nota", "observacao" }, new object[] { codDocumento, nc.Codigo, anulada ? "ANULAÇÃO" : "RECTIFICAÇÃO", "Documento de Origem: " + documento.NumDocumento, "AVARIA" });
+            DocumentoRentatix.FecharDocumento(nc.Codigo, total, documento.Morada, "");
+            return nc;
+        }
+
         [Fact]
         public void D4_DevolverFacturaRecibo_NotaDeCreditoReembolsoEOriginalAnulada()
         {
             StockRentatix stock = Loja();
             DocumentoRentatix fr = FecharPago(Vender(stock, Constante.TipoDocumentos.Factura_Recibo, 2, 2), "NUMERARIO", 228);
 
-            // DevolucaoProdutoPage.GerarNotaCredito com a linha toda escolhida.
-            DocumentoRentatix nc = DocumentoRentatix.Criar(Tipo(Constante.TipoDocumentos.NOTA_DE_CREDITO), fr.Entidade.Codigo);
-            StockSaidaRentatix saida = new StockSaidaRentatix(StockSaidaRentatix.GetByDocumento(fr.Codigo).Rows[0]["Codigo"]).Get(4);
-            double total = saida.Total + saida.Preco * saida.Taxa * saida.Qtdade / 100, totalVolta = saida.Total;
-            new StockEntradaRentatix { Documento = { Codigo = nc.Codigo }, ProdutoUnidade = { Codigo = saida.ProdutoUnidade.Codigo }, Stock = { Codigo = stock.Codigo }, Custo = saida.Preco, Qtdade = saida.QtdadeNotaCredito, Descricao = saida.Descricao, Total = saida.Preco * saida.QtdadeNotaCredito, Abreviatura = Motor.Moeda, QtdadeUnidade = 1, Actual = saida.QtdadeNotaCredito }.Inserir();
-            nc.LancarSaidaStockNotaCredito(saida, saida.QtdadeNotaCredito);
-            foreach (DataRow l in Motor.Conexao.Select("select * from stocksaidaentrada where CodStockSaida = " + saida.Codigo).Rows)
-            {
-                var ligacao = new EvsaLin.Stock.StockSaidaEntradaRentatix(l["Codigo"]).Get(2);
-                StockEntradaRentatix.AumetarEntrada(ligacao.StockEntrada.Codigo, ligacao.StockSaida.Qtdade);
-                StockRentatix.AumetarStock(ligacao.StockEntrada.Stock.Codigo, ligacao.StockSaida.Qtdade);
-            }
-            saida.QtdadeNotaCredito = 0;
-            saida.Actualizar();
-            DocumentoRentatix doc = new DocumentoRentatix(fr.Codigo).Get(1);
-            doc.Retificado = 1;
-            doc.Estado.Codigo = Estado(EstadoRentatix.Status.ANULADO);
-            doc.Actualizar();
-            // FR já paga: o reembolso sai num documento DEBITO do operador, com o método do pagamento original (numerário, sem conta).
-            DocumentoRentatix correcao = DocumentoRentatix.Criar(Tipo(Constante.TipoDocumentos.DEBITO), Motor.UtilizadorCodEntidade);
-            Motor.Conexao.Insert(Constante.Tabela.DocumentoSaida, new[] { Constante.Campo.CodDocumento, Constante.Campo.Observacao }, new object[] { correcao.Codigo, "AVARIA" });
-            DataRow pago = PagamentoRentatix.GetByDocumento(fr.Codigo).Rows[0];
-            Assert.True(correcao.EfectuarPagamento(Conversor.GetNumero(pago["CodFormaPagamento"]), "", totalVolta, totalVolta, 0, 0, Motor.Moeda, false));
-            DocumentoRentatix.FecharDocumento(correcao.Codigo, totalVolta, "", "Devolução");
-            Motor.Conexao.Insert("DocumentoNotaCredito", new[] { "coddocumento", "codnotacredito", "descricao", "nota", "observacao" }, new object[] { fr.Codigo, nc.Codigo, "ANULAÇÃO", "Documento de Origem: " + fr.NumDocumento, "AVARIA" });
-            DocumentoRentatix.FecharDocumento(nc.Codigo, total, "", "");
+            DocumentoRentatix nc = Devolver(fr.Codigo, out DocumentoRentatix correcao, Conversor.GetNumero(StockSaidaRentatix.GetByDocumento(fr.Codigo).Rows[0]["Codigo"]));
 
             DocumentoRentatix lida = new DocumentoRentatix(nc.Codigo).Get(0);
             Assert.Equal("NC " + Ano + "/1", lida.NumDocumento);
@@ -362,8 +522,57 @@ namespace BackEnd.Tests
             Assert.Equal(10, Qtdade(stock));
             Assert.Equal(Estado(EstadoRentatix.Status.ANULADO), new DocumentoRentatix(fr.Codigo).Get(0).Estado.Codigo);
             Assert.Equal(228, DocumentoRentatix.GetNotaCredito(fr.Codigo), 2);
-            Assert.Equal(200, Conversor.GetDouble(PagamentoRentatix.GetByDocumento(correcao.Codigo).Rows[0]["Valor"]), 2);
+            Assert.Equal(228, Conversor.GetDouble(PagamentoRentatix.GetByDocumento(correcao.Codigo).Rows[0]["Valor"]), 2);
             Assert.Single(PagamentoRentatix.GetByDocumento(fr.Codigo).Rows);
+            // A FR anulada e o seu reembolso, ambos em numerário, contam no saldo: 228 − 228.
+            Assert.Equal(0, FormaPagamentoRentatix.BuscarSaldoNumerario(), 2);
+        }
+
+        [Fact]
+        public void D4b_DevolucaoParcialComIva_ReembolsoEmDividaEStockUmaVez()
+        {
+            StockRentatix stock = Loja();
+            StockRentatix servico = Produto("LAVAGEM", 1, 14);
+            int cliente = Cliente("ANA");
+            // Segundo lote de 10 (como EntradaPage).
+            DocumentoRentatix compra = DocumentoRentatix.Criar(Tipo(Constante.TipoDocumentos.COMPRA), 3);
+            new StockEntradaRentatix { Documento = { Codigo = compra.Codigo }, ProdutoUnidade = { Codigo = Unidade(stock).Codigo }, Stock = { Codigo = stock.Codigo }, Custo = 50, Qtdade = 10, Actual = 10, Descricao = "AGUA", Total = 500, Abreviatura = "UN", QtdadeUnidade = 1, CodFornecedor = 3 }.Inserir();
+            StockRentatix.AumetarStock(stock.Codigo, 10);
+            DocumentoRentatix.FecharDocumento(compra.Codigo, 500, "");
+            int[] linhas = new int[2];
+            DocumentoRentatix[] docs = new DocumentoRentatix[2];
+            for (int i = 0; i < 2; i++)
+            {
+                // FR de 2 AGUA + 1 LAVAGEM (342) paga; FT de 9 AGUA (8 do 1.º lote, 1 do 2.º) +
+                // 1 LAVAGEM (1140) em dívida.
+                DocumentoRentatix doc = Vender(stock, i == 0 ? Constante.TipoDocumentos.Factura_Recibo : Constante.TipoDocumentos.FACTURA, cliente, i == 0 ? 2 : 9);
+                ProdutoUnidadeRentatix pu = Unidade(servico);
+                doc.LancarSaidaStock(servico, "", pu, 1, 0.00, false, false, pu.PrecoVenda, false, 0, 0.00);
+                if (i == 0)
+                    docs[i] = FecharPago(doc, "NUMERARIO", 342);
+                else
+                {
+                    DocumentoRentatix emDivida = new DocumentoRentatix(doc.Codigo).Get(0);
+                    emDivida.PorPagar = TotalVenda(doc);
+                    emDivida.Actualizar();
+                    DocumentoRentatix.FecharDocumento(doc.Codigo, TotalVenda(doc), "LUANDA");
+                    docs[i] = doc;
+                }
+                linhas[i] = Conversor.GetNumero(StockSaidaRentatix.GetByDocumento(doc.Codigo).Select("Descricao = 'AGUA'")[0]["Codigo"]);
+            }
+            Assert.Equal(9, Qtdade(stock));
+
+            // Só as linhas de AGUA voltam: NC com IVA, reembolso igual à NC, em dívida baixado com IVA.
+            DocumentoRentatix nc = Devolver(docs[0].Codigo, out DocumentoRentatix correcao, linhas[0]);
+            Assert.Equal(228, new DocumentoRentatix(nc.Codigo).Get(0).Total, 2);
+            Assert.Equal(228, Conversor.GetDouble(PagamentoRentatix.GetByDocumento(correcao.Codigo).Rows[0]["Valor"]), 2);
+            Assert.Equal(Estado(EstadoRentatix.Status.FECHADO), new DocumentoRentatix(docs[0].Codigo).Get(0).Estado.Codigo);
+            Devolver(docs[1].Codigo, out correcao, linhas[1]);
+            Assert.Equal(114, new DocumentoRentatix(docs[1].Codigo).Get(0).PorPagar, 2);
+
+            // O devolvido entra uma vez, pela quantidade de cada lote: no stock e nas entradas.
+            Assert.Equal(20, Qtdade(stock));
+            Assert.Equal(20, Conversor.GetDouble(Motor.Conexao.Select("select sum(stockentrada.Actual) from stockentrada join documentos on documentos.Codigo = stockentrada.CodDocumento where stockentrada.CodStock = " + stock.Codigo + " and documentos.CodEstado = " + Estado(EstadoRentatix.Status.FECHADO)).Rows[0][0]), 2);
         }
 
         [Fact]
@@ -433,6 +642,9 @@ namespace BackEnd.Tests
         {
             StockRentatix stock = Loja();
             int cliente = Cliente("ANA");
+            // BuscarEntidade_Click lista os clientes da empresa.
+            DataTable entidades = Motor.Conexao.Select("SELECT entidades.Codigo, Nome, contribuinte as NumeroDeIdentificacao FROM entidades where entidades.status=1 and entidades.Codigo>3 and entidades.CodEmpresa = " + Motor.Empresa.Codigo);
+            Assert.Equal("ANA", entidades.Select("Codigo = " + cliente)[0]["Nome"]);
 
             // DepositoContaCorrente.Depositar_Click → Deposito: pagamento de 7 argumentos e fecho.
             DocumentoRentatix dc = DocumentoRentatix.Criar(Tipo(Constante.TipoDocumentos.DEPOSITO_CONTA_CORRENTE), cliente);
@@ -453,8 +665,12 @@ namespace BackEnd.Tests
             new ObteTo.Business.Financeiro.FinalidadePagamentoRentatix { Descricao = "RENDA" }.Inserir();
             int finalidade = Motor.BuscarCodigoPelaDescricao(Constante.Tabela.Finalidadepagamento, "RENDA");
 
-            // NotaPagamentoPage.NotaPagamentoCash: documento do operador, documentosaida, pagamento 1, fecho.
-            DocumentoRentatix np = DocumentoRentatix.Criar(Tipo(Constante.TipoDocumentos.NOTA_DE_PAGAMENTO), Motor.UtilizadorCodEntidade);
+            // NotaPagamentoPage.NotaPagamentoCash: documento do beneficiário escolhido (um
+            // fornecedor, como FornecedoresAdd), documentosaida, pagamento 1, fecho.
+            int beneficiario = Cliente("CASA DAS RENDAS");
+            new FornecedorRentatix { Codigo = beneficiario }.Inserir();
+            Motor.Carrega.NomeCliente = "CASA DAS RENDAS";
+            DocumentoRentatix np = DocumentoRentatix.Criar(Tipo(Constante.TipoDocumentos.NOTA_DE_PAGAMENTO), beneficiario);
             Assert.True(Motor.Conexao.Insert(Constante.Tabela.DocumentoSaida, new List<string> { Constante.Campo.CodDocumento, Constante.Campo.CodMotivo, Constante.Campo.Observacao }, new List<object> { np.Codigo, finalidade, "" }));
             Assert.True(np.EfectuarPagamento(1, "", 250, 250, 0, 0, Motor.Moeda, false));
             DocumentoRentatix.FecharDocumento(np.Codigo, 250, "", "");
@@ -462,6 +678,8 @@ namespace BackEnd.Tests
             DocumentoRentatix lida = new DocumentoRentatix(np.Codigo).Get(1);
             Assert.Equal("NP " + Ano + "/1", lida.NumDocumento);
             Assert.Equal(250, lida.Total, 2);
+            Assert.Equal(beneficiario, lida.Entidade.Codigo);
+            Assert.Equal("CASA DAS RENDAS", lida.Nome);
             Assert.Equal(finalidade, Conversor.GetNumero(Motor.BuscarTabela_com_Criterio(Constante.Tabela.DocumentoSaida, "CodDocumento=" + np.Codigo).Rows[0]["CodMotivo"]));
             Assert.Equal(250, Conversor.GetDouble(PagamentoRentatix.GetByDocumento(np.Codigo).Rows[0]["Valor"]), 2);
         }
@@ -499,7 +717,10 @@ namespace BackEnd.Tests
             Assert.Equal("FR " + Ano + "/1", new DocumentoRentatix(fr.Codigo).Get(0).NumDocumento);
             Assert.Equal(248, new DocumentoRentatix(fr.Codigo).Get(0).Total, 2);
             Assert.Equal(2, Motor.BuscarTabela_com_Criterio(Constante.Tabela.PagamentoContrato, "CodContrato=" + contrato).Rows.Count);
-            Assert.Equal(2, StockSaidaRentatix.GetByDocumento(fr.Codigo).Rows.Count);
+            // Uma linha de 1 por mês (100 sem IVA): com IVA e multa somam os 248 do documento.
+            DataTable linhas = StockSaidaRentatix.GetByDocumento(fr.Codigo);
+            Assert.Equal(2, linhas.Rows.Count);
+            Assert.All(linhas.Rows.Cast<DataRow>(), l => Assert.Equal("1|100", Conversor.GetDouble(l["Qtdade"]) + "|" + Conversor.GetDouble(l["Total"])));
         }
 
         [Fact]

@@ -2294,6 +2294,7 @@ documentos.CodEntidade = {2} order by pagamentos.Data  desc
                 List<StockEntradaRentatix> stockEntradas = new List<StockEntradaRentatix>();
                 List<double> Qtdades = new List<double>();
                 List<double> QtdadesSaidas = new List<double>();
+                double Restante = 0;
                 // Same oldest-first batch walk as the main issue method. The loop ends as soon as
                 // one entry covers the running quantity, or for services, kits and exempt stock
                 // after a single pass.
@@ -2315,10 +2316,13 @@ documentos.CodEntidade = {2} order by pagamentos.Data  desc
                     {
 
                         Lancar = true;
+                        // What this entry cannot cover is carried to the next one.
+                        Restante = Qtdade - Entrada.Actual;
                         Qtdade = Entrada.Actual;
                     }
                     Qtdades.Add(Qtdade);
                     QtdadesSaidas.Add(quantidadeSaida);
+                    Qtdade = Restante;
                 } while (Lancar);
                 // Here the issued quantity is the sum over all batches. Example: entries capped at
                 // 4 and 3 give a line quantity of 7.
@@ -2552,7 +2556,8 @@ documentos.CodEntidade = {2} order by pagamentos.Data  desc
                 List<double> QtdadesSaidas = new List<double>();
                 // Same oldest-first batch walk. The index alignment of stockEntradas, Qtdades and
                 // QtdadesSaidas is relied on by the per-entry loop that adjusts stock further
-                // down.
+                // down. Each call inserts a new line, so the quantity already on the document is
+                // not added (quantidadeSaida stays 0).
                 do
                 {
                     StockEntradaRentatix Entrada = StockEntrada(stock.Codigo, StockIsento, stockEntradas);
@@ -2563,8 +2568,6 @@ documentos.CodEntidade = {2} order by pagamentos.Data  desc
                         MessageBox.Show("Não foi encontrada entrada para este produto", "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                         return false;
                     }
-                    quantidadeSaida = QtdadeSaida(stock.Codigo, stockEntradas, produtoUnidade.Codigo, Pedido);
-                    Qtdade += quantidadeSaida;
                     Lancar = false;
                     if ((Entrada.Actual + quantidadeSaida) < Qtdade && stock.Produto.Servico == 0
                         && !StockIsento && stock.Produto.Kit == 0)//se for excedente

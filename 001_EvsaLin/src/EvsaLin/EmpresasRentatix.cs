@@ -235,13 +235,13 @@ namespace EvsaLin
             return is_;
         }
 
-        public static bool VerificarGeralNif(string Nif)
+        public static bool VerificarGeralNif(string Nif, bool novaEmpresa = false)
         {
             bool is_ = false;
 
             try
             {
-                string sql = "select*from empresas where nif like '" + EscaparSql(Nif) + "' and nif != '" + EscaparSql(Motor.Empresa.Nif) + "'";
+                string sql = "select*from empresas where nif like '" + EscaparSql(Nif) + "'" + (novaEmpresa ? "" : " and nif != '" + EscaparSql(Motor.Empresa.Nif) + "'");
 
                 object result = Motor.Conexao.Select(sql);
 

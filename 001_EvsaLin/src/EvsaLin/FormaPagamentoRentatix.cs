@@ -171,7 +171,8 @@ namespace EvsaLin
         }
         /// <summary>
         /// Cash balance for the current company, counting only payments with payment-method code 1
-        /// on closed documents. Each document type's Financeiro value puts its total on one side.
+        /// on closed and annulled documents (an annulled one's refunds count too). Each document
+        /// type's Financeiro value puts its total on one side.
         /// Example: CREDITO 500 and any other value 120 give 380.
         /// </summary>
         public static double BuscarSaldoNumerario()
@@ -184,7 +185,7 @@ namespace EvsaLin
                 // This inner join drops payments that have no matching shift row, even though no
                 // shift filter is applied in this overload.
                 query += " join turnovendedor on turnovendedor.codigo=pagamentos.codturno ";
-                query += string.Format(" where documentos.CodEstado ={0} and pagamentos.codformapagamento = 1 and documentos.codempresa=", EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO)) + Motor.Empresa.Codigo.ToString();
+                query += string.Format(" where documentos.CodEstado in ({0}, {1}) and pagamentos.codformapagamento = 1 and documentos.codempresa=", EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO), EstadoRentatix.GetIdEstado(EstadoRentatix.Status.ANULADO)) + Motor.Empresa.Codigo.ToString();
                 query += " group by tipodocumento.Financeiro";
                 DataTable DT = (DataTable)Motor.Conexao.Select(query);
                 double Credito = 0, Debito = 0;

@@ -134,6 +134,7 @@ namespace EvsaLin
             bool retorno = false;
             try
             {
+                Motor.Conexao.Delete(PerfilAcessoRentatix.Tabela, PerfilAcessoRentatix.Campos.CodPerfil + " = " + Codigo);
                 retorno = Motor.Conexao.Delete(Tabela, Campos.Codigo + " = " + Codigo);
             }
             catch

@@ -152,7 +152,7 @@ namespace ObteTo.Inicio
 
                 // Uniqueness is checked only after the format rules pass; the same untrimmed text
                 // is checked here and saved below.
-                if (EmpresasRentatix.VerificarGeralNif(txtNif.Text))
+                if (EmpresasRentatix.VerificarGeralNif(txtNif.Text, true))
                 {
                     MessageBox.Show("Número de Contribuinte já utilizado", "", MessageBoxButton.OK, MessageBoxImage.Error);
                     return;

@@ -644,7 +644,9 @@ Se continuar enfrentando problemas, entre em contato com o suporte técnico.");
                         {
                             return;
                         }
+                        this.Show();
                     }
+                    txtUsuario.IsEnabled = txtPalavraPasse.IsEnabled = true;
 
                     if (!VersaoRentatix.VerificarUltimoAcesso())
                     {

@@ -1,4 +1,8 @@
+using ObteTo.Business;
 using ObteTo.Pages.Relatorios;
+using ObteTo.Utilidades;
+using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -9,9 +13,22 @@ namespace WPFModernVerticalMenu
     /// </summary>
     public partial class MainRelatorios : Window
     {
+        static readonly Dictionary<string, string> Permissoes = new Dictionary<string, string>
+        {
+            { "Comercio", AcessoRentatix.Acessos.Relatorios.COMÉRCIO }, { "Documentos", AcessoRentatix.Acessos.Relatorios.DOCUMENTOS },
+            { "Produtos", AcessoRentatix.Acessos.Relatorios.PRODUTOS }, { "Armazem", AcessoRentatix.Acessos.Relatorios.ARMAZENS },
+            { "Financas", AcessoRentatix.Acessos.Relatorios.FINANCA }, { "Imposto", AcessoRentatix.Acessos.Relatorios.IMPOSTO },
+            { "Energia", AcessoRentatix.Acessos.Relatorios.ENERGIA }, { "Lavandaria", AcessoRentatix.Acessos.Relatorios.LAVANDARIA },
+        };
+
         public MainRelatorios()
         {
             InitializeComponent();
+            // Each tab only with its permission under RELATORIOS, as MainWindow.CarregarPermissoes
+            // does for its menu; the first tab shown is selected.
+            foreach (TabItem aba in tcRelatorios.Items)
+                aba.Visibility = AcessoRentatix.TemAcessoPrincipal(AcessoRentatix.Acessos.Relatorios.RELATORIOS, Permissoes[aba.Tag.ToString()]).Convert();
+            tcRelatorios.SelectedItem = tcRelatorios.Items.Cast<TabItem>().FirstOrDefault(a => a.Visibility == Visibility.Visible);
         }
 
         /// <summary>
@@ -25,7 +42,7 @@ namespace WPFModernVerticalMenu
 
         private void tcRelatorios_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (e.OriginalSource != tcRelatorios || !(tcRelatorios.SelectedItem is TabItem aba) || !(aba.Content is Frame frame) || frame.Content != null)
+            if (e.OriginalSource != tcRelatorios || !(tcRelatorios.SelectedItem is TabItem aba) || aba.Visibility != Visibility.Visible || !(aba.Content is Frame frame) || frame.Content != null)
                 return;
             switch (aba.Tag.ToString())
             {

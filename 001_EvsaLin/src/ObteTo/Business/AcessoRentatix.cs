@@ -316,6 +316,30 @@ namespace ObteTo.Business
         }
 
         /// <summary>
+        /// Same as TemAcesso, except the parent is resolved only among top-level entries: through
+        /// LIKE, "DEFINICOES" also names the POS child "DEFINIÇÕES".
+        /// </summary>
+        public static bool TemAcessoPrincipal(string _Parente, string Descricao)
+        {
+            try
+            {
+                if (Motor.UtilizadorCodigo <= 0)
+                    return false;
+                else if (Conversor.GetNumero(Motor.UtizadorCodPerfil) == 1)
+                    return true;
+
+                DataTable Dt = Motor.Conexao.Select("SELECT Codigo FROM " + Tabela + " WHERE Descricao like @p0 and CodModulo = @p2 and Parente in (select Codigo from " + Tabela + " where Parente = 0 and Descricao like @p1 and CodModulo = @p2)", Descricao, _Parente, Motor.Modulo);
+
+                if (Dt.Rows.Count > 0)
+                {
+                    return PerfilAcessoRentatix.TemPerfilAcesso(Conversor.GetNumero(Dt.Rows[0][0]));
+                }
+            }
+            catch (Exception) { }
+            return false;
+        }
+
+        /// <summary>
         /// Like GetParente, but skips top-level rows (Parente 0). "FINANÇAS" is stored both as a
         /// root entry and as a child of DEFINICOES, so this picks the child rather than the root.
         /// Returns 0 when no non-root entry matches.

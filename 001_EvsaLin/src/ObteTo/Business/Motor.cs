@@ -222,7 +222,7 @@ namespace ObteTo.Business
         public static void EntradasNulas()
         {
             foreach (string campo in new[] { Campo.Qtdade, Campo.Preco, Campo.Desconto, Campo.Taxa })
-                Conexao.Update("UPDATE " + Tabela.StockSaida + " SET " + campo + " = 0 WHERE " + campo + " IS NULL");
+                Conexao.Update("set SQL_SAFE_UPDATES = 0; UPDATE " + Tabela.StockSaida + " SET " + campo + " = 0 WHERE " + campo + " IS NULL; set SQL_SAFE_UPDATES = 1;");
         }
 
         public static DataTable BuscarTabela(string tabela)

@@ -261,9 +261,7 @@ namespace ObteTo.Database
             tabela.Campos.Add(new Campo(Campo.OldPassword, TipodeDados.TEXTOLONGOMYSQL));
             tabela.Campos.Add(new Campo(Campo.StatusPass, TipodeDados.INTEIRO));
             tabela.Campos.Add(new Campo(Campo.SomentePOS, TipodeDados.CHAR1));
-            // This foreign key targets Permicoes, so every user's CodPerfil must be a Permicoes
-            // code for inserts to succeed.
-            tabela.Campos.Add(new Campo(Campo.CodPerfil, TipodeDados.INTEIRO, new ChaveEstrangeira(Tabela.Permicoes, Campo.Codigo)));
+            tabela.Campos.Add(new Campo(Campo.CodPerfil, TipodeDados.INTEIRO, new ChaveEstrangeira(Tabela.Perfil, Campo.Codigo)));
             tabela.Campos.Add(new Campo(Campo.status, TipodeDados.INTEIRO));
             tabela.Criar();
             //Tabela LogUsuario
@@ -638,9 +636,7 @@ namespace ObteTo.Database
             tabela = new Tabela(Tabela.UsuarioArmazem);
             tabela.Campos.Add(Codigo);
             tabela.Campos.Add(new Campo(Campo.CodArmazem, TipodeDados.INTEIRO, new ChaveEstrangeira(Tabela.Armazem, Campo.Codigo)));
-            // Named CodUsuario but points at Funcionarios, so the value stored must be an employee
-            // code, not a Usuarios code.
-            tabela.Campos.Add(new Campo(Campo.CodUsuario, TipodeDados.INTEIRO, new ChaveEstrangeira(Tabela.Funcionarios, Campo.Codigo)));
+            tabela.Campos.Add(new Campo(Campo.CodUsuario, TipodeDados.INTEIRO, new ChaveEstrangeira(Tabela.Usuarios, Campo.Codigo)));
             tabela.Campos.Add(new Campo(Campo.status, TipodeDados.INTEIRO));
             tabela.Criar();
             //Tabela Motivo isensao

@@ -245,6 +245,7 @@ namespace ObteTo.Pages.Cadastros
                 Entidade.TipoEntidade.Codigo = Motor.BuscarCodigoPelaDescricao(TipoEntidadeRentatix.Tabela, "SINGULAR");
                 Entidade.Foto = ConversorImagens.byteparaImagem(imageBytes);
                 Entidade.status = 1;
+                Entidade.Empresas.Codigo = Motor.Empresa.Codigo;
 
                 // The entity is saved first because the address and the professional both use its
                 // code. A result of zero or less skips both.

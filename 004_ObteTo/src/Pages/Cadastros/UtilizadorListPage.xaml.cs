@@ -40,8 +40,9 @@ namespace ObteTo.Pages.Cadastros
                 query +=" inner join funcionarios on usuarios.CodFuncionario=funcionarios.Codigo ";
                 query +=" inner join entidades on entidades.Codigo=funcionarios.Codentidade ";
                 query +=" inner join perfil on perfil.Codigo=usuarios.CodPerfil ";
+                query +=" where entidades.status = 1 and entidades.Nome like @p0 ";
                 query +=" order by Nome";
-               dt = (DataTable)Motor.Conexao.Select(query);
+               dt = (DataTable)Motor.Conexao.Select(query, "%" + txtPesquisa.Text.Trim() + "%");
                 GradeUtilizadores.ItemsSource = dt.DefaultView;
                 // "n2" shows the count with two decimals, e.g. 12 rows gives "12.00" or "12,00"
                 // depending on the culture.
@@ -98,7 +99,25 @@ namespace ObteTo.Pages.Cadastros
 
         private void btnEliminar_Click(object sender, RoutedEventArgs e)
         {
-
+            try
+            {
+                if (GradeUtilizadores.SelectedItem != null)
+                {
+                    DataRowView row = GradeUtilizadores.SelectedItem as DataRowView;
+                    if (System.Windows.Forms.MessageBox.Show($"Deseja realmente eliminar o utilizador {row["Nome"]}?", "Eliminar utilizador", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == System.Windows.Forms.DialogResult.No)
+                        return;
+                    // As in the sibling list pages, the user's entity goes to status 0 and leaves the list.
+                    int entidade = new EvsaLin.UsuariosRentatix(row[0]).Get(1).Funcionario.Entidade.Codigo;
+                    if (Motor.Conexao.Update("entidades", new[] { "status" }, new object[] { "0" }, entidade))
+                    {
+                        System.Windows.Forms.MessageBox.Show("Eliminado com sucesso!!");
+                        CarregarUtilizadores();
+                    }
+                }
+            }
+            catch
+            {
+            }
         }
 
 
@@ -106,7 +125,7 @@ namespace ObteTo.Pages.Cadastros
         {
             try
             {
-                // Every keystroke re-runs the full query.
+                // Every keystroke re-runs the query with the typed text.
                 this.CarregarUtilizadores();
             }
             catch

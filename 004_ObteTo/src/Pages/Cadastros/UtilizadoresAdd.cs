@@ -300,6 +300,7 @@ namespace ObteTo.Pages.Cadastros
 
                 entidade.Foto = ConversorImagens.byteparaImagem(bytes);
                 entidade.status = 1;
+                entidade.Empresas.Codigo = Motor.Empresa.Codigo;
                 Usuarios.Funcionario.Entidade.Codigo = entidade.Inserir();
 
                 if (Usuarios.Funcionario.Entidade.Codigo > 0)

@@ -31,9 +31,10 @@ namespace ObteTo.Pages.Cadastros
                 string query = " SELECT veiculos.Codigo, veiculos.Descricao, estado.Descricao as Estado FROM veiculos ";
                 query += " inner join combustivel on veiculos.CodCombustivel=combustivel.Codigo ";
                 query += " inner join  estado on veiculos.CodEstado=estado.codigo ";
+                query += " where veiculos.Descricao like @p0 or veiculos.Matricula like @p0 ";
                 query += "  ORDER BY veiculos.Descricao ASC";
 
-                dt = (DataTable)Motor.Conexao.Select(query);
+                dt = (DataTable)Motor.Conexao.Select(query, "%" + txtPesquisa.Text.Trim() + "%");
                 GradeVeiculos.ItemsSource = dt.DefaultView;
                 // "n2" gives two decimals, e.g. 7 rows shows "7.00" or "7,00" depending on the
                 // culture.

@@ -259,6 +259,7 @@ namespace ObteTo.Pages.Definicoes
                 // exception above, the form gives no feedback.
                 if (empr.Inserir())
                 {
+                    Motor.CarregarEmpresa(Motor.Empresa.Codigo);
                     MessageBox.Show("Dados Editados com sucesso!!");
                  
                 }

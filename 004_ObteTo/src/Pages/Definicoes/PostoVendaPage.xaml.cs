@@ -106,7 +106,8 @@ namespace ObteTo.Pages.Definicoes
         };
             // Values pair by position with Cols. The document is saved as the code looked up by
             // the combo's description text. An empty up-down gives an empty string, and numbers
-            // use the current culture, so 2.5 becomes "2,5" where the decimal mark is a comma.
+            // use the current culture, so 2.5 becomes "2,5" where the decimal mark is a comma;
+            // the penalty (DECIMAL) goes as the number itself.
             List<object> Dados = new List<object>()
             {
                 Utilidades.Conversor.GetBoolToString(guna2ToggleSwitch4.IsChecked.GetValueOrDefault()),
@@ -119,7 +120,7 @@ namespace ObteTo.Pages.Definicoes
                 ,EvsaLin.TipoDocumentoRentatix.GetByDescricao( cboDocumento.Text).Codigo.ToString()
                 ,    (txtPrazo.Value.ToString())
                 ,      (txtDia.Value.ToString())
-                ,  (txtValor.Value.ToString())
+                ,  txtValor.Value
                  ,  Utilidades.Conversor.GetString(txtObs.Text.ToString())
 
             };

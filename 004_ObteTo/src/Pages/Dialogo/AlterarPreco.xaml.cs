@@ -32,17 +32,17 @@ namespace ObteTo.Pages.Dialogo
 
         /// <summary>
         /// Returns one row per product unit for this stock record and warehouse. The left joins and
-        /// the "is null" state test keep units that have no stock entry or document. When an entry
-        /// has no current quantity, the stock total is shown instead. Errors are swallowed, so a
-        /// failed load shows no message.
+        /// the "is null" state test keep units that have no stock entry or document. The quantity is
+        /// the sum over the unit's entries; a unit with none shows the stock total. Errors are
+        /// swallowed, so a failed load shows no message.
         /// </summary>
         private void CarregarPrecos()
         {
             try
             {
                 String sql = string.Format(
-                    @" SELECT stockentrada.Codigo, produtounidade.PrecoVenda,  stockentrada.Abreviatura as Unidade, if(stockentrada.Actual is null, 
-                  stock.qtdade, stockentrada.ActuaL) as quanti FROM produtounidade
+                    @" SELECT stockentrada.Codigo, produtounidade.PrecoVenda,  stockentrada.Abreviatura as Unidade, if(sum(stockentrada.Actual) is null, 
+                  stock.qtdade, sum(stockentrada.ActuaL)) as quanti FROM produtounidade
                                     left join stockentrada on produtounidade.Codigo = stockentrada.CodProdutoUnidade
                                     inner join produtos on produtos.Codigo= produtounidade.CodProduto
                                     join stock on stock.CodProduto = produtos.Codigo

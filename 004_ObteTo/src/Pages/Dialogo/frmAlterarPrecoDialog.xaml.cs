@@ -37,7 +37,8 @@ namespace ObteTo.Pages.Dialogo
 
 
         /// <summary>
-        /// Fills the fields from the entry, then recalculates the sale price and profit from the
+        /// Fills the fields from the entry's unit (the cost is the unit's, which each purchase
+        /// updates, not the chosen entry's), then recalculates the sale price and profit from the
         /// current rate instead of showing the stored PrecoVenda as it is.
         /// </summary>
         private void LoadDadosEntrada()
@@ -50,7 +51,7 @@ namespace ObteTo.Pages.Dialogo
                     TxtPercentagem.Text = (StockEntrada.ProdutoUnidade.Produto.Taxa.Taxa * 100 / StockEntrada.ProdutoUnidade.Preco).ToString("N2");
                 }
                 else { TxtPercentagem.Text = 0.ToString("N2"); }
-                TxtCusto.Text = StockEntrada.Custo.ToString("N2");
+                TxtCusto.Text = StockEntrada.ProdutoUnidade.Custo.ToString("N2");
                 TxtPreco.Text = StockEntrada.ProdutoUnidade.Preco.ToString("N2");
                 TxtPrecoVenda.Text = StockEntrada.ProdutoUnidade.PrecoVenda.ToString("N2");
                 TxtIva.Text = StockEntrada.ProdutoUnidade.Produto.Taxa.Taxa.ToString("N2");

@@ -44,7 +44,8 @@ namespace ObteTo.Pages.Dialogo
         #endregion
 
         /// <summary>
-        /// Opens the discount for one sale line, or with geral for the whole document of that line.
+        /// Opens the discount for one sale line, or with geral for the whole document whose code is
+        /// given.
         /// TotalVenda stays 0 here; only the overload taking Total sets it.
         /// </summary>
         public frmDescontoprodutosTouch(string idMovvenda, bool geral = false)
@@ -228,9 +229,9 @@ namespace ObteTo.Pages.Dialogo
         }
 
         /// <summary>
-        /// Single-line mode reads the stock-out row; whole-document mode totals every line of its
-        /// document. Any failure, including a query with no rows, leaves the fields at their
-        /// defaults and the initial value empty.
+        /// Single-line mode reads the stock-out row; whole-document mode, given the document's code,
+        /// totals every line of that document. Any failure, including a query with no rows, leaves
+        /// the fields at their defaults and the initial value empty.
         /// </summary>
         private void LoadDados(string idMovvenda)
         {
@@ -260,7 +261,7 @@ namespace ObteTo.Pages.Dialogo
                     string consulta = $@"SELECT * FROM Documentos
                                        join stocksaida on stocksaida.CodDocumento = documentos.Codigo
                                       join produtounidade on produtounidade.Codigo = stocksaida.CodProdutounidade
-                                      where Documentos.Codigo={stockSaida.Documento.Codigo}";
+                                      where Documentos.Codigo={idMovenda.GetNumero()}";
                     table = (DataTable)Conexao.Select(consulta);
 
                     IdQtd = table.Rows[0]["CodEntrada"].ToString();

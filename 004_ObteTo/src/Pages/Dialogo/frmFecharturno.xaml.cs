@@ -225,9 +225,9 @@ namespace ObteTo.Pages.Dialogo
         }
 
         /// <summary>
-        /// Each digit is appended to the current text and the result is multiplied by 10. With "."
-        /// as the decimal separator, "0" plus 5 reads as 5 and shows 50.00. Then 3 gives "50.003",
-        /// which shows as 500.03.
+        /// Each digit is appended to the current text and the result is multiplied by 10. The text
+        /// starts at "0,00", so 5 reads as 0,005 and shows 0,05. Then 3 gives "0,053", which shows
+        /// as 0,53.
         /// </summary>
         void atruibuiendovalorTextbox(Button bt)
         {

@@ -74,9 +74,9 @@ namespace ObteTo.Pages.Dialogo
                 DataRowView dr = GradeDocumento.SelectedItem as DataRowView;
                 if (dr != null)
                 {
-                    // Column 0 must hold the payment method code. Buscar2 puts Codigo first as
-                    // CodFormaPagamento.
-                    Codigo = Utilidades.Conversor.GetNumero(dr[0]);
+                    // Both lists name the payment method code CodFormaPagamento: Buscar2 by alias,
+                    // Buscar from the account link (its column 0 is the link's Codigo).
+                    Codigo = Utilidades.Conversor.GetNumero(dr["CodFormaPagamento"]);
 
                     DialogResult = true;
                     Close();

@@ -49,7 +49,8 @@ namespace ObteTo.Pages.Dialogo
                 LoadIni();
                 if (DADOSPRODUTOS.Rows.Count > 0)
                 {
-                    Querypesquisa();
+                    // Every table is listed when the dialog opens; typing then filters the list.
+                    LoadDados(DADOSPRODUTOS.DefaultView.ToTable());
                 }
             }
             catch (Exception)
@@ -227,8 +228,7 @@ namespace ObteTo.Pages.Dialogo
 
         /// <summary>
         /// Replaces the list with the rows currently in the grid, meaning only those matching the
-        /// search. Before any search the grid has no source, so the loop throws and the list is
-        /// left empty.
+        /// search.
         /// </summary>
         private void chRetalhar_Checked(object sender, RoutedEventArgs e)
         {

@@ -345,9 +345,10 @@ namespace ObteTo.Pages.Dialogo
                                 }
                                 else
                                 {
-                                    if (Documento.EfectuarPagamento(fp.Codigo, "", ajuste * -1, Conversor.GetDouble(data[2]), 0, 0, Motor.Moeda, false))
+                                    if (Documento.EfectuarPagamento(fp.Codigo, "", Conversor.GetDouble(data[2]) + ajuste, Conversor.GetDouble(data[2]), 0, 0, Motor.Moeda, false))
                                     {
                                     }
+                                    ajuste = 0;
                                 }
                             }
                             else
@@ -361,9 +362,10 @@ namespace ObteTo.Pages.Dialogo
                                 }
                                 else
                                 {
-                                    if (Documento.EfectuarPagamento(fpconta.FormaPagamento.Codigo, "", ajuste * -1, Conversor.GetDouble(data[2]), fpconta.Codigo, 0, Motor.Moeda, false))
+                                    if (Documento.EfectuarPagamento(fpconta.FormaPagamento.Codigo, "", Conversor.GetDouble(data[2]) + ajuste, Conversor.GetDouble(data[2]), fpconta.Codigo, 0, Motor.Moeda, false))
                                     {
                                     }
+                                    ajuste = 0;
                                 }
                             }
                         }

@@ -180,8 +180,8 @@ namespace ObteTo.Pages.Dialogo
                                     where (status = 1 or status is null)
                                   ";
                 // The customer-account method is left out when the available balance is zero, or
-                // when a total payment is requested and the balance is below Total.
-                if (((pagamentos == TipoPagamento.Total) && (Disponivel < Total)) || (Disponivel == 0))
+                // when a total payment is requested and the balance is below Totalfactura.
+                if (((pagamentos == TipoPagamento.Total) && (Disponivel < Totalfactura)) || (Disponivel == 0))
                 {
                     sql += " and formapagamento.descricao !='" + Constante.FormaPagemento.CONTA_CLIENTE + "'";
                 }

@@ -128,12 +128,11 @@ namespace ObteTo.Pages.Documentos
             try
             {
                 string strSQL = string.Format(@"
-                                SELECT fornecedor.CodEntidade, Nome, contribuinte as NumeroDeIdentificacao 
-                                FROM fornecedor
-                                inner join  entidades on entidades.Codigo = fornecedor.CodEntidade
-                                where entidades.status=1 and entidades.CodEmpresa = {0} 
+                                SELECT entidades.Codigo, Nome, contribuinte as NumeroDeIdentificacao 
+                                FROM entidades
+                                where entidades.status=1 and entidades.Codigo>3 and entidades.CodEmpresa = {0} 
                             ", Empresa.Codigo);
-                // The query is run once up front only to show a message when no active supplier
+                // The query is run once up front only to show a message when no active customer
                 // entity exists for the company.
                 if (Conexao.Select(strSQL).Rows.Count > 0)
                 {

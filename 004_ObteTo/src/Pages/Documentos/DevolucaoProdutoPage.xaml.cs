@@ -236,7 +236,6 @@ namespace ObteTo.Pages.Documentos
                     stockEntradanovo.Total = stockSaida.Preco * stockSaida.QtdadeNotaCredito;
                     stockEntradanovo.Abreviatura = Motor.Moeda;
                     stockEntradanovo.QtdadeUnidade = produtoUnidade.Qtdade;
-                    stockEntradanovo.Actual = Motor.AdicionarQuantidadeUnidade(produtoUnidade.Codigo, stockSaida.QtdadeNotaCredito);
                     stockEntradanovo.Inserir();
 
                     NotaCredito.LancarSaidaStockNotaCredito(stockSaida, stockSaida.QtdadeNotaCredito);
@@ -249,9 +248,9 @@ namespace ObteTo.Pages.Documentos
                         for (int j = 0; j < stockentradasaida.Rows.Count; j++)
                         {
                             EvsaLin.Stock.StockSaidaEntradaRentatix stockSaidaEntradaRentatix = new EvsaLin.Stock.StockSaidaEntradaRentatix(stockentradasaida.Rows[j]["Codigo"]).Get(2);
-                            double qtdade = Motor.AdicionarQuantidadeUnidade(stockSaida.ProdutoUnidade.Codigo, stockSaidaEntradaRentatix.StockSaida.Qtdade);
-                            // The same quantity goes to the entry and to its stock, keeping both
-                            // in step.
+                            double qtdade = Motor.AdicionarQuantidadeUnidade(stockSaida.ProdutoUnidade.Codigo, stockSaidaEntradaRentatix.Qtdade);
+                            // The link's quantity goes back to the entry it came from and to its
+                            // stock, keeping both in step; the note's own entry holds none.
                             StockEntradaRentatix.AumetarEntrada(stockSaidaEntradaRentatix.StockEntrada.Codigo, qtdade);
                             StockRentatix.AumetarStock(stockSaidaEntradaRentatix.StockEntrada.Stock.Codigo, qtdade);
                         }
@@ -411,7 +410,8 @@ namespace ObteTo.Pages.Documentos
         }
 
         /// <summary>
-        /// Sums column 4 (Total, without tax) of ticked rows: rows of 50 and 30 give 80.
+        /// Sums column 4 (Total) of ticked rows with each line's tax: rows of 50 and 30 at taxa 14
+        /// give 91.20.
         /// </summary>
         private void TotalSelecionado()
         {
@@ -423,7 +423,7 @@ namespace ObteTo.Pages.Documentos
                 {
                     if (Conversor.GetBooleano(item[5]))
                     {
-                        Totalvolta += Conversor.GetDouble(item[4]);
+                        Totalvolta += Conversor.GetDouble(item[4]) * (1 + new StockSaidaRentatix(item[0]).Get(0).Taxa / 100);
                     }
                 }
             }

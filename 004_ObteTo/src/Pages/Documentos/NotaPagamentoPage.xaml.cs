@@ -139,8 +139,8 @@ namespace ObteTo.Pages.Documentos {
         private void NotaPagamentoBanco() {
             DocumentoRentatix Documento = new DocumentoRentatix();
             if (Documento.Codigo == 0) {
-                Carrega.NomeCliente = new EntidadeRentatix(Motor.UtilizadorCodEntidade).Get(0).Nome; // actualizando o nome no cliente
-                Documento = DocumentoRentatix.Criar(TipoDocumentoRentatix.GetByDescricao(TipoDocumentos.NOTA_DE_PAGAMENTO).Codigo, Motor.UtilizadorCodEntidade);
+                Carrega.NomeCliente = txtfuncionario.Text; // actualizando o nome no cliente
+                Documento = DocumentoRentatix.Criar(TipoDocumentoRentatix.GetByDescricao(TipoDocumentos.NOTA_DE_PAGAMENTO).Codigo, Conversor.GetNumero(txtfuncionario.Tag));
 
                 if (Documento.Codigo == 0) {
                     MessageBox.Show("Erro na criação do documento de saida");
@@ -304,8 +304,8 @@ namespace ObteTo.Pages.Documentos {
             DocumentoRentatix Documento = new DocumentoRentatix();
             if (Documento.Codigo == 0)
             {
-                Carrega.NomeCliente = new EntidadeRentatix(Motor.UtilizadorCodEntidade).Get(0).Nome; // actualizando o nome no cliente
-                Documento = DocumentoRentatix.Criar(TipoDocumentoRentatix.GetByDescricao(TipoDocumentos.NOTA_DE_PAGAMENTO).Codigo, Motor.UtilizadorCodEntidade);
+                Carrega.NomeCliente = txtfuncionario.Text; // actualizando o nome no cliente
+                Documento = DocumentoRentatix.Criar(TipoDocumentoRentatix.GetByDescricao(TipoDocumentos.NOTA_DE_PAGAMENTO).Codigo, Conversor.GetNumero(txtfuncionario.Tag));
 
                 if (Documento.Codigo == 0)
                 {

@@ -1178,6 +1178,7 @@ namespace ObteTo.Pages.Documentos
                         EvsaLin.DocumentoRentatix.AnularDocumentoSaidaStock(Documento.Codigo);
                         MessageBox.Show("Documento anulado com sucesso");
                         NovaVenda();
+                        return;
                     }
                 }
 
@@ -3597,8 +3598,6 @@ namespace ObteTo.Pages.Documentos
         {
             try
             {
-                MesasRentatix.FecharMesa(Business.Motor.Carrega.CodigoMesaConta, Business.Motor.Carrega.CodigoMesa, Documento.Codigo);
-                mesasOcupadas[Business.Motor.Carrega.Mesa] = false;
                 frmListMesa frmListMesa = new frmListMesa(Business.Motor.Carrega.CodigoMesa);
                 frmListMesa.ShowDialog();
                 List<string> mesasL = frmListMesa.Produtosentrada;
@@ -3608,15 +3607,35 @@ namespace ObteTo.Pages.Documentos
                     return;
                 }
 
-                UnirMesas(Business.Motor.Carrega.CodigoMesaConta, mesasL);
+                // The current table's account is closed only once its order is on the chosen
+                // table; the screen then starts afresh on the current table.
+                if (!UnirMesas(Business.Motor.Carrega.CodigoMesaConta, mesasL))
+                {
+                    return;
+                }
+                MesasRentatix.FecharMesa(Business.Motor.Carrega.CodigoMesaConta, Business.Motor.Carrega.CodigoMesa, Documento.Codigo);
+                mesasOcupadas[Business.Motor.Carrega.Mesa] = false;
+                NovaVenda();
             }
             catch
             {
             }
         }
 
-        private void UnirMesas(int contaPrincipal, List<string> contasSecundarias)
+        /// <summary>
+        /// The current table's open order goes to the first chosen table: its lines join the order
+        /// open there, or, when none is open there, the order itself opens an account on that
+        /// table. contaPrincipal, the current table's account, is left for the caller to close.
+        /// </summary>
+        private bool UnirMesas(int contaPrincipal, List<string> contasSecundarias)
         {
+            int mesa = Conversor.GetNumero(contasSecundarias[0]);
+            int destino = EvsaLin.DocumentoRentatix.DocumentoMesaAberto(TipoDocumento.Codigo, mesa);
+            if (destino == 0)
+            {
+                return MesasRentatix.AbrirMesa(mesa, Documento.Codigo, Documento.Entidade.Nome) > 0;
+            }
+            return Business.Motor.Conexao.Update(EvsaLin.StockSaidaRentatix.Tabela, new List<string> { Constante.Campo.CodDocumento }, new List<object> { destino }, Constante.Campo.CodDocumento, Documento.Codigo);
         }
     }
 }

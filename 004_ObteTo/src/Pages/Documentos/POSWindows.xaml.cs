@@ -966,7 +966,7 @@ namespace ObteTo.Pages.Documentos
                 if (Documento.Codigo == 0)
                 {
                     // A debit note needs a reference document chosen first. The reference's entity
-                    // becomes the note's customer.
+                    // and name become the note's customer.
                     if (TipoDocumento.Codigo == EvsaLin.TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.NOTA_DE_DEBITO).Codigo)
                     {
                         Motor.Carrega.Codigo = null;
@@ -979,6 +979,7 @@ namespace ObteTo.Pages.Documentos
                         }
                         NotaDebito = new EvsaLin.DocumentoRentatix(Motor.Carrega.Codigo).Get(1);
                         CodEntidade = NotaDebito.Entidade.Codigo;
+                        Motor.Carrega.NomeCliente = NotaDebito.Nome;
                     }
 
                     Documento = EvsaLin.DocumentoRentatix.Criar(TipoDocumento.Codigo, Utilidades.Conversor.GetNumero(CodEntidade));
@@ -1088,6 +1089,8 @@ namespace ObteTo.Pages.Documentos
                 Motor.GerarEtiquetaTroco = false;
                 Documento = new EvsaLin.DocumentoRentatix();
                 NotaDebito = new EvsaLin.DocumentoRentatix();
+                Obs = "";
+                NumeroProformaOrcamento = 0;
                 Motor.CacheFinanc.LoadCache(Motor.Empresa.Codigo);
                 txtPesquisa.Text = "";
                 TotalVenda = 0.00;
@@ -2641,6 +2644,11 @@ namespace ObteTo.Pages.Documentos
                     return;
                 }
 
+                if (Documento.Codigo > 0)
+                {
+                    MessageBox.Show("Deve terminar o documento em curso", "Documento em curso");
+                    return;
+                }
                 Motor.Carrega.Codigo = null;
                 Motor.Carrega.TipoDocumento = new EvsaLin.TipoDocumentoRentatix();
                 frmConvertDocumentos frm = new frmConvertDocumentos();
@@ -2702,8 +2710,9 @@ namespace ObteTo.Pages.Documentos
 
         /// <summary>
         /// Every source line is checked before anything is posted, so a conversion is either posted
-        /// whole or not at all. A product with no usable entry, or less stock than the quoted
-        /// quantity, blocks it and is listed in the message.
+        /// whole or not at all. A product with no usable entry, or a stocked product (not a
+        /// service) with less stock than the quoted quantity, blocks it and is listed in the
+        /// message.
         /// </summary>
         private void LancarProformaOrcamento()
         {
@@ -2719,7 +2728,7 @@ namespace ObteTo.Pages.Documentos
                     EvsaLin.StockRentatix stock = new EvsaLin.StockRentatix();
                     EvsaLin.StockSaidaRentatix saida = new EvsaLin.StockSaidaRentatix(Dt.Rows[j][0]).Get(1);
                     stock = stock.GetFromCodProduto(2, saida.ProdutoUnidade.Produto.Codigo);
-                    if (StockEntrada(stock.Codigo, false, new List<EvsaLin.StockEntradaRentatix>()) == 0 || stock.Qtdade < saida.Qtdade)
+                    if (StockEntrada(stock.Codigo, false, new List<EvsaLin.StockEntradaRentatix>()) == 0 || (stock.Produto.Servico == 0 && stock.Qtdade < saida.Qtdade))
                     {
                         i++;
                         produtosSemAlguamAlEntrada += saida.ProdutoUnidade.Produto.Descricao + "\n";
@@ -2730,8 +2739,8 @@ namespace ObteTo.Pages.Documentos
                     MessageBox.Show("Não foi encontrado entradas para os seguintes produtos: " + produtosSemAlguamAlEntrada);
                     return;
                 }
-                // An open document of the target type is reused. Otherwise one is created for the
-                // source's customer and name.
+                // ConverterDocumento_Click refuses while a sale is open, so the document is created
+                // here for the source's customer and name.
                 if (Documento.Codigo == 0)
                 {
                     Motor.Carrega.NomeCliente = Prof.Nome;
@@ -2934,6 +2943,7 @@ namespace ObteTo.Pages.Documentos
                     return;
                 }
                 CodEntidade = doc.Entidade.Codigo;
+                Motor.Carrega.NomeCliente = doc.Nome;
                 if (Rentatix.Cache.CachePostodevenda.ConsumidorAltenativo && CodEntidade == 2 && lblEntidade.Text == "CONSUMIDOR FINAL"
                  && POS == Constante.POSTYPE.FACTURARECIBO)
                 {

@@ -72,9 +72,10 @@ namespace ObteTo.Pages.Documentos
                 string sql = "select documentos.Codigo, documentos.Hora, tipodocumento.descricao as documento, tipodocumento.financeiro, entidades.nome, documentos.Total from documentos";
 
                 sql += " join tipodocumento on tipodocumento.codigo = documentos.codtipodocumento join entidades on entidades.codigo = documentos.codentidade join usuarios on usuarios.codigo = documentos.codusuario";
-                // The list follows the type passed to the constructor, not the combo. It shows
-                // only pending documents of the current company created by the logged-in user.
-                sql += string.Format(" where documentos.Pendente = 1 and tipodocumento.Codigo = {0} and documentos.codempresa=", TipoDocumento.Codigo) + Motor.Empresa.Codigo.ToString() + " and Documentos.CodUsuario=" + Motor.UtilizadorCodigo.ToString();
+                // The list follows the type chosen in the combo (0, "Todos", lists every type),
+                // which starts at the type passed to the constructor. It shows only pending
+                // documents of the current company created by the logged-in user.
+                sql += string.Format(" where documentos.Pendente = 1 and ({0} = 0 or tipodocumento.Codigo = {0}) and documentos.codempresa=", TipoDocumento.Codigo) + Motor.Empresa.Codigo.ToString() + " and Documentos.CodUsuario=" + Motor.UtilizadorCodigo.ToString();
                 sql += " order by documentos.codigo desc";
                 DADOSHISTORICO = (DataTable)Motor.Conexao.Select(sql);
                 GradeProdutos.ItemsSource = DADOSHISTORICO.DefaultView;
@@ -141,7 +142,9 @@ namespace ObteTo.Pages.Documentos
 
         private void cmbFamilia_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-
+            if (cmbTipo.SelectedValue == null) return;
+            TipoDocumento = new TipoDocumentoRentatix { Codigo = Utilidades.Conversor.GetNumero(cmbTipo.SelectedValue) };
+            BUSCARDADOS();
         }
     }
 }

@@ -179,19 +179,18 @@ namespace ObteTo.Pages.Documentos
                         System.DateTime iv = dt.AddMonths(dtPSql.Rows.Count);
                         for (int i = 0; i < numQtd.Value; i++)
                         {
-                            // Every row carries the same late fee. With price 50 and fee 5, each
-                            // row totals 55.
-                            double multa = CachePostodevenda.Multa;
-                            double total = preco + multa;
-                            ordens.Add(new OrdemPagamento() { Mes = string.Format("{0:D2}/{1}", iv.Month, iv.Year), Valor = preco, Multa = multa, Total = total });
-
-                            // With Limite 1, the loop stops after the row whose month reaches
-                            // DataInicio plus Duracao months, so that row is still included.
+                            // With Limite 1, the loop stops at the month DataInicio plus Duracao
+                            // months, so only the contract's months are listed.
                             if (limit == 1)
                             {
                                 var y = dt.AddMonths(count);
                                 if (iv >= y) break;
                             }
+                            // Every row carries the same late fee. With price 50 and fee 5, each
+                            // row totals 55.
+                            double multa = CachePostodevenda.Multa;
+                            double total = preco + multa;
+                            ordens.Add(new OrdemPagamento() { Mes = string.Format("{0:D2}/{1}", iv.Month, iv.Year), Valor = preco, Multa = multa, Total = total });
                             iv = iv.AddMonths(1);
                         }
                     }

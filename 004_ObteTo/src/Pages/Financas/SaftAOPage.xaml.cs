@@ -73,12 +73,12 @@ namespace ObteTo.Pages.Financas
 
                 if (MessageBox.Show("Deseja realmente Refazer as assinaturas deste documentos?", "Assinatura", System.Windows.MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
                 {
-                    // This query has no company, module, state or date filter, so every row in
-                    // Documentos is re-signed. The filtered query above only decides whether the
-                    // prompt is shown.
-                    query = "select*from Documentos order by hora asc";
+                    // Every document of the working company is re-signed, since each hash chains
+                    // on that company's documents (GetUltimoHash). The filtered query above only
+                    // decides whether the prompt is shown.
+                    query = "select*from Documentos where codempresa=@p0 order by hora asc";
 
-                    dados = Motor.Conexao.Select(query);
+                    dados = Motor.Conexao.Select(query, Motor.Empresa.Codigo);
                     DataTable x = (DataTable)dados;
 
                     // Each hash takes the previous document's hash as input, so rows must be

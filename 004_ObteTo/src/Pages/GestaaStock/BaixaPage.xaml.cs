@@ -57,7 +57,6 @@ namespace ObteTo.Pages.GestaaStock
         {
             try
             {
-                cmbArmazem.SelectedIndex = 0;
                 txtPesquisa.Text = "";
                 #region ProdutosDispnivel
                 // A warehouse taken from a pending document overrides the combo, so every item in
@@ -73,7 +72,7 @@ namespace ObteTo.Pages.GestaaStock
                                 FROM produtos
 			                    join produtounidade on produtounidade.CodProduto = produtos.Codigo
 			                    join stock on stock.CodProduto = produtos.Codigo
-			                    inner join stockentrada on stockentrada.CodProdutoUnidade=produtounidade.Codigo    
+			                    inner join stockentrada on stockentrada.CodProdutoUnidade=produtounidade.Codigo and stockentrada.CodStock = stock.Codigo    
 			                    inner join documentos on documentos.Codigo=stockentrada.CodDocumento   
 			                    where produtos.Servico=0 and  
 			                    stock.CodArmazem={0} and documentos.CodEstado= {1}
@@ -172,9 +171,11 @@ namespace ObteTo.Pages.GestaaStock
                     CodDocumento = ObteTo.Utilidades.Conversor.GetString(Documento.Codigo);
 
                      EvsaLin.StockEntradaRentatix stockEntrada = new EvsaLin.StockEntradaRentatix(Dialogo.frmTransferirquantificador.CodStockEntrada).Get(2);
-                    // The exit is posted against the exact stock entry chosen in the dialog,
-                    // valued at the unit's sale price.
-                    Documento.LancarSaidaStock(stockEntrada.Stock, stockEntrada.ProdutoUnidade, Dialogo.frmTransferirquantificador.Quantidade, 0, false, false, stockEntrada.ProdutoUnidade.PrecoVenda, false, "", Dialogo.frmTransferirquantificador.CodStockEntrada);
+                    // The exit is posted against the exact stock entry chosen in the dialog, in
+                    // the single unit (UNIDADE) the dialog checked the quantity in, valued at
+                    // that unit's sale price.
+                    EvsaLin.ProdutoUnidadeRentatix unidade = new EvsaLin.ProdutoUnidadeRentatix(EvsaLin.ProdutoUnidadeRentatix.GetByProdutoUnidade(stockEntrada.Stock.Produto.Codigo, ObteTo.Business.Motor.BuscarCodigoPelaDescricao(EvsaLin.UnidadeRentatix.Tabela, "UNIDADE"))).Get(1);
+                    Documento.LancarSaidaStock(stockEntrada.Stock, unidade, Dialogo.frmTransferirquantificador.Quantidade, 0, false, false, unidade.PrecoVenda, false, "", Dialogo.frmTransferirquantificador.CodStockEntrada);
 
                     // Both grids and the total are reloaded so the available quantities reflect
                     // the exit just posted.
@@ -220,6 +221,8 @@ namespace ObteTo.Pages.GestaaStock
                     this.cmbArmazem.ItemsSource = ListaArmazem.DefaultView;
                     this.cmbArmazem.DisplayMemberPath = "Descricao";
                     this.cmbArmazem.SelectedValuePath = "Codigo";
+                    // Set here, once: LoadProdutoBaixaIni runs on every selection change.
+                    this.cmbArmazem.SelectedIndex = 0;
                 }
             }
             catch { }
@@ -231,29 +234,20 @@ namespace ObteTo.Pages.GestaaStock
             {
                 DataTable res = new DataTable();
 
-                // Pending (PorLancar) write-off documents of this module and company. Grouping by
-                // CodStockSaida gives one row per exit even when it drew from several lots.
-                // Descending order puts the newest exit in Rows[0], whose document and warehouse
-                // are resumed.
-                string sql = string.Format("SELECT documentos.Codigo as CodDocumento,produtos.Codigo as CodProduto, produtos.Descricao, " +
-                            "produtounidade.PrecoVenda,stock.Qtdade as QtdAtual, (produtounidade.PrecoVenda*produtounidade.Qtdade)\r\n                            as Total, armazem.Descricao as Origem,  armazem.Codigo  as IdOrigem, produtounidade.Codigo as CodProdutoUnidade,\r\n                            stocksaida.Codigo as CodStocksaida, stock.Codigo as CodStock, stocksaida.Qtdade FROM stocksaida " +
-                            "inner join documentos on documentos.Codigo= stocksaida.CodDocumento\r\n                            join stocksaidaentrada on stocksaidaentrada.CodStockSaida = stocksaida.Codigo\r\n                            inner join stockentrada on stockentrada.Codigo= stocksaidaentrada.CodStockEntrada "
-                        + "inner join stock on stock.Codigo = stockentrada.CodStock\r\n                            inner join produtounidade on stocksaida.CodProdutoUnidade = produtounidade.Codigo\r\n                            inner join produtos on produtos.Codigo = produtounidade.CodProduto "
-                        + "inner join armazem on armazem.Codigo=stock.CodArmazem\r\n                            where documentos.CodEstado={0}  and documentos.CodModulo={1} and Documentos.CodEmpresa = {2}\r\n                            and documentos.CodTipoDocumento={3}  group by stocksaidaentrada.CodStockSaida  order by stocksaida.Codigo desc;",
-                            EvsaLin.EstadoRentatix.GetIdEstado(EvsaLin.EstadoRentatix.Status.ABERTO),
-                            Business.Motor.Modulo, Business.Motor.Empresa.Codigo,
-                            EvsaLin.TipoDocumentoRentatix.GetByDescricao(ObteTo.Definicoes.Constante.TipoDocumentos.BAIXA).Codigo);
-                res = (DataTable)Business.Motor.Conexao.Select(sql);
+                // Pending write-off exits, newest first (RelatoriosDados.BaixasPendentes).
+                res = ObteTo.Pages.Relatorios.RelatoriosDados.BaixasPendentes();
 
                 if (res.Rows.Count > 0)
                 {
                     this.preenchecombo = false;
                     this.IDarmazenOrigem = res.Rows[0]["IdOrigem"].ToString();
-                    // Total is PrecoVenda * produtounidade.Qtdade per row; only positive rows are
+                    // Total is PrecoVenda * stocksaida.Qtdade per row; only positive rows are
                     // summed. For example, 2.50 * 4 = 10.00.
                     this.total = ObteTo.Utilidades.Conversor.GetDouble(res.Compute("sum(Total)", "Total>0"));
                     this.txtTotalGeral.Text = this.total.ToString("N2");
                     this.CodDocumento = res.Rows[0]["CodDocumento"].ToString();
+                    // The resumed document is loaded, so the next item is posted on it.
+                    this.Documento = new EvsaLin.DocumentoRentatix(this.CodDocumento).Get(3);
                 }
 
                 this.GradeProdutoBaixa.Columns.Clear();
@@ -321,8 +315,6 @@ namespace ObteTo.Pages.GestaaStock
                     }
                 }
 
-                // Reloaded from CodDocumento because a document resumed at page load is never
-                // loaded into Documento.
                 Documento.Codigo = ObteTo.Utilidades.Conversor.GetNumero(CodDocumento);
                 Documento.Get(2);
                 // Stock is returned before the document is marked Anulado and its exits are
@@ -353,8 +345,6 @@ namespace ObteTo.Pages.GestaaStock
                 if (CodDocumento == "0")
                     return;
 
-                // Taken from CodDocumento, as in Cancelar_Click, because a document resumed at page
-                // load is never loaded into Documento.
                 Documento.Codigo = ObteTo.Utilidades.Conversor.GetNumero(CodDocumento);
                 // Closes with total from the pending-document query, not with TotalGeral.
                 EvsaLin.DocumentoRentatix.FecharDocumento(Documento.Codigo, total,"","");

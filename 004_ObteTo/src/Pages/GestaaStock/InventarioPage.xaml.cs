@@ -40,26 +40,11 @@ namespace ObteTo.Pages.GestaaStock
             try
             {
                 txtPesquisa.Text = "";
-                cmbArmazem.SelectedIndex = 0;
                 // While an inventory with lines is open, its warehouse is always used. Otherwise
                 // the warehouse selected in the combo is used.
                 string CodArmazem = IDarmazenOrigem == "0" ? string.IsNullOrWhiteSpace(cmbArmazem.SelectedValue.ToString()) ? IDarmazenOrigem : cmbArmazem.SelectedValue.ToString() : IDarmazenOrigem;
 
-                // One row per product and unit quantity, limited to non-service products with
-                // active stock rows in the chosen warehouse.
-                string query = "SELECT produtos.Codigo as CodProduto, produtos.Descricao,produtounidade.PrecoVenda,\r\n                         " +
-                         "sum(if(stockentrada.Actual is null,0.00,if(stock.CodArmazem = 1 ,stockentrada.Actual,0.00))) as Quantidade, \r\n                         " +
-                         "if(stockentrada.QtdadeUnidade is null,stock.Qtdade,\r\n                         " +
-                         "stockentrada.QtdadeUnidade) as QtdDecimal,produtos.Foto as Imagem,produtos.Barra,produtos.CodFamilia , stock.CodArmazem, produtounidade.Codigo as CodProdutoUnidade " +
-                         " FROM produtos\r\n\t\t\t\t\t    " +
-                         "inner join stock on stock.CodProduto=produtos.Codigo\r\n                        " +
-                         "inner join produtounidade on produtounidade.CodProduto = produtos.Codigo\r\n\t\t\t\t\t    " +
-                         "left join stockentrada on stockentrada.CodProdutoUnidade=produtounidade.Codigo  \r\n\t\t\t\t\t    " +
-                         "left join documentos on stockentrada.CodDocumento=documentos.Codigo\r\n\t\t\t\t\t    " +
-                         "where produtos.Servico=0 and  stock.CodArmazem=" + Conversor.GetNumero(CodArmazem) + " and  stock.status = 1\r\n\t\t\t\t\t    " +
-                         "group by produtos.Codigo,stockentrada.QtdadeUnidade ORDER BY produtos.Descricao ASC ;";
-
-                Produtoinvetario = (DataTable)Conexao.Select(query);
+                Produtoinvetario = ObteTo.Pages.Relatorios.RelatoriosDados.ProdutosInventario(CodArmazem);
 
                 LoadProdutoinvetario(Produtoinvetario);
 
@@ -272,6 +257,8 @@ namespace ObteTo.Pages.GestaaStock
                     cmbArmazem.ItemsSource = dtarmazen.DefaultView;
                     cmbArmazem.DisplayMemberPath = "Descricao";
                     cmbArmazem.SelectedValuePath = "Codigo";
+                    // Set here, once: LoadProdutoinvetarioini runs on every selection change.
+                    cmbArmazem.SelectedIndex = 0;
                 }
 
             }

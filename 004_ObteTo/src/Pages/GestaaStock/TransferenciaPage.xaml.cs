@@ -261,10 +261,10 @@ namespace ObteTo.Pages.GestaaStock
                 {
                     return;
                 }
-                // The quantity was checked against the entry picked in the dialog, so the line
-                // leaves that entry and takes its product unit.
+                // The quantity was checked against the entry picked in the dialog, in single
+                // units, so the line leaves that entry in the product's UNIDADE unit.
                 Motor.StockEntrada.CodEntrada = frmTransferirquantificador.CodStockEntrada;
-                Motor.StockEntrada.CodProdutoUnidade = new StockEntradaRentatix(frmTransferirquantificador.CodStockEntrada).Get(0).ProdutoUnidade.Codigo;
+                Motor.StockEntrada.CodProdutoUnidade = ProdutoUnidadeRentatix.GetByProdutoUnidade(Conversor.GetNumero(dt[0]), BuscarCodigoPelaDescricao(UnidadeRentatix.Tabela, "UNIDADE"));
                
                 // Both grids are reloaded afterwards so the source list shows the reduced stock.
                 InserirProdutos(Motor.StockEntrada.Descricao, frmTransferirquantificador.Quantidade, Motor.StockEntrada.CodEntrada, Motor.StockEntrada.CodProdutoUnidade);
@@ -356,7 +356,7 @@ namespace ObteTo.Pages.GestaaStock
                     armazem.Codigo  as IdOrigem,destino.Codigo as IdDestino, transferenciaprodutoarmazem.Codigo as CodTransferencia  FROM transferenciaprodutoarmazem  
                      inner join documentos on documentos.Codigo= transferenciaprodutoarmazem.CodDocumento  
                      inner join stockentrada on stockentrada.Codigo=transferenciaprodutoarmazem.CodEntrada  
-                     inner join produtounidade on produtounidade.Codigo = stockentrada.CodProdutoUnidade
+                     inner join produtounidade on produtounidade.Codigo = transferenciaprodutoarmazem.CodProdutoUnidade
                      inner join produtos on produtos.Codigo= produtounidade.CodProduto  
                      left join armazem on armazem.Codigo= transferenciaprodutoarmazem.CodArmazemOrigem  
                      left join armazem as destino on destino.Codigo = transferenciaprodutoarmazem.CodArmazemDestino  
@@ -499,9 +499,9 @@ namespace ObteTo.Pages.GestaaStock
                         if (s.Inserir())
                         {
                             StockRentatix sok = new StockRentatix(StockRentatix.GetByProdutoArmazem(ts.Entrada.Stock.Produto.Codigo, ts.ArmazemDestino.Codigo)).Get(0);
-                            // The destination entry keeps the source entry's cost. Stock is raised
-                            // by the quantity converted through the product unit.
-                            InserirEntradaProdutos(sok.Codigo, ts.Descricao, ts.Entrada.Custo, ts.Qtdade, ts.ProdutoUnidade.Codigo);
+                            // The destination entry keeps the source entry's cost, per the line's
+                            // unit. Stock is raised by the quantity converted through the product unit.
+                            InserirEntradaProdutos(sok.Codigo, ts.Descricao, StockEntradaRentatix.GetCustoEntrada(ts.Entrada, ts.ProdutoUnidade), ts.Qtdade, ts.ProdutoUnidade.Codigo, ts.Entrada.Codigo);
                             StockRentatix.AumetarStock(sok.Codigo, Motor.AdicionarQuantidadeUnidade(ts.ProdutoUnidade.Codigo, ts.Qtdade));
                         }
                              
@@ -533,7 +533,7 @@ namespace ObteTo.Pages.GestaaStock
             frm.ShowDialog();
               
         }
-        private void InserirEntradaProdutos(int CodStock, string Descricao, double Custo, double Qtdade, int CodProdutoUnidade)
+        private void InserirEntradaProdutos(int CodStock, string Descricao, double Custo, double Qtdade, int CodProdutoUnidade, int CodEntradaOrigem)
         {
             try
             {
@@ -553,6 +553,13 @@ namespace ObteTo.Pages.GestaaStock
                 se.Actual = Motor.AdicionarQuantidadeUnidade(pu.Codigo, Qtdade);
                 if (se.Inserir())
                 {
+                    // The source entry's lot goes with the stock, written as EntradaPage writes one.
+                    DataTable lote = Conexao.Select("SELECT Codigo FROM " + StockEntradaLoteRentatix.Tabela + " WHERE CodEntrada = @p0", CodEntradaOrigem);
+                    if (lote.Rows.Count > 0)
+                    {
+                        StockEntradaLoteRentatix origem = new StockEntradaLoteRentatix(lote.Rows[0]["Codigo"]).Get(0);
+                        new StockEntradaLoteRentatix { Descricao = origem.Descricao, Entrada = { Codigo = se.Codigo }, Dias = origem.Dias, DataExpiracao = origem.DataExpiracao, DataFabrico = origem.DataFabrico }.Inserir();
+                    }
                     Loadtransferidos();
                 }
 

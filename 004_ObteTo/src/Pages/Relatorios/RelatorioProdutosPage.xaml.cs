@@ -133,6 +133,7 @@ namespace ObteTo.Pages.Relatorios
                     CboFamilia.ItemsSource = DtFamilia.DefaultView;
                     CboFamilia.DisplayMemberPath = "Descricao";
                     CboFamilia.SelectedValuePath = "Codigo";
+                    CboFamilia.SelectedIndex = 0;
                 }
             }
             catch
@@ -396,44 +397,7 @@ namespace ObteTo.Pages.Relatorios
         {
             try
             {
-                string sql = string.Empty;
-                string produto = txtProdutoPrestes.Tag.ToString() != "0" ? " and produtos.Codigo=" + txtProdutoPrestes.Tag.ToString() : "";
-                sql = string.Format($@"
-                    SELECT produtos.Descricao, stockentrada.Actual as QtdAtual, entradalote.Descricao as lote , 
-                    entradalote.DataFabrico,entradalote.DataVencimento as DataExpiracao,entradalote.DataVencimento as UsarAnte FROM stockentrada
-                    join produtounidade on produtounidade.Codigo = stockentrada.CodProdutoUnidade
-                    inner join produtos on produtos.Codigo = produtounidade.CodProduto
-                    inner join entradalote on entradalote.CodEntrada = stockentrada.Codigo
-                    join stock on stock.Codigo = stockentrada.CodStock
-                    where stockentrada.Actual>0.00
-                    and stock.codarmazem={CmbarmazemPrestes.SelectedValue}  and  stock.status = 1
-                    {produto}
-                        AND DATE_ADD(NOW(), INTERVAL 0 DAY) >= DATE_SUB(entradalote.DataVencimento, INTERVAL entradalote.DiaLote DAY)
-						AND entradalote.DataVencimento > NOW()
-                    order by entradalote.datavencimento desc
-                 ");
-                var dt = (DataTable)Conexao.Select(sql);
-                DataTable dtx = new DataTable();
-                dtx.Columns.Add("Descricao", typeof(string));
-                dtx.Columns.Add("QtdAtual", typeof(double));
-                dtx.Columns.Add("lote", typeof(string));
-                dtx.Columns.Add("DataFabrico", typeof(DateTime));
-                dtx.Columns.Add("DataExpiracao", typeof(DateTime));
-                dtx.Columns.Add("Diasutil", typeof(int));
-
-                for (int i = 0; i < dt.Rows.Count; i++)
-                {
-                    DateTime dataExp = Conversor.GetDateTime(dt.Rows[i]["DataExpiracao"]);
-                    int UsarAr = Conversor.GetNumero(dt.Rows[i]["UsarAnte"]);
-
-                    int x = Conversor.GetNumero(dataExp.Subtract(DateTime.Now).TotalDays);
-
-                    if (x <= UsarAr && x > 0)
-                    {
-                        dtx.Rows.Add(dt.Rows[i]["Descricao"], dt.Rows[i]["QtdAtual"], dt.Rows[i]["lote"], dt.Rows[i]["DataFabrico"], dt.Rows[i]["DataExpiracao"], x);
-                    }
-
-                }
+                var dtx = RelatoriosDados.PrestesExpirar(CmbarmazemPrestes.SelectedValue, txtProdutoPrestes.Tag.ToString());
 
                 gradeProdutos.Columns.Clear();
                 gradeProdutos.ItemsSource = dtx.DefaultView;

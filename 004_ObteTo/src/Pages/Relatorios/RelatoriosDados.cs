@@ -324,5 +324,96 @@ namespace ObteTo.Pages.Relatorios
             dt = dt.DefaultView.ToTable();
             return dt;
         }
+
+        /// <summary>
+        /// BaixaPage, baixas pendentes: as saídas dos documentos de baixa abertos do módulo e da
+        /// empresa, a mais recente primeiro.
+        /// </summary>
+        public static DataTable BaixasPendentes()
+        {
+            // Pending (PorLancar) write-off documents of this module and company. Grouping by
+            // CodStockSaida gives one row per exit even when it drew from several lots.
+            // Descending order puts the newest exit in Rows[0], whose document and warehouse
+            // are resumed.
+            string sql = string.Format("SELECT documentos.Codigo as CodDocumento,produtos.Codigo as CodProduto, produtos.Descricao, " +
+                        "produtounidade.PrecoVenda,stock.Qtdade as QtdAtual, (produtounidade.PrecoVenda*stocksaida.Qtdade)\r\n                            as Total, armazem.Descricao as Origem,  armazem.Codigo  as IdOrigem, produtounidade.Codigo as CodProdutoUnidade,\r\n                            stocksaida.Codigo as CodStocksaida, stock.Codigo as CodStock, stocksaida.Qtdade FROM stocksaida " +
+                        "inner join documentos on documentos.Codigo= stocksaida.CodDocumento\r\n                            join stocksaidaentrada on stocksaidaentrada.CodStockSaida = stocksaida.Codigo\r\n                            inner join stockentrada on stockentrada.Codigo= stocksaidaentrada.CodStockEntrada "
+                    + "inner join stock on stock.Codigo = stockentrada.CodStock\r\n                            inner join produtounidade on stocksaida.CodProdutoUnidade = produtounidade.Codigo\r\n                            inner join produtos on produtos.Codigo = produtounidade.CodProduto "
+                    + "inner join armazem on armazem.Codigo=stock.CodArmazem\r\n                            where documentos.CodEstado={0}  and documentos.CodModulo={1} and Documentos.CodEmpresa = {2}\r\n                            and documentos.CodTipoDocumento={3}  group by stocksaidaentrada.CodStockSaida  order by stocksaida.Codigo desc;",
+                        EvsaLin.EstadoRentatix.GetIdEstado(EvsaLin.EstadoRentatix.Status.ABERTO),
+                        Business.Motor.Modulo, Business.Motor.Empresa.Codigo,
+                        EvsaLin.TipoDocumentoRentatix.GetByDescricao(ObteTo.Definicoes.Constante.TipoDocumentos.BAIXA).Codigo);
+            return (DataTable)Business.Motor.Conexao.Select(sql);
+        }
+
+        /// <summary>
+        /// InventarioPage, produtos a inventariar: os produtos do armazém com a quantidade das suas
+        /// entradas nesse armazém.
+        /// </summary>
+        public static DataTable ProdutosInventario(string CodArmazem)
+        {
+            // One row per product and unit quantity, limited to non-service products with
+            // active stock rows in the chosen warehouse.
+            string query = "SELECT produtos.Codigo as CodProduto, produtos.Descricao,produtounidade.PrecoVenda,\r\n                         " +
+                     "sum(if(stockentrada.Actual is null,0.00,if(stock.CodArmazem = " + Conversor.GetNumero(CodArmazem) + " ,stockentrada.Actual,0.00))) as Quantidade, \r\n                         " +
+                     "if(stockentrada.QtdadeUnidade is null,stock.Qtdade,\r\n                         " +
+                     "stockentrada.QtdadeUnidade) as QtdDecimal,produtos.Foto as Imagem,produtos.Barra,produtos.CodFamilia , stock.CodArmazem, produtounidade.Codigo as CodProdutoUnidade " +
+                     " FROM produtos\r\n\t\t\t\t\t    " +
+                     "inner join stock on stock.CodProduto=produtos.Codigo\r\n                        " +
+                     "inner join produtounidade on produtounidade.CodProduto = produtos.Codigo\r\n\t\t\t\t\t    " +
+                     "left join stockentrada on stockentrada.CodProdutoUnidade=produtounidade.Codigo and stockentrada.CodStock = stock.Codigo  \r\n\t\t\t\t\t    " +
+                     "left join documentos on stockentrada.CodDocumento=documentos.Codigo\r\n\t\t\t\t\t    " +
+                     "where produtos.Servico=0 and  stock.CodArmazem=" + Conversor.GetNumero(CodArmazem) + " and  stock.status = 1\r\n\t\t\t\t\t    " +
+                     "group by produtos.Codigo,stockentrada.QtdadeUnidade ORDER BY produtos.Descricao ASC ;";
+
+            return (DataTable)Conexao.Select(query);
+        }
+
+        /// <summary>
+        /// RelatorioProdutosPage, PRESTES A EXPIRAR: os lotes com stock no armazém cujos DiaLote dias
+        /// antes da validade já chegaram, com os dias que faltam (Diasutil); produtoTag "0" dá todos.
+        /// </summary>
+        public static DataTable PrestesExpirar(object armazem, string produtoTag)
+        {
+            string sql = string.Empty;
+            string produto = produtoTag != "0" ? " and produtos.Codigo=" + produtoTag : "";
+            sql = string.Format($@"
+                    SELECT produtos.Descricao, stockentrada.Actual as QtdAtual, entradalote.Descricao as lote , 
+                    entradalote.DataFabrico,entradalote.DataVencimento as DataExpiracao,entradalote.DiaLote as UsarAnte FROM stockentrada
+                    join produtounidade on produtounidade.Codigo = stockentrada.CodProdutoUnidade
+                    inner join produtos on produtos.Codigo = produtounidade.CodProduto
+                    inner join entradalote on entradalote.CodEntrada = stockentrada.Codigo
+                    join stock on stock.Codigo = stockentrada.CodStock
+                    where stockentrada.Actual>0.00
+                    and stock.codarmazem={armazem}  and  stock.status = 1
+                    {produto}
+                        AND DATE_ADD(NOW(), INTERVAL 0 DAY) >= DATE_SUB(entradalote.DataVencimento, INTERVAL entradalote.DiaLote DAY)
+						AND entradalote.DataVencimento > NOW()
+                    order by entradalote.datavencimento desc
+                 ");
+            var dt = (DataTable)Conexao.Select(sql);
+            DataTable dtx = new DataTable();
+            dtx.Columns.Add("Descricao", typeof(string));
+            dtx.Columns.Add("QtdAtual", typeof(double));
+            dtx.Columns.Add("lote", typeof(string));
+            dtx.Columns.Add("DataFabrico", typeof(DateTime));
+            dtx.Columns.Add("DataExpiracao", typeof(DateTime));
+            dtx.Columns.Add("Diasutil", typeof(int));
+
+            for (int i = 0; i < dt.Rows.Count; i++)
+            {
+                DateTime dataExp = Conversor.GetDateTime(dt.Rows[i]["DataExpiracao"]);
+                int UsarAr = Conversor.GetNumero(dt.Rows[i]["UsarAnte"]);
+
+                int x = Conversor.GetNumero(dataExp.Subtract(DateTime.Now).TotalDays);
+
+                if (x <= UsarAr && x > 0)
+                {
+                    dtx.Rows.Add(dt.Rows[i]["Descricao"], dt.Rows[i]["QtdAtual"], dt.Rows[i]["lote"], dt.Rows[i]["DataFabrico"], dt.Rows[i]["DataExpiracao"], x);
+                }
+
+            }
+            return dtx;
+        }
     }
 }

@@ -713,7 +713,7 @@ cliente.Contribuinte as ContribuenteEntidade, empresas.nif as ContribuenteEmpres
                     FROM stockentrada
                     join produtounidade on produtounidade.Codigo = stockentrada.CodProdutoUnidade
                 inner join produtos on produtos.Codigo=produtounidade.CodProduto
-                join stock on stock.CodProduto = produtos.Codigo
+                join stock on stock.Codigo = stockentrada.CodStock
                 inner join unidades on unidades.Codigo=produtounidade.CodUnidade
                 inner join armazem on  armazem.Codigo=stock.CodArmazem
                 left join entradalote on entradalote.CodEntrada=stockentrada.Codigo

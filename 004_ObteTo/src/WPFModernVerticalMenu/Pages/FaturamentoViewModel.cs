@@ -31,7 +31,13 @@ namespace WPFModernVerticalMenu.Pages
             set { _labelsFaturamento = value; OnPropertyChanged(nameof(LabelsFaturamento)); }
         }
 
-        public double TotalFaturado { get; private set; }
+        private double _totalFaturado;
+
+        public double TotalFaturado
+        {
+            get => _totalFaturado;
+            private set { _totalFaturado = value; OnPropertyChanged(nameof(TotalFaturado)); }
+        }
 
         public event PropertyChangedEventHandler PropertyChanged;
 

@@ -18,7 +18,7 @@ namespace Rentatix.Cache
         public static int Documento { get; private set; }
         public static int Prazo { get; private set; }
         public static int DiaMulta { get; private set; }
-        public static int Multa { get; private set; }
+        public static double Multa { get; private set; }
         public static string Observacao { get;private set; }
         public static string Pos { get;private set; }
         /// <summary>
@@ -46,7 +46,7 @@ namespace Rentatix.Cache
                 // DiaMulta and Multa test the raw Prazo column, not the defaulted property: with a
                 // stored Prazo of 0, Prazo becomes 7 while DiaMulta and Multa are forced to 0.
                 DiaMulta = ObteTo.Utilidades.Conversor.GetNumero(Dados.Rows[0]["Prazo"]) == 0 ? 0 : ObteTo.Utilidades.Conversor.GetNumero(Dados.Rows[0]["DiaMulta"]);
-                Multa = ObteTo.Utilidades.Conversor.GetNumero(Dados.Rows[0]["Prazo"]) == 0 ? 0 : ObteTo.Utilidades.Conversor.GetNumero(Dados.Rows[0]["Multa"]);
+                Multa = ObteTo.Utilidades.Conversor.GetNumero(Dados.Rows[0]["Prazo"]) == 0 ? 0 : ObteTo.Utilidades.Conversor.GetDouble(Dados.Rows[0]["Multa"]);
                 Observacao =  ObteTo.Utilidades.Conversor.GetString(Dados.Rows[0]["Observacao"]);
                 CachePostodevenda.CodEmpresa = ObteTo.Utilidades.Conversor.GetNumero(Dados.Rows[0]["CodEmpresa"]);
               

@@ -119,13 +119,13 @@ namespace Rentatix.DataBase.Backup
             return bytes * 0.000125;
         }
 
-        private static void WriteFile(string dados, string filenome)
+        private static void WriteFile(string dados, string filenome, bool substituir = false)
         {
-            // An existing file is never overwritten or appended to. Two backups to the same name
-            // within one minute keep only the first.
-            if (!File.Exists(filenome))
+            // An existing file is replaced only when the user chose it (substituir). Two backups
+            // to the same dated name within one minute keep only the first.
+            if (substituir || !File.Exists(filenome))
             {
-                StreamWriter swfile = new StreamWriter(filenome, true, new System.Text.UTF8Encoding(false));
+                StreamWriter swfile = new StreamWriter(filenome, false, new System.Text.UTF8Encoding(false));
                 swfile.Write(dados);
                 swfile.Dispose();
             }
@@ -340,7 +340,7 @@ namespace Rentatix.DataBase.Backup
                                 File.Delete(sv.FileName);
                                 // When a path is given, it replaces the dated name in the backup
                                 // folder.
-                                WriteFile(scriptDb, caminhoat != null ? caminhoat : namefile);
+                                WriteFile(scriptDb, caminhoat != null ? caminhoat : namefile, caminhoat != null);
 
 
 
