@@ -430,7 +430,7 @@ namespace BackEnd.Tests
             Assert.Equal("RENDA DA LOJA", new FinalidadePagamentoRentatix(renda).Get().Descricao);
 
             // ContasAdd: a conta e as suas ligações às formas com Codigo > 1 (GravarForma).
-            ContaBancariaRentatix conta = new ContaBancariaRentatix("0") { Iban = "000600000123456789012", Descricao = "123456789", Banco = { Codigo = banco }, Empresa = { Codigo = Motor.Empresa.Codigo }, Status = 1 };
+            ContaBancariaRentatix conta = new ContaBancariaRentatix("0") { Iban = "AO06 0051 0000 5555 5555 5101 3", Descricao = "123456789", Banco = { Codigo = banco }, Empresa = { Codigo = Motor.Empresa.Codigo }, Status = 1 };
             Assert.True(conta.Inserir() > 0);
             DataTable formas = Motor.BuscarTabela_com_Criterio(FormaPagamentoRentatix.Tabela, "Codigo > 1");
             foreach (DataRow forma in formas.Rows)

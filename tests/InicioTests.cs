@@ -389,10 +389,34 @@ namespace BackEnd.Tests
             Assert.Equal("CAIXA PRINCIPAL", new PerfilRentatix(perfil.Codigo).Get().Descricao);
             Assert.Equal(1, new PerfilRentatix(perfil.Codigo).Get().Status);
 
-            // PerfilPage.btnEliminar_Click: o perfil sai com os seus acessos.
+            // PerfilPage.btnEliminar_Click: enquanto um utilizador o tem, o perfil fica com os seus
+            // acessos; sem utilizadores, sai com eles.
+            int acessos = Motor.BuscarTabela_com_Criterio(PerfilAcessoRentatix.Tabela, "CodPerfil = " + perfil.Codigo).Rows.Count;
+            int utilizador = new UsuariosRentatix { Username = "pedro", Password = RentatixCryptography.EncryptN("1234"), Funcionario = { Codigo = 1 }, Perfil = { Codigo = perfil.Codigo } }.Inserir();
+            Assert.False(perfil.Eliminar());
+            Assert.Equal(acessos, Motor.BuscarTabela_com_Criterio(PerfilAcessoRentatix.Tabela, "CodPerfil = " + perfil.Codigo).Rows.Count);
+            Assert.True(Motor.Conexao.Delete(UsuariosRentatix.Tabela, "Codigo = " + utilizador));
             Assert.True(perfil.Eliminar());
             Assert.Empty(Motor.BuscarTabela_com_Criterio(PerfilRentatix.Tabela, "Codigo = " + perfil.Codigo).Rows);
             Assert.Empty(Motor.BuscarTabela_com_Criterio(PerfilAcessoRentatix.Tabela, "CodPerfil = " + perfil.Codigo).Rows);
+        }
+
+        [Fact]
+        public void Perfil_ModuloEnergia_RelatoriosDaoAAbaEnergia()
+        {
+            Arranque();
+            Motor.Modulo = Motor.BuscarCodigoPelaDescricao(ModuloRentatix.Tabela, Constante.Modulos.ENERGIA);
+            AcessoRentatix.GravarAcessos();
+            PerfilRentatix perfil = PerfilCaixa();
+            Motor.UtilizadorCodigo = 2;
+            Motor.UtizadorCodPerfil = perfil.Codigo;
+
+            // PerfilAdd com toda a árvore RELATORIOS marcada; MainRelatorios mostra a aba Energia.
+            AcessoRentatix relatorios = AcessoRentatix.GetListaPrincipais(Motor.Modulo).Single(a => a.Descricao == AcessoRentatix.Acessos.Relatorios.RELATORIOS);
+            PerfilAcessoRentatix.Check(perfil.Codigo, relatorios.Codigo, true);
+            foreach (AcessoRentatix filho in AcessoRentatix.GetByParente(relatorios.Codigo))
+                PerfilAcessoRentatix.Check(perfil.Codigo, filho.Codigo, true);
+            Assert.True(AcessoRentatix.TemAcessoPrincipal(AcessoRentatix.Acessos.Relatorios.RELATORIOS, AcessoRentatix.Acessos.Relatorios.ENERGIA));
         }
 
         [Fact]

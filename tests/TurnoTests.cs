@@ -88,6 +88,44 @@ namespace BackEnd.Tests
         }
 
         [Fact]
+        public void G3_FecharTurnoDepoisDeDevolucoes_AnuladasEReembolsosNosSaldos()
+        {
+            Sessao();
+            int turno = Motor.CodigoTurnoAberto = TurnoVendedorRentatix.AberturaCaixa(2000).Codigo;
+            Emitir(Constante.TipoDocumentos.Factura_Recibo, 1368);
+            // DevolucaoProdutoPage: cada reembolso é um DEBITO no método da venda; a venda toda
+            // creditada fica anulada. Em numerário em dois passos, por MULTICAIXA de uma vez.
+            int conta = new ContaBancariaRentatix { Descricao = "CONTA", Iban = "AO06000000001", Banco = { Codigo = 1 }, Empresa = { Codigo = Motor.Empresa.Codigo } }.Inserir();
+            int multicaixa = Motor.GetCodigoPelaDescricao(FormaPagamentoRentatix.Tabela, "MULTICAIXA");
+            new FormaPagamentoContaRentatix { ContaBancaria = { Codigo = conta }, FormaPagamento = { Codigo = multicaixa }, status = 1 }.Inserir();
+            int formaConta = FormaPagamentoContaRentatix.GetCodigoFormaPagamentoConta(conta, multicaixa);
+            foreach (int devolvida in new[] { Emitir(Constante.TipoDocumentos.Factura_Recibo, 570), Emitir(Constante.TipoDocumentos.Factura_Recibo, 1140, "MULTICAIXA", formaConta) })
+            {
+                DocumentoRentatix venda = new DocumentoRentatix(devolvida).Get(1);
+                if (venda.Total == 570)
+                {
+                    Emitir(Constante.TipoDocumentos.DEBITO, 228);
+                    Emitir(Constante.TipoDocumentos.DEBITO, 342);
+                }
+                else
+                    Emitir(Constante.TipoDocumentos.DEBITO, 1140, "MULTICAIXA", formaConta);
+                venda.Estado.Codigo = EstadoRentatix.GetIdEstado(EstadoRentatix.Status.ANULADO);
+                Assert.True(venda.Actualizar());
+            }
+
+            // frmFecharturno: contados 3 368 (2 000 de abertura e a venda que ficou), sem diferença.
+            double cash = FormaPagamentoRentatix.BuscarSaldoNumerario(turno);
+            double bank = FormaPagamentoRentatix.BuscarSaldoBancarioTurno(turno);
+            Assert.Equal(1368, cash, 2);
+            Assert.Equal(0, bank, 2);
+            Assert.Equal(0, FormaPagamentoRentatix.BuscarSaldoBancario(conta), 2);
+            Assert.True(TurnoVendedorRentatix.FechodeCaixa(cash, bank, 3368, turno, ""));
+            TurnoVendedorRentatix lido = new TurnoVendedorRentatix(turno).Get(0);
+            Assert.Equal(0, lido.Excesso);
+            Assert.Equal(0, lido.Quebra);
+        }
+
+        [Fact]
         public void G5_ConfirmarEReajustarTurno_SupervisorEFuncionario()
         {
             Sessao();

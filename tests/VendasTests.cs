@@ -461,6 +461,10 @@ namespace BackEnd.Tests
                 StockSaidaRentatix linha = new StockSaidaRentatix(l).Get(0);
                 totalVolta += linha.Total * (1 + linha.Taxa / 100);
             }
+            // Mais do que o total do documento é recusado, comparados como dinheiro.
+            correcao = null;
+            if (System.Math.Round(documento.Total, 2) < System.Math.Round(totalVolta, 2))
+                return null;
             DocumentoRentatix nc = DocumentoRentatix.Criar(Tipo(Constante.TipoDocumentos.NOTA_DE_CREDITO), documento.Entidade.Codigo);
             foreach (int l in linhas)
             {
@@ -489,7 +493,6 @@ namespace BackEnd.Tests
                 doc.Estado.Codigo = Estado(EstadoRentatix.Status.ANULADO);
                 doc.Actualizar();
             }
-            correcao = null;
             if (doc.TipoDocumento.Descricao.Equals(Constante.TipoDocumentos.Factura_Recibo))
             {
                 correcao = DocumentoRentatix.Criar(Tipo(Constante.TipoDocumentos.DEBITO), Motor.UtilizadorCodEntidade);
@@ -512,19 +515,20 @@ namespace BackEnd.Tests
         public void D4_DevolverFacturaRecibo_NotaDeCreditoReembolsoEOriginalAnulada()
         {
             StockRentatix stock = Loja();
-            DocumentoRentatix fr = FecharPago(Vender(stock, Constante.TipoDocumentos.Factura_Recibo, 2, 2), "NUMERARIO", 228);
+            // 10 × 114: a soma com o IVA dá 1140.0000000000002.
+            DocumentoRentatix fr = FecharPago(Vender(stock, Constante.TipoDocumentos.Factura_Recibo, 2, 10), "NUMERARIO", 1140);
 
             DocumentoRentatix nc = Devolver(fr.Codigo, out DocumentoRentatix correcao, Conversor.GetNumero(StockSaidaRentatix.GetByDocumento(fr.Codigo).Rows[0]["Codigo"]));
 
             DocumentoRentatix lida = new DocumentoRentatix(nc.Codigo).Get(0);
             Assert.Equal("NC " + Ano + "/1", lida.NumDocumento);
-            Assert.Equal(228, lida.Total, 2);
+            Assert.Equal(1140, lida.Total, 2);
             Assert.Equal(10, Qtdade(stock));
             Assert.Equal(Estado(EstadoRentatix.Status.ANULADO), new DocumentoRentatix(fr.Codigo).Get(0).Estado.Codigo);
-            Assert.Equal(228, DocumentoRentatix.GetNotaCredito(fr.Codigo), 2);
-            Assert.Equal(228, Conversor.GetDouble(PagamentoRentatix.GetByDocumento(correcao.Codigo).Rows[0]["Valor"]), 2);
+            Assert.Equal(1140, DocumentoRentatix.GetNotaCredito(fr.Codigo), 2);
+            Assert.Equal(1140, Conversor.GetDouble(PagamentoRentatix.GetByDocumento(correcao.Codigo).Rows[0]["Valor"]), 2);
             Assert.Single(PagamentoRentatix.GetByDocumento(fr.Codigo).Rows);
-            // A FR anulada e o seu reembolso, ambos em numerário, contam no saldo: 228 − 228.
+            // A FR anulada e o seu reembolso, ambos em numerário, contam no saldo: 1140 − 1140.
             Assert.Equal(0, FormaPagamentoRentatix.BuscarSaldoNumerario(), 2);
         }
 

@@ -212,7 +212,7 @@ namespace EvsaLin
             return Saldo;
         }
         /// <summary>
-        /// Same cash balance as above, limited to one seller shift.
+        /// Same cash balance as above (closed and annulled documents), limited to one seller shift.
         /// </summary>
         public static double BuscarSaldoNumerario(int CodTurno)
         {
@@ -222,7 +222,7 @@ namespace EvsaLin
                 string query = @"select sum(valor) as Total, tipodocumento.Financeiro from pagamentos";
                 query += " join documentos on documentos.codigo = pagamentos.coddocumento join tipodocumento on tipodocumento.codigo = documentos.codtipodocumento";
                 query += " join turnovendedor on turnovendedor.codigo=pagamentos.codturno ";
-                query += string.Format(" where documentos.CodEstado ={0} and turnovendedor.Codigo = {1} and pagamentos.codformapagamento = 1 and documentos.codempresa=", EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO), CodTurno) + Motor.Empresa.Codigo.ToString();
+                query += string.Format(" where documentos.CodEstado in ({0}, {2}) and turnovendedor.Codigo = {1} and pagamentos.codformapagamento = 1 and documentos.codempresa=", EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO), CodTurno, EstadoRentatix.GetIdEstado(EstadoRentatix.Status.ANULADO)) + Motor.Empresa.Codigo.ToString();
                 query += " group by tipodocumento.Financeiro";
                 DataTable DT = (DataTable)Motor.Conexao.Select(query);
                 double Credito = 0, Debito = 0;
@@ -373,7 +373,8 @@ namespace EvsaLin
             return Saldo;
         }
         /// <summary>
-        /// Same as BuscarSaldoBancarioConta, but it also requires closed status by id. CodConta is
+        /// Same as BuscarSaldoBancarioConta, but only on closed and annulled documents (an annulled
+        /// one's refunds count too), by status id. CodConta is
         /// converted with Conversor.GetNumero before it goes into the SQL.
         /// </summary>
         public static double BuscarSaldoBancario(object CodConta)
@@ -384,7 +385,7 @@ namespace EvsaLin
                 string query = @"select sum(valor) as Total, tipodocumento.Financeiro from pagamentos";
                 query += " join documentos on documentos.codigo = pagamentos.coddocumento join tipodocumento on tipodocumento.codigo = documentos.codtipodocumento";
                 query += " join pagamentoconta on pagamentoconta.CodPagamento = pagamentos.Codigo join formapagamentocontabancaria on formapagamentocontabancaria.Codigo = pagamentoconta.CodFormaConta";
-                query += string.Format(" where documentos.CodEstado = {0} and pagamentos.codformapagamento > 1 and formapagamentocontabancaria.CodConta={1} ", EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO), Conversor.GetNumero(CodConta));
+                query += string.Format(" where documentos.CodEstado in ({0}, {2}) and pagamentos.codformapagamento > 1 and formapagamentocontabancaria.CodConta={1} ", EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO), Conversor.GetNumero(CodConta), EstadoRentatix.GetIdEstado(EstadoRentatix.Status.ANULADO));
                 query += " and documentos.codempresa=" + Motor.Empresa.Codigo.ToString() + " group by tipodocumento.Financeiro";
                 System.Data.DataTable DT = (System.Data.DataTable)Motor.Conexao.Select(query);
                 double Credito = 0, Debito = 0;
@@ -409,7 +410,7 @@ namespace EvsaLin
             return Saldo;
         }
         /// <summary>
-        /// Non-cash balance for one seller shift. The account joins sit behind SQL line comments,
+        /// Non-cash balance for one seller shift, on closed and annulled documents. The account joins sit behind SQL line comments,
         /// and the line break in the verbatim string ends them, so the turnovendedor join still
         /// takes effect.
         /// </summary>
@@ -423,7 +424,7 @@ namespace EvsaLin
                 query += @" -- join pagamentoconta on pagamentoconta.CodPagamento = pagamentos.Codigo 
                            -- join formapagamentocontabancaria on formapagamentocontabancaria.Codigo = pagamentoconta.CodFormaConta 
                            join turnovendedor on turnovendedor.codigo=pagamentos.codturno ";
-                query += string.Format(" where documentos.CodEstado = {0} and pagamentos.codformapagamento > 1 and turnovendedor.Codigo={1} ", EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO), Conversor.GetNumero(CodTurno));
+                query += string.Format(" where documentos.CodEstado in ({0}, {2}) and pagamentos.codformapagamento > 1 and turnovendedor.Codigo={1} ", EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO), Conversor.GetNumero(CodTurno), EstadoRentatix.GetIdEstado(EstadoRentatix.Status.ANULADO));
                 query += " and documentos.codempresa=" + Motor.Empresa.Codigo.ToString() + " group by tipodocumento.Financeiro";
                 System.Data.DataTable DT = (System.Data.DataTable)Motor.Conexao.Select(query);
                 double Credito = 0, Debito = 0;

@@ -78,9 +78,7 @@ namespace ObteTo.Pages.Cadastros
                 string Condicao = "";
                 Condicao += String.IsNullOrWhiteSpace(txtEntidade.Text) ? "Banco, " : "";
                 Condicao += String.IsNullOrWhiteSpace(txtNumero.Text) ? "Numero, " : "";
-                // Iban counts as missing whenever GetDouble returns 0 for it, not only when it is
-                // blank.
-                Condicao += Utilidades.Conversor.GetDouble(txtIban.Text) == 0 ? "Iban, " : "";
+                Condicao += String.IsNullOrWhiteSpace(txtIban.Text) ? "Iban, " : "";
 
                 if (!Utilidades.Verificar.CaposObrigatorios(Condicao))
                     return;

@@ -47,6 +47,8 @@ namespace ObteTo.Pages.Documentos
         {
             InitializeComponent();
             this.CodDocumento = CodDocumento;
+            // The static list still holds the lines picked on the previous document's page.
+            ProdutosDesvolvidos.Clear();
             Motor.CacheFinanc.LoadCache(Motor.Empresa.Codigo);
             LoadDados();
             GetTotal();
@@ -90,8 +92,8 @@ namespace ObteTo.Pages.Documentos
         }
 
         /// <summary>
-        /// Static, so it is shared by every instance of this page and outlives it. GerarNotaCredito
-        /// processes exactly these codes, not the ticked column.
+        /// Static, so it is shared by every instance of this page; each page starts it empty.
+        /// GerarNotaCredito processes exactly these codes, not the ticked column.
         /// </summary>
         public static List<string> ProdutosDesvolvidos = new List<string>();
 
@@ -167,7 +169,8 @@ namespace ObteTo.Pages.Documentos
                 DocumentoRentatix documento = new DocumentoRentatix(CodDocumento).Get(2);
 
                 // Returning more than the document's total is refused unless Retencaoinfo is set.
-                if (documento.Total < Totalvolta && !CacheFinanca.Retencaoinfo)
+                // Both compared as money: the tax added in TotalSelecionado leaves 1140.0000000000002.
+                if (Math.Round(documento.Total, 2) < Math.Round(Totalvolta, 2) && !CacheFinanca.Retencaoinfo)
                 {
                     MessageBox.Show("Este documento não pode ser emitido uma nova nota de crédito por já ter pagamentos");
                     return;

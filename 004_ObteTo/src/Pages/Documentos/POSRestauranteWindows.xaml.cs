@@ -3084,7 +3084,12 @@ namespace ObteTo.Pages.Documentos
                             }
                         }
 
-                        Documento = new EvsaLin.DocumentoRentatix(Business.Motor.Carrega.Codigo).Get(2);
+                        // Under "Todos" the chosen document may be of another type: it is read under
+                        // its own (LerVenda's joins follow StockIsento), as its own screen reads it.
+                        EvsaLin.DocumentoRentatix pendente = new EvsaLin.DocumentoRentatix(Business.Motor.Carrega.Codigo).Get(2);
+                        if (pendente.TipoDocumento.Codigo != TipoDocumento.Codigo)
+                            TrocarDocumento(pendente.TipoDocumento);
+                        Documento = pendente;
                         AtualizarVisualDasMesas();
                         LerVenda();
                     }
