@@ -160,6 +160,27 @@ namespace BackEnd.Tests
             Assert.All(conta, r => Assert.Equal(228, Conversor.GetDouble(r["VALOR"])));
         }
 
+        /// <summary>
+        /// Uma transferência cria a linha de stock do produto no destino (TransferenciaPage.Gravar):
+        /// as vendas feitas antes contam cada linha uma só vez nos relatórios de comércio.
+        /// </summary>
+        [Fact]
+        public void RelatoriosDeVendas_DepoisDeUmaTransferencia_CadaLinhaUmaVez()
+        {
+            StockRentatix agua = Loja();
+            Venda(agua, 10);
+            // TransferenciaPage.Gravar: o destino LOJA ganha a sua linha de stock do produto.
+            new ArmazemRentatix { Descricao = "LOJA", Empresa = { Codigo = Motor.Empresa.Codigo }, Padrao = 0 }.Inserir();
+            new StockRentatix { Armazem = { Codigo = Motor.BuscarCodigoPelaDescricao(ArmazemRentatix.Tabela, "LOJA") }, Produto = { Codigo = agua.Produto.Codigo } }.Inserir();
+
+            // Comércio, RESUMO DE VENDAS: a factura-recibo de 1 000 + IVA 140, e o TOTAL GERAL.
+            var resumo = RelatoriosDados.ResumoVendas(Hoje, Hoje).Rows;
+            Assert.Equal(new[] { 1000.0, 140, 1000, 140 }, new[] { resumo[0]["Total"], resumo[0]["Imposto"], resumo[1]["Total"], resumo[1]["Imposto"] }.Select(Conversor.GetDouble));
+            // Comércio, TOP CLIENTES.
+            var top = RelatoriosDados.TopClientes(Hoje, Hoje, 10).Rows.Cast<System.Data.DataRow>().Single();
+            Assert.Equal(new object[] { "CONSUMIDOR FINAL", 1000.0 }, new[] { top["Nome"], Conversor.GetDouble(top["quantidade"]) });
+        }
+
         [Fact]
         public void ListaDeProdutos_TodasAsFamilias()
         {
@@ -177,7 +198,7 @@ namespace BackEnd.Tests
                     join produtounidade on produtounidade.CodProduto = produtos.Codigo
                     join stock on stock.CodProduto = produtos.Codigo
                     join armazem on armazem.Codigo = stock.Codarmazem
-                    left join stockentrada on stockentrada.CodProdutoUnidade=produtounidade.Codigo
+                    left join stockentrada on stockentrada.CodProdutoUnidade=produtounidade.Codigo and stockentrada.CodStock = stock.Codigo
                     where produtos.Servico=0 and stock.CodArmazem={armazem} and  stock.status = 1
                     and armazem.Codempresa = {Motor.Empresa.Codigo}
                     {familia}   group by produtos.Codigo, stock.Codigo

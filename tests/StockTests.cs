@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using Comunicacao;
 using EvsaLin;
 using ObteTo.Business;
@@ -193,36 +194,43 @@ namespace BackEnd.Tests
         public void Inventario_QuantidadeContadaPassaASerOStock()
         {
             Sessao();
-            int[] feijao = Produto("FEIJAO", 1);
+            int[] feijao = Produto("FEIJAO", 1), cafe = Produto("CAFE", 1);
             Comprar(feijao[1], feijao[2], 10, 50);
+            Comprar(cafe[1], Caixa(cafe[0]), 2, 600);
             int loja = Loja();
             new StockRentatix { Armazem = { Codigo = loja }, Produto = { Codigo = feijao[0] } }.Inserir();
             Comprar(StockRentatix.GetByProdutoArmazem(feijao[0], loja), feijao[2], 4, 50);
 
-            // InventarioPage: a lista de cada armazém mostra o stock das suas entradas.
+            // InventarioPage: a lista de cada armazém mostra o stock das suas entradas, em unidades
+            // (o CAFE das 2 caixas de 12 numa linha de 24).
+            string padrao = ArmazemRentatix.GetArmazemPadrao().ToString();
             Assert.Equal(4, Conversor.GetDouble(RelatoriosDados.ProdutosInventario(loja.ToString()).Rows[0]["Quantidade"]));
-            DataRow lista = RelatoriosDados.ProdutosInventario(ArmazemRentatix.GetArmazemPadrao().ToString()).Rows[0];
 
-            // InventarioPage.Lancar: 7 contados contra os 10 da lista.
+            // InventarioPage.Lancar, na linha da lista com stock: 7 FEIJAO contados contra os 10 e 20
+            // CAFE contra os 24, na unidade UNIDADE.
             Motor.Carrega.NomeCliente = new EntidadeRentatix(Motor.UtilizadorCodEntidade).Get(0).Nome;
             DocumentoRentatix inventario = DocumentoRentatix.Criar(Tipo(Constante.TipoDocumentos.INVENTARIO), Motor.UtilizadorCodEntidade);
-            StockRentatix stock = new StockRentatix().GetFromCodProduto(3, feijao[0]);
-            StockInventarioRentatix contagem = new StockInventarioRentatix { Descricao = stock.Produto.Descricao, StockFisico = Conversor.GetDouble(lista["Quantidade"]), Qtdade = 7, Total = 0, Observacao = "RUPTURA" };
-            contagem.Diferenca = -1 * (contagem.StockFisico - contagem.Qtdade);
-            contagem.Documento.Codigo = inventario.Codigo;
-            contagem.Stock.Codigo = stock.Codigo;
-            contagem.produtoUnidade.Codigo = lista["CodProdutoUnidade"].GetNumero();
-            Assert.True(contagem.Inserir());
-            stock.Inventario = 1;
-            stock.Actualizar();
+            foreach (var (p, contado) in new[] { (feijao, 7.0), (cafe, 20.0) })
+            {
+                DataRow lista = RelatoriosDados.ProdutosInventario(padrao).Select("CodProduto = " + p[0] + " AND Quantidade > 0")[0];
+                StockRentatix stock = new StockRentatix().GetFromCodProduto(3, p[0]);
+                StockInventarioRentatix contagem = new StockInventarioRentatix { Descricao = stock.Produto.Descricao, StockFisico = Conversor.GetDouble(lista["Quantidade"]), Qtdade = contado, Total = 0, Observacao = "RUPTURA" };
+                contagem.Diferenca = -1 * (contagem.StockFisico - contagem.Qtdade);
+                contagem.Documento.Codigo = inventario.Codigo;
+                contagem.Stock.Codigo = stock.Codigo;
+                contagem.produtoUnidade.Codigo = ProdutoUnidadeRentatix.GetByProdutoUnidade(p[0], Motor.BuscarCodigoPelaDescricao(UnidadeRentatix.Tabela, "UNIDADE"));
+                Assert.True(contagem.Inserir());
+                stock.Inventario = 1;
+                stock.Actualizar();
+            }
 
             // Gravar_Click (Finalizar): o inventário aberto retomado, cada contagem feita stock, e o fecho.
             DocumentoRentatix aberto = new DocumentoRentatix(DocumentoRentatix.DocumentoAberto(Tipo(Constante.TipoDocumentos.INVENTARIO))).Get(1);
             Assert.Equal(inventario.Codigo, aberto.Codigo);
             DataTable contados = StockInventarioRentatix.BuscarProdutoInventario(aberto.Codigo);
-            Assert.Equal(feijao[0], contados.Rows[0]["CodProduto"].GetNumero());
-            Assert.Equal(-3, Conversor.GetDouble(contados.Rows[0]["diferenca"]));
-            Assert.Equal(7, Conversor.GetDouble(contados.Rows[0]["info"]));
+            Assert.Equal(new[] { feijao[0], cafe[0] }, new[] { contados.Rows[0]["CodProduto"].GetNumero(), contados.Rows[1]["CodProduto"].GetNumero() });
+            foreach (int i in new[] { 0, 1 })
+                Assert.Equal(i == 0 ? new[] { 10.0, -3, 7 } : new[] { 24.0, -4, 20 }, new[] { "estoque", "diferenca", "info" }.Select(c => Conversor.GetDouble(contados.Rows[i][c])));
             foreach (DataRow r in Motor.Conexao.Select("SELECT * FROM stockinventario where CodDocumento=" + aberto.Codigo).Rows)
             {
                 StockInventarioRentatix linha = new StockInventarioRentatix(r[0]).Get(1);
@@ -238,6 +246,9 @@ namespace BackEnd.Tests
             Assert.Equal(0, Conversor.GetDouble(entradas.Rows[0]["Actual"]));
             Assert.Equal(7, Conversor.GetDouble(entradas.Rows[1]["Actual"]));
             Assert.Equal(aberto.Codigo, entradas.Rows[1]["CodDocumento"].GetNumero());
+            // O CAFE fica com os 20 contados, também na lista.
+            Assert.Equal(20, Stock(cafe[1]));
+            Assert.Equal(20, Conversor.GetDouble(RelatoriosDados.ProdutosInventario(padrao).Compute("sum(Quantidade)", "CodProduto = " + cafe[0])));
         }
 
         [Fact]

@@ -201,7 +201,10 @@ namespace ObteTo.Pages.GestaaStock
                 var InventarioFisico = new StockInventarioRentatix();
                 InventarioFisico.Documento.Codigo = Documento.Codigo;
                 InventarioFisico.Stock.Codigo = stock.Codigo;
-                InventarioFisico.produtoUnidade.Codigo = Conversor.GetNumero(rowView["CodProdutoUnidade"]);
+                // The count is in single units, as the list sums the quantity, so the line is in the
+                // product's UNIDADE unit; the row's unit, the larger one an entry was bought in,
+                // multiplied the count when it was made stock.
+                InventarioFisico.produtoUnidade.Codigo = ProdutoUnidadeRentatix.GetByProdutoUnidade(Conversor.GetNumero(IdProduto), BuscarCodigoPelaDescricao(UnidadeRentatix.Tabela, "UNIDADE"));
                 InventarioFisico.Descricao = stock.Produto.Descricao;
                 // StockFisico takes the recorded quantity from the product grid row, and Qtdade
                 // holds the quantity just counted.

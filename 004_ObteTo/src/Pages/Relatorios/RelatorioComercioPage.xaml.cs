@@ -201,13 +201,16 @@ namespace ObteTo.Pages.Relatorios
                 };
 
                 //Documentos 
+                // The stock row is the one the line's entries belong to, taken once even when the line
+                // drew on several; joined by product, a product stocked in two warehouses counted each
+                // line once per warehouse.
                 string querylistaginas = @"
             SELECT entidades.Nome,
                    SUM(stocksaida.Qtdade * stocksaida.Preco) AS Total
             FROM stocksaida
             INNER JOIN produtounidade ON produtounidade.Codigo = stocksaida.CodProdutoUnidade
             INNER JOIN produtos ON produtos.Codigo = produtounidade.CodProduto
-            INNER JOIN stock ON stock.CodProduto = produtos.Codigo
+            INNER JOIN stock ON stock.Codigo = (SELECT stockentrada.CodStock FROM stocksaidaentrada INNER JOIN stockentrada ON stockentrada.Codigo = stocksaidaentrada.CodStockEntrada WHERE stocksaidaentrada.CodStockSaida = stocksaida.Codigo LIMIT 1)
             INNER JOIN armazem ON armazem.Codigo = stock.CodArmazem
             INNER JOIN documentos ON documentos.Codigo = stocksaida.CodDocumento
             INNER JOIN turnovendedor ON turnovendedor.Codigo = documentos.CodTurno
@@ -305,45 +308,7 @@ namespace ObteTo.Pages.Relatorios
                    "Início : "+dtInicioTopClientes.SelectedDate.Value.ToString()+"  "+"Fim : "+dtFimTopClientes.SelectedDate.Value.ToString()
                 };
 
-                //Documentos 
-string querylistaginas = @"
-    SELECT 
-        entidades.Nome,
-        SUM(stocksaida.Total) AS quantidade
-    FROM stocksaida
-    INNER JOIN produtounidade ON produtounidade.Codigo = stocksaida.CodProdutoUnidade
-    INNER JOIN produtos ON produtos.Codigo = produtounidade.CodProduto
-    INNER JOIN stock ON stock.CodProduto = produtos.Codigo
-    INNER JOIN armazem ON armazem.Codigo = stock.CodArmazem
-    INNER JOIN documentos ON documentos.Codigo = stocksaida.CodDocumento
-    INNER JOIN entidades ON entidades.Codigo = documentos.CodEntidade
-    INNER JOIN tipodocumento ON tipodocumento.Codigo = documentos.CodTipoDocumento
-    WHERE documentos.CodEstado = {0} 
-      AND (tipodocumento.codigo = {1} 
-       OR tipodocumento.codigo = {2})
-      AND armazem.Codempresa = {3}
-      AND stock.status = 1
-      AND documentos.Hora BETWEEN '{4}' 
-                               AND '{5}'
-    GROUP BY entidades.Codigo
-    ORDER BY SUM(stocksaida.qtdade * stocksaida.preco) DESC
-    LIMIT {6}";
-
-
-                //recolha dos documentos
-                querylistaginas = String.Format(querylistaginas,
-                EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO),
-                ObteTo.Business.Motor.GetCodigoPelaDescricao(ObteTo.Definicoes.Constante.Tabela.TipoDocumento, ObteTo.Definicoes.Constante.TipoDocumentos.FACTURA),//A
-                ObteTo.Business.Motor.GetCodigoPelaDescricao(ObteTo.Definicoes.Constante.Tabela.TipoDocumento, ObteTo.Definicoes.Constante.TipoDocumentos.Factura_Recibo),//A
-                Motor.Empresa.Codigo,
-                    Conversor.GetDataTimeMysqlStartAnd(dtInicioTopClientes.SelectedDate.Value, true),
-                    Conversor.GetDataTimeMysqlStartAnd(dtFimTopClientes.SelectedDate.Value, false),
-                    txtNumTopClientes.Value
-                    );
-                // Clients are ranked by SUM(qtdade * preco), while the figure shown is
-                // SUM(stocksaida.Total). Changing either expression changes which clients make the
-                // top N.
-                var tabela = (DataTable)Motor.Conexao.Select(querylistaginas);
+                var tabela = RelatoriosDados.TopClientes(dtInicioTopClientes.SelectedDate.Value, dtFimTopClientes.SelectedDate.Value, txtNumTopClientes.Value);
                 // The numeric columns stay as returned and this string column carries the N2 text.
                 // The totals row can then fill only the text, leaving the numeric cell DBNull. The
                 // grid binds to the string column only.
@@ -403,6 +368,9 @@ string querylistaginas = @"
                 };
 
                 //Documentos
+                // The stock row is the one the line's entries belong to, taken once even when the line
+                // drew on several; joined by product, a product stocked in two warehouses counted each
+                // line once per warehouse.
 string querylistaginas = @"
     SELECT 
         produtos.Descricao,
@@ -410,7 +378,7 @@ string querylistaginas = @"
     FROM stocksaida
     INNER JOIN produtounidade ON produtounidade.Codigo = stocksaida.CodProdutoUnidade
     INNER JOIN produtos ON produtos.Codigo = produtounidade.CodProduto
-    INNER JOIN stock ON stock.CodProduto = produtos.Codigo
+    INNER JOIN stock ON stock.Codigo = (SELECT stockentrada.CodStock FROM stocksaidaentrada INNER JOIN stockentrada ON stockentrada.Codigo = stocksaidaentrada.CodStockEntrada WHERE stocksaidaentrada.CodStockSaida = stocksaida.Codigo LIMIT 1)
     INNER JOIN armazem ON armazem.Codigo = stock.CodArmazem
     INNER JOIN documentos ON documentos.Codigo = stocksaida.CodDocumento
     INNER JOIN tipodocumento ON tipodocumento.Codigo = documentos.CodTipoDocumento
@@ -702,6 +670,9 @@ string querylistaginas = @"
                 };
 
                 //Documentos 
+                // The stock row is the one the line's entries belong to, taken once even when the line
+                // drew on several; joined by product, a product stocked in two warehouses counted each
+                // line once per warehouse.
 string querylistaginas = @"
     SELECT 
         entidades.Nome,
@@ -716,7 +687,7 @@ string querylistaginas = @"
         produtos.Codigo AS IdProduto
     FROM stocksaida
     INNER JOIN produtounidade ON produtounidade.Codigo = stocksaida.CodProdutoUnidade
-    INNER JOIN stock ON stock.CodProduto = produtounidade.CodProduto
+    INNER JOIN stock ON stock.Codigo = (SELECT stockentrada.CodStock FROM stocksaidaentrada INNER JOIN stockentrada ON stockentrada.Codigo = stocksaidaentrada.CodStockEntrada WHERE stocksaidaentrada.CodStockSaida = stocksaida.Codigo LIMIT 1)
     INNER JOIN armazem ON armazem.Codigo = stock.CodArmazem
     INNER JOIN produtos ON produtos.Codigo = produtounidade.CodProduto
     INNER JOIN documentos ON documentos.Codigo = stocksaida.CodDocumento

@@ -317,6 +317,10 @@ namespace ObteTo.Pages.Relatorios
             try
             {
                 string documento = txtProdutoHistorico.Tag.ToString() != "0" ? "and stock.CodProduto=" + txtProdutoHistorico.Tag.ToString() : "";
+                // The stock row is the one the line's entries belong to, taken once even when the line
+                // drew on several, or the product's first one for a line of a stock-exempt document
+                // (no entry); joined by product, a product stocked in two warehouses counted each
+                // line once per warehouse.
                 string sql = string.Format($@"
                                 SELECT tipodocumento.Descricao as operacao ,documentos.Hora as DataFecho, stocksaida.Descricao,
                                 stocksaida.Preco as Precounitario, stocksaida.Custo,stocksaida.Qtdade as Quantiadade, 
@@ -324,7 +328,7 @@ namespace ObteTo.Pages.Relatorios
                                 FROM stocksaida
                                 inner join documentos on documentos.Codigo = stocksaida.CodDocumento
                                  inner join produtounidade on produtounidade.Codigo = stocksaida.CodProdutoUnidade
-                                inner join stock on stock.CodProduto = produtounidade.CodProduto
+                                inner join stock on stock.Codigo = ifnull((select stockentrada.CodStock from stocksaidaentrada inner join stockentrada on stockentrada.Codigo = stocksaidaentrada.CodStockEntrada where stocksaidaentrada.CodStockSaida = stocksaida.Codigo limit 1), (select min(s.Codigo) from stock s where s.CodProduto = produtounidade.CodProduto))
                                 inner join armazem on armazem.Codigo = stock.CodArmazem
                                 inner join tipodocumento on tipodocumento.Codigo = documentos.CodTipoDocumento
                                 inner join turnovendedor on documentos.CodTurno = turnovendedor.Codigo
@@ -491,6 +495,8 @@ namespace ObteTo.Pages.Relatorios
                 Filter = "Familia: ";
                 Filter = "";
                 string familia = CboFamilia.SelectedIndex == 0 ? "" : $" and produtos.CodFamilia={CboFamilia.SelectedValue} ";
+                // Each entry is summed on its own stock row (Com Stock, Todos); joined by product unit
+                // alone, a product stocked in two warehouses showed the entries of both in each.
                 if (rbComStock.IsChecked.Value)
                 {
 
@@ -502,7 +508,7 @@ namespace ObteTo.Pages.Relatorios
                                     FROM produtos
 			                        join produtounidade on produtounidade.CodProduto = produtos.Codigo
 			                        join stock on stock.CodProduto = produtos.Codigo
-			                        inner join stockentrada on stockentrada.CodProdutoUnidade=produtounidade.Codigo    
+			                        inner join stockentrada on stockentrada.CodProdutoUnidade=produtounidade.Codigo and stockentrada.CodStock = stock.Codigo    
 			                        inner join documentos on documentos.Codigo=stockentrada.CodDocumento   
 			                        where produtos.Servico=0 {familia} and documentos.CodEstado= {GetIdEstado(EvsaLin.EstadoRentatix.Status.FECHADO)}
                                     and documentos.Codempresa = {Empresa.Codigo}  and  stock.status = 1
@@ -545,7 +551,7 @@ namespace ObteTo.Pages.Relatorios
 			                        join produtounidade on produtounidade.CodProduto = produtos.Codigo
 			                        join stock on stock.CodProduto = produtos.Codigo
                                     join armazem on armazem.Codigo = stock.Codarmazem
-			                        left join stockentrada on stockentrada.CodProdutoUnidade=produtounidade.Codigo  
+			                        left join stockentrada on stockentrada.CodProdutoUnidade=produtounidade.Codigo and stockentrada.CodStock = stock.Codigo  
 			                        where produtos.Servico=0 and  
 			                        stock.CodArmazem={Cmbarmazem.SelectedValue} and  stock.status = 1 
                                     and armazem.Codempresa = {Empresa.Codigo}

@@ -24,6 +24,9 @@ namespace ObteTo.Pages.Relatorios
         public static DataTable ResumoVendas(DateTime inicio, DateTime fim)
         {
             //Documentos 
+            // The stock row is the one the line's entries belong to, taken once even when the line
+            // drew on several; joined by product, a product stocked in two warehouses counted each
+            // line once per warehouse.
             string querylistaginas = @"
         SELECT 
             documentos.Nome, 
@@ -34,7 +37,7 @@ namespace ObteTo.Pages.Relatorios
             documentos.Hora
         FROM stocksaida
         INNER JOIN produtounidade ON produtounidade.Codigo = stocksaida.CodProdutoUnidade
-        INNER JOIN stock ON stock.CodProduto = produtounidade.CodProduto
+        INNER JOIN stock ON stock.Codigo = (SELECT stockentrada.CodStock FROM stocksaidaentrada INNER JOIN stockentrada ON stockentrada.Codigo = stocksaidaentrada.CodStockEntrada WHERE stocksaidaentrada.CodStockSaida = stocksaida.Codigo LIMIT 1)
         INNER JOIN armazem ON armazem.Codigo = stock.CodArmazem
         INNER JOIN produtos ON produtos.Codigo = produtounidade.CodProduto
         INNER JOIN documentos ON documentos.Codigo = stocksaida.CodDocumento
@@ -86,6 +89,57 @@ namespace ObteTo.Pages.Relatorios
             numerostot["Imposto"] = totalimpostos;
             numerostot["Desconto"] = totalDesconto;
             tabela.Rows.Add(numerostot);
+            return tabela;
+        }
+
+        /// <summary>
+        /// RelatorioComercioPage, TOP CLIENTES: os clientes das facturas e facturas-recibo fechadas do
+        /// período, com o total das suas linhas, os que mais compraram primeiro, até limite.
+        /// </summary>
+        public static DataTable TopClientes(DateTime inicio, DateTime fim, double? limite)
+        {
+            //Documentos 
+            // The stock row is the one the line's entries belong to, taken once even when the line
+            // drew on several; joined by product, a product stocked in two warehouses counted each
+            // line once per warehouse.
+            string querylistaginas = @"
+    SELECT 
+        entidades.Nome,
+        SUM(stocksaida.Total) AS quantidade
+    FROM stocksaida
+    INNER JOIN produtounidade ON produtounidade.Codigo = stocksaida.CodProdutoUnidade
+    INNER JOIN produtos ON produtos.Codigo = produtounidade.CodProduto
+    INNER JOIN stock ON stock.Codigo = (SELECT stockentrada.CodStock FROM stocksaidaentrada INNER JOIN stockentrada ON stockentrada.Codigo = stocksaidaentrada.CodStockEntrada WHERE stocksaidaentrada.CodStockSaida = stocksaida.Codigo LIMIT 1)
+    INNER JOIN armazem ON armazem.Codigo = stock.CodArmazem
+    INNER JOIN documentos ON documentos.Codigo = stocksaida.CodDocumento
+    INNER JOIN entidades ON entidades.Codigo = documentos.CodEntidade
+    INNER JOIN tipodocumento ON tipodocumento.Codigo = documentos.CodTipoDocumento
+    WHERE documentos.CodEstado = {0} 
+      AND (tipodocumento.codigo = {1} 
+       OR tipodocumento.codigo = {2})
+      AND armazem.Codempresa = {3}
+      AND stock.status = 1
+      AND documentos.Hora BETWEEN '{4}' 
+                               AND '{5}'
+    GROUP BY entidades.Codigo
+    ORDER BY SUM(stocksaida.qtdade * stocksaida.preco) DESC
+    LIMIT {6}";
+
+
+            //recolha dos documentos
+            querylistaginas = String.Format(querylistaginas,
+            EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO),
+            ObteTo.Business.Motor.GetCodigoPelaDescricao(ObteTo.Definicoes.Constante.Tabela.TipoDocumento, ObteTo.Definicoes.Constante.TipoDocumentos.FACTURA),//A
+            ObteTo.Business.Motor.GetCodigoPelaDescricao(ObteTo.Definicoes.Constante.Tabela.TipoDocumento, ObteTo.Definicoes.Constante.TipoDocumentos.Factura_Recibo),//A
+            Motor.Empresa.Codigo,
+                Conversor.GetDataTimeMysqlStartAnd(inicio, true),
+                Conversor.GetDataTimeMysqlStartAnd(fim, false),
+                limite
+                );
+            // Clients are ranked by SUM(qtdade * preco), while the figure shown is
+            // SUM(stocksaida.Total). Changing either expression changes which clients make the
+            // top N.
+            var tabela = (DataTable)Motor.Conexao.Select(querylistaginas);
             return tabela;
         }
 
