@@ -410,9 +410,9 @@ namespace EvsaLin
             return Saldo;
         }
         /// <summary>
-        /// Non-cash balance for one seller shift, on closed and annulled documents. The account joins sit behind SQL line comments,
-        /// and the line break in the verbatim string ends them, so the turnovendedor join still
-        /// takes effect.
+        /// Non-cash balance for one seller shift, on closed and annulled documents. The account
+        /// joins sit behind SQL line comments, and the line break in the verbatim string ends them,
+        /// so the turnovendedor join still takes effect.
         /// </summary>
         public static double BuscarSaldoBancarioTurno(object CodTurno)
         {

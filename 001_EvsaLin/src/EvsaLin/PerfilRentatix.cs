@@ -136,7 +136,7 @@ namespace EvsaLin
             {
                 // A profile that a user holds is refused by usuarios' key (CodPerfil); stop before its
                 // permissions are deleted.
-                if (Motor.Conexao.Select("SELECT Codigo FROM usuarios WHERE CodPerfil = @p0 LIMIT 1", Codigo).Rows.Count > 0)
+                if (Motor.Conexao.Select("SELECT Codigo FROM " + UsuariosRentatix.Tabela + " WHERE " + UsuariosRentatix.Campos.CodPerfil + " = @p0 LIMIT 1", Codigo).Rows.Count > 0)
                     return false;
                 Motor.Conexao.Delete(PerfilAcessoRentatix.Tabela, PerfilAcessoRentatix.Campos.CodPerfil + " = " + Codigo);
                 retorno = Motor.Conexao.Delete(Tabela, Campos.Codigo + " = " + Codigo);

@@ -837,7 +837,8 @@ namespace ObteTo.Business
                 Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Relatorios.PRODUTOS);
                 Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Relatorios.ARMAZENS);
                 Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Relatorios.DOCUMENTOS);
-                // The energy module's report tab (MainRelatorios) needs its own entry, as the laundry tree has LAVANDARIA.
+                // The energy module's report tab (MainRelatorios) needs its own entry, as the laundry
+                // tree has LAVANDARIA.
                 if (Motor.Modulo == Motor.BuscarCodigoPelaDescricao(EvsaLin.ModuloRentatix.Tabela, Constante.Modulos.ENERGIA))
                     Pos = Gravar(Motor.Modulo, Principal.Codigo, AcessoRentatix.Acessos.Relatorios.ENERGIA);
                 #endregion
