@@ -181,6 +181,37 @@ namespace BackEnd.Tests
             Assert.Equal(new object[] { "CONSUMIDOR FINAL", 1000.0 }, new[] { top["Nome"], Conversor.GetDouble(top["quantidade"]) });
         }
 
+        /// <summary>
+        /// A consulta que o método da RelatorioComercioPage monta (querylistaginas), lida da fonte da
+        /// página, com os valores que ela lhe dá.
+        /// </summary>
+        static System.Data.DataTable ConsultaDaPagina(string metodo, params object[] valores)
+        {
+            string fonte = File.ReadAllText(Path.Combine(Path.GetDirectoryName(Fonte()), "..", "004_ObteTo", "src", "Pages", "Relatorios", "RelatorioComercioPage.xaml.cs"));
+            string sql = Regex.Match(fonte.Substring(fonte.IndexOf("private void " + metodo + "(")), "querylistaginas = @\"((?:[^\"]|\"\")*)\"").Groups[1].Value;
+            return Motor.Conexao.Select(string.Format(sql, valores));
+        }
+
+        /// <summary>
+        /// Uma linha de venda tirada de duas compras (10 a custo 50, depois 5 a 60) conta uma vez
+        /// nos separadores LUCRO e VENDIDO, com o custo da primeira entrada.
+        /// </summary>
+        [Fact]
+        public void LucroEVendido_LinhaDeDuasComprasUmaVez()
+        {
+            StockRentatix agua = Loja();
+            StockTests.Comprar(agua.Codigo, ProdutoUnidadeRentatix.GetByProdutoUnidade(agua.Produto.Codigo, Motor.BuscarCodigoPelaDescricao(UnidadeRentatix.Tabela, "UNIDADE")), 5, 60);
+            Venda(agua, 12);
+            Assert.Equal(2, Motor.Conexao.Select("SELECT * FROM stocksaidaentrada").Rows.Count);
+
+            int fechado = EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO), factura = Tipo(Constante.TipoDocumentos.FACTURA), fr = Tipo(Constante.TipoDocumentos.Factura_Recibo);
+            string inicio = Conversor.GetDataTimeMysqlStartAnd(Hoje, true), fim = Conversor.GetDataTimeMysqlStartAnd(Hoje, false);
+            var lucro = ConsultaDaPagina("LoadDadosLucro", factura, fr, Motor.Empresa.Codigo, "", "", fechado, inicio, fim).Rows.Cast<System.Data.DataRow>().Single();
+            Assert.Equal(new[] { 12.0, 1200, 600, 50 }, new[] { lucro["QTDADE"], lucro["Total"], lucro["Lucro"], lucro["Custo"] }.Select(Conversor.GetDouble));
+            var vendido = ConsultaDaPagina("LoadDadosiniVendidos", fechado, factura, fr, Motor.Empresa.Codigo, "", "", inicio, fim).Rows.Cast<System.Data.DataRow>().Single();
+            Assert.Equal(new[] { 12.0, 1368 }, new[] { vendido["quantidade"], vendido["Total"] }.Select(Conversor.GetDouble));
+        }
+
         [Fact]
         public void ListaDeProdutos_TodasAsFamilias()
         {

@@ -50,7 +50,7 @@ namespace BackEnd.Tests
         /// EntradaPage: InserirProdutos (a COMPRA do fornecedor, a linha e, para produtos com lote,
         /// o lote que frmLoteproduto deixou em Motor.StockEntrada) e depois Gravar.
         /// </summary>
-        static int Comprar(int codStock, int codProdutoUnidade, double qtdade, double custo)
+        internal static int Comprar(int codStock, int codProdutoUnidade, double qtdade, double custo)
         {
             int fornecedor = new EntidadeRentatix { Nome = "FORNECEDOR LDA", Contribuinte = "5417000000", status = 1 }.Inserir();
             Motor.Carrega.NomeCliente = "FORNECEDOR LDA";
@@ -206,14 +206,11 @@ namespace BackEnd.Tests
             string padrao = ArmazemRentatix.GetArmazemPadrao().ToString();
             Assert.Equal(4, Conversor.GetDouble(RelatoriosDados.ProdutosInventario(loja.ToString()).Rows[0]["Quantidade"]));
 
-            // InventarioPage.Lancar, na linha da lista com stock: 7 FEIJAO contados contra os 10 e 20
-            // CAFE contra os 24, na unidade UNIDADE.
-            Motor.Carrega.NomeCliente = new EntidadeRentatix(Motor.UtilizadorCodEntidade).Get(0).Nome;
-            DocumentoRentatix inventario = DocumentoRentatix.Criar(Tipo(Constante.TipoDocumentos.INVENTARIO), Motor.UtilizadorCodEntidade);
-            foreach (var (p, contado) in new[] { (feijao, 7.0), (cafe, 20.0) })
+            // InventarioPage.Lancar, na linha da lista com stock do armazém escolhido, na unidade UNIDADE.
+            void Contar(DocumentoRentatix inventario, string armazem, int[] p, double contado)
             {
-                DataRow lista = RelatoriosDados.ProdutosInventario(padrao).Select("CodProduto = " + p[0] + " AND Quantidade > 0")[0];
-                StockRentatix stock = new StockRentatix().GetFromCodProduto(3, p[0]);
+                DataRow lista = RelatoriosDados.ProdutosInventario(armazem).Select("CodProduto = " + p[0] + " AND Quantidade > 0")[0];
+                StockRentatix stock = new StockRentatix(StockRentatix.GetByProdutoArmazem(p[0], lista["CodArmazem"].GetNumero())).Get(3);
                 StockInventarioRentatix contagem = new StockInventarioRentatix { Descricao = stock.Produto.Descricao, StockFisico = Conversor.GetDouble(lista["Quantidade"]), Qtdade = contado, Total = 0, Observacao = "RUPTURA" };
                 contagem.Diferenca = -1 * (contagem.StockFisico - contagem.Qtdade);
                 contagem.Documento.Codigo = inventario.Codigo;
@@ -223,20 +220,31 @@ namespace BackEnd.Tests
                 stock.Inventario = 1;
                 stock.Actualizar();
             }
+            // Gravar_Click (Finalizar): cada contagem feita stock, e o fecho.
+            void Finalizar(int documento)
+            {
+                foreach (DataRow r in Motor.Conexao.Select("SELECT * FROM stockinventario where CodDocumento=" + documento).Rows)
+                {
+                    StockInventarioRentatix linha = new StockInventarioRentatix(r[0]).Get(1);
+                    StockInventarioRentatix.FazerInventario(documento, linha.Stock.Codigo, linha.produtoUnidade.Codigo, linha.Qtdade, linha.Descricao);
+                }
+                DocumentoRentatix.FecharDocumento(documento, 0, "", "");
+            }
 
-            // Gravar_Click (Finalizar): o inventário aberto retomado, cada contagem feita stock, e o fecho.
+            // 7 FEIJAO contados contra os 10 e 20 CAFE contra os 24.
+            Motor.Carrega.NomeCliente = new EntidadeRentatix(Motor.UtilizadorCodEntidade).Get(0).Nome;
+            DocumentoRentatix inventario = DocumentoRentatix.Criar(Tipo(Constante.TipoDocumentos.INVENTARIO), Motor.UtilizadorCodEntidade);
+            Contar(inventario, padrao, feijao, 7);
+            Contar(inventario, padrao, cafe, 20);
+
+            // O inventário aberto retomado.
             DocumentoRentatix aberto = new DocumentoRentatix(DocumentoRentatix.DocumentoAberto(Tipo(Constante.TipoDocumentos.INVENTARIO))).Get(1);
             Assert.Equal(inventario.Codigo, aberto.Codigo);
             DataTable contados = StockInventarioRentatix.BuscarProdutoInventario(aberto.Codigo);
             Assert.Equal(new[] { feijao[0], cafe[0] }, new[] { contados.Rows[0]["CodProduto"].GetNumero(), contados.Rows[1]["CodProduto"].GetNumero() });
             foreach (int i in new[] { 0, 1 })
                 Assert.Equal(i == 0 ? new[] { 10.0, -3, 7 } : new[] { 24.0, -4, 20 }, new[] { "estoque", "diferenca", "info" }.Select(c => Conversor.GetDouble(contados.Rows[i][c])));
-            foreach (DataRow r in Motor.Conexao.Select("SELECT * FROM stockinventario where CodDocumento=" + aberto.Codigo).Rows)
-            {
-                StockInventarioRentatix linha = new StockInventarioRentatix(r[0]).Get(1);
-                StockInventarioRentatix.FazerInventario(aberto.Codigo, linha.Stock.Codigo, linha.produtoUnidade.Codigo, linha.Qtdade, linha.Descricao);
-            }
-            DocumentoRentatix.FecharDocumento(aberto.Codigo, 0, "", "");
+            Finalizar(aberto.Codigo);
 
             Fechado(aberto.Codigo, "IV");
             StockRentatix depois = new StockRentatix(feijao[1]).Get(0);
@@ -249,6 +257,15 @@ namespace BackEnd.Tests
             // O CAFE fica com os 20 contados, também na lista.
             Assert.Equal(20, Stock(cafe[1]));
             Assert.Equal(20, Conversor.GetDouble(RelatoriosDados.ProdutosInventario(padrao).Compute("sum(Quantidade)", "CodProduto = " + cafe[0])));
+
+            // Um segundo inventário, na LOJA: os 4 FEIJAO dela contados como 3 ficam na LOJA, e o
+            // armazém padrão mantém os 7.
+            DocumentoRentatix naLoja = DocumentoRentatix.Criar(Tipo(Constante.TipoDocumentos.INVENTARIO), Motor.UtilizadorCodEntidade);
+            Contar(naLoja, loja.ToString(), feijao, 3);
+            Assert.Equal(loja, StockInventarioRentatix.BuscarProdutoInventario(naLoja.Codigo).Rows[0]["CodArmazem"].GetNumero());
+            Finalizar(naLoja.Codigo);
+            Assert.Equal(3, Stock(StockRentatix.GetByProdutoArmazem(feijao[0], loja)));
+            Assert.Equal(7, Stock(feijao[1]));
         }
 
         [Fact]

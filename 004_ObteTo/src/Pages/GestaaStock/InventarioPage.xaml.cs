@@ -195,7 +195,9 @@ namespace ObteTo.Pages.GestaaStock
 
                 if (Documento.Codigo == 0) return;
 
-                StockRentatix stock = new StockRentatix().GetFromCodProduto(3, Conversor.GetNumero(IdProduto));
+                // The product's stock row in the warehouse of the list row, the chosen one; its first
+                // row in any warehouse counted the stock of another warehouse.
+                StockRentatix stock = new StockRentatix(StockRentatix.GetByProdutoArmazem(Conversor.GetNumero(IdProduto), Conversor.GetNumero(rowView["CodArmazem"]))).Get(3);
                 var totalInventario = 0.0;
                 string observcao = "Completo";
                 var InventarioFisico = new StockInventarioRentatix();

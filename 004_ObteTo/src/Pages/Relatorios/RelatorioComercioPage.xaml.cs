@@ -466,6 +466,8 @@ string querylistaginas = @"
                 };
 
                 //Documentos 
+                // The stock row is the one the line's entries belong to, taken once even when the line
+                // drew on several; joined through each entry, a line drawn from two purchases counted twice.
 string querylistaginas = @"
     SELECT 
         stocksaida.Descricao,
@@ -477,9 +479,7 @@ string querylistaginas = @"
         SUM((stocksaida.Preco * stocksaida.Qtdade) - (stocksaida.Custo * stocksaida.Qtdade)) as Lucro,
         (stocksaida.Desconto * stocksaida.Qtdade) as Desconto
     FROM stocksaida
-    JOIN stocksaidaentrada ON stocksaidaentrada.CodStockSaida = stocksaida.Codigo
-    INNER JOIN stockentrada ON stockentrada.Codigo = stocksaidaentrada.CodStockEntrada 
-    INNER JOIN stock ON stock.Codigo = stockentrada.CodStock
+    INNER JOIN stock ON stock.Codigo = (SELECT stockentrada.CodStock FROM stocksaidaentrada INNER JOIN stockentrada ON stockentrada.Codigo = stocksaidaentrada.CodStockEntrada WHERE stocksaidaentrada.CodStockSaida = stocksaida.Codigo LIMIT 1)
     INNER JOIN produtounidade ON produtounidade.Codigo = stocksaida.CodProdutoUnidade
     INNER JOIN armazem ON stock.CodArmazem = armazem.Codigo
     INNER JOIN produtos ON produtos.Codigo = produtounidade.CodProduto
@@ -834,6 +834,8 @@ string querylistaginas = @"
                 };
 
                 //Documentos 
+                // The stock row is the one the line's entries belong to, taken once even when the line
+                // drew on several; joined through each entry, a line drawn from two purchases counted twice.
                 string querylistaginas = @"
             SELECT 
                 armazem.Descricao AS armazem,
@@ -847,9 +849,7 @@ string querylistaginas = @"
                 produtos.Codigo AS IdProduto,
                 usuarios.CodFuncionario AS IdFuncionario
             FROM stocksaida
-            JOIN stocksaidaentrada ON stocksaidaentrada.CodStockSaida = stocksaida.Codigo
-            INNER JOIN stockentrada ON stockentrada.Codigo = stocksaidaentrada.CodStockEntrada
-            INNER JOIN stock ON stock.Codigo = stockentrada.CodStock
+            INNER JOIN stock ON stock.Codigo = (SELECT stockentrada.CodStock FROM stocksaidaentrada INNER JOIN stockentrada ON stockentrada.Codigo = stocksaidaentrada.CodStockEntrada WHERE stocksaidaentrada.CodStockSaida = stocksaida.Codigo LIMIT 1)
             INNER JOIN produtounidade ON produtounidade.Codigo = stocksaida.CodProdutoUnidade
             INNER JOIN armazem ON stock.CodArmazem = armazem.Codigo
             INNER JOIN produtos ON produtos.Codigo = produtounidade.CodProduto
