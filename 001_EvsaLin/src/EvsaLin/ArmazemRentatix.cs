@@ -63,15 +63,12 @@ namespace EvsaLin
                     comando += " and stock.codarmazem=" + CodArmazem.ToString();
                 }
 
-                // Grouping by CodStockSaida yields one row per stock output, so the value read
-                // below is the link count of the first group, not the number of groups.
+                // Grouping by CodStockSaida yields one row per stock output, so the number of
+                // rows returned below is the number of outputs.
                 comando += " group by stocksaidaentrada.CodStockSaida ";
                 object objTabela = Conexao.Select(comando);
                 System.Data.DataTable tabela = (System.Data.DataTable)objTabela;
-                if (tabela.Rows.Count > 0)
-                {
-                    nTotal = tabela.Rows[0][0].GetNumero();
-                }
+                nTotal = tabela.Rows.Count;
             }
             catch (Exception) { }
 
