@@ -30,6 +30,7 @@ namespace EvsaLin
             catch (Exception ex)
             {
                 total = 0;
+                Erro = ex.Message;
             }
             return total;
         }
@@ -47,6 +48,7 @@ namespace EvsaLin
             catch (Exception ex)
             {
                 total = 0;
+                Erro = ex.Message;
             }
 
             return total;
