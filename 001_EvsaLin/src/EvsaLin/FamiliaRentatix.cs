@@ -104,8 +104,8 @@ namespace EvsaLin {
                 if (!string.IsNullOrEmpty(Descricao))
                 {
                     FamiliaRentatix objeto = new FamiliaRentatix();
-                    objeto.Codigo = (Motor.BuscarCodigoPelaDescricao(Tabela,Descricao));
-                    objeto.Descricao = Descricao;
+                    objeto.Codigo = (Motor.BuscarCodigoPelaDescricao(Tabela,Motor.RetirarCaracteresEspeciais(Descricao)));
+                    objeto.Descricao = Motor.RetirarCaracteresEspeciais(Descricao);
                     bool Operacao = objeto.Inserir();
                     return Motor.RetornaPar(Operacao, "Dados inseridos com sucesso!");
                 }
