@@ -135,7 +135,7 @@ namespace EvsaLin
         }
 
         /// <summary>
-        /// This returns true whenever Update does not throw, whatever Update itself reports.
+        /// This returns whatever Update reports, or false on an exception.
         /// </summary>
         public bool Actualizar()
         {
@@ -146,7 +146,7 @@ namespace EvsaLin
             {
                 Retorno = ObteTo.Business.Motor.Conexao.Update(Tabela, GetCampos(), GetValores(), this.Codigo);
 
-                return true;
+                return Retorno;
             }
             catch (Exception ex)
             {
