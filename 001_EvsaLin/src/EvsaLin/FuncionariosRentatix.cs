@@ -305,10 +305,10 @@ namespace EvsaLin
                     Qry = string.Format(
                         @"select funcionarios.codigo, entidades.nome, entidades.contribuinte from entidades
                                 join funcionarios on funcionarios.Codentidade = entidades.codigo 
-							    left join FuncionarioContrato on FuncionarioContrato.CodFuncionario = Funcionarios.Codigo
+							    left join FuncionarioContrato on FuncionarioContrato.CodFuncionario = Funcionarios.Codigo and FuncionarioContrato.status = 1
                                 where entidades.codempresa={0} and entidades.status = 1 
                                 and entidades.nome like '%{1}%' 
-                                and (FuncionarioContrato.status = 0 or FuncionarioContrato.status is null)
+                                and FuncionarioContrato.CodFuncionario is null
 							    group by funcionarios.codigo, entidades.nome, entidades.contribuinte 
 								    order by entidades.nome asc", Motor.Empresa.Codigo, Descricao.ToUpper().Replace("'", "''"));
                 }
@@ -372,7 +372,7 @@ namespace EvsaLin
 
             }
             catch (Exception) { }            
-            return Conversor.GetNumero(dt.Rows[0][Campos.Codigo]);
+            return dt.Rows.Count > 0 ? Conversor.GetNumero(dt.Rows[0][Campos.Codigo]) : 0;
         }
     }
 }
