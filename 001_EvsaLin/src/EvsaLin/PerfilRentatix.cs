@@ -114,7 +114,7 @@ namespace EvsaLin
             return retorno;
         }
         /// <summary>
-        /// The update result is not checked: Codigo is returned whenever no exception occurs.
+        /// Codigo is returned when the update succeeds; 0 otherwise.
         /// </summary>
         public int Actualizar()
         {
@@ -127,7 +127,7 @@ namespace EvsaLin
             {
                 return 0;
             }
-            return Codigo;
+            return retorno ? Codigo : 0;
         }
         public bool Eliminar()
         {
