@@ -269,9 +269,9 @@ namespace EvsaLin
             double Result = 0;
             try
             {
-                // Unlike the other price lookups, this one does not filter by unit or status: it
-                // returns PrecoVenda from whichever row for the product comes first.
-                DataTable dt = ObteTo.Business.Motor.BuscarTabela_com_Criterio(Tabela, "CodProduto=" + CodProduto);
+                // Same standard-unit criterion as GetByPrecoVendaUnidade, without a status filter: it
+                // returns PrecoVenda from whichever matching row comes first.
+                DataTable dt = ObteTo.Business.Motor.BuscarTabela_com_Criterio(Tabela, "CodProduto=" + CodProduto + " and codunidade=" + ObteTo.Business.Motor.BuscarCodigoPelaDescricao(UnidadeRentatix.Tabela, "UNIDADE"));
                 if (dt.Rows.Count > 0)
                 {
                     Result = Conversor.GetDouble(dt.Rows[0][Campos.PrecoVenda]);
