@@ -79,8 +79,8 @@ namespace EvsaLin.SaftAO.AGTConverso
                 DateTime result = Convert.ToDateTime(Valor.ToString());
                 // Round trip through formatoData keeps only tenths of a second, so .789 becomes
                 // .7.
-                string QueryString = result.ToString(formatoData);
-                return Convert.ToDateTime(QueryString);
+                string QueryString = result.ToString(formatoData, CultureInfo.InvariantCulture);
+                return DateTime.ParseExact(QueryString, formatoData, CultureInfo.InvariantCulture);
             }
             catch (Exception Erro)
             {
