@@ -158,6 +158,7 @@ namespace EvsaLin.SaftAO
             }
             catch (Exception)
             {
+                throw;
             }
             return Lista.ToArray();
         }
