@@ -82,6 +82,9 @@ namespace BackEnd.Tests
             Assert.Equal("5000000000", (string)cabecalho.Element(s + "TaxRegistrationNumber"));
             Assert.Equal("EMPRESA TESTE", (string)cabecalho.Element(s + "CompanyName"));
             Assert.Equal(Conversor.FormatoData(DateTime.Now), (string)cabecalho.Element(s + "StartDate"));
+            // Dezembro exportado em Janeiro: o ano fiscal é o do período.
+            int anoAnterior = DateTime.Now.Year - 1;
+            Assert.Equal(anoAnterior, new Header(new DateTime(anoAnterior, 12, 1), new DateTime(anoAnterior, 12, 31)).FiscalYear);
             XElement mestres = raiz.Element(s + "MasterFiles");
             Assert.Contains(mestres.Elements(s + "Customer"), c => (string)c.Element(s + "CompanyName") == "CONSUMIDOR FINAL" && (string)c.Element(s + "CustomerTaxID") == Motor.NifGenerico);
             Assert.Equal("AGUA", (string)Assert.Single(mestres.Elements(s + "Product")).Element(s + "ProductDescription"));

@@ -177,7 +177,8 @@ namespace EvsaLin.SaftAO
         [DataMember(Order = 7)]
         public CompanyAddress CompanyAddress = new CompanyAddress();
         /// <summary>
-        /// This is the year of the machine clock, not the year of the period passed in.
+        /// Defaults to the year of the machine clock. The period constructor sets it to the year of
+        /// the period start.
         /// </summary>
         [DataMember(Order = 8)]
         public int FiscalYear = DateTime.Now.Year;
@@ -212,11 +213,13 @@ namespace EvsaLin.SaftAO
         public string Website = "";
 
         /// <summary>
-        /// The period bounds are formatted with Conversor.FormatoData. Every other header field
-        /// takes its value from the current company when the object is built.
+        /// The period bounds are formatted with Conversor.FormatoData, and FiscalYear is the year of
+        /// inicio. Every other header field takes its value from the current company when the
+        /// object is built.
         /// </summary>
         public Header(DateTime inicio, DateTime fim)
         {
+            this.FiscalYear = inicio.Year;
             this.StartDate = ObteTo.Utilidades.Conversor.FormatoData(inicio);
             this.EndDate = ObteTo.Utilidades.Conversor.FormatoData(fim);
         }
