@@ -46,8 +46,8 @@ namespace EvsaLin.SaftAO
                 MasterFiles = new MasterFilesF(inicio, fim);
 
                 #region Gerar Documentos caso Estes existirem
-                // The inner catch swallows query errors silently, so SourceDocumentsF simply stays
-                // null and the file is produced without documents.
+                // The inner catch passes query errors on to the outer handler, which shows them to
+                // the user; SourceDocumentsF then stays null.
                 try
                 {
                     // Financial documents of the working company, closed or cancelled, excluding purchases and debit
@@ -125,6 +125,7 @@ namespace EvsaLin.SaftAO
                 }
                 catch
                 {
+                    throw;
                 }
                 #endregion
             }
