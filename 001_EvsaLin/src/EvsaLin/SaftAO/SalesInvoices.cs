@@ -21,8 +21,8 @@
 
             /// <summary>
             /// Returns one invoice per closed or cancelled sales document of the working company dated between inicio and
-            /// fim, ordered by time; if nothing matches or any step throws, an empty SalesInvoices
-            /// with zero totals comes back.
+            /// fim, ordered by time; if nothing matches, an empty SalesInvoices with zero totals
+            /// comes back, and any step that throws passes its error to the caller.
             /// </summary>
             public static SalesInvoices GerarDocumentos(DateTime inicio, DateTime fim)
             {
@@ -203,8 +203,9 @@
                         return retorno;
                     }
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
+                    throw;
                 }
                 return new SalesInvoices();
             }

@@ -15,7 +15,7 @@
 
             /// <summary>
             /// Each section is built from the same date range, one after another. When a section's
-            /// query fails, SalesInvoices comes back empty instead of throwing.
+            /// query fails, its error is passed on to the caller.
             /// </summary>
             public SourceDocumentsF(DateTime inicio, DateTime fim)
             {
