@@ -477,8 +477,7 @@ namespace EvsaLin.SaftAO
 
         /// <summary>
         /// Customers come first, then products, then taxes, all limited to documents dated between
-        /// inicio and fim. Any failure in the tax step is swallowed, and the file is then built
-        /// with no TaxTable.
+        /// inicio and fim. Any failure in the tax step is passed on to the caller.
         /// </summary>
         public MasterFilesF(DateTime inicio, DateTime fim)
         {
@@ -511,7 +510,7 @@ namespace EvsaLin.SaftAO
             }
             catch 
             {
- 
+                throw;
             }
 
         }

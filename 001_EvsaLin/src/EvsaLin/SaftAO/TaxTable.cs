@@ -23,8 +23,8 @@
 
             /// <summary>
             /// Builds one entry for each distinct tax code, abbreviation and line rate used on
-            /// closed documents with stock DEBITO and financial CREDITO. Errors are swallowed, so
-            /// on failure the table comes back empty.
+            /// closed documents with stock DEBITO and financial CREDITO. Errors are passed on to
+            /// the caller.
             /// </summary>
             public static TaxTable GerarTaxas(DateTime inicio, DateTime fim)
             {
@@ -58,7 +58,7 @@
                         lista.Add(taxTableEntry);
                     }
                 }
-                catch (Exception ex) { }
+                catch (Exception ex) { throw; }
                 TaxTable ta = new TaxTable(lista.ToArray());
                 return ta;
             }
