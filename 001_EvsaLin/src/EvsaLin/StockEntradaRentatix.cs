@@ -245,10 +245,10 @@ namespace EvsaLin
             double Retorno = 0;
             String comando = "select sum(stockentrada.actual/produtounidade.qtdade) as qtdade, sum((stockentrada.actual/produtounidade.qtdade)*produtounidade.precovenda) as Total from stockentrada";
             comando += " join produtounidade on produtounidade.codigo = stockentrada.codprodutounidade join produtos on produtos.codigo = produtounidade.codproduto";
-            comando += " join documentos on documentos.codigo=stockentrada.coddocumento where produtos.servico = 0 and documentos.codempresa=1 and stockentrada.actual > 0";
+            comando += " join documentos on documentos.codigo=stockentrada.coddocumento where produtos.servico = 0 and documentos.codempresa = @p0 and stockentrada.actual > 0";
             try
             {
-                Object resultado = Motor.Conexao.Select(comando);
+                Object resultado = Motor.Conexao.Select(comando, Motor.Empresa.Codigo);
                 DataTable tb = (DataTable)resultado;
                 if (tb.Rows.Count > 0)
                 {
@@ -338,8 +338,7 @@ namespace EvsaLin
         }
 
         /// <summary>
-        /// Mirror of AumetarEntrada. Nothing stops Actual from going negative here, and a negative
-        /// Actual is then omitted from the update.
+        /// Mirror of AumetarEntrada. Actual alone is written, so a value below zero is stored too.
         /// </summary>
         public static void DiminuirEntrada(int CodEntrada, double Qtdade)
         {
@@ -347,7 +346,7 @@ namespace EvsaLin
             {
                 StockEntradaRentatix entrada = new StockEntradaRentatix((object)CodEntrada).Get(0);
                 entrada.Actual -= Qtdade;
-                entrada.Actualizar();
+                Motor.Conexao.Update(Tabela, new List<String> { Campos.Actual }, new List<Object> { entrada.Actual }, entrada.Codigo);
             }
             catch (Exception ex) { }
         }
