@@ -144,7 +144,7 @@ namespace EvsaLin
             try
             {
 
-                string criterio = "select GROUP_CONCAT( produtos.Descricao) as list from produtos";
+                string criterio = "select produtos.Descricao as list from produtos";
                 criterio = criterio + " where produtos.Servico= " + (servico == true ? 1 : 0).ToString();
                 object obj = Business.Motor.Conexao.Select(criterio);
 
@@ -152,8 +152,8 @@ namespace EvsaLin
                 Dados = (DataTable)obj;
                 if (Dados.Rows.Count > 0)
                 {
-                    string lista = Conversor.GetString(Dados.Rows[0][0]);
-                    Lista = lista.Split(',');
+                    Lista = new string[Dados.Rows.Count];
+                    for (int i = 0; i < Dados.Rows.Count; i++) Lista[i] = Conversor.GetString(Dados.Rows[i][0]);
                 }
             }
             catch
@@ -270,7 +270,7 @@ namespace EvsaLin
             {
                 if (this.Armazem.Codigo > 0) Campos.Add(StockRentatix.Campos.CodArmazem);
                 if (this.Produto.Codigo > 0) Campos.Add(StockRentatix.Campos.CodProduto);
-                if (this.Qtdade >= 0) Campos.Add(StockRentatix.Campos.Qtdade);
+                Campos.Add(StockRentatix.Campos.Qtdade);
                 if (this.Inventario >= 0) Campos.Add(StockRentatix.Campos.Inventario);
                 if (this.status >= 0) Campos.Add(StockRentatix.Campos.Status);
 
@@ -288,7 +288,7 @@ namespace EvsaLin
             {
                 if (this.Armazem.Codigo > 0) Valores.Add(this.Armazem.Codigo);
                 if (this.Produto.Codigo > 0) Valores.Add(this.Produto.Codigo);
-                if (this.Qtdade >= 0) Valores.Add(this.Qtdade);
+                Valores.Add(this.Qtdade);
                 if (this.Inventario >= 0) Valores.Add(this.Inventario);
                 if (this.status >= 0) Valores.Add(this.status);
             }
