@@ -43,8 +43,8 @@ namespace EvsaLin
                 if (Selecao.Rows.Count > 0)
                 {
 
-                    // Descricao is read from the Taxa column, so it holds the rate as text.
-                    Descricao = Selecao.Rows[0][Campos.Taxa].ToString();
+                    // Descricao is read from the Descricao column.
+                    Descricao = Selecao.Rows[0][Campos.Descricao].ToString();
                     Taxa = Conversor.GetDouble(Selecao.Rows[0][Campos.Taxa]);
                     Imposto.Codigo = Conversor.GetNumero(Selecao.Rows[0][Campos.CodImposto].ToString());
 
