@@ -243,6 +243,11 @@ namespace BackEnd.Tests
             Motor.Conexao.Update("UPDATE usuarios SET SomentePOS = 'S' WHERE Codigo = 1");
             UsuariosRentatix.login("admin", "rentatix");
             Assert.True(Conversor.GetStringToBool(Motor.Utilizador.SomentePOS));
+
+            // Uma senha guardada sem cifra (loginNormal) abre a sessão desse utilizador.
+            new UsuariosRentatix { Username = "pedro", Password = "1234", Funcionario = { Codigo = 1 }, Perfil = { Codigo = 1 } }.Inserir();
+            Assert.True(UsuariosRentatix.login("pedro", "1234"));
+            Assert.Equal("pedro", Motor.Utilizador.Username);
         }
 
         [Fact]

@@ -161,10 +161,12 @@ namespace EvsaLin
         public static bool login(string user, string pass)
         {
             bool retorno = false;
+            string senha = pass;
 
             if (loginCrypted(user, pass))
             {
                 retorno = true;
+                senha = Cryptography.RentatixCryptography.EncryptN(pass);
             }
             else
             if (loginNormal(user, pass))
@@ -179,7 +181,7 @@ namespace EvsaLin
             if (retorno)
             {
 
-                buscandoCodEntidade(user, pass);
+                buscandoCodEntidade(user, senha);
             }
             return retorno;
         }
@@ -276,7 +278,7 @@ namespace EvsaLin
             }
             return retorno;
         }
-        private static void buscandoCodEntidade(string user, string pass)
+        private static void buscandoCodEntidade(string user, string senha)
         {
             try
             {
@@ -284,7 +286,7 @@ namespace EvsaLin
                 string query = @"SELECT  funcionarios.codentidade, entidades.Nome, usuarios.Codigo as codusuario, usuarios.CodPerfil, perfil.Descricao, perfil.status, usuarios.Password, entidades.Foto 
                                 FROM usuarios 
                             join funcionarios on funcionarios.Codigo = usuarios.codfuncionario join perfil on perfil.Codigo=usuarios.CodPerfil join entidades on entidades.Codigo=funcionarios.CodEntidade
-                            where Username= '" + EscaparTexto(user) + "' and Password= '" + EscaparTexto(Cryptography.RentatixCryptography.EncryptN(pass)) + "' ";
+                            where Username= '" + EscaparTexto(user) + "' and Password= '" + EscaparTexto(senha) + "' ";
 
                 tabela = (DataTable)Motor.Conexao.Select(query);
 
