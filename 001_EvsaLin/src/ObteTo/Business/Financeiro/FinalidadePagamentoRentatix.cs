@@ -55,6 +55,7 @@ namespace ObteTo.Business.Financeiro
                 DataTable dt = Motor.BuscarTabela_com_Criterio(Tabela, Campo.Descricao + " ='" + descricao.Replace("'", "''") + "'");
                 if (dt.Rows.Count > 0)
                 {
+                    Codigo = Conversor.GetNumero(dt.Rows[0][Campos.Codigo]);
                     Descricao = dt.Rows[0][Campos.Descricao].ToString();
 
                     return this;
