@@ -99,7 +99,7 @@ namespace ObteTo.Business
             return dt;
         }
         /// <summary>
-        /// Returns the numeric form of the Insert result and stores it in Codigo; 0 means failure.
+        /// Returns Codigo when the Insert succeeds and keeps it as the record key; 0 means failure.
         /// </summary>
         public int Inserir()
         {
@@ -108,7 +108,7 @@ namespace ObteTo.Business
             try
             {
                 existe = Conversor.GetNumero(Motor.Conexao.Insert(Tabela, GetCampos(), GetValores()));
-                Codigo = existe;
+                if (existe > 0) existe = Codigo;
             }
             catch (Exception ex)
             {
