@@ -121,7 +121,7 @@ namespace ObteTo.Business.Lavandaria
             DataTable dtResult = new DataTable();
             try
             {
-                string query = $"select * from tipo_pecas where Descricao = '{descricao?.Replace("'", "''")}' and codigo != {Codigo};";
+                string query = $"select * from tipo_pecas where Descricao = '{descricao?.Replace("\\", "\\\\").Replace("'", "''")}' and codigo != {Codigo};";
                 object result = Motor.Conexao.Select(query);
                 dtResult = (DataTable)result;
 
