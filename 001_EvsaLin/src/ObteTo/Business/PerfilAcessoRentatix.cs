@@ -247,14 +247,14 @@ namespace ObteTo.Business
         }
 
         /// <summary>
-        /// The profile 1 shortcut still tests the logged-in user's profile, not codPerfil, so a
-        /// profile 1 user gets true for any profile asked about.
+        /// The profile 1 shortcut tests codPerfil, so only profile 1 itself gets true without a
+        /// lookup.
         /// </summary>
         public static Boolean TemPerfilAcesso(int CodAcesso, int codPerfil)
         {
             try
             {
-                if (Conversor.GetNumero(Motor.UtizadorCodPerfil) == 1)
+                if (codPerfil == 1)
                 {
                     return true;
                 }
