@@ -102,7 +102,6 @@ namespace Rentatix.comandos.Execucao
 
             catch
             {
-                CloseSystem();
                 return "NO OWNER";
             }
         }
