@@ -137,7 +137,7 @@ namespace ObteTo.Utilidades
                     var str = string.Empty;
                     double numValue = 0;
 
-                    // Same digit shifting as GetMoeda, but "N0" shows no decimals.
+                    // Same steps as GetMoeda, but the digits are read as a whole number and "N0" shows no decimals.
                     str = txt.Text.Replace(",", "").Replace(".", "");
                     if (str.Equals("")) str = "";
 
@@ -146,7 +146,7 @@ namespace ObteTo.Utilidades
                     if (str.Length > 3 & str.Substring(0, 1) == "0") str = str.Substring(1, str.Length - 1);
 
 
-                    numValue = (Convert.ToDouble(str) / 100);
+                    numValue = Convert.ToDouble(str);
                     txt.Text = string.Format("{0:N0}", numValue);
                     txt.SelectionStart = txt.Text.Length;
 
@@ -764,7 +764,7 @@ namespace ObteTo.Utilidades
             fmt = "{0:#,##0." + new string('0', _DecimalPlaces) + "}";
             bool isneg = t.Text.StartsWith("-");
             string stext = System.Text.RegularExpressions.Regex.Replace(t.Text, @"[^0-9]", string.Empty);
-            double value = double.Parse(stext) / dp;
+            double value = double.Parse("0" + stext) / dp;
             // Setting Text here raises TextChanged again. The second pass yields the same text
             // because it already carries exactly Casas decimals, which ends the loop.
             t.Text = (isneg ? "-" : "") + string.Format(fmt, value);
