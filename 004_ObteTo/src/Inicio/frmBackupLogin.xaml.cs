@@ -70,6 +70,7 @@ namespace ObteTo.Inicio
                     frmRestaurarBackup frm = new frmRestaurarBackup(caminho, ComputerInfo.chavepc);
                     frm.Owner = this;
                     frm.ShowDialog();
+                    Show();
                 }
                 else if (resultado == -1)
                 {
@@ -82,7 +83,12 @@ namespace ObteTo.Inicio
                     return;
                 }
             }
-            catch { }
+            catch (System.Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+                if (!IsVisible)
+                    Show();
+            }
         }
     }
 }
