@@ -31,7 +31,7 @@ namespace ObteTo.Inicio
                     Utilidades.Directorio.txt_GravarArquivo(Business.Motor.ConfiguracaoServidor.Servidor, txtNomeServidor.Text.Trim());
                     await this.ShowMessageAsync("Conexão", "Conexão efetuada com sucesso");
                     frmSemconexao.conexao = true;
-                    Owner.Show();
+                    Owner?.Show();
                     Close();
                 }
                 else
@@ -39,13 +39,13 @@ namespace ObteTo.Inicio
                     MetroDialogSettings settingsable = new MetroDialogSettings();
                     settingsable.AnimateShow = true;
                     await this.ShowMessageAsync("Conexão", "Erro na conexão com o servidor");
-                    Business.Motor.Conexao.Select("GRANT ALL ON *.* TO 'root'@'%' IDENTIFIED BY '" + Database.MySQL.Senha.Replace("\\", "\\\\").Replace("'", "''") + "' WITH GRANT OPTION;");
-                    Business.Motor.Conexao.Select("UPDATE mysql.user SET Host='%' WHERE Host='localhost' AND user='root';");
                     Business.Motor.Conexao.Select("FLUSH PRIVILEGES;");
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                await this.ShowMessageAsync("Conexão", ex.Message);
+                Owner?.Show();
                 Close();
             }
         }
