@@ -95,6 +95,8 @@ namespace ObteTo.Inicio
             // bar reaches the total.
             if (Backup.statusSaveMax != 0 && guna2ProgressBar1.Value == Backup.statusSaveMax)
             {
+                timer1.Stop();
+                timerSave.Stop();
                 try
                 {
                     Owner.Show();
@@ -128,7 +130,15 @@ namespace ObteTo.Inicio
             timerSave.Start();
             // Inside async void this returns at once, so the constructor finishes while the backup
             // runs. Progress reaches the window only through the polling timers.
-            await Backup.BackupAutomatico(caminho);
+            // BackupAutomatico catches its errors and returns false; the progress then never reaches
+            // the total, so the window closes here.
+            if (!await Backup.BackupAutomatico(caminho))
+            {
+                timer1.Stop();
+                timerSave.Stop();
+                Owner?.Show();
+                Close();
+            }
         }
     }
 }
