@@ -108,18 +108,6 @@ namespace ObteTo.Inicio
 
                 Motor.Carrega.Alterou = true;
 
-                BarraP.Dispatcher.Invoke(() =>
-                {
-                    if (check)
-                    {
-                        Execucoes.RestartSystem();
-                    }
-                    else
-                    {
-                        Execucoes.CloseSystem();
-                    }
-                });
-
             });
 
             return check;
