@@ -531,6 +531,7 @@ namespace ObteTo.Inicio
                         win.ShowDialog();
                         if (win.DialogResult != true)
                         {
+                            Show();
                             return;
                         }
                         Show();
@@ -542,6 +543,7 @@ namespace ObteTo.Inicio
                         win.ShowDialog();
                         if (win.DialogResult != true)
                         {
+                            Show();
                             return;
                         }
                         Show();
