@@ -617,6 +617,7 @@ Se continuar enfrentando problemas, entre em contato com o suporte técnico.");
                         frmContribuinte Contribuinte = new frmContribuinte();//Inserção do Administrador
                         if (Contribuinte.ShowDialog() != true)
                         {
+                            this.Show();
                             return;
                         }
                         this.Show();
@@ -628,6 +629,7 @@ Se continuar enfrentando problemas, entre em contato com o suporte técnico.");
                         frmPergunta frmPerguntaSegunca = new frmPergunta();
                         if (frmPerguntaSegunca.ShowDialog() != true)
                         {
+                            this.Show();
                             return;
                         }
                         this.Show();
@@ -642,6 +644,7 @@ Se continuar enfrentando problemas, entre em contato com o suporte técnico.");
                         };
                         if (frmSenhaExpirada.ShowDialog() == false)
                         {
+                            this.Show();
                             return;
                         }
                         this.Show();
