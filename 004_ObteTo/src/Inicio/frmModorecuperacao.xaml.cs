@@ -49,7 +49,9 @@ namespace ObteTo.Inicio
                 this.Hide();
                 frmPerguntarecuperacao frm = new frmPerguntarecuperacao(IdUtilizador,2);
                 frm.Owner = this;
-                this.DialogResult = frm.ShowDialog();
+                bool? resultado = frm.ShowDialog();
+                Owner.Show();
+                this.DialogResult = resultado;
                 if (this.DialogResult.GetValueOrDefault())
                 {
                     Owner.Show();
