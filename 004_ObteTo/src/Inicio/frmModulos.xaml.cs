@@ -111,12 +111,19 @@ namespace ObteTo.Inicio
                 {
                     Execucoes.CloseSystem();
                 }
+                else
+                {
+                    e.Cancel = true;
+                }
             }
         }
 
         private void btnClose_Click(object sender, RoutedEventArgs e)
         {
-            Owner.Show();
+            if (Owner != null)
+            {
+                Owner.Show();
+            }
             Close();
         }
 
