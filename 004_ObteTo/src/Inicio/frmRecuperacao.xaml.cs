@@ -73,11 +73,14 @@ namespace ObteTo.Inicio
                 this.Hide();
                 frmModorecuperacao frm = new frmModorecuperacao(resultado.Rows[0][0].ToString());
                 frm.Owner = this;
-                this.DialogResult = frm.ShowDialog();
-                if (this.DialogResult.GetValueOrDefault())
+                bool? resultadoModo = frm.ShowDialog();
+                if (resultadoModo.GetValueOrDefault())
                 {
+                    this.DialogResult = resultadoModo;
                     Close();
+                    return;
                 }
+                this.Show();
                 txtId.Text = "";
             }
             catch
