@@ -106,8 +106,10 @@ namespace ObteTo.Inicio
                     MessageBox.Show("Deve fazer a instalação do servidor ou verificar o seu funcionamento");
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                lblProcesso.Text = ex.Message;
+                MessageBox.Show(ex.Message);
             }
 
         }       
@@ -211,8 +213,10 @@ namespace ObteTo.Inicio
 
                 lblProcesso.Text = "Máquina configurada como cliente e visível na rede.";
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                lblProcesso.Text = ex.Message;
+                MessageBox.Show(ex.Message);
             }
         }
     }
