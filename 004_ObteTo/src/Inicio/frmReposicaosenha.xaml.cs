@@ -167,8 +167,9 @@ namespace ObteTo.Inicio
                 DialogResult = true;
                 Close();
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show("Não foi possível alterar a palavra-passe: " + ex.Message, "Alterar passe", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
     }
