@@ -160,9 +160,9 @@ namespace ObteTo.Inicio
                 this.DialogResult = true;
                 Close();
             }
-            catch
+            catch (Exception ex)
             {
-
+                System.Windows.MessageBox.Show($"Não foi possível alterar a palavra-passe: {ex.Message}", "Alterar passe", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
