@@ -87,12 +87,15 @@ namespace ObteTo.Pages.Cadastros
                 {
                     MessageBox.Show("Armazem adicionado com sucesso");
                 }
-                // Reached only if nothing above threw. Any exception leaves the window open with
-                // no message.
+                // Reached only if nothing above threw. Any exception leaves the window open and
+                // shows its message.
                 DialogResult = true;
                 Close();
             }
-            catch { }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
         }
     }
 }
