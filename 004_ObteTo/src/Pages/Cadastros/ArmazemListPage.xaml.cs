@@ -27,6 +27,7 @@ namespace ObteTo.Pages.Cadastros
             {
                 dt = EvsaLin.ArmazemRentatix.MostrarArmazemEmpresa();
                 GradeArmazem.ItemsSource = dt.DefaultView;
+                txtPesquisa_TextChanged(txtPesquisa, null);
                 lblTotalArmazem.Text = "TOTAL DE ARMAZEM: " + dt.Rows.Count.ToString("n2");
             }
             catch (Exception ex)
@@ -108,6 +109,7 @@ namespace ObteTo.Pages.Cadastros
                         if (Business.Motor.Conexao.Delete("armazem", "Codigo = " + selectedRow[0]))
                         {
                             System.Windows.Forms.MessageBox.Show("Armazem eliminada com sucesso!");
+                            CarregarArmazem();
                             return;
                         }
 
@@ -126,7 +128,8 @@ namespace ObteTo.Pages.Cadastros
         {
             try
             {
-                CarregarArmazem();
+                string texto = ((TextBox)sender).Text.Replace("'", "''");
+                dt.DefaultView.RowFilter = string.IsNullOrEmpty(texto) ? "" : $"descricao LIKE '%{texto}%'";
             }
             catch
             {
