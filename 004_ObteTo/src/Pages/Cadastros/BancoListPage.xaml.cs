@@ -126,6 +126,7 @@ namespace ObteTo.Pages.Cadastros
                     else
                     {
                         Conexao.Delete("bancos", "Codigo = " + lin[0]);
+                        CarregarBancos();
                     }
                 }
             }
