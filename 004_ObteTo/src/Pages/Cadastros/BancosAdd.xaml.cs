@@ -79,7 +79,11 @@ namespace ObteTo.Pages.Cadastros
 
                 // The same Inserir call serves both add and edit. Only the idBanco given to the
                 // constructor differs.
-                Banco.Inserir();
+                if (!Banco.Inserir())
+                {
+                    MessageBox.Show("Não foi possível guardar o banco.");
+                    return;
+                }
 
                 if (idBanco != "0")
                 {
@@ -95,9 +99,9 @@ namespace ObteTo.Pages.Cadastros
                 this.Close();
 
             }
-            catch
+            catch (Exception ex)
             {
-
+                MessageBox.Show("Erro ao salvar banco: " + ex.Message);
             }
         }
     }
