@@ -157,7 +157,11 @@ namespace ObteTo.Pages.Cadastros
 
                 // The same Inserir call serves both add and edit. Only the Codigo given to the
                 // constructor differs.
-                Cambio.Inserir();
+                if (Cambio.Inserir() <= 0)
+                {
+                    MessageBox.Show("Não foi possível guardar o câmbio.");
+                    return;
+                }
 
                 if (Codigo != "0")
                 {
@@ -173,9 +177,9 @@ namespace ObteTo.Pages.Cadastros
                 this.Close();
 
             }
-            catch
+            catch (Exception ex)
             {
-
+                MessageBox.Show("Erro ao guardar o câmbio: " + ex.Message);
             }
         }
     }
