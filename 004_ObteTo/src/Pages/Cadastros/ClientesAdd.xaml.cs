@@ -208,6 +208,12 @@ namespace ObteTo.Pages.Cadastros
                         Clidgrav.Inserir();
                     }
                 }
+                else
+                {
+                    Entidade.Codigo = Dgravar.Codigo;
+                    System.Windows.MessageBox.Show("Não foi possível gravar o cliente");
+                    return;
+                }
                 if (idcliente != "0")
                 {
                     System.Windows.MessageBox.Show("Cliente editado com sucesso");
@@ -219,9 +225,9 @@ namespace ObteTo.Pages.Cadastros
                 this.DialogResult = true;
                 this.Close();
             }
-            catch
+            catch (Exception ex)
             {
-
+                System.Windows.MessageBox.Show("Erro ao gravar o cliente: " + ex.Message);
             }
         }
 
