@@ -193,7 +193,13 @@ namespace ObteTo.Pages.Cadastros
                
                 // A code above zero counts as success. Only then are the address and the cliente
                 // row written, the cliente row reusing the entity code.
-                Entidade.Codigo = bt.Inserir();
+                var codigoInserido = bt.Inserir();
+                if (codigoInserido <= 0)
+                {
+                    MessageBox.Show("Não foi possível gravar o cliente", "Salvar Entidade");
+                    return;
+                }
+                Entidade.Codigo = codigoInserido;
                 if (Entidade.Codigo > 0)
                 {
                     GravaMorada();
@@ -217,8 +223,10 @@ namespace ObteTo.Pages.Cadastros
                 this.DialogResult = true;
                 this.Close();
             }
-            catch
-            { }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, "Salvar Entidade");
+            }
         }
         void GravaMorada()
         {
