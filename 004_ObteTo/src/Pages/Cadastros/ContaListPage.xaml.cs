@@ -23,11 +23,11 @@ namespace ObteTo.Pages.Cadastros
             try
             {
                 // Lists only accounts of the current company, matching the search text anywhere in
-                // Iban or in the account description. Quotes are doubled so an apostrophe stays
-                // inside the SQL literal.
+                // Iban or in the account description. Backslashes and quotes are doubled so the
+                // typed text stays inside the SQL literal.
                 string sql = "select contabancaria.Codigo, bancos.Descricao, contabancaria.descricao as Conta, contabancaria.Iban, contabancaria.status from contabancaria ";
                 sql += $" join bancos on bancos.codigo = contabancaria.codbanco where contabancaria.CodEmpresa = {Business.Motor.Empresa.Codigo}" +
-                    $" and (Iban like'%{txtPesquisa.Text.Trim().Replace("'", "''")}%' or contabancaria.descricao like '%{txtPesquisa.Text.Trim().Replace("'", "''")}%')";
+                    $" and (Iban like'%{txtPesquisa.Text.Trim().Replace("\\", "\\\\").Replace("'", "''")}%' or contabancaria.descricao like '%{txtPesquisa.Text.Trim().Replace("\\", "\\\\").Replace("'", "''")}%')";
                  dt = (DataTable)Business.Motor.Conexao.Select(sql);
                 GradeConta.ItemsSource = dt.DefaultView;
                 // "n2" adds decimals to the count, e.g. 5 rows shows "5.00" in an invariant-style
@@ -114,6 +114,7 @@ namespace ObteTo.Pages.Cadastros
                     }
                     EvsaLin.ContaBancariaRentatix conta = new EvsaLin.ContaBancariaRentatix(dataRow[0]);
                     conta.Eliminar();
+                    CarregarConta();
 
                 }
 
