@@ -116,6 +116,7 @@ namespace ObteTo.Pages.Cadastros
                     if (Conexao.Delete("Familias", "Codigo = " + Conversor.GetNumero(selItem[0]).ToString()))
                     {
                         System.Windows.Forms.MessageBox.Show("Familia eliminada com sucesso!");
+                        CarregarFamilia();
                     }
 
 
