@@ -72,7 +72,11 @@ namespace ObteTo.Pages.Cadastros
                 // differs.
                 FinalidadePagamentoRentatix FormaPagamentoRentatix = new FinalidadePagamentoRentatix(idFinalidade);
                 FormaPagamentoRentatix.Descricao = txtDescricao.Text.Trim();
-                FormaPagamentoRentatix.Inserir();
+                if (!FormaPagamentoRentatix.Inserir())
+                {
+                    MessageBox.Show("Não foi possível guardar a finalidade.");
+                    return;
+                }
                 if (idFinalidade != "0")
                 {
                     MessageBox.Show("Finalidade editado com sucesso");
@@ -86,7 +90,10 @@ namespace ObteTo.Pages.Cadastros
                 this.DialogResult = true;
                 this.Close();
             }
-            catch { }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
         }
     }
 }
