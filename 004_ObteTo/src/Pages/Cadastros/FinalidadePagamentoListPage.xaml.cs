@@ -33,14 +33,14 @@ namespace ObteTo.Pages.Cadastros
 
 
         /// <summary>
-        /// The search text is trimmed and single quotes are doubled before it goes into LIKE. For
-        /// example, O'Neil becomes O''Neil. Empty text matches every row.
+        /// The search text is trimmed and backslashes and single quotes are doubled before it goes
+        /// into LIKE. For example, O'Neil becomes O''Neil. Empty text matches every row.
         /// </summary>
         private void CarregarFinalidade()
         {
             try
             {
-                string strsql = " SELECT * FROM Finalidadepagamento where descricao like '%" + txtPesquisa.Text.Trim().Replace("'", "''") + "%'";
+                string strsql = " SELECT * FROM Finalidadepagamento where descricao like '%" + txtPesquisa.Text.Trim().Replace("\\", "\\\\").Replace("'", "''") + "%'";
 
                 dt = Conexao.Select(strsql);
                 GradeFinalidade.ItemsSource = dt.DefaultView;
@@ -111,6 +111,7 @@ namespace ObteTo.Pages.Cadastros
                 if (Conexao.Delete(ObteTo.Definicoes.Constante.Tabela.Finalidadepagamento, "Codigo=" + Utilidades.Conversor.GetNumero(seleccionado[0])))
                 {
                     MessageBox.Show("Finalidade eliminada com sucesso!");
+                    CarregarFinalidade();
                 }
             }
             catch { }
