@@ -72,7 +72,11 @@ namespace ObteTo.Pages.Cadastros
                 // differs.
                 FormaPagamentoRentatix FormaPagamentoRentatix = new FormaPagamentoRentatix(idForma);
                 FormaPagamentoRentatix.Descricao = txtDescricao.Text.Trim();
-                FormaPagamentoRentatix.Inserir();
+                if (!FormaPagamentoRentatix.Inserir())
+                {
+                    MessageBox.Show("Não foi possível guardar a forma de pagamento.");
+                    return;
+                }
                 if (idForma != "0")
                 {
                     MessageBox.Show("Forma editado com sucesso");
@@ -86,7 +90,10 @@ namespace ObteTo.Pages.Cadastros
                 this.DialogResult = true;
                 this.Close();
             }
-            catch { }
+            catch (Exception ex)
+            {
+                MessageBox.Show("Erro ao salvar a forma: " + ex.Message);
+            }
         }
     }
 }
