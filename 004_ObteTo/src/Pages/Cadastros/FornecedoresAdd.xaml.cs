@@ -239,6 +239,13 @@ namespace ObteTo.Pages.Cadastros
                     }
                 }
 
+                if (Entidade.Codigo <= 0)
+                {
+                    Entidade.Codigo = xUser.Codigo;
+                    MessageBox.Show("Erro ao gravar fornecedor", "Salvar Entidade");
+                    return;
+                }
+
                 if (idfornecedor != "0")
                 {
                     MessageBox.Show("fornecedor editado com sucesso");
@@ -251,9 +258,9 @@ namespace ObteTo.Pages.Cadastros
                 this.DialogResult = true;
                 this.Close();
             }
-            catch
+            catch (Exception ex)
             {
-
+                MessageBox.Show(ex.Message, "Salvar Entidade");
             }
         }
         void GravaMorada()
