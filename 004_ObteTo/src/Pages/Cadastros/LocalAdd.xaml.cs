@@ -73,7 +73,11 @@ namespace ObteTo.Pages.Cadastros
                 // differs.
                 LocalRentatix LocalRentatix = new LocalRentatix(idLocal);
                 LocalRentatix.Descricao = txtDescricao.Text.Trim();
-                LocalRentatix.Inserir();
+                if (!LocalRentatix.Inserir())
+                {
+                    MessageBox.Show("Não foi possível guardar o local.");
+                    return;
+                }
                 if (idLocal != "0")
                 {
                     MessageBox.Show("Local editado com sucesso");
@@ -87,7 +91,10 @@ namespace ObteTo.Pages.Cadastros
                 this.DialogResult = true;
                 this.Close();
             }
-            catch { }
+            catch (Exception ex)
+            {
+                MessageBox.Show("Erro ao guardar o local: " + ex.Message);
+            }
         }
     }
 }
