@@ -26,8 +26,8 @@ namespace ObteTo.Pages.Cadastros
         }
         /// <summary>
         /// Reloads the grid with Local rows whose descricao contains the search text. It runs on
-        /// every keystroke, on the search button and after a dialog returns true. Exceptions are
-        /// swallowed, so on failure the grid keeps what it showed before.
+        /// every keystroke, on the search button, after a dialog returns true and after a delete.
+        /// Exceptions are swallowed, so on failure the grid keeps what it showed before.
         /// </summary>
         void CarregarForma()
         {
@@ -123,6 +123,7 @@ namespace ObteTo.Pages.Cadastros
                     if (_forma.Eliminar())
                     {
                         MessageBox.Show("Local eliminada com sucesso!");
+                        CarregarForma();
                     }
                 }
             }
