@@ -80,7 +80,11 @@ namespace ObteTo.Pages.Cadastros
                 // add and edit. The branch below only picks the message.
                 MarcasRentatix Marca = new MarcasRentatix(idMarca);
                 Marca.Descricao = txtDescricao.Text.Trim();
-                Marca.Inserir();
+                if (!Marca.Inserir())
+                {
+                    MessageBox.Show("Não foi possível guardar a marca.");
+                    return;
+                }
 
 
 
@@ -97,9 +101,9 @@ namespace ObteTo.Pages.Cadastros
                 this.DialogResult = true;
                 this.Close();
             }
-            catch
+            catch (Exception ex)
             {
-
+                MessageBox.Show(ex.Message);
             }
         }
    }
