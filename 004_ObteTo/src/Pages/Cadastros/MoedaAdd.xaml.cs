@@ -102,7 +102,11 @@ namespace ObteTo.Pages.Cadastros
 
                 // Inserir is called for both new and edited currencies; idMoeda only changes the
                 // message shown.
-                Moeda.Inserir();
+                if (Moeda.Inserir() <= 0)
+                {
+                    MessageBox.Show("Não foi possível guardar a moeda.");
+                    return;
+                }
 
                 if (idMoeda != "0")
                 {
@@ -119,9 +123,9 @@ namespace ObteTo.Pages.Cadastros
                 this.Close();
 
             }
-            catch
+            catch (Exception ex)
             {
-
+                MessageBox.Show("Erro ao guardar a moeda: " + ex.Message);
             }
         }
     }
