@@ -81,7 +81,11 @@ namespace ObteTo.Pages.Cadastros
                 PecasRentatix Local = new PecasRentatix(idLocal);
                 Local.Descricao = txtDescricao.Text.Trim();
 
-                Local.Inserir();
+                if (!Local.Inserir())
+                {
+                    MessageBox.Show("Não foi possível guardar a peça.");
+                    return;
+                }
 
                 if (idLocal != "0")
                 {
@@ -97,9 +101,9 @@ namespace ObteTo.Pages.Cadastros
                 this.Close();
 
             }
-            catch
+            catch (Exception ex)
             {
-
+                MessageBox.Show(ex.Message);
             }
         }
 
