@@ -182,7 +182,7 @@ namespace ObteTo.Pages.Cadastros
             // The rate is only required while its combo is enabled.
             msm += (cmbEstadoImposto.IsEnabled && cmbEstadoImposto.SelectedItem.ToString().Length == 0) ? "Estado do imposto," : "";
             // A locked reason combo is forced to the first reason so the later check finds an
-            // index. That reason is still only stored when the first rate is selected.
+            // index. That reason is still only stored when the 0% rate is selected.
             if (cmbMotivoIsencao.IsEnabled)
                 msm += cmbMotivoIsencao.SelectedIndex == -1 ? "Motivo de isensão," : "";
             else
@@ -225,7 +225,7 @@ namespace ObteTo.Pages.Cadastros
                 byte[] imageBytes = null;
 
                 // The image file is read only at save time. If reading fails, imageBytes stays
-                // null and the photo is built from null.
+                // null: an edit then keeps the stored photo and a clone takes the one Editar loaded.
                 if (!string.IsNullOrEmpty(selectedImagePath))
                 {
                     try
@@ -247,7 +247,7 @@ namespace ObteTo.Pages.Cadastros
                     familia = { Codigo = ObteTo.Business.Motor.GetCodigoPelaDescricao(FamiliaRentatix.Tabela, cmbFamilia.SelectedItem.ToString()) },
                     Servico = 0,
                     ServicoTecnico = Conversor.GetNumero(chkTecnico.IsChecked),
-                    Foto = ConversorImagens.byteparaImagem(imageBytes),
+                    Foto = ConversorImagens.byteparaImagem(imageBytes ?? (Clone ? img : null)),
                     Lote = Conversor.GetNumero(chkCaducidade.IsChecked),
                     Balanca = Conversor.GetNumero(chkKg.IsChecked),
                     Dimensao = Conversor.GetNumero(chkMetroQuadrados.IsChecked),
@@ -269,7 +269,7 @@ namespace ObteTo.Pages.Cadastros
 
                 // The reason row is taken by combo index because the items were added in dtMotivo
                 // row order. Column 0 holds its code.
-                if (cmbMotivoIsencao.SelectedIndex >= 0 && cmbEstadoImposto.SelectedIndex == 0)
+                if (cmbMotivoIsencao.SelectedIndex >= 0 && Conversor.GetDouble(cmbEstadoImposto.SelectedItem) == 0)
                 {
                     CodIsencao = Conversor.GetNumero(dtMotivo.Rows[cmbMotivoIsencao.SelectedIndex][0]);
 
@@ -303,6 +303,7 @@ namespace ObteTo.Pages.Cadastros
             }
             catch (Exception ex)
             {
+                System.Windows.Forms.MessageBox.Show($"bug:\n{ex}");
             }
         }
 
@@ -538,7 +539,8 @@ namespace ObteTo.Pages.Cadastros
                 {
                     // Carrega a imagem do banco de dados
                     BitmapImage imageSource = new BitmapImage();
-                    using (var ms = new MemoryStream(ConversorImagens.ImagemParaByte(pro.Foto)))
+                    img = ConversorImagens.ImagemParaByte(pro.Foto);
+                    using (var ms = new MemoryStream(img))
                     {
                         imageSource.BeginInit();
                         imageSource.StreamSource = ms;
