@@ -87,7 +87,8 @@ namespace ObteTo.Pages.Cadastros
                     var bitmap = new BitmapImage();
                     // OnLoad decodes the image during EndInit, so the bitmap still works after the
                     // using block disposes the stream.
-                    using (var ms = new MemoryStream(ConversorImagens.ImagemParaByte(p.Foto)))
+                    img = ConversorImagens.ImagemParaByte(p.Foto);
+                    using (var ms = new MemoryStream(img))
                     {
                         bitmap.BeginInit();
                         bitmap.StreamSource = ms;
@@ -313,8 +314,8 @@ namespace ObteTo.Pages.Cadastros
                 }
                 byte[] newImage = null;
 
-                // The photo is read only when a file was picked in this window. Otherwise newImage
-                // stays null.
+                // The photo is read only when a file was picked in this window. Otherwise an edit
+                // keeps the stored photo and a clone takes the one Editar loaded.
                 if (!string.IsNullOrEmpty(selectedImagePath))
                 {
                     try
@@ -322,6 +323,10 @@ namespace ObteTo.Pages.Cadastros
                         newImage = File.ReadAllBytes(selectedImagePath);
                     }
                     catch { }
+                }
+                if (newImage == null && Clone)
+                {
+                    newImage = img;
                 }
                 int CodIncanso = 0;
                 ProdutoRentatix p = new ProdutoRentatix();
@@ -351,8 +356,8 @@ namespace ObteTo.Pages.Cadastros
                 }
                 // Motivo items were added in dtMotivo row order, so the combo index is the row
                 // index. Column 0 of that row is stored as the code. This applies only when the
-                // first rate in the list is selected.
-                if (cmbMotivoIsencao.SelectedIndex >= 0 && cmbEstadoImposto.SelectedIndex == 0)
+                // 0% rate is selected.
+                if (cmbMotivoIsencao.SelectedIndex >= 0 && Conversor.GetDouble(cmbEstadoImposto.SelectedItem) == 0)
                 {
                     CodIncanso = Conversor.GetNumero(dtMotivo.Rows[cmbMotivoIsencao.SelectedIndex][0]);
                 }
@@ -383,7 +388,7 @@ namespace ObteTo.Pages.Cadastros
                 MessageBox.Show(msg);
                 this.Close();
             }
-            catch (Exception) { }
+            catch (Exception erro) { MessageBox.Show(string.Format("bug:\n{0}", erro)); }
         }
 
         private void AtualizarUnidade()
