@@ -54,7 +54,7 @@ namespace ObteTo.Pages.Cadastros
             {
                 DataTable dataSummary = new DataTable();
 
-                dt = StockRentatix.BuscarListaProduto(Conversor.GetNumero(cmbArmazem.SelectedValue), txtPesquisa.Text, true, Conversor.GetString(cmbFamilia.Text));
+                dt = StockRentatix.BuscarListaProduto(Conversor.GetNumero(cmbArmazem.SelectedValue), txtPesquisa.Text, true, Conversor.GetString(cmbFamilia.SelectedItem is DataRowView ? ((DataRowView)cmbFamilia.SelectedItem)["Descricao"].ToString() : cmbFamilia.Text));
 
                 GradeProdutos.ItemsSource = dt.DefaultView;
 
