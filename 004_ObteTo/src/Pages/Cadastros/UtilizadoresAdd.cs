@@ -307,11 +307,13 @@ namespace ObteTo.Pages.Cadastros
                 {
                     GravaMorada();
                     GravarFuncionario();
-                    GravarUsuario();
+                    if (Conversor.GetNumero(Usuarios.Funcionario.Codigo) > 0)
+                        GravarUsuario();
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message);
             }
         }
         private void GravarUsuario()
@@ -363,8 +365,9 @@ namespace ObteTo.Pages.Cadastros
                     Close();
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message);
             }
         }
         private void GravarFuncionario()
