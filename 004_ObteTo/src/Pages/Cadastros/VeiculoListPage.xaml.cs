@@ -41,8 +41,9 @@ namespace ObteTo.Pages.Cadastros
                 lblTotalVeiculos.Text = "TOTAL DE VEICULOS: " + dt.Rows.Count.ToString("n2");
 
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {
+                System.Windows.Forms.MessageBox.Show("Erro ao carregar os veículos: " + ex.Message, "Veiculos", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
             }
         }
         DataTable dt = new DataTable();
@@ -106,16 +107,21 @@ namespace ObteTo.Pages.Cadastros
                 // finds the Descricao column.
                 if (System.Windows.Forms.MessageBox.Show($"Deseja realmente eliminar a Veiculo {row["descricao"]}?", "Eliminar Veiculo", System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Question) == System.Windows.Forms.DialogResult.No)
                     return;
-                // Rows are matched on the Codigo from column 0. Any exception from here on is
-                // swallowed, so the success message shows only if Delete returns normally.
-                Motor.Conexao.Delete("veiculos", "Codigo = " + row[0]);
+                // Rows are matched on the Codigo from column 0. The success message shows only
+                // when Delete returns true; a failed delete is reported.
+                if (!Motor.Conexao.Delete("veiculos", "Codigo = " + row[0]))
+                {
+                    System.Windows.Forms.MessageBox.Show("Erro ao eliminar o veículo", "Eliminar Veiculo", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+                    return;
+                }
 
                 System.Windows.Forms.MessageBox.Show("O veículo foi eliminado com sucesso");
                 CarregarVeiculos();
 
             }
-            catch
+            catch (System.Exception ex)
             {
+                System.Windows.Forms.MessageBox.Show("Erro ao eliminar o veículo: " + ex.Message, "Eliminar Veiculo", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
             }
         }
 
