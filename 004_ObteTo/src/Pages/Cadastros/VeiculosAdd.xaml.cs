@@ -101,7 +101,7 @@ namespace ObteTo.Pages.Cadastros
                 try
                 {
                     BitmapImage bitmap = new BitmapImage();
-                    using (MemoryStream ms = new MemoryStream(ConversorImagens.ImagemParaByte(Entidade.Foto )))
+                    using (MemoryStream ms = new MemoryStream((byte[])dt.Rows[0]["Imagem"]))
                     {
                         bitmap.BeginInit();
                         bitmap.StreamSource = ms;
@@ -269,8 +269,13 @@ namespace ObteTo.Pages.Cadastros
                     System.Windows.Forms.MessageBox.Show("Veículo actualizado com sucesso");
                 }
 
-                // Reached whatever ok is, so the list page reloads after any save attempt that did
-                // not throw.
+                if (!ok)
+                {
+                    System.Windows.Forms.MessageBox.Show("Não foi possível guardar o veículo.", "Erro", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return;
+                }
+
+                // Reached only when the save succeeded, so the list page reloads after it.
                 this.DialogResult = true;
                 this.Close();
             }
