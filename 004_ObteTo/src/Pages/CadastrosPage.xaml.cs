@@ -24,8 +24,7 @@ namespace ObteTo.Pages
         /// </summary>
         private void CarregarPermissoes()
         {
-            // If a check throws, the items already set keep their result and the remaining ones
-            // keep their XAML default, visible.
+            // If a check throws, every group item is collapsed, which hides all its sub-items.
             try
             {
                 MenuEntidades.Visibility = AcessoRentatix.TemAcesso("CADASTROS", "ENTIDADES") ? Visibility.Visible : Visibility.Collapsed;
@@ -55,7 +54,13 @@ namespace ObteTo.Pages
                 menuFamilia.Visibility = AcessoRentatix.TemAcesso("OUTROS", "FAMÍLIA") ? Visibility.Visible : Visibility.Collapsed;
                 menuVeiculo.Visibility = AcessoRentatix.TemAcesso("OUTROS", "VEICULOS") ? Visibility.Visible : Visibility.Collapsed;
             }
-            catch (Exception) { }
+            catch (Exception)
+            {
+                MenuEntidades.Visibility = Visibility.Collapsed;
+                MenuArmazem.Visibility = Visibility.Collapsed;
+                MenuFinancas.Visibility = Visibility.Collapsed;
+                MenuOutros.Visibility = Visibility.Collapsed;
+            }
 
         }
 
