@@ -255,18 +255,23 @@ namespace ObteTo.Pages.Definicoes
                 empr.status = 1;
 
 
-                // The message appears only when Inserir returns true. On false, or on any
-                // exception above, the form gives no feedback.
+                // The message appears only when Inserir returns true. On false, or on an
+                // exception above, an error message is shown instead.
                 if (empr.Inserir())
                 {
                     Motor.CarregarEmpresa(Motor.Empresa.Codigo);
                     MessageBox.Show("Dados Editados com sucesso!!");
                  
                 }
+                else
+                    MessageBox.Show("Erro ao guardar os dados.", "", MessageBoxButton.OK, MessageBoxImage.Error);
 
 
             }
-            catch { }
+            catch (Exception ex)
+            {
+                MessageBox.Show("Erro ao guardar os dados: " + ex.Message, "", MessageBoxButton.OK, MessageBoxImage.Error);
+            }
         }
 
         /// <summary>
