@@ -66,9 +66,11 @@ namespace ObteTo.Pages.Definicoes
                 {
                     System.Windows.MessageBox.Show("Atualizado com sucesso!!");
                 }
+                else
+                    System.Windows.MessageBox.Show("Erro ao atualizar.");
             }
-            catch
-            { }
+            catch (System.Exception ex)
+            { System.Windows.MessageBox.Show("Erro ao atualizar: " + ex.Message); }
         }
 
         private void LoadDados()
