@@ -127,15 +127,20 @@ namespace ObteTo.Pages.Definicoes
             try
             {
 
-                Conexao.Update("conf_postovenda", Cols, Dados, "Codigo", IdPosto);
+                if (!Conexao.Update("conf_postovenda", Cols, Dados, "Codigo", IdPosto))
+                {
+                    System.Windows.MessageBox.Show("Erro ao atualizar.");
+                    return;
+                }
                 // Reloads cached till settings for this module and company after the write, so
                 // later reads pick up the new values.
                 CachePostodevend.LoadCache(Modulo, Empresa.Codigo);
-                // Shown whenever Update does not throw, whatever it returns.
+                // Shown only when Update succeeds.
                 System.Windows.MessageBox.Show("Atualizado com sucesso!!");
             }
-            catch
+            catch (System.Exception ex)
             {
+                System.Windows.MessageBox.Show("Erro ao atualizar: " + ex.Message);
             }
         }
 
