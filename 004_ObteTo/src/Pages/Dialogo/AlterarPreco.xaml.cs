@@ -81,6 +81,7 @@ namespace ObteTo.Pages.Dialogo
                     Header = "quanti",
                     Width = new DataGridLength(1, DataGridLengthUnitType.Star)
                 });
+                GradeProdutos.MouseDoubleClick -= GradeProdutos_MouseDoubleClick;
                 GradeProdutos.MouseDoubleClick += GradeProdutos_MouseDoubleClick;
             }
             catch { }
