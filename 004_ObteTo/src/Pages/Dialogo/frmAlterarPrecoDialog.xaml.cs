@@ -98,12 +98,19 @@ namespace ObteTo.Pages.Dialogo
                 // the unit.
                 StockEntrada.ProdutoUnidade.Preco = Conversor.GetDouble(TxtPreco.Text);
                 StockEntrada.ProdutoUnidade.PrecoVenda = Conversor.GetDouble(TxtPrecoVenda.Text);
-                StockEntrada.ProdutoUnidade.Actualizar();
+                if (!StockEntrada.ProdutoUnidade.Actualizar())
+                {
+                    MessageBox.Show("Não foi possível guardar o preço.", "Alterar preço", MessageBoxButton.OK, MessageBoxImage.Error);
+                    return;
+                }
                 this.Tag = true;
                 DialogResult = true;
                 Close();
             }
-            catch { }
+            catch (Exception ex)
+            {
+                MessageBox.Show("Não foi possível guardar o preço: " + ex.Message, "Alterar preço", MessageBoxButton.OK, MessageBoxImage.Error);
+            }
         }
 
         private void btnFechar_Click(object sender, RoutedEventArgs e)
