@@ -72,6 +72,13 @@ namespace ObteTo.Pages.Dialogo
             Atalho.Enabled = true;
         }
 
+        protected override void OnClosed(EventArgs e)
+        {
+            Atalho.Enabled = false;
+            timerHouverStyle.Enabled = false;
+            base.OnClosed(e);
+        }
+
         private void timerHouverStyle_Tick(object sender, EventArgs e)
         {
             if (bt != null)
@@ -126,8 +133,8 @@ namespace ObteTo.Pages.Dialogo
 
         /// <summary>
         /// Maps keys to keypad buttons: Ctrl+F4 closes, Enter confirms, Escape resets, and
-        /// digit-row and numpad digits append. The timer is stopped first and restarted at the end
-        /// so the 150 ms count begins after this key.
+        /// digit-row and numpad digits append. The timer is stopped first and, unless the key closed
+        /// the window, restarted at the end so the 150 ms count begins after this key.
         /// </summary>
         private void TrabalhandiKeybord(System.Windows.Forms.KeyEventArgs e)
         {
@@ -225,7 +232,7 @@ namespace ObteTo.Pages.Dialogo
                 Numerico_Click(Btn9, null);
             }
 
-            timerHouverStyle.Enabled = true;
+            timerHouverStyle.Enabled = Atalho.Enabled;
         }
 
         /// <summary>
@@ -390,7 +397,10 @@ namespace ObteTo.Pages.Dialogo
                     Close();
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, "Desconto", MessageBoxButton.OK, MessageBoxImage.Error);
+            }
         }
 
         /// <summary>
