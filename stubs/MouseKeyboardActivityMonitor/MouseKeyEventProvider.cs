@@ -1,6 +1,6 @@
 // Stand-in for MouseKeyboardActivityMonitor (global keyboard hook, not served here): no hook is
 // installed, so KeyUp never fires. Only what 004_ObteTo uses: MouseKeyEventProvider (Enabled,
-// HookType, KeyUp) and HookType.
+// HookType, KeyUp, and Dispose from Component) and HookType.
 using System.Windows.Forms;
 
 namespace MouseKeyboardActivityMonitor.Controls
@@ -11,7 +11,7 @@ namespace MouseKeyboardActivityMonitor.Controls
         Global
     }
 
-    public class MouseKeyEventProvider
+    public class MouseKeyEventProvider : System.ComponentModel.Component
     {
         public bool Enabled { get; set; }
 

@@ -120,6 +120,14 @@ namespace ObteTo.Pages.Dialogo
             }
         }
 
+        protected override void OnClosed(EventArgs e)
+        {
+            Atalho.Enabled = false;
+            Atalho.KeyUp -= Atalho_KeyUp;
+            Atalho.Dispose();
+            base.OnClosed(e);
+        }
+
         #region "KEYBOARD"
         void Atalho_KeyUp(object sender, System.Windows.Forms.KeyEventArgs e)
         {
