@@ -99,9 +99,9 @@ namespace ObteTo.Pages.Dialogo
                 {
 
                     DADOSPRODUTOS.DefaultView.RowFilter = string.Format(@"Descricao like'%{0}%'", pesquisa);
-                    // ToTable hands the grid a copy, so "selected" toggles on filtered rows never
-                    // reach DADOSPRODUTOS.
-                    LoadDados(DADOSPRODUTOS.DefaultView.ToTable());
+                    // The filtered view of DADOSPRODUTOS is bound, so "selected" toggles on filtered
+                    // rows write straight into DADOSPRODUTOS.
+                    LoadDados(DADOSPRODUTOS);
                 }
 
                 if (cmbFamilia.SelectedValue.ToString() != "0"
@@ -109,14 +109,14 @@ namespace ObteTo.Pages.Dialogo
                 {
 
                     DADOSPRODUTOS.DefaultView.RowFilter = string.Format(@"CodFamilia={0}", cmbFamilia.SelectedValue.ToString());
-                    LoadDados(DADOSPRODUTOS.DefaultView.ToTable());
+                    LoadDados(DADOSPRODUTOS);
                 }
 
                 if (cmbFamilia.SelectedValue.ToString() != "0"
                     && !string.IsNullOrWhiteSpace(txtPesquisa.Text))
                 {
                     DADOSPRODUTOS.DefaultView.RowFilter = string.Format(@"Descricao like'%{0}%'  and  CodFamilia={1}", pesquisa, cmbFamilia.SelectedValue.ToString());
-                    LoadDados(DADOSPRODUTOS.DefaultView.ToTable());
+                    LoadDados(DADOSPRODUTOS);
                 }
 
                 if (cmbFamilia.SelectedValue.ToString() == "0"
@@ -134,7 +134,7 @@ namespace ObteTo.Pages.Dialogo
 
         void LoadDados(DataTable Dados)
         {
-            lblTotalProdutos.Text = string.Format("TOTAL DE PRODUTOS: {0}", Dados.Rows.Count);
+            lblTotalProdutos.Text = string.Format("TOTAL DE PRODUTOS: {0}", Dados.DefaultView.Count);
             GradeProdutos.ItemsSource = Dados.DefaultView;
         }
 
@@ -284,19 +284,19 @@ namespace ObteTo.Pages.Dialogo
             string val = null;
             try
             {
-                foreach (System.Windows.Forms.DataGridViewRow item in (System.Collections.IEnumerable)GradeProdutos.ItemsSource)
+                foreach (DataRowView item in (System.Collections.IEnumerable)GradeProdutos.ItemsSource)
                 {
-                    val = item.Cells[3].Value.ToString();
-                    if (((bool?)item.Cells[3].Value).Value)
+                    val = item[3].ToString();
+                    if (Convert.ToBoolean(item[3]))
                     {
-                        if (!Produtosentrada.Contains(item.Cells[0].Value.ToString()))
+                        if (!Produtosentrada.Contains(item[0].ToString()))
                         {
-                            Produtosentrada.Add(item.Cells[0].Value.ToString());
+                            Produtosentrada.Add(item[0].ToString());
                         }
                     }
-                    else if (!((bool?)item.Cells[3].Value).Value && Produtosentrada.Contains(item.Cells[0].Value.ToString()))
+                    else if (!Convert.ToBoolean(item[3]) && Produtosentrada.Contains(item[0].ToString()))
                     {
-                        Produtosentrada.Remove(item.Cells[0].Value.ToString());
+                        Produtosentrada.Remove(item[0].ToString());
                     }
                 }
             }
