@@ -194,10 +194,11 @@ namespace BackEnd.Tests
 
         /// <summary>
         /// Uma linha de venda tirada de duas compras (10 a custo 50, depois 5 a 60) conta uma vez
-        /// nos separadores LUCRO e VENDIDO, com o custo da primeira entrada.
+        /// nos separadores LUCRO e VENDIDO, com o custo da primeira entrada, e nos produtos do turno
+        /// (frmMeuturnoDialog.LoadProdutos).
         /// </summary>
         [Fact]
-        public void LucroEVendido_LinhaDeDuasComprasUmaVez()
+        public void LucroVendidoEProdutosDoTurno_LinhaDeDuasComprasUmaVez()
         {
             StockRentatix agua = Loja();
             StockTests.Comprar(agua.Codigo, ProdutoUnidadeRentatix.GetByProdutoUnidade(agua.Produto.Codigo, Motor.BuscarCodigoPelaDescricao(UnidadeRentatix.Tabela, "UNIDADE")), 5, 60);
@@ -210,6 +211,11 @@ namespace BackEnd.Tests
             Assert.Equal(new[] { 12.0, 1200, 600, 50 }, new[] { lucro["QTDADE"], lucro["Total"], lucro["Lucro"], lucro["Custo"] }.Select(Conversor.GetDouble));
             var vendido = ConsultaDaPagina("LoadDadosiniVendidos", fechado, factura, fr, Motor.Empresa.Codigo, "", "", inicio, fim).Rows.Cast<System.Data.DataRow>().Single();
             Assert.Equal(new[] { 12.0, 1368 }, new[] { vendido["quantidade"], vendido["Total"] }.Select(Conversor.GetDouble));
+
+            string turno = File.ReadAllText(Path.Combine(Path.GetDirectoryName(Fonte()), "..", "004_ObteTo", "src", "Pages", "Dialogo", "frmMeuturnoDialog.xaml.cs"));
+            string sql = Regex.Match(turno.Substring(turno.IndexOf("private void LoadProdutos(")), "string sql = string.Format\\(@\"((?:[^\"]|\"\")*)\"").Groups[1].Value;
+            var produto = Motor.Conexao.Select(string.Format(sql, Motor.CodigoTurnoAberto, fechado)).Rows.Cast<System.Data.DataRow>().Single();
+            Assert.Equal(new[] { 12.0, 1200 }, new[] { produto["QUANTIDADE"], produto["TOTAL"] }.Select(Conversor.GetDouble));
         }
 
         [Fact]

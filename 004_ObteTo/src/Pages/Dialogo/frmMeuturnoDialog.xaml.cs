@@ -99,10 +99,10 @@ namespace ObteTo.Pages.Dialogo
                 result = (DataTable)Motor.Conexao.Select(sql);
 
 
-                // Only positive method totals count towards SALDO, although negative ones still
-                // appear as rows. For example, methods at 500, -50 and 200 with an opening balance
-                // of 100 give 500 + 200 + 100 = 800.
-                var total = Conversor.GetDouble(result.Compute("sum(total)", "total>0"));
+                // Every method's net total counts towards SALDO, negative ones included. For
+                // example, methods at 500, -50 and 200 with an opening balance of 100 give
+                // 500 - 50 + 200 + 100 = 750.
+                var total = Conversor.GetDouble(result.Compute("sum(total)", ""));
                 total = total + Saldoinicial;
 
                 // With no open shift, the totals are worked out again from the user's most recent
@@ -148,7 +148,7 @@ namespace ObteTo.Pages.Dialogo
 
                     result = (DataTable)Motor.Conexao.Select(sql);
 
-                    total = total + Conversor.GetDouble(result.Compute("sum(total)", "total>0"));
+                    total = total + Conversor.GetDouble(result.Compute("sum(total)", ""));
 
 
                     total = total + Saldoinicial;
@@ -453,7 +453,7 @@ namespace ObteTo.Pages.Dialogo
                             SELECT stocksaida.Descricao,armazem.Descricao as ARMAZEM, sum(stocksaida.Qtdade) as QUANTIDADE, 
                             sum(stocksaida.Qtdade*stocksaida.Preco) AS TOTAL,stocksaida.Preco as PRECO  FROM stocksaida
                             inner join documentos on documentos.Codigo = stocksaida.CodDocumento
-                            join stocksaidaentrada on stocksaidaentrada.CodStockSaida = stocksaida.Codigo
+                            join (select CodStockSaida, min(CodStockEntrada) as CodStockEntrada from stocksaidaentrada group by CodStockSaida) stocksaidaentrada on stocksaidaentrada.CodStockSaida = stocksaida.Codigo
                             join stockentrada on stockentrada.Codigo = stocksaidaentrada.CodStockEntrada 
                             join stock on stock.Codigo = stockentrada.CodStock
                             inner join armazem on armazem.Codigo= stock.CodArmazem
