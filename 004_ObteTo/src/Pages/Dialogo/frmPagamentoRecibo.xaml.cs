@@ -67,6 +67,7 @@ namespace ObteTo.Pages.Dialogo
             txtReceber.Text = Total.ToString("N2");
             pagamentos = Modalidadepg;
             Totalfactura = Total;
+            this.Total = Total;
             LoadFormas();
             CreateControlAtalho();
             Tag = false;
@@ -79,6 +80,11 @@ namespace ObteTo.Pages.Dialogo
             Atalho.HookType = HookType.Global;
             Atalho.Enabled = true;
             Atalho.KeyUp += new System.Windows.Forms.KeyEventHandler(Atalho_KeyUp);
+            Closed += (s, ev) =>
+            {
+                Atalho.KeyUp -= Atalho_KeyUp;
+                Atalho.Enabled = false;
+            };
         }
 
         private void Atalho_KeyUp(object sender, System.Windows.Forms.KeyEventArgs e)
@@ -356,9 +362,8 @@ namespace ObteTo.Pages.Dialogo
             {
                 case TipoPagamento.Total:
 
-                    // This is an exact comparison of doubles, so the summed amounts must equal
-                    // Totalfactura exactly.
-                    if (valorRecebido != Totalfactura)
+                    // The summed amounts must equal Totalfactura to the cent.
+                    if (Math.Round(valorRecebido, 2) != Math.Round(Totalfactura, 2))
                     {
                         MessageBox.Show("O Valor do pagamento deve ser de acordo com o total da Factura.", "Pagamento de factura");
                         return;
@@ -421,6 +426,10 @@ namespace ObteTo.Pages.Dialogo
                         MessageBox.Show("O Valor do pagamento deve ser de acordo com o total da Factura.", "Pagamento de factura");
                         return;
                     }
+                    if (dtaggrelha.SelectedItem is DataRowView rowUnitaria)
+                        CodFormaPagamento = Conversor.GetNumero(rowUnitaria[0]);
+                    else
+                        return;
                     break;
             }
             // A failed bank-account choice clears both codes and leaves the dialog open for
