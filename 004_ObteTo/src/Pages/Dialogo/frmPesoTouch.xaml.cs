@@ -53,6 +53,7 @@ namespace ObteTo.Pages.Dialogo
             Atalho.HookType = MouseKeyboardActivityMonitor.Controls.HookType.Global;
             Atalho.Enabled = true;
             Atalho.KeyUp += Atalho_KeyUp;
+            Closed += (s, args) => { Atalho.KeyUp -= Atalho_KeyUp; Atalho.Enabled = false; Atalho.Dispose(); };
             // Tag stays false until Concluir or Cancelar sets it to true.
             this.Tag = false;
         }
