@@ -87,6 +87,14 @@ namespace ObteTo.Pages.Dialogo
                 this.Tag = false;
             }
 
+        protected override void OnClosed(EventArgs e)
+        {
+            Atalho.Enabled = false;
+            Atalho.KeyUp -= Atalho_KeyUp;
+            Atalho.Dispose();
+            base.OnClosed(e);
+        }
+
         private void Atalho_KeyUp(object sender, System.Windows.Forms.KeyEventArgs e)
         {
             TrabalhandiKeybord(e);
@@ -190,7 +198,6 @@ namespace ObteTo.Pages.Dialogo
                 if (Conversor.GetDouble(txtValor.Text) > 0 && iventario == 0)
                 {
                     preco = Conversor.GetDouble(txtValor.Text);
-                    Atalho = null;
                     DialogResult = true;
                     this.Tag = true;
                     this.Close();
@@ -198,7 +205,6 @@ namespace ObteTo.Pages.Dialogo
                 else if(iventario == 1)
                 {
                     preco =Conversor.GetDouble(txtValor.Text);
-                    Atalho = null;
                     DialogResult = true;
                     this.Tag = true;
                     this.Close();
