@@ -82,8 +82,15 @@ namespace ObteTo.Pages.Dialogo
                     Tag = true;
                     Close();
                 }
+                else
+                {
+                    MessageBox.Show("Não foi possível guardar a unidade.", "Unidade", MessageBoxButton.OK, MessageBoxImage.Error);
+                }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, "Unidade", MessageBoxButton.OK, MessageBoxImage.Error);
+            }
         }
     }
 }
