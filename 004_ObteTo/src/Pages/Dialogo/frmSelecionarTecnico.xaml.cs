@@ -71,7 +71,12 @@ namespace ObteTo.Pages.Dialogo
                     ItemTecnicoQtd existente = TecnicoQtdCollection.FirstOrDefault(x => x.Codigo == produtoSelecionado.Codigo);
                     if (existente != null)
                     {
-                        existente.Quantidade += frmPrecovariadoTouch.preco;
+                        TecnicoQtdCollection[TecnicoQtdCollection.IndexOf(existente)] = new ItemTecnicoQtd
+                        {
+                            Codigo = existente.Codigo,
+                            Descricao = existente.Descricao,
+                            Quantidade = existente.Quantidade + frmPrecovariadoTouch.preco
+                        };
                     }
                     else
                     {
