@@ -27,6 +27,8 @@ namespace ObteTo.Pages.Documentos
             this.Atalho.HookType = MouseKeyboardActivityMonitor.Controls.HookType.Global;
             this.Atalho.Enabled = true;
             this.Atalho.KeyUp += new System.Windows.Forms.KeyEventHandler(this.Atalho_KeyUp);
+            this.Loaded += (s, e) => this.Atalho.Enabled = true;
+            this.Unloaded += (s, e) => this.Atalho.Enabled = false;
         }
         private void Atalho_KeyUp(object sender, System.Windows.Forms.KeyEventArgs e)
         {
