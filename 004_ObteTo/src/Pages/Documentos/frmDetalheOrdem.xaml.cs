@@ -160,6 +160,8 @@ namespace ObteTo.Pages.Documentos
 
         private void btnAnular_Click(object sender, RoutedEventArgs e)
         {
+            try
+            {
             int estado = Motor.GetCodigoPelaDescricao(Constante.Tabela.EstadoPecas, Constante.EstadoPecas.ANULADO);
             // Anula as peças selecionadas
             foreach (DataRowView row in gradeDocumentos.ItemsSource)
@@ -201,6 +203,8 @@ namespace ObteTo.Pages.Documentos
                     new List<object>() { estado },
                     Codigo);
             }
+            }
+            catch { }
         }
 
     }
