@@ -204,6 +204,12 @@ namespace ObteTo.Pages.Documentos
                     return;
                 }
 
+                if (!dtinicio.SelectedDateTime.HasValue)
+                {
+                    MessageBox.Show("Informe a data de início");
+                    return;
+                }
+
                 // Value is null when the box has been cleared.
                 if (!txtQtd.Value.HasValue)
                 {
@@ -250,13 +256,19 @@ namespace ObteTo.Pages.Documentos
                 itemValores.Add(Preco);
 
                 CodContrato = Conversor.GetNumero(Motor.Conexao.InsertGetCodigo(Constante.Tabela.Contrato, itemNomes, itemValores));
+                if (CodContrato == 0)
+                {
+                    MessageBox.Show("Não foi possível gravar o contrato.");
+                    return;
+                }
 
                 MessageBox.Show("Contrato " + documento.NumDocumento + " Feito com sucesso.");
                 // DialogResult is not set here, so ShowDialog returns false even after a save.
                 this.Close();
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message);
             }
         }
 
