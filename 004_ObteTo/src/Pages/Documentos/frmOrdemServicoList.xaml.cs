@@ -58,7 +58,7 @@ namespace ObteTo.Pages.Documentos
 
         private void BuscaDocumentos()
         {
-            if (!carrega) return;
+            if (!carrega || dtInicio.SelectedDateTime == null || dtFim.SelectedDateTime == null) return;
             // Doubles backslashes and single quotes so the text stays inside the SQL string
             // literal. For example, O'Neil becomes O''Neil.
             string pesquisa = txtPesquisa.Text.Trim().Replace("\\", "\\\\").Replace("'", "''");
