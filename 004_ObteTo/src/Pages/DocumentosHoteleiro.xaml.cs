@@ -19,6 +19,7 @@ namespace ObteTo.Pages
         {
             InitializeComponent();
             _formChamador = formChamador;
+            CarregarPermissoes();
         }
 
         /// <summary>
