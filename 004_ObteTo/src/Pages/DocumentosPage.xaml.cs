@@ -10,8 +10,8 @@ namespace ObteTo.Pages
     public partial class DocumentosPage : Page
     {
         /// <summary>
-        /// Set only by the Window constructor. MenuItem_Click hides it and makes it the owner of
-        /// the POS window, so that handler needs a page built that way.
+        /// Set by the Window constructor, or by MainWindow right after the PageOpen constructor.
+        /// MenuItem_Click hides it and makes it the owner of the POS window.
         /// </summary>
         public Window _formChamador;
         public DocumentosPage(Window formChamador)
