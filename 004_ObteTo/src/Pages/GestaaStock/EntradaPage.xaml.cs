@@ -42,6 +42,7 @@ namespace ObteTo.Pages.GestaaStock
         bool Carragar = false;
         System.Globalization.CultureInfo cultura = new System.Globalization.CultureInfo("pt-PT");
         bool adding = false;
+        List<int> stockAumentado = new List<int>();
 
         /// <summary>
         /// Builds a pt-PT culture with Kz as currency symbol and a day/month/year short date
@@ -403,7 +404,7 @@ namespace ObteTo.Pages.GestaaStock
                 {
                     DataRowView rows = GradeProdutos.Items[i] as DataRowView;
                     StockEntradaRentatix stockEntrada = new StockEntradaRentatix(rows["Codigo"]).Get(1);
-                    if (stockEntrada.Codigo > 0)
+                    if (stockEntrada.Codigo > 0 && !stockAumentado.Contains(stockEntrada.Codigo))
                     {
                         ProdutoUnidadeRentatix prodUnid = new ProdutoUnidadeRentatix(stockEntrada.ProdutoUnidade.Codigo).Get(0);
                         prodUnid.Custo = stockEntrada.Custo;
@@ -412,6 +413,7 @@ namespace ObteTo.Pages.GestaaStock
                         // AdicionarQuantidadeUnidade with the line's own unit, not the unit
                         // currently picked on screen.
                         StockRentatix.AumetarStock(stockEntrada.Stock.Codigo, ObteTo.Business.Motor.AdicionarQuantidadeUnidade(Conversor.GetNumero(rows["CodProdutoUnidade"]), Conversor.GetDouble(rows["Qtdade"])));
+                        stockAumentado.Add(stockEntrada.Codigo);
                     }
                 }
 
@@ -434,9 +436,11 @@ namespace ObteTo.Pages.GestaaStock
                 GradeProdutos.ItemsSource = null;
                 ObteTo.Pages.Dialogo.frmListaproduto.Produtosentrada = new List<string>();
                 Documento = new DocumentoRentatix();
+                stockAumentado.Clear();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                System.Windows.Forms.MessageBox.Show(ex.Message);
             }
         }
 
