@@ -28,7 +28,13 @@ namespace ObteTo.Pages
                 Baixa.Visibility = AcessoRentatix.TemAcesso("GESTÃO STOCK", "BAIXA")
                     ? Visibility.Visible : Visibility.Collapsed;
             }
-            catch (Exception) { }
+            catch (Exception)
+            {
+                EntradaStock.Visibility = Visibility.Collapsed;
+                Inventario.Visibility = Visibility.Collapsed;
+                Transferencia.Visibility = Visibility.Collapsed;
+                Baixa.Visibility = Visibility.Collapsed;
+            }
         }
 
         private void MenuItem_Click(object sender, RoutedEventArgs e)
