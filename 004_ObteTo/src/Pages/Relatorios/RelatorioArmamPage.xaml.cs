@@ -396,7 +396,7 @@ namespace ObteTo.Pages.Relatorios
                     inner join armazem on armazem.Codigo = stock.CodArmazem
                     left join stockentrada on stockentrada.CodStock = stock.Codigo
                     inner join produtos on produtos.Codigo = stock.CodProduto
-                    join produtounidade on produtounidade.Codigo = stockentrada.CodProdutoUnidade
+                    left join produtounidade on produtounidade.Codigo = stockentrada.CodProdutoUnidade
                     where armazem.Codempresa = {0} {1}
                     and produtos.Servico=0  and  stock.status = 1 
                     {2}
