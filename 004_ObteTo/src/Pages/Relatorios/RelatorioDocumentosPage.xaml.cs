@@ -139,9 +139,10 @@ namespace ObteTo.Pages.Relatorios
            where documentos.CodModulo={Motor.Modulo} and tipodocumento.Financeiro='CREDITO' and documentos.CodEmpresa = {Motor.Empresa.Codigo}
            and documentos.CodEstado={EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO)} 
            and documentos.PorPagar = documentos.Total
+           and documentos.Data between '{Conversor.GetDataTimeMysqlStartAnd(dtInicioSemPagamento.SelectedDate.Value, true)}' and '{Conversor.GetDataTimeMysqlStartAnd(dtFimSemPagamento.SelectedDate.Value, false)}'
                     {contaFluxoCaixa}
            and tipodocumento.descricao != '{Constante.TipoDocumentos.RECIBO}' 
-           group by documentos.numdocumento 
+           group by documentos.Codigo 
            order by documentos.Data desc
                    ";
 
