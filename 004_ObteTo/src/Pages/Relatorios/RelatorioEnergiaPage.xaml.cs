@@ -25,7 +25,11 @@ namespace ObteTo.Pages.Relatorios
             InitializeComponent();
             try
             {
-                Motor.CachePostodevend.LoadCache(Motor.Modulo, Motor.Empresa.Codigo);
+                try
+                {
+                    Motor.CachePostodevend.LoadCache(Motor.Modulo, Motor.Empresa.Codigo);
+                }
+                catch (Exception exCache) { MessageBox.Show(exCache.Message); }
                 int anoAtual = DateTime.Now.Year;
                 dtInicio.SelectedDate = DateTime.Now;
                 dtFim.SelectedDate = DateTime.Now;
@@ -48,7 +52,7 @@ namespace ObteTo.Pages.Relatorios
                 // The single initial load, once every filter holds a value.
                 TabControl_SelectionChanged(null, null);
             }
-            catch (Exception ex) { }
+            catch (Exception ex) { MessageBox.Show(ex.Message); }
         }
 
         /// <summary>
