@@ -97,9 +97,9 @@ namespace ObteTo.Pages.Turno
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
-
+                MessageBox.Show(ex.Message, "Confirmar turno", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
