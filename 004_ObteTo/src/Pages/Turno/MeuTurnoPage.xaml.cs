@@ -97,9 +97,9 @@ namespace ObteTo.Pages.Turno
                 p.AsEnumerable().CopyToDataTable(data, LoadOption.OverwriteChanges);
 
                 // Calcular saldo
-                double total = p.Compute("sum(total)", "total>0").GetDouble();
-                // The sum above counts only methods with a positive net total. For example, an
-                // opening of 1000, cash 500 and card -120 give a SALDO of 1500.
+                double total = p.Compute("sum(total)", "").GetDouble();
+                // The sum above counts every method's net total, negative ones included. For
+                // example, an opening of 1000, cash 500 and card -120 give a SALDO of 1380.
                 total += Saldoinicial;
                 // With an open shift the balance is complete at this point. Otherwise the total is
                 // rebuilt from the user's most recent shift, and that shift's closing figures are
@@ -158,7 +158,7 @@ namespace ObteTo.Pages.Turno
                                                                TipoDocumentos.NOTA_DE_PAGAMENTO, TipoDocumentos.FACTURA, TipoDocumentos.TRANSFERENCIADEVALOR);
 
                    p = (DataTable)Motor.Conexao.Select(sql);
-                    total += p.Compute("sum(total)", "total>0").GetDouble();
+                    total += p.Compute("sum(total)", "").GetDouble();
                     // Here Saldoinicial is the previous shift's ValorInicial, as set by
                     // LoadInformacoes.
                     total += Saldoinicial;
@@ -506,7 +506,7 @@ namespace ObteTo.Pages.Turno
                             SELECT stocksaida.Descricao,armazem.Descricao as ARMAZEM, sum(stocksaida.Qtdade) as QUANTIDADE, 
                             sum(stocksaida.Qtdade*stocksaida.Preco) AS TOTAL,stocksaida.Preco as PRECO  FROM stocksaida
                             inner join documentos on documentos.Codigo = stocksaida.CodDocumento
-                            join stocksaidaentrada on stocksaidaentrada.CodStockSaida = stocksaida.Codigo
+                            join (select CodStockSaida, min(CodStockEntrada) as CodStockEntrada from stocksaidaentrada group by CodStockSaida) stocksaidaentrada on stocksaidaentrada.CodStockSaida = stocksaida.Codigo
                             join stockentrada on stockentrada.Codigo = stocksaidaentrada.CodStockEntrada 
                             join stock on stock.Codigo = stockentrada.CodStock
                             inner join armazem on armazem.Codigo= stock.CodArmazem
