@@ -115,7 +115,10 @@ namespace ObteTo.Pages.Turno
                 // DADOSTRUNO keeps the full result of the last load. The state combo filters this
                 // copy without querying the database again.
                 DADOSTRUNO = dtGeral.Copy();
-                LoadDadosTurno(DADOSTRUNO);
+                if (cboEstado.SelectedIndex > 0)
+                    Querypesquisa();
+                else
+                    LoadDadosTurno(DADOSTRUNO);
             }
             catch
             {
@@ -192,8 +195,8 @@ namespace ObteTo.Pages.Turno
         #region Eventos
         private void txtPesquisa_TextChanged(object sender, TextChangedEventArgs e)
         {
-            // Each keystroke reruns all three queries, and the result replaces DADOSTRUNO without
-            // the current state filter.
+            // Each keystroke reruns all three queries, and the result replaces DADOSTRUNO; the
+            // current state filter is then applied again.
             LoadDadosTurnoIni();
         }
 
