@@ -250,10 +250,12 @@ namespace ObteTo.Report.Print
             DataTable TableCredito = new DataTable();
             DataTable TableDebito = new DataTable();
             var resp = Extrato(CodEntidade, new DateTime(), DateTime.Now);
-            TableCredito = (DataTable)resp[0];
-            TableDebito = (DataTable)resp[1];
             // Resets the flag so later Extrato or Extrato2 calls do not carry the payments join.
             Semfactura = false;
+            if (resp == null)
+                throw new InvalidOperationException("Não foi possível obter o extrato.");
+            TableCredito = (DataTable)resp[0];
+            TableDebito = (DataTable)resp[1];
 
             double Credito = Conversor.GetDouble(TableCredito.Compute("sum(VALOR)", "VALOR>0"));
             double Debito = Conversor.GetDouble(TableDebito.Compute("sum(VALOR)", "VALOR>0"));
@@ -270,9 +272,11 @@ namespace ObteTo.Report.Print
             DataTable TableCredito = new DataTable();
             DataTable TableDebito = new DataTable();
             var resp = Extrato(CodEntidade, new DateTime(), DateTime.Now);
+            Semfactura = false;
+            if (resp == null)
+                throw new InvalidOperationException("Não foi possível obter o extrato.");
             TableCredito = (DataTable)resp[0];
             TableDebito = (DataTable)resp[1];
-            Semfactura = false;
 
             double Credito = Conversor.GetDouble(TableCredito.Compute("sum(VALOR)", "VALOR>0"));
             double Debito = Conversor.GetDouble(TableDebito.Compute("sum(VALOR)", "VALOR>0"));
