@@ -95,9 +95,9 @@ namespace ObteTo.Report.Print
                 $" where documento.IdEstado={EstadoRentatix.GetIdEstado(EstadoRentatix.Status.ATIVO)} and " +
                 $" pagamentos.IdEstado={EstadoRentatix.GetIdEstado(EstadoRentatix.Status.ATIVO)}   " +
                  $" and documento.IdModulo={Motor.Modulo} and " +
-                $" tipodoc.Descricao='{TipoDocumentos.NOTA_DE_PAGAMENTO}'  " +
+                $" (tipodoc.Descricao='{TipoDocumentos.NOTA_DE_PAGAMENTO}'  " +
                 $"Or tipodoc.Descricao='{TipoDocumentos.COMPRA}' " +
-                $"Or tipodoc.Descricao='{TipoDocumentos.TRANSFERENCIADEVALOR}'" +
+                $"Or tipodoc.Descricao='{TipoDocumentos.TRANSFERENCIADEVALOR}')" +
                 " group by pagamentos.Tipo";
 
             dt2 = Conexao.Select(Query);
@@ -154,10 +154,10 @@ namespace ObteTo.Report.Print
                  " inner join turno on turno.IdTurno=documento.IdTurno " +
                 $" where documento.IdEstado={EstadoRentatix.GetIdEstado(EstadoRentatix.Status.ATIVO)} " +
                 $" and documento.IdModulo={Motor.Modulo} and " +
-                $" tipodoc.Descricao='{TipoDocumentos.NOTA_DE_PAGAMENTO}' " +
+                $" (tipodoc.Descricao='{TipoDocumentos.NOTA_DE_PAGAMENTO}' " +
                 $"Or tipodoc.Descricao='{TipoDocumentos.COMPRA}' " +
                 $"Or tipodoc.Descricao='{TipoDocumentos.TRANSFERENCIADEVALOR}' " +
-                $"Or tipodoc.Descricao='{TipoDocumentos.CAPITALINICIAL}' " +
+                $"Or tipodoc.Descricao='{TipoDocumentos.CAPITALINICIAL}') " +
                 " group by pagamentos.Tipo";
 
             dt2 = Conexao.Select(Query);
