@@ -1,6 +1,6 @@
 // Stand-in for the ReportViewer control of Microsoft.ReportingServices.ReportViewerControl.Winforms
 // (assembly Microsoft.ReportViewer.WinForms), which no registry serves here. It is a plain
-// Control that draws nothing; RefreshReport only checks the LocalReport (see LocalReport.cs).
+// UserControl that draws nothing; RefreshReport only checks the LocalReport (see LocalReport.cs).
 using System.Drawing.Printing;
 using System.Windows.Forms;
 
@@ -12,7 +12,7 @@ namespace Microsoft.Reporting.WinForms
 
     public enum ZoomMode { FullPage, PageWidth, Percent }
 
-    public class ReportViewer : Control
+    public class ReportViewer : UserControl
     {
         private DisplayMode displayMode;
         private PrinterSettings printerSettings;

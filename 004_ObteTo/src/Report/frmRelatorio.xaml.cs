@@ -48,19 +48,24 @@ namespace ObteTo.Report
         public frmRelatorio()
         {
             InitializeComponent();
+            Rptv.Load += Rptv_Load;
         }
         public frmRelatorio(string Nome)
         {
             InitializeComponent();
+            Rptv.Load += Rptv_Load;
             NomeRelatorio = Nome;
+            reportViewerHost.Child = Rptv;
         }
         public frmRelatorio(string Nome, bool Imprimir)
         {
             InitializeComponent();
+            Rptv.Load += Rptv_Load;
             try
             {
                 NomeRelatorio = Nome;
                 ImprimirSemVisualizar = Imprimir;
+                reportViewerHost.Child = Rptv;
             }
             catch (Exception)
             { }
@@ -68,13 +73,13 @@ namespace ObteTo.Report
         public frmRelatorio(string Nome, bool Imprimir, bool Secundaria)
         {
             InitializeComponent();
+            Rptv.Load += Rptv_Load;
             try
             {
                 NomeRelatorio = Nome;
                 ImprimirSemVisualizar = Imprimir;
                 ImpressaoSecundaria = Secundaria;
-                // Of the constructors, only this one places the viewer inside the
-                // WindowsFormsHost.
+                // The viewer is placed inside the WindowsFormsHost.
                 reportViewerHost.Child = Rptv;
             }
             catch (Exception)
@@ -208,9 +213,10 @@ namespace ObteTo.Report
                 relatorio.Render("image", CriarDeviceInfo(relatorio), CreateStreamCallback, out warnings);
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                ;
+                MessageBox.Show(ex.Message);
+                throw;
             }
         }
         private string CriarDeviceInfo(LocalReport relatorio)
@@ -258,7 +264,8 @@ namespace ObteTo.Report
                 using (PrintDocument pd = new PrintDocument())
                 {
                     string PrinterNormal = "";
-                    pd.PrinterSettings.PrinterName = PrinterNormal;
+                    if (!string.IsNullOrEmpty(PrinterNormal))
+                        pd.PrinterSettings.PrinterName = PrinterNormal;
                     PageSettings pageSettings = new PageSettings();
                     ReportPageSettings _settings = relatorio.GetDefaultPageSettings();
                     // The printer gets the report's own paper size and margins, so the printed
@@ -286,7 +293,8 @@ namespace ObteTo.Report
                 using (PrintDocument pd = new PrintDocument())
                 {
                     string PrinterNormal = "";
-                    pd.PrinterSettings.PrinterName = PrinterNormal;
+                    if (!string.IsNullOrEmpty(PrinterNormal))
+                        pd.PrinterSettings.PrinterName = PrinterNormal;
                     PageSettings pageSettings = new PageSettings();
                     ReportPageSettings _settings = relatorio.GetDefaultPageSettings();
                     pageSettings.PaperSize = _settings.PaperSize;
