@@ -208,8 +208,9 @@ namespace ObteTo.Report
 
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {                
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -443,7 +444,9 @@ namespace ObteTo.Report
                     // Printer choice: Pedido goes to the order printer, TICKETNORMAL and
                     // TICKETPEQUENA go to the ticket printer, and every other paper type goes to
                     // the A4 printer.
-                    PD_File.PrinterSettings.PrinterName = doctypetemp == DocumentoIdPrint.Pedido ? this.Dadosprint.IMPRESSORANAMEPEDIDO : this.Dadosprint.PAPEL == Print.Defultpapel.TICKETNORMAL ? this.Dadosprint.IMPRESSORANAMETICKET : this.Dadosprint.PAPEL == Print.Defultpapel.TICKETPEQUENA ? this.Dadosprint.IMPRESSORANAMETICKET : this.Dadosprint.IMPRESSORANAMEA4;
+                    string Impressora = doctypetemp == DocumentoIdPrint.Pedido ? this.Dadosprint.IMPRESSORANAMEPEDIDO : this.Dadosprint.PAPEL == Print.Defultpapel.TICKETNORMAL ? this.Dadosprint.IMPRESSORANAMETICKET : this.Dadosprint.PAPEL == Print.Defultpapel.TICKETPEQUENA ? this.Dadosprint.IMPRESSORANAMETICKET : this.Dadosprint.IMPRESSORANAMEA4;
+                    if (!string.IsNullOrEmpty(Impressora))
+                        PD_File.PrinterSettings.PrinterName = Impressora;
                     PD_File.DefaultPageSettings.Margins = Report_PageSettings.Margins;
                     PD_File.PrinterSettings.PrintFileName = Report.DisplayName;
                     PD_File.DefaultPageSettings.PaperSize = Report_PageSettings.PaperSize;
@@ -466,8 +469,9 @@ namespace ObteTo.Report
                     Hide();
                 }
             }
-            catch(Exception)
+            catch(Exception ex)
             {
+                MessageBox.Show(ex.Message);
             }
             
         }
@@ -630,7 +634,7 @@ namespace ObteTo.Report
         {
             try
             {
-                if (!Dadosprint.VISUALIZAR)
+                if (!Dadosprint.VISUALIZAR && doctypetemp != DocumentoIdPrint.Pedido)
                 {
                     CloseAll();
                 }
