@@ -3,7 +3,7 @@ using ObteTo.Business;using Microsoft.Reporting.WinForms;using System;using Syst
     /// <summary>
     /// Fills a ReportViewer with one kind of document per public method. Each method adds named
     /// sources from a fresh LoadData, sets DisplayName and picks an embedded .rdlc by paper size.
-    /// Methods other than EtiquetaProdutos clear the viewer's sources first. All fields are shared
+    /// Every method clears the viewer's sources first. All fields are shared
     /// across calls on the same instance.
     /// </summary>
     class Returndados
@@ -380,6 +380,7 @@ using ObteTo.Business;using Microsoft.Reporting.WinForms;using System;using Syst
             int Largura = 0; int altura = 0;
 
             Iniciador = new LoadData();
+            Rptv.LocalReport.DataSources.Clear();
 
             switch (EtiquetaT)
             {
