@@ -439,8 +439,8 @@ namespace WPFModernVerticalMenu
         private void CarregarPermissoes()
         {
             // Each key must match the stored permission name exactly, including accents and
-            // spaces. The buttons are set in order, so an exception leaves the rest at their XAML
-            // default of visible. Home and Logout are never filtered.
+            // spaces. The buttons are set in order, and an exception collapses all of them.
+            // Home and Logout are never filtered.
             try
             {
                 btnDocumentos.Visibility = (AcessoRentatix.TemAcesso(AcessoRentatix.Acessos.Principal, "DOCUMENTOS")).Convert();
@@ -455,6 +455,14 @@ namespace WPFModernVerticalMenu
             }
             catch (Exception)
             {
+                btnDocumentos.Visibility = Visibility.Collapsed;
+                btnFinancas.Visibility = Visibility.Collapsed;
+                btnUsuarios.Visibility = Visibility.Collapsed;
+                btnCadastros.Visibility = Visibility.Collapsed;
+                btnGestaoStock.Visibility = Visibility.Collapsed;
+                btnTurno.Visibility = Visibility.Collapsed;
+                btnRelatorio.Visibility = Visibility.Collapsed;
+                btnSetting.Visibility = Visibility.Collapsed;
             }
         }
 
