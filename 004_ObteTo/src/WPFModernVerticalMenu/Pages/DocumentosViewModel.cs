@@ -89,9 +89,12 @@ and documentos.Data between '{Motor.GetDataMysql(inicio)}' and '{Motor.GetDataMy
                     ListaDocumentos.Add(new Documento { Nome = dt.Rows[i][1].ToString(), Total = Conversor.GetDouble(dt.Rows[i][0]) });
                 }
             }
-            catch { }
+            catch
+            {
+                ListaDocumentos = new ObservableCollection<Documento>();
+            }
             // This call is outside the try, so the chart is redrawn even after a failed query,
-            // from whatever list is present.
+            // from the emptied list.
             AtualizarGrafico();
         }
 
