@@ -216,7 +216,7 @@ namespace WPFModernVerticalMenu.Pages
                 var inicioMesAnterior = mesAnterior.AddMonths(1).AddDays(-1);
 
                 sql = $@"
-        SELECT documentos.Data, tipodocumento.Financeiro, tipodocumento.Descricao, documentos.Total
+        SELECT documentos.Data, tipodocumento.Financeiro, tipodocumento.Descricao, sum(documentos.Total) as Total
         FROM documentos 
         JOIN tipodocumento ON tipodocumento.Codigo = documentos.CodTipoDocumento
         WHERE documentos.CodEstado = {EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO)}
