@@ -74,7 +74,7 @@ namespace EvsaLin.SaftAO
             }
             catch (Exception)
             {
-                return new Payments();
+                throw;
             }
             return retorno;
         }

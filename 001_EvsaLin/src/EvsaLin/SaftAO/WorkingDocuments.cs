@@ -88,7 +88,7 @@ namespace EvsaLin.SaftAO
             }
             catch (Exception)
             {
-                return new WorkingDocuments();
+                throw;
             }
             return retorno;
         }
