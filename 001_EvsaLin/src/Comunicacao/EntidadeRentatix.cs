@@ -57,7 +57,7 @@ namespace Comunicacao
         private static string Escapar(string Valor)
         {
             if (Valor == null) return null;
-            return Valor.Replace("'", "''");
+            return Valor.Replace("\\", "\\\\").Replace("'", "''");
         }
 
         public EntidadeRentatix Get(int ciclos)

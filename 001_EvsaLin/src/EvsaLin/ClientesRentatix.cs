@@ -136,7 +136,7 @@ namespace EvsaLin
 
             try
             {
-                string filtro = nome?.Replace("'", "''");
+                string filtro = nome?.Replace("\\", "\\\\").Replace("'", "''");
                 string sql = "select entidades.Codigo, Entidades.Nome, entidades.Contribuinte, tipoentidades.Descricao as Tipo from Entidades";
                 sql += string.Format(@" join tipoentidades on tipoentidades.Codigo=entidades.CodTipoEntidade  where entidades.status=1 and (entidades.CodEmpresa = {0} or entidades.CodEmpresa is null) and (entidades.nome like '%{1}%' or entidades.Contribuinte like '%{2}%') and entidades.Codigo > 3 ", Motor.Empresa.Codigo, filtro, filtro);
                 if (tipo.ToString() != "-1")

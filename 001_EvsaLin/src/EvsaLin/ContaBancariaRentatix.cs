@@ -172,7 +172,7 @@ namespace EvsaLin
                 // Single quotes are doubled to keep the text inside the literal; LIKE still treats
                 // % and _ as wildcards. codconta excludes the account being edited, so 0 checks
                 // every account.
-                string sql = "select*from contabancaria where descricao like '" + (Numero ?? "").Replace("'", "''") + "' and Codigo != " + codconta.ToString() + " and codempresa = " + Motor.Empresa.Codigo.ToString();
+                string sql = "select*from contabancaria where descricao like '" + (Numero ?? "").Replace("\\", "\\\\").Replace("'", "''") + "' and Codigo != " + codconta.ToString() + " and codempresa = " + Motor.Empresa.Codigo.ToString();
                 object o = Motor.Conexao.Select(sql);
                 System.Data.DataTable Tab = (System.Data.DataTable)o;
                 if (Tab.Rows.Count > 0)
@@ -191,7 +191,7 @@ namespace EvsaLin
             {
                 // Same check as for the account number, against the IBAN column; any failure
                 // reports the IBAN as unused.
-                string sql = "select*from contabancaria where iban like '" + (Numero ?? "").Replace("'", "''") + "' and Codigo != " + codconta.ToString() + " and codempresa = " + Motor.Empresa.Codigo.ToString();
+                string sql = "select*from contabancaria where iban like '" + (Numero ?? "").Replace("\\", "\\\\").Replace("'", "''") + "' and Codigo != " + codconta.ToString() + " and codempresa = " + Motor.Empresa.Codigo.ToString();
                 object o = Motor.Conexao.Select(sql);
                 System.Data.DataTable Tab = (System.Data.DataTable)o;
                 if (Tab.Rows.Count > 0)

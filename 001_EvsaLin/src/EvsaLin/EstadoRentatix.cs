@@ -135,7 +135,7 @@ namespace EvsaLin
             try
             {
                 DataTable dt = new DataTable();
-                string qRY = "SELECT * FROM estado where Descricao='" + (status ?? "").Replace("'", "''") + "'";
+                string qRY = "SELECT * FROM estado where Descricao='" + (status ?? "").Replace("\\", "\\\\").Replace("'", "''") + "'";
                 dt = (DataTable)(Motor.Conexao.Select(qRY));
                 return Conversor.GetNumero(dt.Rows[0]["Codigo"]);
             }

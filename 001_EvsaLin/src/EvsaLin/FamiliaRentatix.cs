@@ -180,7 +180,7 @@ namespace EvsaLin {
             {
                 // Single quotes are doubled so the text stays inside the SQL literal; null is
                 // treated as an empty search, which matches every family.
-                string Comando = "select Familias.Codigo, Familias.Descricao from Familias where descricao like '%"+(descricao ?? "").Replace("'", "''")+"%' ";
+                string Comando = "select Familias.Codigo, Familias.Descricao from Familias where descricao like '%"+(descricao ?? "").Replace("\\", "\\\\").Replace("'", "''")+"%' ";
                 Comando += " group by Familias.codigo, Familias.descricao";
                 object objTabela = Conexao.Select(Comando);
                 Mostrar = (System.Data.DataTable)objTabela;
@@ -222,7 +222,7 @@ namespace EvsaLin {
             System.Data.DataTable Verificar = new System.Data.DataTable();
             try
             {
-                String Comando = String.Format("select * from familias where Descricao = '{0}' and codigo != {1};", (descricao ?? "").Replace("'", "''"),Codigo);
+                String Comando = String.Format("select * from familias where Descricao = '{0}' and codigo != {1};", (descricao ?? "").Replace("\\", "\\\\").Replace("'", "''"),Codigo);
                 object objTabela = Conexao.Select(Comando);
                 Verificar = (System.Data.DataTable)objTabela;
                 if (Verificar.Rows.Count > 0)

@@ -169,7 +169,7 @@ namespace EvsaLin
             {
                 String Sql = "select Fornecedores.CodEntidade as Codigo, entidades.nome, entidades.contribuinte from Fornecedores";
 
-                Sql = Sql + " join entidades on entidades.codigo = fornecedores.codentidade where entidades.codigo > 3 and entidades.codempresa=" + ObteTo.Business.Motor.Empresa.Codigo + " and entidades.status = 1 and entidades.nome like '%" + Descricao.ToUpper().Replace("'", "''") + "%'";
+                Sql = Sql + " join entidades on entidades.codigo = fornecedores.codentidade where entidades.codigo > 3 and entidades.codempresa=" + ObteTo.Business.Motor.Empresa.Codigo + " and entidades.status = 1 and entidades.nome like '%" + Descricao.ToUpper().Replace("\\", "\\\\").Replace("'", "''") + "%'";
 
                 Object resultado = ObteTo.Business.Motor.Conexao.Select(Sql);
                 Dt = (DataTable)resultado;

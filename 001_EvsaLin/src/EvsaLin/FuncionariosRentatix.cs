@@ -283,7 +283,7 @@ namespace EvsaLin
                     Qry = "select funcionarios.codigo, entidades.nome, entidades.contribuinte from entidades";
                     // Single quotes are doubled so that a name such as O'Neil keeps the literal
                     // intact.
-                    Qry += " join funcionarios on funcionarios.Codentidade = entidades.codigo where entidades.codempresa=" + Motor.Empresa.Codigo + " and entidades.status = 1 and entidades.nome like '%" + Descricao.ToUpper().Replace("'", "''") + "%'";
+                    Qry += " join funcionarios on funcionarios.Codentidade = entidades.codigo where entidades.codempresa=" + Motor.Empresa.Codigo + " and entidades.status = 1 and entidades.nome like '%" + Descricao.ToUpper().Replace("\\", "\\\\").Replace("'", "''") + "%'";
                     Qry += " order by entidades.nome asc";
                 }
                 else if (filtro == "Com Contrato")
@@ -298,7 +298,7 @@ namespace EvsaLin
                                 and entidades.nome like '%{1}%' 
                                 and FuncionarioContrato.status = 1
 							    group by funcionarios.codigo, entidades.nome, entidades.contribuinte 
-								    order by entidades.nome asc", Motor.Empresa.Codigo, Descricao.ToUpper().Replace("'", "''"));
+								    order by entidades.nome asc", Motor.Empresa.Codigo, Descricao.ToUpper().Replace("\\", "\\\\").Replace("'", "''"));
                 }
                 else if (filtro == "Sem Contrato")
                 {
@@ -310,7 +310,7 @@ namespace EvsaLin
                                 and entidades.nome like '%{1}%' 
                                 and FuncionarioContrato.CodFuncionario is null
 							    group by funcionarios.codigo, entidades.nome, entidades.contribuinte 
-								    order by entidades.nome asc", Motor.Empresa.Codigo, Descricao.ToUpper().Replace("'", "''"));
+								    order by entidades.nome asc", Motor.Empresa.Codigo, Descricao.ToUpper().Replace("\\", "\\\\").Replace("'", "''"));
                 }
                 var Datatable = Motor.Conexao.Select(Qry);
                 dt = (DataTable)Datatable;
@@ -331,7 +331,7 @@ namespace EvsaLin
             {
                 string Qry = "select funcionarios.CodEntidade as Codigo, entidades.nome, entidades.contribuinte from funcionarios";                
                 Qry += " left join professores on professores.CodFuncionario=funcionarios.Codigo ";
-                Qry += " join entidades on entidades.codigo = funcionarios.codentidade where entidades.codigo > 3 and entidades.codempresa=" + Motor.Empresa.Codigo + " and professores.CodFuncionario is NULL and entidades.status = 1 and entidades.nome like '%" + Descricao.ToUpper().Replace("'", "''") + "%'";
+                Qry += " join entidades on entidades.codigo = funcionarios.codentidade where entidades.codigo > 3 and entidades.codempresa=" + Motor.Empresa.Codigo + " and professores.CodFuncionario is NULL and entidades.status = 1 and entidades.nome like '%" + Descricao.ToUpper().Replace("\\", "\\\\").Replace("'", "''") + "%'";
 
                 var Datatable = Motor.Conexao.Select(Qry);
                 dt = (DataTable)Datatable;

@@ -125,7 +125,7 @@ namespace EvsaLin
             TipoDocumentoRentatix dados = new TipoDocumentoRentatix();
             try
             {
-                DataTable Tabela = Motor.BuscarTabela_com_Criterio(TipoDocumentoRentatix.Tabela, TipoDocumentoRentatix.Campos.Descricao + " like '" + (Descricao ?? string.Empty).Replace("'", "''") + "'");
+                DataTable Tabela = Motor.BuscarTabela_com_Criterio(TipoDocumentoRentatix.Tabela, TipoDocumentoRentatix.Campos.Descricao + " like '" + (Descricao ?? string.Empty).Replace("\\", "\\\\").Replace("'", "''") + "'");
 
                 if (Tabela.Rows.Count > 0)
                 {

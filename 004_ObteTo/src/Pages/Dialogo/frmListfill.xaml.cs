@@ -91,7 +91,7 @@ namespace ObteTo.Pages.Dialogo
             string Sql = null;
             DataTable dtDados = new DataTable();
             Sql = Query;
-            string Pesquisa = txtPesquisa.Text.Replace("'", "''");
+            string Pesquisa = txtPesquisa.Text.Replace("\\", "\\\\").Replace("'", "''");
             if (Sql.Contains("**"))
             {
                 if (!string.IsNullOrWhiteSpace(txtPesquisa.Text))

@@ -52,7 +52,7 @@ namespace ObteTo.Business.Financeiro
                 if (string.IsNullOrEmpty(descricao))
                     return new FinalidadePagamentoRentatix();
 
-                DataTable dt = Motor.BuscarTabela_com_Criterio(Tabela, Campo.Descricao + " ='" + descricao.Replace("'", "''") + "'");
+                DataTable dt = Motor.BuscarTabela_com_Criterio(Tabela, Campo.Descricao + " ='" + descricao.Replace("\\", "\\\\").Replace("'", "''") + "'");
                 if (dt.Rows.Count > 0)
                 {
                     Codigo = Conversor.GetNumero(dt.Rows[0][Campos.Codigo]);
@@ -143,7 +143,7 @@ namespace ObteTo.Business.Financeiro
             DataTable dtResult = new DataTable();
             try
             {
-                string query = $"select * from {Tabela} where Descricao = '{descricao?.Replace("'", "''")}' and codigo != {Codigo};";
+                string query = $"select * from {Tabela} where Descricao = '{descricao?.Replace("\\", "\\\\").Replace("'", "''")}' and codigo != {Codigo};";
                 object result = Motor.Conexao.Select(query);
                 dtResult = (DataTable)result;
 
