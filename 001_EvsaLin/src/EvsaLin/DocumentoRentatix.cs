@@ -3073,7 +3073,7 @@ documentos.CodEntidade = {2} order by pagamentos.Data  desc
 
         /// <summary>
         /// The stock is reduced only if the entry update succeeds, so a failed entry write leaves
-        /// both untouched.
+        /// both untouched. Actual alone is written, so a value below zero is stored too.
         /// </summary>
         public static void ReduzirStock(int CodEntrada, double Qtdade)
         {
@@ -3081,7 +3081,7 @@ documentos.CodEntidade = {2} order by pagamentos.Data  desc
             {
                 StockEntradaRentatix stockEntrad = new StockEntradaRentatix(CodEntrada).Get(1);
                 stockEntrad.Actual = stockEntrad.Actual - Qtdade;
-                if (stockEntrad.Actualizar())
+                if (Conexao.Update(StockEntradaRentatix.Tabela, new List<String> { StockEntradaRentatix.Campos.Actual }, new List<Object> { stockEntrad.Actual }, stockEntrad.Codigo))
                 {
                     StockRentatix stock = new StockRentatix(stockEntrad.Stock.Codigo).Get(0);
                     stock.Qtdade = stock.Qtdade - Qtdade;

@@ -493,7 +493,8 @@ namespace EvsaLin
         /// <summary>
         /// Takes Qtdade off the entry's remaining quantity first. The stock total is reduced only
         /// after that update succeeds, so a failed entry update leaves both values unchanged.
-        /// Nothing stops the result from going below zero.
+        /// Nothing stops the result from going below zero; Actual alone is written, so a value
+        /// below zero is stored too.
         /// </summary>
         public static void ReduzirStock(int CodEntrada, double Qtdade)
         {
@@ -501,7 +502,7 @@ namespace EvsaLin
             {
                 StockEntradaRentatix Entrada = new StockEntradaRentatix(CodEntrada).Get(1);
                 Entrada.Actual = Entrada.Actual - Qtdade;
-                if (Entrada.Actualizar())
+                if (Motor.Conexao.Update(StockEntradaRentatix.Tabela, new List<String> { StockEntradaRentatix.Campos.Actual }, new List<Object> { Entrada.Actual }, Entrada.Codigo))
                 {
                     // Get(0) loads the stock row alone, without its links.
                     StockRentatix Stock = new StockRentatix(Entrada.Stock.Codigo).Get(0);
