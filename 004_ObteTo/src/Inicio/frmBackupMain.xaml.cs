@@ -47,7 +47,12 @@ namespace ObteTo.Inicio
                 frm.Owner = this;
                 frm.ShowDialog();
             }
-            catch { }
+            catch (System.Exception ex)
+            {
+                System.Windows.MessageBox.Show(ex.Message);
+                if (!IsVisible)
+                    Show();
+            }
         }
 
         private void btnFazerBackup_Click(object sender, RoutedEventArgs e)
@@ -74,7 +79,12 @@ namespace ObteTo.Inicio
 
                 }
             }
-            catch { }
+            catch (System.Exception ex)
+            {
+                System.Windows.MessageBox.Show(ex.Message);
+                if (!IsVisible)
+                    Show();
+            }
         }
 
         private void btnImportarBackup_Click(object sender, RoutedEventArgs e)

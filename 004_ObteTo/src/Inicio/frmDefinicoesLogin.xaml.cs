@@ -48,9 +48,11 @@ namespace ObteTo.Inicio
                 frm.Owner = this;
                 frm.ShowDialog();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                MessageBox.Show(ex.Message);
+                if (!IsVisible)
+                    Show();
             }
         }
 
@@ -63,9 +65,11 @@ namespace ObteTo.Inicio
                 frm.Owner = this;
                 frm.ShowDialog();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                MessageBox.Show(ex.Message);
+                if (!IsVisible)
+                    Show();
             }
         }
 
@@ -78,7 +82,12 @@ namespace ObteTo.Inicio
                 frm.Owner = this;
                 frm.ShowDialog();
             }
-            catch { }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+                if (!IsVisible)
+                    Show();
+            }
         }
 
         private void btnAddEmpresa_Click(object sender, RoutedEventArgs e)
@@ -90,9 +99,11 @@ namespace ObteTo.Inicio
                 frm.Owner = this;
                 frm.ShowDialog();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                
+                MessageBox.Show(ex.Message);
+                if (!IsVisible)
+                    Show();
             }
         }
 
@@ -105,7 +116,12 @@ namespace ObteTo.Inicio
                 Hide();
                 frm.ShowDialog();
             }
-            catch { }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+                if (!IsVisible)
+                    Show();
+            }
         }
 
         private void btnModulo_Click(object sender, RoutedEventArgs e)
@@ -118,11 +134,16 @@ namespace ObteTo.Inicio
                 Hide();
                 frm.ShowDialog();
                 // These saves run only after the modal window returns, config first and then
-                // access rights. An exception in either is silently dropped.
+                // access rights. An exception in either is shown in a message.
                 EvsaLin.BdGerador.GravarConfig();
                 AcessoRentatix.GravarAcessos();
             }
-            catch { }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+                if (!IsVisible)
+                    Show();
+            }
         }
     }
 }

@@ -553,6 +553,7 @@ namespace ObteTo.Inicio
                         Hide();
                         frmSenhaexpirada win = new frmSenhaexpirada();
                         win.ShowDialog();
+                        Show();
                     }
 
                     if (!VersaoRentatix.VerificarUltimoAcesso())
