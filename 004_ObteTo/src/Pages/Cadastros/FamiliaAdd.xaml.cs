@@ -98,9 +98,9 @@ namespace ObteTo.Pages.Cadastros
 
 
 
-                // The duplicate check gets the same trimmed text that is saved below, together
-                // with this window's family code.
-                if (FamiliaRentatix.Verificar(txtDescricao.Text.Trim(), Conversor.GetNumero(idFamilia)))
+                // The duplicate check gets the same text that is saved below (a new family is stored
+                // without special characters, as Inserir does), together with this window's family code.
+                if (FamiliaRentatix.Verificar(idFamilia == "0" ? Business.Motor.RetirarCaracteresEspeciais(txtDescricao.Text.Trim()) : txtDescricao.Text.Trim(), Conversor.GetNumero(idFamilia)))
                 {
                     MessageBox.Show("Essa Familia já foi cadastrada");
                     return;

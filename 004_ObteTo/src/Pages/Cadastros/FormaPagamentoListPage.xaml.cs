@@ -35,9 +35,9 @@ namespace ObteTo.Pages.Cadastros
         {
             try
             {
-                // The search text is trimmed and single quotes are doubled before it goes into
-                // LIKE. Empty text matches every row.
-                string strsql = " SELECT * FROM formapagamento where descricao like '%" + txtPesquisa.Text.Trim().Replace("'", "''") + "%'";
+                // The search text is trimmed and backslashes and single quotes are doubled before it
+                // goes into LIKE. Empty text matches every row.
+                string strsql = " SELECT * FROM formapagamento where descricao like '%" + txtPesquisa.Text.Trim().Replace("\\", "\\\\").Replace("'", "''") + "%'";
 
                 dt = Conexao.Select(strsql);
                 GradeForma.ItemsSource = dt.DefaultView;
@@ -109,6 +109,7 @@ namespace ObteTo.Pages.Cadastros
                 if (FormaPagamentoRentatix.Eliminar())
                 {
                     MessageBox.Show("Forma eliminada com sucesso!");
+                    CarregarForma();
                 }
             }
             catch { }

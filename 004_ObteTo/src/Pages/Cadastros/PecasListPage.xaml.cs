@@ -29,9 +29,9 @@ namespace ObteTo.Pages.Cadastros
         {
             try
             {
-                // Doubling each single quote keeps a quote typed in the search from ending the SQL
+                // Doubling each backslash and single quote keeps a typed quote from ending the SQL
                 // string literal. An empty search matches every row.
-                string sql = " SELECT * FROM tipo_pecas where descricao like '%" + txtPesquisa.Text.Trim().Replace("'", "''") + "%'";
+                string sql = " SELECT * FROM tipo_pecas where descricao like '%" + txtPesquisa.Text.Trim().Replace("\\", "\\\\").Replace("'", "''") + "%'";
 
                 dt = (DataTable)Conexao.Select(sql);
 
