@@ -124,6 +124,7 @@ namespace ObteTo.Pages.Cadastros
                     // and the counter-value), so there is no use to check before the delete.
                     CambioRentatix cambio = new CambioRentatix(lin[0]);
                     cambio.Eliminar();
+                    CarregarCambios();
                 }
             }
             catch

@@ -113,10 +113,10 @@ namespace ObteTo.Pages.Cadastros
                      "Eliminar Moeda", MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
                 {
                     // The delete condition takes the first column of the selected row as Codigo.
-                    // The grid is not reloaded here.
                     if (Conexao.Delete(Tabela.Moeda, "Codigo=" + rowView[0]))
                     {
                         MessageBox.Show("Moeda eliminada com sucesso!");
+                        CarregarMoeda();
                     }
                 }
             }

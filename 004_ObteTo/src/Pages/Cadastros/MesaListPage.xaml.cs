@@ -113,6 +113,7 @@ namespace ObteTo.Pages.Cadastros
                     if (Conexao.Delete(Tabela.Mesas, "Codigo=" + rowView[0]))
                     {
                         MessageBox.Show("Mesa eliminada com sucesso!");
+                        CarregarMesa();
                     }
                 }
             }

@@ -60,8 +60,8 @@ namespace ObteTo.Pages.Cadastros
         {
             try
             {
-                // The family filter is the combo's display text, not its Codigo.
-                dt = StockRentatix.BuscarListaProduto(Conversor.GetNumero(cmbArmazem.SelectedValue), txtPesquisa.Text, false, Conversor.GetString(cmbFamilia.Text));
+                // The family filter is the selected family's Descricao, not its Codigo.
+                dt = StockRentatix.BuscarListaProduto(Conversor.GetNumero(cmbArmazem.SelectedValue), txtPesquisa.Text, false, Conversor.GetString(cmbFamilia.SelectedItem is DataRowView ? ((DataRowView)cmbFamilia.SelectedItem)["Descricao"].ToString() : cmbFamilia.Text));
                 // If the query throws, dt and the grid keep the previous results.
                 GradeProdutos.ItemsSource = dt.DefaultView;
 
