@@ -49,6 +49,14 @@ namespace ObteTo.Pages.Dialogo
             Atalho.KeyUp += Atalho_KeyUp;
         }
 
+        protected override void OnClosed(EventArgs e)
+        {
+            Atalho.Enabled = false;
+            Atalho.KeyUp -= Atalho_KeyUp;
+            Atalho.Dispose();
+            base.OnClosed(e);
+        }
+
         private void Atalho_KeyUp(object sender, System.Windows.Forms.KeyEventArgs e)
         {
             TrabalharTeclado(e);

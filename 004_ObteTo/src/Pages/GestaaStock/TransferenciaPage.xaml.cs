@@ -32,6 +32,7 @@ namespace ObteTo.Pages.GestaaStock
         private bool preenchecombo = true;
         private double total =0d;
         public string CodTransferencia = "0";
+        private System.Collections.Generic.List<int> stockAumentado = new System.Collections.Generic.List<int>();
 
         TipoDocumentoRentatix TipoDocumento = TipoDocumentoRentatix.GetByDescricao(TipoDocumentos.Transferencia);
 
@@ -489,7 +490,7 @@ namespace ObteTo.Pages.GestaaStock
                     // If the document has no lines, the whole save stops. The document stays open and
                     // earlier lines remain booked into the destination.
                     if (dtstock.Rows.Count <= 0) return;
-                    if (ts.Codigo > 0)
+                    if (ts.Codigo > 0 && !stockAumentado.Contains(ts.Codigo))
                     {
                         // Looks up the product's stock row in the destination. It is read again
                         // after Inserir so that sok.Codigo is the stored row's code.
@@ -503,6 +504,7 @@ namespace ObteTo.Pages.GestaaStock
                             // unit. Stock is raised by the quantity converted through the product unit.
                             InserirEntradaProdutos(sok.Codigo, ts.Descricao, StockEntradaRentatix.GetCustoEntrada(ts.Entrada, ts.ProdutoUnidade), ts.Qtdade, ts.ProdutoUnidade.Codigo, ts.Entrada.Codigo);
                             StockRentatix.AumetarStock(sok.Codigo, Motor.AdicionarQuantidadeUnidade(ts.ProdutoUnidade.Codigo, ts.Qtdade));
+                            stockAumentado.Add(ts.Codigo);
                         }
                              
                     }
@@ -518,7 +520,7 @@ namespace ObteTo.Pages.GestaaStock
             }
             catch (Exception ex)
             {
-
+                MessageBox.Show(ex.Message);
 
             }
         }//Gravar transferencia
@@ -578,6 +580,7 @@ namespace ObteTo.Pages.GestaaStock
                 DADOSPRODUTOSDESTINO = new DataTable();
                 DADOSPRODUTOSDESTINOSERVICO = new DataTable();
                 Documento = new DocumentoRentatix();
+                stockAumentado.Clear();
                 quantificador = false;
                 cbarmazenOrigem.IsEnabled = true;
                 cbarmazenDestino.IsEnabled = true;
