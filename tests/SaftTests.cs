@@ -59,7 +59,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void H2_ExportarSaftAO_CabecalhoMestresEDocumentosDaEmpresa()
+        public void ExportarSaftAO_CabecalhoMestresEDocumentosDaEmpresa()
         {
             Vendas();
             int empresa = Motor.Empresa.Codigo;
@@ -109,7 +109,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void H3_Reassinar_RefazACadeiaDeHash()
+        public void Reassinar_RefazACadeiaDeHash()
         {
             List<int> vendas = Vendas();
             // A cadeia de outra empresa fica como está.

@@ -39,7 +39,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void G1_AbrirTurno_FicaAbertoComOValorInicial()
+        public void AbrirTurno_FicaAbertoComOValorInicial()
         {
             Sessao();
             Assert.False(Motor.VerificarTurnoAberto());
@@ -60,7 +60,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void G2_FecharTurno_GuardaSaldoQuebraENumero()
+        public void FecharTurno_GuardaSaldoQuebraENumero()
         {
             Sessao();
             int turno = Motor.CodigoTurnoAberto = TurnoVendedorRentatix.AberturaCaixa(100).Codigo;
@@ -88,7 +88,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void G3_FecharTurnoDepoisDeDevolucoes_AnuladasEReembolsosNosSaldos()
+        public void FecharTurnoDepoisDeDevolucoes_AnuladasEReembolsosNosSaldos()
         {
             Sessao();
             int turno = Motor.CodigoTurnoAberto = TurnoVendedorRentatix.AberturaCaixa(2000).Codigo;
@@ -126,7 +126,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void G5_ConfirmarEReajustarTurno_SupervisorEFuncionario()
+        public void ConfirmarEReajustarTurno_SupervisorEFuncionario()
         {
             Sessao();
             int turno = Motor.CodigoTurnoAberto = TurnoVendedorRentatix.AberturaCaixa(0).Codigo;
@@ -145,7 +145,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void H1_TransferirDoNumerarioParaAConta_MoveOSaldo()
+        public void TransferirDoNumerarioParaAConta_MoveOSaldo()
         {
             Sessao();
             Motor.CodigoTurnoAberto = TurnoVendedorRentatix.AberturaCaixa(0).Codigo;

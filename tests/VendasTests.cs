@@ -13,7 +13,7 @@ using Entidade = Comunicacao.EntidadeRentatix;
 namespace BackEnd.Tests
 {
     /// <summary>
-    /// Os trabalhos de venda e pagamento (D1–D10), pelas classes que os ecrãs chamam, com os
+    /// Os trabalhos de venda e pagamento, pelas classes que os ecrãs chamam, com os
     /// valores que os ecrãs passam.
     /// </summary>
     [Collection("BaseDados")]
@@ -100,7 +100,7 @@ namespace BackEnd.Tests
         static double Qtdade(StockRentatix stock) => new StockRentatix(stock.Codigo).Get(0).Qtdade;
 
         [Fact]
-        public void D1_VenderNoPos_FacturaReciboNumeradaAssinadaComStockEPagamento()
+        public void VenderNoPos_FacturaReciboNumeradaAssinadaComStockEPagamento()
         {
             StockRentatix stock = Loja();
             DocumentoRentatix doc = Vender(stock, Constante.TipoDocumentos.Factura_Recibo, 2, 2);
@@ -124,7 +124,7 @@ namespace BackEnd.Tests
         /// volta (LancarSaidaStock), como as caixas dos ecrãs com GetDouble.
         /// </summary>
         [Fact]
-        public void D1_VendaDeMilhares_PrecosETotaisGuardados()
+        public void VendaDeMilhares_PrecosETotaisGuardados()
         {
             StockRentatix agua = Loja();
             Assert.Equal(25000.50, Conversor.GetDouble(25000.50.ToString("N2")), 2);
@@ -159,7 +159,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void D1_NotaDeDebito_RetomaOReferenciadoEFicaEmDivida()
+        public void NotaDeDebito_RetomaOReferenciadoEFicaEmDivida()
         {
             StockRentatix stock = Loja();
             int cliente = Cliente("ANA");
@@ -189,7 +189,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void D1b_CancelarVenda_DevolveStockEApagaDocumento()
+        public void CancelarVenda_DevolveStockEApagaDocumento()
         {
             StockRentatix stock = Loja();
             DocumentoRentatix doc = Vender(stock, Constante.TipoDocumentos.Factura_Recibo, 2, 3);
@@ -217,7 +217,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void D1c_DeixarPendenteERetomar_FechaComoVendaNormal()
+        public void DeixarPendenteERetomar_FechaComoVendaNormal()
         {
             StockRentatix stock = Loja();
             DocumentoRentatix doc = Vender(stock, Constante.TipoDocumentos.Factura_Recibo, 2, 1);
@@ -242,7 +242,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void D1d_ConverterProforma_FacturaComAsLinhasDaOrigemEOrigemFacturada()
+        public void ConverterProforma_FacturaComAsLinhasDaOrigemEOrigemFacturada()
         {
             StockRentatix stock = Loja();
             int cliente = Cliente("ANA");
@@ -267,7 +267,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void D1e_DuplicarDocumento_LinhaComOMesmoPrecoLiquido()
+        public void DuplicarDocumento_LinhaComOMesmoPrecoLiquido()
         {
             StockRentatix stock = Loja();
             DocumentoRentatix origem = FecharPago(Vender(stock, Constante.TipoDocumentos.Factura_Recibo, 2, 2), "NUMERARIO", 228);
@@ -284,7 +284,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void D1f_NotaDeDebitoEDuplicado_LevamONomeDoCliente()
+        public void NotaDeDebitoEDuplicado_LevamONomeDoCliente()
         {
             StockRentatix stock = Loja();
             DocumentoRentatix ft = Vender(stock, Constante.TipoDocumentos.FACTURA, Cliente("JOANA"), 1);
@@ -303,7 +303,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void D1g_ConverterOrcamentoComServico_FacturaComAsLinhas()
+        public void ConverterOrcamentoComServico_FacturaComAsLinhas()
         {
             StockRentatix agua = Loja();
             StockRentatix entrega = Produto("ENTREGA", 1, 14);
@@ -331,7 +331,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void D1h_PagamentoMistoComTroco_GuardaOValorCoberto()
+        public void PagamentoMistoComTroco_GuardaOValorCoberto()
         {
             StockRentatix stock = Loja();
             DocumentoRentatix doc = Vender(stock, Constante.TipoDocumentos.Factura_Recibo, 2, 1);
@@ -347,7 +347,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void D1i_VendaEmDoisLotes_GuardaAQuantidadePedida()
+        public void VendaEmDoisLotes_GuardaAQuantidadePedida()
         {
             StockRentatix stock = Loja();
             // Segundo lote (como EntradaPage): 10 que se juntam aos 10 do primeiro.
@@ -365,7 +365,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void D2_RestauranteMesa_ContaAbertaAteAoFecho()
+        public void RestauranteMesa_ContaAbertaAteAoFecho()
         {
             StockRentatix stock = Loja(Constante.Modulos.HOTELARIA);
             LocalRentatix local = new LocalRentatix { Descricao = "SALA" };
@@ -391,7 +391,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void D2b_UnirMesas_OPedidoPassaAEscolhidaEFechaNumaFR()
+        public void UnirMesas_OPedidoPassaAEscolhidaEFechaNumaFR()
         {
             StockRentatix stock = Loja(Constante.Modulos.HOTELARIA);
             new LocalRentatix { Descricao = "SALA" }.Inserir();
@@ -432,7 +432,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void D3_Emitidos_OFechadoSegueParaDevolucaoEOAbertoNao()
+        public void Emitidos_OFechadoSegueParaDevolucaoEOAbertoNao()
         {
             StockRentatix stock = Loja();
             DocumentoRentatix fr = FecharPago(Vender(stock, Constante.TipoDocumentos.Factura_Recibo, 2, 1), "NUMERARIO", 114);
@@ -512,7 +512,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void D4_DevolverFacturaRecibo_NotaDeCreditoReembolsoEOriginalAnulada()
+        public void DevolverFacturaRecibo_NotaDeCreditoReembolsoEOriginalAnulada()
         {
             StockRentatix stock = Loja();
             // 10 × 114: a soma com o IVA dá 1140.0000000000002.
@@ -533,7 +533,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void D4b_DevolucaoParcialComIva_ReembolsoEmDividaEStockUmaVez()
+        public void DevolucaoParcialComIva_ReembolsoEmDividaEStockUmaVez()
         {
             StockRentatix stock = Loja();
             StockRentatix servico = Produto("LAVAGEM", 1, 14);
@@ -580,7 +580,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void D5_ReciboParcelar_BaixaOEmDividaDaFactura()
+        public void ReciboParcelar_BaixaOEmDividaDaFactura()
         {
             StockRentatix stock = Loja();
             int cliente = Cliente("ANA");
@@ -609,7 +609,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void D6_PagamentoFornecedorTotal_SaldaCadaCompraListada()
+        public void PagamentoFornecedorTotal_SaldaCadaCompraListada()
         {
             Loja();
             int[] compras = new int[2];
@@ -642,7 +642,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void D7_DepositoContaCorrente_DaSaldoQueAContaClienteGasta()
+        public void DepositoContaCorrente_DaSaldoQueAContaClienteGasta()
         {
             StockRentatix stock = Loja();
             int cliente = Cliente("ANA");
@@ -663,7 +663,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void D8_NotaDePagamento_SaidaComFinalidadeEPagamento()
+        public void NotaDePagamento_SaidaComFinalidadeEPagamento()
         {
             Loja();
             new ObteTo.Business.Financeiro.FinalidadePagamentoRentatix { Descricao = "RENDA" }.Inserir();
@@ -689,7 +689,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void D9_ContratoDeEnergiaEFacturacaoMensalComMulta()
+        public void ContratoDeEnergiaEFacturacaoMensalComMulta()
         {
             Loja(Constante.Modulos.ENERGIA);
             StockRentatix servico = Produto("ENERGIA", 1, 14);
@@ -728,7 +728,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void D10_OrdemDeServicoLavandaria_PecasLancadasEFechada()
+        public void OrdemDeServicoLavandaria_PecasLancadasEFechada()
         {
             Loja(Constante.Modulos.LAVANDARIA);
             StockRentatix servico = Produto("LAVAGEM", 1, 0);
