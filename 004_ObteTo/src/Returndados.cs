@@ -884,7 +884,7 @@ using ObteTo.Business;using Microsoft.Reporting.WinForms;using System;using Syst
             // "7". If no row in rest_consultamesas matches, Rows[0] throws
             // IndexOutOfRangeException. There is no try here, so either error reaches the caller
             // with the viewer untouched.
-            string IdDocumentoConsulta = ((DataTable)Motor.Conexao.Select("SELECT IdDocumento FROM rest_consultamesas where IdConsulta=" + long.Parse(IdDocumento).ToString())).Rows[0][0].ToString();
+            string IdDocumentoConsulta = Motor.Conexao.Select("SELECT IdDocumento FROM rest_consultamesas where IdConsulta=" + long.Parse(IdDocumento).ToString()).Rows[0][0].ToString();
             Iniciador = new LoadData();
             Rptv.LocalReport.DataSources.Clear();
             Rptv.LocalReport.SetBasePermissionsForSandboxAppDomain(permissions);

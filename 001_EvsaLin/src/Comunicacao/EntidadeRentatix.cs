@@ -104,7 +104,7 @@ namespace Comunicacao
             try
             {
                 string Sql = "select*from entidades where contribuinte like '" + Escapar(Nif) + "' and Codigo != " + CodEntidade.ToString() + " and codempresa = " + Motor.Empresa.Codigo.ToString() + " and status = 1 ";
-                DataTable Dados = (DataTable)Motor.Conexao.Select(Sql);
+                DataTable Dados = Motor.Conexao.Select(Sql);
                 if (Dados.Rows.Count > 0)
                 {
                     Resposta = true;
@@ -122,7 +122,7 @@ namespace Comunicacao
             try
             {
                 string Sql = "select*from entidades where serie like '" + Escapar(Serie) + "' and Codigo != " + CodEntidade.ToString() + " and codempresa = " + Motor.Empresa.Codigo.ToString() + " and status = 1 ";
-                DataTable Dados = (DataTable)Motor.Conexao.Select(Sql);
+                DataTable Dados = Motor.Conexao.Select(Sql);
                 if (Dados.Rows.Count > 0)
                 {
                     Resposta = true;
@@ -140,7 +140,7 @@ namespace Comunicacao
             try
             {
                 string Sql = "select*from entidades where ficha like '" + Escapar(Serie) + "' and Codigo != " + CodEntidade.ToString() + " and codempresa = " + Motor.Empresa.Codigo.ToString() + " and status = 1 ";
-                DataTable Dados = (DataTable)Motor.Conexao.Select(Sql);
+                DataTable Dados = Motor.Conexao.Select(Sql);
                 if (Dados.Rows.Count > 0)
                 {
                     Resposta = true;
@@ -262,7 +262,7 @@ namespace Comunicacao
             try
             {
                 string Sql = "SELECT Nome, Telefone from entidades where telefone is not null and codempresa=" + Motor.Empresa.Codigo.ToString();
-                Dados = (DataTable)Motor.Conexao.Select(Sql);
+                Dados = Motor.Conexao.Select(Sql);
             }
             catch (Exception e)
             {
@@ -276,7 +276,7 @@ namespace Comunicacao
             try
             {
                 string Sql = string.Format("SELECT Nome,Telefone from entidades where telefone is not null and Nome like '%{0}%' and codempresa={1}", Escapar(text), Motor.Empresa.Codigo);
-                Dados = (DataTable)Motor.Conexao.Select(Sql);
+                Dados = Motor.Conexao.Select(Sql);
             }
             catch (Exception e)
             {
@@ -291,7 +291,7 @@ namespace Comunicacao
             {
                 string Sql = "select entidades.codigo, entidades.nome, entidades.contribuinte from entidades";
                 Sql = Sql + " where entidades.codigo > 3 and entidades.codempresa=" + Motor.Empresa.Codigo.ToString() + " and entidades.status = 1 and entidades.nome like '%" + Escapar(Descricao.ToUpper()) + "%' order by entidades.nome asc";
-                Dados = (DataTable)Motor.Conexao.Select(Sql);
+                Dados = Motor.Conexao.Select(Sql);
             }
             catch (Exception e)
             {
@@ -307,7 +307,7 @@ namespace Comunicacao
             {
                 string Sql = "select entidades.codigo, entidades.nome, entidades.contribuinte from entidades";
                 Sql = Sql + " where entidades.codigo > 3 and entidades.codempresa=" + Motor.Empresa.Codigo.ToString() + " and entidades.status = 1 and entidades.Identificador like '" + Escapar(Identificador) + "' order by entidades.nome asc";
-                Dados = (DataTable)Motor.Conexao.Select(Sql);
+                Dados = Motor.Conexao.Select(Sql);
                 if (Dados.Rows.Count > 0)
                 {
                     Resposta = Conversor.GetNumero(Dados.Rows[0][0]);
@@ -327,7 +327,7 @@ namespace Comunicacao
                 string Sql = "select EntidadeCartao.Codigo, CartaoCliente.Descricao, CartaoCliente.Saldo from EntidadeCartao";
                 Sql += " join Entidades on Entidades.Codigo=EntidadeCartao.CodEntidade join CartaoCliente on CartaoCliente.Codigo=EntidadeCartao.CodCartao";
                 Sql = Sql + " where CartaoCliente.Descricao like '" + Escapar(Descricao) + "' or CartaoCliente.Barra like '" + Escapar(Descricao) + "'";
-                DataTable Dados = (DataTable)Motor.Conexao.Select(Sql);
+                DataTable Dados = Motor.Conexao.Select(Sql);
                 if (Dados.Rows.Count > 0)
                 {
                     Resposta = Conversor.GetNumero(Dados.Rows[0][0]);
@@ -345,7 +345,7 @@ namespace Comunicacao
             try
             {
                 string Sql = "select * from entidades where identificador is null and codigo > 3;";
-                DataTable Dados = (DataTable)Motor.Conexao.Select(Sql);
+                DataTable Dados = Motor.Conexao.Select(Sql);
                 for (int i = 0; i < Dados.Rows.Count; i++)
                 {
                     EntidadeRentatix Entidade = new EntidadeRentatix(Dados.Rows[i]["Codigo"]).Get(2);
@@ -368,7 +368,7 @@ namespace Comunicacao
                 if (Codigo == 0)
                 {
                     Sql = "select (Max(Codigo)) as numero  from entidades where codigo > 3";
-                    DataTable Dados = (DataTable)Motor.Conexao.Select(Sql);
+                    DataTable Dados = Motor.Conexao.Select(Sql);
                     Numero = Conversor.GetNumero(Dados.Rows[0]["numero"]) - 4;
                 }
                 else
@@ -378,7 +378,7 @@ namespace Comunicacao
                         return "";
                     }
                     Sql = string.Format("select identificador  from entidades where codigo = {0}", Codigo);
-                    DataTable Dados = (DataTable)Motor.Conexao.Select(Sql);
+                    DataTable Dados = Motor.Conexao.Select(Sql);
                     if (!string.IsNullOrEmpty(Conversor.GetString(Dados.Rows[0]["identificador"])))
                     {
                         return Conversor.GetString(Dados.Rows[0]["identificador"]);
@@ -417,7 +417,7 @@ namespace Comunicacao
             try
             {
                 string Sql = string.Format("select * from entidades where codigo > 3 and Identificador = '{0}' and codigo != {1};", Escapar(Ident), codEntidade);
-                DataTable Dados = (DataTable)Motor.Conexao.Select(Sql);
+                DataTable Dados = Motor.Conexao.Select(Sql);
                 if (Dados.Rows.Count > 0)
                 {
                     Resposta = true;

@@ -410,7 +410,7 @@ namespace EvsaLin
                inner join  documentos on documentos.IdDocumento=notacredito.CodDocNotacredito
                where notacredito.CodDocumento=" + GetNumero(IdFactura) + @"
                 ";
-                DataTable dt = (DataTable)Conexao.Select(sql);
+                DataTable dt = Conexao.Select(sql);
                 if (dt.Rows.Count > 0)
                 {
                     TotalGeral = GetDouble(dt.Rows[0][0]);
@@ -438,7 +438,7 @@ namespace EvsaLin
               where documento.IdDocumento =" + GetNumero(IdFactura) + @"
                  ";
 
-                DataTable dt = (DataTable)Conexao.Select(sql);
+                DataTable dt = Conexao.Select(sql);
                 if (dt.Rows.Count > 0)
                 {
                     a[0] = GetDouble(dt.Rows[0]["IMPOSTO"]);//iva
@@ -469,7 +469,7 @@ namespace EvsaLin
 
                  ", Motor.Modulo, Empresa.Codigo, EstadoRentatix.GetIdEstado( EstadoRentatix.Status.FECHADO)
                         , GetDataTimeMysqlStartAnd(Inicio, true), GetDataTimeMysqlStartAnd(Termino, false));
-                Dados = (DataTable)Conexao.Select(Sql);
+                Dados = Conexao.Select(Sql);
                 Total = GetDouble(Dados.Rows[0][0]);
 
             }
@@ -482,7 +482,7 @@ namespace EvsaLin
             try
             {
                 string sql = "SELECT PorPagar FROM documentos where Codigo=" + GetNumero(IdFactura) + "";
-                DataTable dt = (DataTable)Conexao.Select(sql);
+                DataTable dt = Conexao.Select(sql);
                 if (dt.Rows.Count > 0)
                 {
                     TotalGeral = GetDouble(dt.Rows[0][0]);
@@ -497,7 +497,7 @@ namespace EvsaLin
             try
             {
                 string sql = "SELECT sum(ValorPago) FROM pagamentos where CodDocumento=" + GetNumero(IdRecibo) + "";
-                DataTable dt = (DataTable)Conexao.Select(sql);
+                DataTable dt = Conexao.Select(sql);
                 if (dt.Rows.Count > 0)
                 {
                     TotalGeral = GetDouble(dt.Rows[0][0]);
@@ -762,7 +762,7 @@ namespace EvsaLin
             bool resp = false;
             try
             {
-                DataTable Dados = (DataTable)Conexao.Select(string.Format(@"select stocksaida.Codigo from stocksaida 
+                DataTable Dados = Conexao.Select(string.Format(@"select stocksaida.Codigo from stocksaida 
                                           join Documentos on Documentos.Codigo = stocksaida.CodDocumento
                                           join ProdutoUnidade on ProdutoUnidade.Codigo = StockSaida.CodProdutounidade
                                           join produtos on produtos.Codigo = ProdutoUnidade.CodProduto
@@ -1681,7 +1681,7 @@ where documentos.CodEstado = {0} and
 formapagamento.Descricao = '{1}' and
 documentos.CodEntidade = {2} order by pagamentos.Data  desc
                      ",  EstadoRentatix.GetIdEstado( EstadoRentatix.Status.FECHADO), Constante.FormaPagemento.CONTA_CLIENTE, GetNumero(CodEntidade));
-                transferencia = (DataTable)Conexao.Select(sql);
+                transferencia = Conexao.Select(sql);
 
                 sql = string.Format(@"
                         select pagamentos.Data,
@@ -1698,7 +1698,7 @@ documentos.CodEntidade = {2} order by pagamentos.Data  desc
                         tipodocumento.Codigo = {1} and 
                         documentos.CodEntidade = {2} order by pagamentos.Data  desc
                       ",  EstadoRentatix.GetIdEstado( EstadoRentatix.Status.FECHADO), TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.DEPOSITO_CONTA_CORRENTE).Codigo, GetNumero(CodEntidade));
-                creditoConta = (DataTable)Conexao.Select(sql);
+                creditoConta = Conexao.Select(sql);
 
 
                 // Slot order is fixed: index 0 holds deposit-document payments and index 1 holds
@@ -2521,7 +2521,7 @@ documentos.CodEntidade = {2} order by pagamentos.Data  desc
 			                    and stockentrada.Actual!=0.00 ", stockEntradas[0].Stock.Codigo, EstadoRentatix.GetIdEstado( EstadoRentatix.Status.FECHADO));
                             sqlStock += @"  group by produtos.Codigo, stock.Codigo
 			                    order by produtos.Descricao asc  ";
-                            DataTable stockAtualizado = (DataTable)Conexao.Select(sqlStock);
+                            DataTable stockAtualizado = Conexao.Select(sqlStock);
                             if (stockAtualizado.Rows.Count > 0)
                             {
                                 stockEntradas[0].Stock = stockEntradas[0].Stock.Get(2);
@@ -2678,7 +2678,7 @@ documentos.CodEntidade = {2} order by pagamentos.Data  desc
 			                    and stockentrada.Actual!=0.00 "  , stockEntradas[0].Stock.Codigo, EstadoRentatix.GetIdEstado( EstadoRentatix.Status.FECHADO));
                             sqlStock += @"  group by produtos.Codigo, stock.Codigo
 			                    order by produtos.Descricao asc  ";
-                            DataTable stockAtualizado = (DataTable)Conexao.Select(sqlStock);
+                            DataTable stockAtualizado = Conexao.Select(sqlStock);
                             if (stockAtualizado.Rows.Count > 0)
                             {
                                 stockEntradas[0].Stock = stockEntradas[0].Stock.Get(2);

@@ -285,7 +285,7 @@ namespace EvsaLin
 
 
 
-                DataTable dt = (DataTable)Motor.MySql_Remoto.Select(sql);
+                DataTable dt = Motor.MySql_Remoto.Select(sql);
 
                 if (dt.Rows.Count > 0)
                 {
@@ -457,7 +457,7 @@ namespace EvsaLin
 
                 string sqlLicencas = $"SELECT * FROM licencas;";
 
-                DataTable dt = (DataTable)Conexao.Select(sqlLicencas);
+                DataTable dt = Conexao.Select(sqlLicencas);
 
                 for (int i = 0; i < dt.Rows.Count; i++)
                 {
@@ -484,7 +484,7 @@ namespace EvsaLin
 
 
 
-                DataTable dt1 = (DataTable)MySql_Remoto.Select(sql);
+                DataTable dt1 = MySql_Remoto.Select(sql);
 
                 if (dt1.Rows.Count > 0)
                 {
@@ -518,7 +518,7 @@ namespace EvsaLin
 
                 DataTable dt = new DataTable();
 
-                dt = (DataTable)MySql_Remoto.Select(sql);
+                dt = MySql_Remoto.Select(sql);
 
                 if (dt.Rows.Count > 0)
                 {
@@ -539,7 +539,7 @@ namespace EvsaLin
             {
                 string sql = $"select Codigo, license_key, chave, partner_id, developer_id from licenses where chave = '{EscaparSql(LC, true)}' and  convert(licenses.created_at, date) = convert(current_timestamp(), date) and status = 'desactive';";
 
-                DataTable dt = (DataTable)MySql_Remoto.Select(sql);
+                DataTable dt = MySql_Remoto.Select(sql);
 
                 if (dt.Rows.Count > 0)                {
                     
@@ -551,12 +551,12 @@ namespace EvsaLin
                     }
 
                     string sqlClient = $"select * from clients where Nif = '{EscaparSql(Empresa.Nif, true)}' ;";
-                    DataTable dtClient = (DataTable)MySql_Remoto.Select(sqlClient);
+                    DataTable dtClient = MySql_Remoto.Select(sqlClient);
 
                     if (dtClient.Rows.Count > 0)
                     {
                         string sqlMachines = $"select * from machines where machine_id = '{EscaparSql(ComputerInfo.chavepc, true)}' ;";
-                        DataTable dtMachine = (DataTable)MySql_Remoto.Select(sqlMachines);
+                        DataTable dtMachine = MySql_Remoto.Select(sqlMachines);
 
                         if (dtMachine.Rows.Count > 0)
                         {

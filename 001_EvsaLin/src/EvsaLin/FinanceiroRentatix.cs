@@ -22,7 +22,7 @@ namespace EvsaLin
                                 " and pagamentos.data between '" + Motor.GetDataMysql(Inicio) + "' and " +
                                 "'" + Motor.GetDataMysql(Termino) + "' " +
                                 "group by TipoDocumento.Descricao;";
-                dtaux = (DataTable)Motor.Conexao.Select(cm);
+                dtaux = Motor.Conexao.Select(cm);
             } catch {
             }
             return dtaux;
@@ -45,7 +45,7 @@ namespace EvsaLin
                                 "and pagamentos.data between '" + Motor.GetDataMysql(Inicio) + "' and " +
                                 "'" + Motor.GetDataMysql(Termino) + "'" +
                                 " group by FormaPagamento.Descricao    ";
-                dtaux = (DataTable)Motor.Conexao.Select(cm);
+                dtaux = Motor.Conexao.Select(cm);
             }
             catch
             {
@@ -63,7 +63,7 @@ namespace EvsaLin
                 string cm = "select Entidades.Codigo, Entidades.Nome from pagamentos join documentos on documentos.codigo=pagamentos.coddocumento join tipodocumento on tipodocumento.codigo = documentos.codtipodocumento";
                 cm +=" join Entidades on Entidades.Codigo = Documentos.CodEntidade ";
                 cm +=" where tipodocumento.financeiro <> 'ISENTO' and documentos.estado like'FECHADO' and entidades.codigo > 3 group by Entidades.Codigo, Entidades.Nome";
-                dtaux = (DataTable)Motor.Conexao.Select(cm);
+                dtaux = Motor.Conexao.Select(cm);
             } catch (Exception) {
             }
             return dtaux;
@@ -81,7 +81,7 @@ namespace EvsaLin
 
                 string cm = "select tipodocumento.financeiro, sum(pagamentos.valor) as Total from pagamentos join documentos on documentos.codigo=pagamentos.coddocumento join tipodocumento on tipodocumento.codigo = documentos.codtipodocumento";
                 cm += " where tipodocumento.financeiro <> 'ISENTO' and documentos.estado like'FECHADO' group by tipodocumento.financeiro";
-                dtaux = (DataTable)Motor.Conexao.Select(cm);
+                dtaux = Motor.Conexao.Select(cm);
             }
             catch (Exception)
             {
@@ -98,7 +98,7 @@ namespace EvsaLin
                 string cm = "select tipodocumento.financeiro, sum(pagamentos.valor) as Total from pagamentos join documentos on documentos.codigo=pagamentos.coddocumento join tipodocumento on tipodocumento.codigo = documentos.codtipodocumento";
                 cm += " where tipodocumento.financeiro <> 'ISENTO' and documentos.estado like'FECHADO'";
                 cm += "  and pagamentos.data between '" + Motor.GetDataMysql(Inicio) + "' and '" + Motor.GetDataMysql(Termino) + "' group by tipodocumento.financeiro";
-                dtaux = (DataTable)Motor.Conexao.Select(cm);
+                dtaux = Motor.Conexao.Select(cm);
             }
             catch (Exception)
             {
@@ -123,7 +123,7 @@ namespace EvsaLin
                     cm += " and documentos.CodEntidade = " + codEntidade;
                 }
                 cm += "  and pagamentos.data between '" + Motor.GetDataMysql(Inicio) + "' and '" + Motor.GetDataMysql(Termino) + "' group by tipodocumento.financeiro;";
-                dtaux = (DataTable)Motor.Conexao.Select(cm);
+                dtaux = Motor.Conexao.Select(cm);
             }
             catch (Exception)
             {
@@ -148,7 +148,7 @@ namespace EvsaLin
                 // Counting them too would count the same money twice.
                 cm += " where tipodocumento.financeiro <> 'ISENTO' and documentos.estado like'FECHADO' and documentos.codempresa=" + Motor.Empresa.Codigo.ToString() + " and tipodocumento.codigo !="+TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.RECIBO).Codigo;
                 cm += " and documentos.data between '" + Motor.GetDataMysql(Inicio) + "' and '" + Motor.GetDataMysql(Termino) + "' order by documentos.codigo";
-                dtaux = (DataTable)Motor.Conexao.Select(cm);
+                dtaux = Motor.Conexao.Select(cm);
             }
             catch (Exception)
             {
@@ -185,7 +185,7 @@ namespace EvsaLin
                     }
                 }
                 cm += " and documentos.data between '" + Motor.GetDataMysql(Inicio) + "' and '" + Motor.GetDataMysql(Termino) + "' order by documentos.codigo";
-                dtaux = (DataTable)Motor.Conexao.Select(cm);
+                dtaux = Motor.Conexao.Select(cm);
             }
             catch (Exception)
             {
@@ -205,7 +205,7 @@ namespace EvsaLin
                 cm += " join Documentos on stocksaida.coddocumento = documentos.codigo join tipodocumento on tipodocumento.codigo=documentos.codtipodocumento join produtounidade on produtounidade.codigo = stocksaida.codProdutounidade";
                 cm += " join produtos on produtos.codigo = produtounidade.codproduto join Impostotaxa on impostotaxa.codigo = produtos.codtaxa join impostos on impostos.codigo = impostotaxa.codimposto";
                 cm += " where tipodocumento.financeiro like 'CREDITO' and documentos.estado like 'FECHADO' and stocksaida.taxa > 0 and documentos.data between '" + Motor.GetDataMysql(Inicio) + "' and '" + Motor.GetDataMysql(Termino) + "' group by stocksaida.Taxa, documentos.numdocumento";
-                dtaux = (DataTable)Motor.Conexao.Select(cm);
+                dtaux = Motor.Conexao.Select(cm);
             } catch (Exception) {
             }
             return dtaux;
@@ -222,7 +222,7 @@ namespace EvsaLin
                 cm += " join tipodocumento on tipodocumento.codigo = documentos.codtipodocumento join stocksaida on stocksaida.coddocumento = documentos.codigo";
                 cm += " where tipodocumento.financeiro like 'CREDITO' and documentos.estado like 'FECHADO' and documentos.retificado=0 and documentos.data between '" + Motor.GetDataMysql(Inicio) + "' and '" + Motor.GetDataMysql(Termino) + "'";
                 cm += " group by documentos.data, documentos.numdocumento, tipodocumento.descricao, documentos.nome";
-                dtaux = (DataTable)Motor.Conexao.Select(cm);
+                dtaux = Motor.Conexao.Select(cm);
             } catch (Exception) {
             }
             return dtaux;
@@ -240,7 +240,7 @@ namespace EvsaLin
                 cm += " join tipodocumento on tipodocumento.codigo = documentos.codtipodocumento join stocksaida on stocksaida.coddocumento = documentos.codigo";
                 cm += " where tipodocumento.financeiro like 'CREDITO' and documentos.estado like 'FECHADO' and documentos.data between '" + Motor.GetDataMysql(Inicio) + "' and '" + Motor.GetDataMysql(Termino) + "'";
                 cm += " group by documentos.data, documentos.numdocumento, tipodocumento.descricao, documentos.nome";
-                dtaux = (DataTable)Motor.Conexao.Select(cm);
+                dtaux = Motor.Conexao.Select(cm);
             } catch (Exception) {
             }
             return dtaux;
@@ -253,7 +253,7 @@ namespace EvsaLin
 
                 string cm = "select tipodocumento.financeiro, sum(pagamentos.valor) as Total from pagamentos join documentos on documentos.codigo=pagamentos.coddocumento join tipodocumento on tipodocumento.codigo = documentos.codtipodocumento";
                 cm += " where tipodocumento.financeiro <> 'ISENTO' and documentos.estado like'FECHADO' group by tipodocumento.financeiro";
-                dtaux = (DataTable)Motor.Conexao.Select(cm);
+                dtaux = Motor.Conexao.Select(cm);
             }
             catch (Exception)
             {
@@ -273,7 +273,7 @@ namespace EvsaLin
 
                 string cm = "select tipodocumento.financeiro, sum(documentos.porpagar) as Total from documentos join tipodocumento on tipodocumento.codigo = documentos.codtipodocumento";
                 cm += " where tipodocumento.financeiro <> 'ISENTO' and documentos.estado like'FECHADO' group by tipodocumento.financeiro";
-                dtaux = (DataTable)Motor.Conexao.Select(cm);
+                dtaux = Motor.Conexao.Select(cm);
             }
             catch (Exception)
             {
@@ -293,7 +293,7 @@ namespace EvsaLin
                 DataTable dtaux = new DataTable();
                 string cm = "select tipodocumento.financeiro, sum(documentos.porpagar) as Total from documentos join tipodocumento on tipodocumento.codigo = documentos.codtipodocumento";
                 cm += " where tipodocumento.financeiro LIKE 'DEBITO' and documentos.estado like'FECHADO'  group by tipodocumento.financeiro";
-                dtaux = (DataTable)Motor.Conexao.Select(cm);
+                dtaux = Motor.Conexao.Select(cm);
                 if (dtaux.Rows.Count > 0)
                 {
                     balance = Conversor.GetDouble(dtaux.Rows[0]["Total"]);
@@ -314,7 +314,7 @@ namespace EvsaLin
                 string cm = "select sum(Valor) as Total, tipodocumento.financeiro from pagamentos join documentos on documentos.codigo = pagamentos.coddocumento";
                 cm += " join tipodocumento on tipodocumento.codigo = documentos.codtipodocumento where tipodocumento.financeiro <> 'ISENTO' and documentos.estado like'FECHADO'";
                 cm += " group by tipodocumento.financeiro";
-                dtaux = (DataTable)Motor.Conexao.Select(cm);
+                dtaux = Motor.Conexao.Select(cm);
             }
             catch (Exception)
             {
@@ -334,7 +334,7 @@ namespace EvsaLin
 
                 string cm = "select Pagamentos.codigo, Pagamentos.Descricao, Pagamentos.data, formapagamento.descricao as Finalidade,Pagamentos.valor, Pagamentos.Recebido, Pagamentos.Moeda from Pagamentos";
                 cm += " join formapagamento on formapagamento.codigo = pagamentos.codformapagamento where pagamentos.coddocumento = " + CodDocumento.ToString();
-                dtaux = (DataTable)Motor.Conexao.Select(cm);
+                dtaux = Motor.Conexao.Select(cm);
             }
             catch (Exception)
             { 
@@ -354,7 +354,7 @@ namespace EvsaLin
                 cm += " join tipodocumento on tipodocumento.codigo = documentos.codtipodocumento where documentos.estado like 'FECHADO' AND tipodocumento.financeiro = 'DEBITO'";
                 cm += " and pagamentos.data ='" + Motor.GetDataMysql(data) + "'";
 
-                DataTable dtaux = (DataTable)Motor.Conexao.Select(cm);
+                DataTable dtaux = Motor.Conexao.Select(cm);
                 if (dtaux.Rows.Count > 0)
                 {
                     // SUM returns NULL when there are no rows, so the conversion is expected to
@@ -383,7 +383,7 @@ namespace EvsaLin
                 cm += " join tipodocumento on tipodocumento.codigo = documentos.codtipodocumento where documentos.estado like 'FECHADO' and tipodocumento.financeiro <> 'ISENTO'";
                 cm += " and pagamentos.data <='" + Motor.GetDataMysql(data) + "'";
                 cm += " group by tipodocumento.financeiro";
-                DataTable dtaux = (DataTable)Motor.Conexao.Select(cm);
+                DataTable dtaux = Motor.Conexao.Select(cm);
                 double receita = 0;
                 double despesa = 0;
                 for (int i = 0; i < dtaux.Rows.Count; i++)
@@ -421,7 +421,7 @@ namespace EvsaLin
             {
                 string cm = "select TipoDocumento.Descricao, TipoDocumento.Financeiro, sum(Documentos.Total) as Saldo from Documentos join TipoDocumento on TipoDocumento.Codigo=Documentos.CodTipoDocumento";
                 cm += " where Documentos.codEntidade=" + CodEntidade.ToString() + " and documentos.Codigo<=" + CodDocumento.ToString() + " and Documentos.Data <='" + Motor.GetDataMysql(data) + "' group by TipoDocumento.Descricao, TipoDocumento.Financeiro";
-                DataTable dtaux = (DataTable)Motor.Conexao.Select(cm);
+                DataTable dtaux = Motor.Conexao.Select(cm);
                 double receita = 0;
                 double despesa = 0;
                 // Types are flipped by description: a receipt, though CREDITO, is counted against
@@ -475,7 +475,7 @@ namespace EvsaLin
                 string cm = "select sum(pagamentos.valor) as Saldo, tipodocumento.financeiro from pagamentos join documentos on documentos.codigo = pagamentos.coddocumento";
                 cm += " join tipodocumento on tipodocumento.codigo = documentos.codtipodocumento where documentos.estado like 'FECHADO' and tipodocumento.financeiro <> 'ISENTO'";
                 cm += " group by tipodocumento.financeiro";
-                DataTable dtaux = (DataTable)Motor.Conexao.Select(cm);
+                DataTable dtaux = Motor.Conexao.Select(cm);
                 double receita = 0;
                 double despesa = 0;
                 for (int i = 0; i < dtaux.Rows.Count; i++)

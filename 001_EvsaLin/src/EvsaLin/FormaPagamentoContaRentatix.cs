@@ -119,7 +119,7 @@ namespace EvsaLin
             try
             {
                 string cm = string.Format("select Codigo from formapagamentocontabancaria where CodConta={0} and CodFormaPagamento={1}", CodConta, CodForma);
-                DataTable dt = (DataTable)Motor.Conexao.Select(cm);
+                DataTable dt = Motor.Conexao.Select(cm);
                 if (dt.Rows.Count > 0)
                 {
                     codig = Conversor.GetNumero(dt.Rows[0][0]);
@@ -212,7 +212,7 @@ namespace EvsaLin
             try
             {
                 String cm = "select* from formapagamentocontabancaria where CodConta=" + codConta.ToString() + " and CodFormaPagamento=3";
-                DataTable dtaux = (DataTable)Motor.Conexao.Select(cm);
+                DataTable dtaux = Motor.Conexao.Select(cm);
                 if (dtaux.Rows.Count > 0)
                 {
                     codForma = Conversor.GetNumero(dtaux.Rows[0][0]);
@@ -232,7 +232,7 @@ namespace EvsaLin
             try
             {
                 string cm = "select Codigo from " + Tabela + " where " + Campos.CodConta + " = " + CodConta;
-                DataTable dtaux = (DataTable)Motor.Conexao.Select(cm);
+                DataTable dtaux = Motor.Conexao.Select(cm);
                 for (int c = 0; c < dtaux.Rows.Count; c++)
                 {
                     if (!Motor.Conexao.Delete(Tabela, " Codigo = " + dtaux.Rows[c][0]))
@@ -262,7 +262,7 @@ namespace EvsaLin
             {
                 string cm = "select formapagamentocontabancaria.Codigo, CodConta from formapagamentocontabancaria " +
                     string.Format("JOIN contabancaria on contabancaria.Codigo = formapagamentocontabancaria.CodConta where CodFormaPagamento = {0} and contabancaria.CodEmpresa = {1};", CodForma, Motor.Empresa.Codigo);
-                dtaux = (DataTable)Motor.Conexao.Select(cm);
+                dtaux = Motor.Conexao.Select(cm);
             }
             catch (Exception) { }
             return dtaux;

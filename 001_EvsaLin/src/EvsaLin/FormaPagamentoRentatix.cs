@@ -187,7 +187,7 @@ namespace EvsaLin
                 query += " join turnovendedor on turnovendedor.codigo=pagamentos.codturno ";
                 query += string.Format(" where documentos.CodEstado in ({0}, {1}) and pagamentos.codformapagamento = 1 and documentos.codempresa=", EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO), EstadoRentatix.GetIdEstado(EstadoRentatix.Status.ANULADO)) + Motor.Empresa.Codigo.ToString();
                 query += " group by tipodocumento.Financeiro";
-                DataTable DT = (DataTable)Motor.Conexao.Select(query);
+                DataTable DT = Motor.Conexao.Select(query);
                 double Credito = 0, Debito = 0;
                 for (int i = 0; i < DT.Rows.Count; i++)
                 {
@@ -224,7 +224,7 @@ namespace EvsaLin
                 query += " join turnovendedor on turnovendedor.codigo=pagamentos.codturno ";
                 query += string.Format(" where documentos.CodEstado in ({0}, {2}) and turnovendedor.Codigo = {1} and pagamentos.codformapagamento = 1 and documentos.codempresa=", EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO), CodTurno, EstadoRentatix.GetIdEstado(EstadoRentatix.Status.ANULADO)) + Motor.Empresa.Codigo.ToString();
                 query += " group by tipodocumento.Financeiro";
-                DataTable DT = (DataTable)Motor.Conexao.Select(query);
+                DataTable DT = Motor.Conexao.Select(query);
                 double Credito = 0, Debito = 0;
                 for (int i = 0; i < DT.Rows.Count; i++)
                 {
@@ -260,7 +260,7 @@ namespace EvsaLin
                 query += " join documentos on documentos.codigo = pagamentos.coddocumento join tipodocumento on tipodocumento.codigo = documentos.codtipodocumento";
                 query += " join pagamentoconta on pagamentoconta.codpagamento=pagamentos.codigo";
                 query += " where documentos.estado like 'FECHADO' and pagamentoconta.codFormaconta=" + codformaConta.ToString() + " and pagamentos.codformapagamento > 1 and documentos.codempresa=" + Motor.Empresa.Codigo.ToString() + " group by tipodocumento.Financeiro";
-                DataTable DT = (DataTable)Motor.Conexao.Select(query);
+                DataTable DT = Motor.Conexao.Select(query);
                 double Credito = 0, Debito = 0;
                 for (int i = 0; i < DT.Rows.Count; i++)
                 {
@@ -296,7 +296,7 @@ namespace EvsaLin
                 query += " join pagamentoconta on pagamentoconta.codpagamento=pagamentos.codigo";
                 query += " join formapagamentocontabancaria on formapagamentocontabancaria.codigo = pagamentoconta.codformaconta ";
                 query += " where formapagamentocontabancaria.codconta =" + codConta.ToString() + " and pagamentos.codformapagamento > 1 and documentos.codempresa=" + Motor.Empresa.Codigo.ToString() + " group by tipodocumento.Financeiro";
-                DataTable DT = (DataTable)Motor.Conexao.Select(query);
+                DataTable DT = Motor.Conexao.Select(query);
                 double Credito = 0, Debito = 0;
                 for (int i = 0; i < DT.Rows.Count; i++)
                 {
@@ -334,7 +334,7 @@ namespace EvsaLin
                                   where documentos.PorPagar > 0 and documentos.CodEmpresa = {0} and tipodocumento.codigo != {1}
                                     and documentos.CodEstado = {2} 
                                     group by entidades.Codigo", Motor.Empresa.Codigo, Motor.BuscarCodigoPelaDescricao(Constante.Tabela.TipoDocumento, Constante.TipoDocumentos.COMPRA), EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO));
-                return (DataTable)Motor.Conexao.Select(query);
+                return Motor.Conexao.Select(query);
             }
             catch { return new DataTable(); }
         }
@@ -350,7 +350,7 @@ namespace EvsaLin
                 string query = @"select sum(valor) as Total, tipodocumento.Financeiro from pagamentos";
                 query += " join documentos on documentos.codigo = pagamentos.coddocumento join tipodocumento on tipodocumento.codigo = documentos.codtipodocumento";
                 query += " where documentos.estado like 'FECHADO' and pagamentos.codformapagamento > 1 and documentos.codempresa=" + Motor.Empresa.Codigo.ToString() + " group by tipodocumento.Financeiro";
-                DataTable DT = (DataTable)Motor.Conexao.Select(query);
+                DataTable DT = Motor.Conexao.Select(query);
                 double Credito = 0, Debito = 0;
                 for (int i = 0; i < DT.Rows.Count; i++)
                 {

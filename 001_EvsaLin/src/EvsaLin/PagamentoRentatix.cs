@@ -72,7 +72,7 @@ public class PagamentoRentatix
             {
             string strSql = "select tipodocumento.financeiro, sum(pagamentos.valor) as valor from pagamentos join documentos on documentos.codigo = pagamentos.coddocumento";
             strSql += " join tipodocumento on tipodocumento.codigo = documentos.codtipodocumento where pagamentos.codturno = " + codCaixa.ToString() + " group by tipodocumento.financeiro";
-            dt = (DataTable)Motor.Conexao.Select(strSql);
+            dt = Motor.Conexao.Select(strSql);
             }
         catch (Exception)
             {
@@ -89,7 +89,7 @@ public class PagamentoRentatix
             {
             string strSql = "select tipodocumento.financeiro, sum(pagamentos.valor) as valor from pagamentos join documentos on documentos.codigo = pagamentos.coddocumento";
             strSql += " join tipodocumento on tipodocumento.codigo = documentos.codtipodocumento where tipodocumento.financeiro like 'CREDITO' and pagamentos.codturno = " + codCaixa.ToString() + " group by tipodocumento.financeiro";
-            dt = (DataTable)Motor.Conexao.Select(strSql);
+            dt = Motor.Conexao.Select(strSql);
             }
         catch (Exception)
             {
@@ -110,7 +110,7 @@ public class PagamentoRentatix
             strSql += " join tipodocumento on tipodocumento.codigo = documentos.codtipodocumento";
             strSql += " join pagamentoconta on pagamentoconta.codpagamento = pagamentos.codigo join formapagamentocontabancaria on formapagamentocontabancaria.codigo = pagamentoconta.codformaconta";
             strSql += " where formapagamentocontabancaria.codconta = "+CodConta.ToString()+" and pagamentos.data between '"+Motor.GetDataMysql(Inicio)+ "' and '" + Motor.GetDataMysql(Termino) + "'";
-            dt = (DataTable)Motor.Conexao.Select(strSql);
+            dt = Motor.Conexao.Select(strSql);
             }
         catch (Exception)
             {
@@ -130,7 +130,7 @@ public class PagamentoRentatix
             strSql += " join documentos on documentos.codigo=pagamentos.coddocumento join usuarios on usuarios.codigo = documentos.codusuario";
             strSql += " join tipodocumento on tipodocumento.codigo = documentos.codtipodocumento";
             strSql += " where Pagamentos.CodFormaPagamento =1 and pagamentos.data between '" + Motor.GetDataMysql(Inicio) + "' and '" + Motor.GetDataMysql(Termino) + "'";
-            dt = (DataTable)Motor.Conexao.Select(strSql);
+            dt = Motor.Conexao.Select(strSql);
             }
         catch (Exception)
             {
@@ -151,7 +151,7 @@ public class PagamentoRentatix
             strSql += " join documentos on documentos.codigo=pagamentos.coddocumento join usuarios on usuarios.codigo = documentos.codusuario";
             strSql += " join tipodocumento on tipodocumento.codigo = documentos.codtipodocumento";
             strSql += " where pagamentos.TemCartao=0 and documentos.codentidade = "+CodEntidade.ToString() + " and pagamentos.data between '" + Motor.GetDataMysql(Inicio) + "' and '" + Motor.GetDataMysql(Termino) + "'";
-            dt = (DataTable)Motor.Conexao.Select(strSql);
+            dt = Motor.Conexao.Select(strSql);
             }
         catch (Exception)
             {
@@ -167,7 +167,7 @@ public class PagamentoRentatix
             strSql += " join documentos on documentos.codigo=pagamentos.coddocumento join usuarios on usuarios.codigo = documentos.codusuario";
             strSql += " join tipodocumento on tipodocumento.codigo = documentos.codtipodocumento";
             strSql += " where pagamentos.TemCartao=1 and documentos.codentidade = " + CodEntidade.ToString() + " and pagamentos.data between '" + Motor.GetDataMysql(Inicio) + "' and '" + Motor.GetDataMysql(Termino) + "'";
-            dt = (DataTable)Motor.Conexao.Select(strSql);
+            dt = Motor.Conexao.Select(strSql);
             }
         catch (Exception)
             {
@@ -188,7 +188,7 @@ public class PagamentoRentatix
             string strSql = "select sum(pagamentos.valor) as Total, tipodocumento.financeiro from pagamentos";
             strSql += " join documentos on documentos.codigo = pagamentos.coddocumento join usuarios on usuarios.codigo = documentos.codusuario";
             strSql += " join tipodocumento on tipodocumento.codigo = documentos.codtipodocumento where Pagamentos.CodFormaPagamento = 1 group by TipoDocumento.Financeiro";
-            DataTable dtT = (DataTable)Motor.Conexao.Select(strSql);
+            DataTable dtT = Motor.Conexao.Select(strSql);
             double Entrada = 0;
             double Saida = 0;
             for (int i = 0; i < dtT.Rows.Count; i++)
@@ -221,7 +221,7 @@ public class PagamentoRentatix
             strSql += " join formapagamento on formapagamento.codigo = pagamentos.codformapagamento join documentos on documentos.codigo = pagamentos.coddocumento";
             strSql += " join tipodocumento on tipodocumento.codigo = documentos.codtipodocumento where tipodocumento.financeiro like 'CREDITO' and pagamentos.codturno = " + CodCaixa.ToString();
             strSql += " group by formapagamento.descricao order by Total";
-            dt = (DataTable)Motor.Conexao.Select(strSql);
+            dt = Motor.Conexao.Select(strSql);
             }
         catch (Exception)
             {
@@ -239,7 +239,7 @@ public class PagamentoRentatix
             {
             string strSql = "select Pagamentos.Descricao, Pagamentos.Valor as Total from Pagamentos join Documentos on Documentos.Codigo = Pagamentos.CodDocumento";
             strSql += " join TipoDocumento on TipoDocumento.Codigo = Documentos.CodTipoDocumento where TipoDocumento.Financeiro = 'CREDITO' and Pagamentos.CodTurno =" + CodCaixa.ToString();
-            dt = (DataTable)Motor.Conexao.Select(strSql);
+            dt = Motor.Conexao.Select(strSql);
             }
         catch (Exception)
             {
@@ -253,7 +253,7 @@ public class PagamentoRentatix
             {
             string strSql = "select Pagamentos.Descricao, Pagamentos.Valor as Total from Pagamentos join Documentos on Documentos.Codigo = Pagamentos.CodDocumento";
             strSql += " join TipoDocumento on TipoDocumento.Codigo = Documentos.CodTipoDocumento where TipoDocumento.Financeiro = 'DEBITO' and Pagamentos.CodTurno =" + CodCaixa.ToString();
-            dt = (DataTable)Motor.Conexao.Select(strSql);
+            dt = Motor.Conexao.Select(strSql);
             }
         catch (Exception)
             {
@@ -272,7 +272,7 @@ public class PagamentoRentatix
             {
             string strSql = "select sum(pagamentos.valor) as total from Pagamentos join documentos on documentos.codigo = pagamentos.coddocumento";
             strSql += " where codentidade = " + codEntidade.ToString() + " and documentos.estado like 'FECHADO' and documentos.retificado = 0";
-            DataTable dt = (DataTable)Motor.Conexao.Select(strSql);
+            DataTable dt = Motor.Conexao.Select(strSql);
             Total = Conversor.GetDouble(dt.Rows[0][0]);
             }
         catch (Exception)
@@ -290,7 +290,7 @@ public class PagamentoRentatix
         try
             {
             string strSql = "select Recebido from pagamentos where coddocumento=" + CodDocumento.ToString()+ " order by codigo desc limit 1";
-            DataTable dt = (DataTable)Motor.Conexao.Select(strSql);
+            DataTable dt = Motor.Conexao.Select(strSql);
             if (dt.Rows.Count>0)
                 {
                 Total = Conversor.GetDouble(dt.Rows[0][0]);
@@ -354,7 +354,7 @@ public class PagamentoRentatix
         try
             {
            string strSql = "select *from pagamentos where coddocumento="+CodDocuemnto.ToString()+" order by codigo desc limit 1";
-            dt = (DataTable)Motor.Conexao.Select(strSql);
+            dt = Motor.Conexao.Select(strSql);
             }
         catch (Exception)
             {

@@ -113,7 +113,7 @@ namespace EvsaLin
                 string sql = "select Descricao, qtdade, Abreviatura,Internacional, preco, taxa, TaxaFormacao, desconto, Observacao as Isencao,retencao as rent, Total,'' as descontoTotal, '' as ImpostoTotal, '' as Retencao from stocksaida";
                 sql += " where coddocumento =" + CodDocumento.ToString();
 
-                DataTable = (DataTable)ObteTo.Business.Motor.Conexao.Select(sql);
+                DataTable = ObteTo.Business.Motor.Conexao.Select(sql);
 
                 // Selected columns can come back read-only; they are unlocked so the computed
                 // totals can be written into the placeholder columns.
@@ -169,7 +169,7 @@ namespace EvsaLin
                 // Rows of this product are excluded by CodProduto. LIKE is used, so % or _ in the
                 // barcode match as wildcards.
                 string sql = "select stock.codigo, armazem.descricao from stock join armazem on armazem.codigo=stock.codarmazem join produtos on produtos.Codigo=stock.CodProduto where produtos.Barra like '" + EscaparTexto(Barra) + "' and codarmazem = " + ArmazemRentatix.GetArmazemPadrao().ToString() + $" and stock.CodProduto!={Codigo} and stock.status=1";
-                DataTable DataTable = (DataTable)ObteTo.Business.Motor.Conexao.Select(sql);
+                DataTable DataTable = ObteTo.Business.Motor.Conexao.Select(sql);
 
                 if (DataTable.Rows.Count == 0)
                     return false;
@@ -193,7 +193,7 @@ namespace EvsaLin
             try
             {
                 string sql = "select Descricao, qtdade, Abreviatura, Custo, Total, PrecoCompra as Preco, ((Taxa * PrecoCompra)/100) as Taxa from stockentrada where coddocumento=" + CodDocumento.ToString();
-                DataTable = (DataTable)ObteTo.Business.Motor.Conexao.Select(sql);
+                DataTable = ObteTo.Business.Motor.Conexao.Select(sql);
             }
             catch (Exception ex)
             {
@@ -209,7 +209,7 @@ namespace EvsaLin
             try
             {
                 var sql = "SELECT codigo,descricao FROM produtos where Servico=1 and Descricao like'%" + EscaparTexto(txt) + "%'";
-                DataTable = (DataTable)ObteTo.Business.Motor.Conexao.Select(sql);
+                DataTable = ObteTo.Business.Motor.Conexao.Select(sql);
             }
             catch (Exception ex)
             {
@@ -225,7 +225,7 @@ namespace EvsaLin
             try
             {
                 var sql = "SELECT codigo,descricao FROM produtos where ServicoTecnico=1 and Descricao like'%" + EscaparTexto(txt) + "%'";
-                DataTable = (DataTable)ObteTo.Business.Motor.Conexao.Select(sql);
+                DataTable = ObteTo.Business.Motor.Conexao.Select(sql);
             }
             catch (Exception ex)
             {
@@ -480,7 +480,7 @@ namespace EvsaLin
             try
             {
                 string sql = "select stock.codigo, armazem.descricao from stock join armazem on armazem.codigo=stock.codarmazem  where codproduto =" + CodProduto.ToString() + " and codarmazem = " + ArmazemRentatix.GetArmazemPadrao().ToString() + " and stock.status=1";
-                DataTable DataTable = (DataTable)ObteTo.Business.Motor.Conexao.Select(sql);
+                DataTable DataTable = ObteTo.Business.Motor.Conexao.Select(sql);
 
                 if (DataTable.Rows.Count > 0)
                 {
@@ -510,7 +510,7 @@ namespace EvsaLin
             try
             {
                 string sql = "select stock.codigo, armazem.descricao from stock join armazem on armazem.codigo=stock.codarmazem join produtos on produtos.Codigo=stock.CodProduto where produtos.Barra like '" + EscaparTexto(Barra) + "' and codarmazem = " + ArmazemRentatix.GetArmazemPadrao().ToString() + $" and stock.CodProduto!={CodProduto} and stock.status=1";
-                DataTable DataTable = (DataTable)ObteTo.Business.Motor.Conexao.Select(sql);
+                DataTable DataTable = ObteTo.Business.Motor.Conexao.Select(sql);
 
                 if (DataTable.Rows.Count > 0)
                 {
@@ -540,7 +540,7 @@ namespace EvsaLin
 									join QuestionarioProduto on QuestionarioProduto.CodQuestionario = Questionario.Codigo 
                                 where QuestionarioProduto.CodProduto ={Codigo} 
                                 group by TipoResposta,Questionario.Codigo, Questionario.Descricao;";
-                DataTable = (DataTable)ObteTo.Business.Motor.Conexao.Select(s);
+                DataTable = ObteTo.Business.Motor.Conexao.Select(s);
 
                 foreach (DataRow dataRow in DataTable.Rows)
                 {
@@ -565,7 +565,7 @@ namespace EvsaLin
 									join QuestionarioProduto on QuestionarioProduto.CodQuestionario = Questionario.Codigo 
                                 where QuestionarioProduto.CodProduto ={Codigo}
                                 group by TipoResposta,Questionario.Codigo, Questionario.Descricao;";
-                DataTable = (DataTable)ObteTo.Business.Motor.Conexao.Select(s);
+                DataTable = ObteTo.Business.Motor.Conexao.Select(s);
 
             }
             catch (Exception)
@@ -612,7 +612,7 @@ namespace EvsaLin
                                 join EntradaLote on EntradaLote.CodEntrada = StockEntrada.Codigo
                                 where EntradaLote.DataVencimento<='{ObteTo.Business.Motor.GetDataMysql(ObteTo.Business.Motor.getDataActual())}' and StockEntrada.Actual>0
                                 ";
-                DataTable = (DataTable)ObteTo.Business.Motor.Conexao.Select(sql);
+                DataTable = ObteTo.Business.Motor.Conexao.Select(sql);
 
                 if (DataTable.Rows.Count > 0)
                 {
@@ -644,7 +644,7 @@ namespace EvsaLin
                                 join EntradaLote on EntradaLote.CodEntrada = StockEntrada.Codigo
                                 WHERE DATE_SUB(DataVencimento, INTERVAL DiaLote DAY) <= CURDATE() and StockEntrada.Actual>0 and PorExpirar = 0;
                                 ";
-                DataTable = (DataTable)ObteTo.Business.Motor.Conexao.Select(sql);
+                DataTable = ObteTo.Business.Motor.Conexao.Select(sql);
 
                 if (DataTable.Rows.Count > 0)
                 {

@@ -286,7 +286,7 @@ namespace EvsaLin
                 String consulta = String.Format("SELECT stockentrada.Codigo from stockentrada " +
                                 "join stock on stock.Codigo = stockentrada.CodStock " +
                                 "where stock.CodProduto = {0} and stockentrada.Actual > 0 ;", CodProduto);
-                DataTable tb = (DataTable)Motor.Conexao.Select(consulta);
+                DataTable tb = Motor.Conexao.Select(consulta);
                 if (tb.Rows.Count > 0)
                 {
                     // Loads with ciclos 1 so that Stock and ProdutoUnidade are populated for later

@@ -271,7 +271,7 @@ namespace EvsaLin
                 // The code is an int, so concatenating it into the query can only produce a
                 // number.
                 string Query = "select * from " + Tabela + " where " + StockSaidaRentatix.Campos.CodDocumento + " =" + CodDocumento.ToString();
-                Dt = (DataTable)Motor.Conexao.Select(Query);
+                Dt = Motor.Conexao.Select(Query);
             }
             catch (Exception) { }
             return Dt;
@@ -288,7 +288,7 @@ namespace EvsaLin
                 string Query = "select codigo, descricao, preco, qtdade, abreviatura, desconto, (preco * qtdade * Taxa /100) as Taxa, total  from stocksaida ";
                 // Only lines with some quantity still recorded for a credit note are returned.
                 Query += " where coddocumento = " + CodDocumento.ToString() + " and qtdadenotacredito> 0";
-                Dt = (DataTable)Motor.Conexao.Select(Query);
+                Dt = Motor.Conexao.Select(Query);
             }
             catch (Exception) { }
             return Dt;
@@ -316,7 +316,7 @@ namespace EvsaLin
                                 join Usuarios on Usuarios.Codigo = Documentos.CodUsuario
                                 join stock on Stock.Codigo = StockEntrada.CodStock
                                 where coddocumento = {0} and StockEntrada.Actual > 0", CodDocumento);
-                Dt = (DataTable)Motor.Conexao.Select(Query);
+                Dt = Motor.Conexao.Select(Query);
             }
             catch (Exception) { }
             return Dt;
@@ -337,7 +337,7 @@ namespace EvsaLin
                 Query += " where tipodocumento.financeiro like 'CREDITO' and documentos.codempresa=" + Motor.Empresa.Codigo.ToString() + " and documentos.estado like 'FECHADO'";
                 Query += " AND documentos.data between '" + Motor.GetDataMysql(Inicio) + "' and '" + Motor.GetDataMysql(Termino) + "'";
 
-                DataTable Dt = (DataTable)Motor.Conexao.Select(Query);
+                DataTable Dt = Motor.Conexao.Select(Query);
                 if (Dt.Rows.Count > 0)
                 {
                     Total = Conversor.GetDouble(Dt.Rows[0][0]);
@@ -362,7 +362,7 @@ namespace EvsaLin
                 Query += " join tipodocumento on tipodocumento.codigo = documentos.codtipodocumento where  tipodocumento.financeiro like 'CREDITO' and documentos.codempresa=" + Motor.Empresa.Codigo.ToString() + " and documentos.estado like 'FECHADO'";
                 // If the credit note type is not found, the code it returns goes into this filter.
                 Query += " and tipodocumento.codigo <>" + TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.NOTA_DE_CREDITO).Codigo.ToString();
-                DataTable Dt = (DataTable)Motor.Conexao.Select(Query);
+                DataTable Dt = Motor.Conexao.Select(Query);
                 Total = Conversor.GetDouble(Dt.Rows[0][0]);
             }
             catch (Exception) { }
@@ -377,7 +377,7 @@ namespace EvsaLin
                 Query += " join tipodocumento on tipodocumento.codigo = documentos.codtipodocumento where  tipodocumento.financeiro like 'CREDITO' and documentos.codempresa=" + Motor.Empresa.Codigo.ToString() + " and documentos.estado like 'FECHADO'";
                 Query += " and tipodocumento.codigo <>" + TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.NOTA_DE_CREDITO).Codigo.ToString();
                 Query += " and Documentos.Data between '" + Motor.GetDataMysql(dtInicio) + "' and '" + Motor.GetDataMysql(dtTermino) + "' ;";
-                DataTable Dt = (DataTable)Motor.Conexao.Select(Query);
+                DataTable Dt = Motor.Conexao.Select(Query);
                 Total = Conversor.GetDouble(Dt.Rows[0][0]);
             }
             catch (Exception) { }
@@ -396,7 +396,7 @@ namespace EvsaLin
             {
                 string Query = @"select  sum(Documentos.Total) as Total from Documentos 
 							   where Documentos.codtipodocumento = " + TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.CREDITO).Codigo.ToString() + " and Documentos.Estado = 'FECHADO';";
-                DataTable Dt = (DataTable)Motor.Conexao.Select(Query);
+                DataTable Dt = Motor.Conexao.Select(Query);
                 if (Dt.Rows.Count > 0)
                 {
                     Total = Conversor.GetDouble(Dt.Rows[0][0]);
@@ -418,7 +418,7 @@ namespace EvsaLin
 							   where Documentos.codtipodocumento ={0} and Documentos.Estado = 'FECHADO'
                                 and Documentos.Data between '{1}' and '{2}';",
                           TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.CREDITO).Codigo, Motor.GetDataMysql(dtInicio), Motor.GetDataMysql(dtTermino));
-                DataTable Dt = (DataTable)Motor.Conexao.Select(Query);
+                DataTable Dt = Motor.Conexao.Select(Query);
                 if (Dt.Rows.Count > 0)
                 {
                     Total = Conversor.GetDouble(Dt.Rows[0][0]);
@@ -444,7 +444,7 @@ namespace EvsaLin
                                 tipodocumento.codigo <>'{1}' 
                                  and Propinas.status = 1 ",
                                  Motor.Empresa.Codigo, TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.NOTA_DE_CREDITO).Codigo);
-                DataTable Dt = (DataTable)Motor.Conexao.Select(Query);
+                DataTable Dt = Motor.Conexao.Select(Query);
                 Total = Conversor.GetDouble(Dt.Rows[0][0]);
                 // If the fee query fails, the exception skips this addition and the method returns
                 // 0.
@@ -465,7 +465,7 @@ namespace EvsaLin
                 string Query = string.Format(@"select sum(propinas.Total) from propinas 
                                 inner join MatriculaEscolar on MatriculaEscolar.Codigo=Propinas.CodMatriculaEscolar
                                 where MatriculaEscolar.status = 1;");
-                DataTable Dt = (DataTable)Motor.Conexao.Select(Query);
+                DataTable Dt = Motor.Conexao.Select(Query);
                 Total = Conversor.GetDouble(Dt.Rows[0][0]);
                 Total += GetTotalFacturado();
             }
@@ -484,7 +484,7 @@ namespace EvsaLin
                 string Query = string.Format(@"select sum(propinas.Total) from propinas 
                                 inner join MatriculaEscolar on MatriculaEscolar.Codigo=Propinas.CodMatriculaEscolar
                                 where MatriculaEscolar.status = 0;");
-                DataTable Dt = (DataTable)Motor.Conexao.Select(Query);
+                DataTable Dt = Motor.Conexao.Select(Query);
                 Total = Conversor.GetDouble(Dt.Rows[0][0]);
             }
             catch (Exception) { }

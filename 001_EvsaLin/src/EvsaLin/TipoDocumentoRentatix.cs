@@ -100,12 +100,12 @@ namespace EvsaLin
             DataTable DtDados = new DataTable();
             try
             {
-                DtDados = (DataTable)Motor.Conexao.Select("select codigo, descricao  from tipodocumento where Pos = 1;");
+                DtDados = Motor.Conexao.Select("select codigo, descricao  from tipodocumento where Pos = 1;");
                 // The first query always runs, and its result is replaced when the module check
                 // passes.
                 if (ObteTo.Business.Motor.Modulo == Motor.BuscarCodigoPelaDescricao(Constante.Tabela.Modulos, Constante.Modulos.ENERGIA))
                 {
-                    DtDados = (DataTable)Motor.Conexao.Select("select codigo, descricao  from tipodocumento where Pos = 1 and Codigo != 2;");
+                    DtDados = Motor.Conexao.Select("select codigo, descricao  from tipodocumento where Pos = 1 and Codigo != 2;");
                 }
             }
             catch

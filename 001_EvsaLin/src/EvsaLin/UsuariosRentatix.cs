@@ -130,7 +130,7 @@ namespace EvsaLin
                             where Username= '" + EscaparTexto(user) + "' and Password= '" + EscaparTexto(Cryptography.RentatixCryptography.EncryptN(pass)) + @"'
                             ";
 
-                    DataTable tabela = (DataTable)Motor.Conexao.Select(query);
+                    DataTable tabela = Motor.Conexao.Select(query);
 
                     if (tabela.Rows.Count > 0)
                     {
@@ -241,7 +241,7 @@ namespace EvsaLin
             try
             {
                 DataTable tabela = new DataTable();
-                tabela = (DataTable)Motor.Conexao.Select(query);
+                tabela = Motor.Conexao.Select(query);
                 if (tabela.Rows.Count > 0)
                 {
                     retorno = true;
@@ -263,7 +263,7 @@ namespace EvsaLin
             try
             {
                 DataTable tabela = new DataTable();
-                tabela = (DataTable)Motor.Conexao.Select(query);
+                tabela = Motor.Conexao.Select(query);
 
                 if (tabela.Rows.Count > 0)
                 {
@@ -288,7 +288,7 @@ namespace EvsaLin
                             join funcionarios on funcionarios.Codigo = usuarios.codfuncionario join perfil on perfil.Codigo=usuarios.CodPerfil join entidades on entidades.Codigo=funcionarios.CodEntidade
                             where Username= '" + EscaparTexto(user) + "' and Password= '" + EscaparTexto(senha) + "' ";
 
-                tabela = (DataTable)Motor.Conexao.Select(query);
+                tabela = Motor.Conexao.Select(query);
 
                 if (tabela.Rows.Count > 0)
                 {

@@ -32,7 +32,7 @@ namespace ObteTo.Inicio
             try
             {
                 string consulta = "SELECT * FROM empresas ";
-                DataTable data = (DataTable)Business.Motor.Conexao.Select(consulta);
+                DataTable data = Business.Motor.Conexao.Select(consulta);
                 // Recovery needs at least one registered company; with zero rows the user is told
                 // and nothing is requested.
                 if (data.Rows.Count <= 0)
@@ -80,7 +80,7 @@ namespace ObteTo.Inicio
             try
             {
                 string consulta = "SELECT * FROM empresas";
-                DataTable data = (DataTable)Business.Motor.Conexao.Select(consulta);
+                DataTable data = Business.Motor.Conexao.Select(consulta);
                 if (data.Rows.Count <= 0)
                 {
                     System.Windows.MessageBox.Show("Não existe nenhuma empresa cadastrada para ativar licença", "Empresa", MessageBoxButton.OK, MessageBoxImage.Asterisk);

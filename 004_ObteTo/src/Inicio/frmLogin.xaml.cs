@@ -147,7 +147,7 @@ namespace ObteTo.Inicio
                 try
                 {
                     var s1 = "SELECT Chave FROM chaveserver";
-                    var tab2 = (DataTable)Motor.Conexao.Select(s1);
+                    var tab2 = Motor.Conexao.Select(s1);
                     if (tab2.Rows.Count > 0)
                     {
                         ComputerInfo.chavepc = tab2.Rows[0][0].ToString();
@@ -158,12 +158,12 @@ namespace ObteTo.Inicio
                     s1 = "SELECT * FROM licencas where licencasK5 = '" + RentatixCryptography.EncryptN(ComputerInfo.GetComputerId2()) + "' and " +
                         "licencasK4 = '"+RentatixCryptography.EncryptN(Motor.Empresa.Nif)+"' ";
 
-                    tab2 = (DataTable)Motor.Conexao.Select(s1);
+                    tab2 = Motor.Conexao.Select(s1);
                     if (tab2.Rows.Count == 0)
                     {
                         InserirLicencaTeste();
                     }
-                    tab2 = (DataTable)Motor.Conexao.Select(s1);
+                    tab2 = Motor.Conexao.Select(s1);
                     if (tab2.Rows.Count == 0)
                     {
                         CacheRentatix.Licencas = new List<Licencainfo>();
@@ -204,7 +204,7 @@ namespace ObteTo.Inicio
                                     try
                                     {
                                         CacheRentatix.Suspend = true;
-                                        var tabSuspensa = (DataTable)Motor.MySql_Remoto.Select(string.Format("select codigo from licenses where status = 'suspended' and license_key = '{0}';", Encrypt(l.Licenca)));
+                                        var tabSuspensa = Motor.MySql_Remoto.Select(string.Format("select codigo from licenses where status = 'suspended' and license_key = '{0}';", Encrypt(l.Licenca)));
                                         if (tabSuspensa.Rows.Count > 0)
                                         {
                                             Motor.Conexao.Delete("licencas", "Codigo = " + tab2.Rows[i]["Codigo"]?.ToString());
@@ -253,7 +253,7 @@ namespace ObteTo.Inicio
                 Motor.Maquina = ComputerInfo.GetComputerId2();
 
                 var s = "SELECT Chave FROM chaveserver where chave like '" + Motor.Maquina + "'";
-                var tab1 = (DataTable)Motor.Conexao.Select(s);
+                var tab1 = Motor.Conexao.Select(s);
                 if (tab1.Rows.Count == 0)
                 {
                     var campos = new[] { Constante.Campo.Chave };
@@ -450,7 +450,7 @@ namespace ObteTo.Inicio
                     txtPalavraPasse.IsEnabled = false;
                     txtUsuario.IsEnabled = false;
                     var s = "SELECT* FROM passowordexpis WHERE CodUsuario = " + 1.ToString();
-                    var tab2 = (DataTable)Motor.Conexao.Select(s);
+                    var tab2 = Motor.Conexao.Select(s);
                     if (tab2.Rows.Count == 0)
                     {
                         Motor.Conexao.Insert(Constante.Tabela.Passowordexpi, new List<string> { { "CodUsuario" },

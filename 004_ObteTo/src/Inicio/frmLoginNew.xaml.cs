@@ -171,7 +171,7 @@ Se continuar enfrentando problemas, entre em contato com o suporte técnico.");
 
                 Motor.Maquina = ComputerInfo.GetComputerId2();
                 string SQL = "SELECT Chave FROM chaveserver where chave like '" + (Motor.Maquina ?? "").Replace("\\", "\\\\").Replace("'", "''") + "'";
-                DataTable DTablee = (DataTable)Motor.Conexao.Select(SQL);
+                DataTable DTablee = Motor.Conexao.Select(SQL);
 
                 if (DTablee.Rows.Count == 0)
                 {
@@ -207,7 +207,7 @@ Se continuar enfrentando problemas, entre em contato com o suporte técnico.");
                 try
                 {
                     string SQLe = "SELECT Chave FROM chaveserver";
-                    DataTable DTabler = (DataTable)Motor.Conexao.Select(SQLe);
+                    DataTable DTabler = Motor.Conexao.Select(SQLe);
                     if (DTabler.Rows.Count > 0)
                     {
                         ComputerInfo.chavepc = DTabler.Rows[0][0].ToString();
@@ -215,13 +215,13 @@ Se continuar enfrentando problemas, entre em contato com o suporte técnico.");
                     CacheRentatix.Suspend = false;
                     DTabler = new DataTable();
                     SQLe = "SELECT * FROM licencas where licencasK3 = '" + RentatixCryptography.EncryptN(ComputerInfo.GetComputerId2()) + "' and licencasK4 = '" + RentatixCryptography.EncryptN(Motor.Empresa.Nif) + "' order by codigo";
-                    DTabler = (DataTable)Motor.Conexao.Select(SQLe);
+                    DTabler = Motor.Conexao.Select(SQLe);
                     if (DTabler.Rows.Count == 0)
                     {
                         InserirLicencaTeste();
                     }
 
-                    DTabler = (DataTable)Motor.Conexao.Select(SQLe);
+                    DTabler = Motor.Conexao.Select(SQLe);
                     if (DTabler.Rows.Count == 0)
                     {
                         CacheRentatix.Licencas = new List<Licencainfo>();
@@ -286,7 +286,7 @@ Se continuar enfrentando problemas, entre em contato com o suporte técnico.");
                                     try
                                     {
                                         CacheRentatix.Suspend = true;
-                                        DataTable ddd = (DataTable)Motor.MySql_Remoto.Select("select codigo from licenses where status = 'suspended' and chave = '" + (a.Licenca ?? "").Replace("\\", "\\\\").Replace("'", "''") + "';");
+                                        DataTable ddd = Motor.MySql_Remoto.Select("select codigo from licenses where status = 'suspended' and chave = '" + (a.Licenca ?? "").Replace("\\", "\\\\").Replace("'", "''") + "';");
                                         if (ddd.Rows.Count > 0)
                                         {
                                             Motor.Conexao.Delete("licencas", "Codigo = " + DTabler.Rows[i]["Codigo"]);
@@ -329,7 +329,7 @@ Se continuar enfrentando problemas, entre em contato com o suporte técnico.");
                 AcessoRentatix.GravarAcessos();
                 Motor.CacheSeguranc.LoadCache(Motor.Empresa.Codigo);
                 string SQl = "SELECT Codigo FROM acessos WHERE `CodModulo` is null;";
-                DataTable DTable = (DataTable)Motor.Conexao.Select(SQl);
+                DataTable DTable = Motor.Conexao.Select(SQl);
 
                 if (DTable.Rows.Count > 0)
                 {
@@ -346,7 +346,7 @@ Se continuar enfrentando problemas, entre em contato com o suporte técnico.");
         {
             // Obter todas as tabelas do banco de dados
             string query = "SHOW TABLES";
-            DataTable tables = (DataTable)Motor.Conexao.Select(query);
+            DataTable tables = Motor.Conexao.Select(query);
 
             foreach (DataRow row in tables.Rows)
             {
@@ -356,7 +356,7 @@ Se continuar enfrentando problemas, entre em contato com o suporte técnico.");
                 {
                     // Verificar a tabela
                     string checkQuery = $"CHECK TABLE `{tabelaNome}`";
-                    DataTable checkResult = (DataTable)Motor.Conexao.Select(checkQuery);
+                    DataTable checkResult = Motor.Conexao.Select(checkQuery);
 
                     string msgText = checkResult.Rows[0]["Msg_text"].ToString().ToLower();
 
@@ -535,7 +535,7 @@ Se continuar enfrentando problemas, entre em contato com o suporte técnico.");
                     txtPalavraPasse.IsEnabled = false;
                     txtUsuario.IsEnabled = false;
                     string tabela = "SELECT* FROM passowordexpis WHERE CodUsuario = " + 1.ToString();
-                    DataTable v = (DataTable)Motor.Conexao.Select(tabela);
+                    DataTable v = Motor.Conexao.Select(tabela);
 
                     if (v.Rows.Count == 0)
                     {

@@ -28,7 +28,7 @@ namespace ObteTo.Inicio
             try
             {
                 string sql = "SELECT * FROM perguntas where Codusuario='" + IdUtilizador.Replace("\\", "\\\\").Replace("'", "''") + "'";
-                DataTable tabela = (DataTable)Motor.Conexao.Select(sql);
+                DataTable tabela = Motor.Conexao.Select(sql);
                 txtperg1.Text = tabela.Rows[0]["Pergunta1"].ToString();
                 string texto = Html.Replace("#", "1").Replace("***", txtperg1.Text);
                 txtperg1.ToolTip = texto;
@@ -85,7 +85,7 @@ namespace ObteTo.Inicio
                     return;
                 }
                 string sql = "SELECT * FROM perguntas where CodUsuario='" + IdUtilizador.Replace("\\", "\\\\").Replace("'", "''") + "'";
-                DataTable tabela = (DataTable)Motor.Conexao.Select(sql);
+                DataTable tabela = Motor.Conexao.Select(sql);
 
                 if (tabela.Rows[0]["Resposta1"].ToString() != txtresp1.Text
                     || tabela.Rows[0]["Resposta2"].ToString() != txtresp2.Text

@@ -60,7 +60,7 @@ namespace ObteTo.Inicio
                inner join entidades on funcionarios.CodEntidade = entidades.Codigo
                where Contribuinte='" + txtId.Text.Trim().Replace("\\", "\\\\").Replace("'", "''") + "'";
 
-                DataTable resultado = (DataTable)Motor.Conexao.Select(sql);
+                DataTable resultado = Motor.Conexao.Select(sql);
 
                 if (resultado.Rows.Count <= 0)
                 {

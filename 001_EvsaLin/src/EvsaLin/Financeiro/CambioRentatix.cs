@@ -261,7 +261,7 @@ namespace EvsaLin.Financeiro
                 // currency the one returned depends on the database row order; the first column is
                 // taken to be the code.
                 string sql = "select*from cambios where MoedaDestino=" + Conversor.GetNumero(CodMoeda).ToString();
-                DataTable dados = (DataTable)Motor.Conexao.Select(sql);
+                DataTable dados = Motor.Conexao.Select(sql);
                 if (dados.Rows.Count > 0)
                 {
                     codigo = Conversor.GetNumero(dados.Rows[0][0]);

@@ -112,7 +112,7 @@ namespace EvsaLin.SaftAO
 
                 sql += " group by entidades.codigo, entidades.nome, entidades.Contribuinte";
 
-                DataTable Resultado = (DataTable)Motor.Conexao.Select(sql);
+                DataTable Resultado = Motor.Conexao.Select(sql);
 
                 for (int i = 0; i < Resultado.Rows.Count; i++)
                 {

@@ -170,7 +170,7 @@ namespace ObteTo.Business
             int Codigo = 0;
             try
             {
-                DataTable dt = (DataTable)Motor.Conexao.Select("select " + MaquinaModuloRentatix.Campos.Modulo + " from " + Tabela + " where " + MaquinaModuloRentatix.Campos.Descricao + " like '" + Escapar(Descricao) + "' and " + MaquinaModuloRentatix.Campos.Status + " = 1; ");
+                DataTable dt = Motor.Conexao.Select("select " + MaquinaModuloRentatix.Campos.Modulo + " from " + Tabela + " where " + MaquinaModuloRentatix.Campos.Descricao + " like '" + Escapar(Descricao) + "' and " + MaquinaModuloRentatix.Campos.Status + " = 1; ");
                 if (dt.Rows.Count > 0)
                 {
                     Codigo = Conversor.GetNumero(dt.Rows[0][0]);
@@ -192,7 +192,7 @@ namespace ObteTo.Business
             int Codigo = 0;
             try
             {
-                DataTable dt = (DataTable)Motor.Conexao.Select(string.Format("select {0} from {1} where {2} like '{3}' and {4} = {5}; ", MaquinaModuloRentatix.Campos.Codigo, MaquinaModuloRentatix.Tabela, MaquinaModuloRentatix.Campos.Descricao, Escapar(Descricao), MaquinaModuloRentatix.Campos.Modulo, Modulo));
+                DataTable dt = Motor.Conexao.Select(string.Format("select {0} from {1} where {2} like '{3}' and {4} = {5}; ", MaquinaModuloRentatix.Campos.Codigo, MaquinaModuloRentatix.Tabela, MaquinaModuloRentatix.Campos.Descricao, Escapar(Descricao), MaquinaModuloRentatix.Campos.Modulo, Modulo));
                 if (dt.Rows.Count > 0)
                 {
                     Codigo = Conversor.GetNumero(dt.Rows[0][0]);

@@ -96,10 +96,10 @@ namespace ObteTo.Pages.Cadastros
                     {
                         string sql="SELECT * FROM stock where CodArmazem = " + selectedRow[0].ToString() + " limit 1";
                         DataTable dt = new DataTable();
-                        dt = (DataTable)Business.Motor.Conexao.Select(sql);
+                        dt = Business.Motor.Conexao.Select(sql);
                         DataTable dt2 = new DataTable();
                         sql = "SELECT * FROM usuarioarmazem where Codarmazem=" + selectedRow[0].ToString() + "  limit 1";
-                        dt2 = (DataTable)Business.Motor.Conexao.Select(sql);
+                        dt2 = Business.Motor.Conexao.Select(sql);
                         if (dt.Rows.Count > 0 || dt2.Rows.Count>0)
                         {
                             System.Windows.Forms.MessageBox.Show($"Não é possivel eliminar o armazem {selectedRow[1]} porque está ser usada.", "Eliminar armazem", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);

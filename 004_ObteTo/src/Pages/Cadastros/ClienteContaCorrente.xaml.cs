@@ -77,7 +77,7 @@ namespace ObteTo.Pages.Cadastros
                 SqlFactura += string.Format(" where documentos.PorPagar>0.00 and CodModulo={0} and documentos.CodEstado= {1}", Motor.Modulo, EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO));
                 SqlFactura += string.Format(" And documentos.CodEntidade ={0} and documentos.CodTipoDocumento={1} ", Entidade.Codigo, EvsaLin.TipoDocumentoRentatix.GetByDescricao(TipoDocumentos.FACTURA).Codigo);
                 DataTable facturas = new DataTable();
-                facturas = (DataTable)Motor.Conexao.Select(SqlFactura);
+                facturas = Motor.Conexao.Select(SqlFactura);
                 double totaliquidar = Conversor.GetDouble(facturas.Compute("sum(Total)", "Total>0"));
                 lblliquidar.Text = "Total Por Liquidar: " + totaliquidar.ToString("N2");
             }

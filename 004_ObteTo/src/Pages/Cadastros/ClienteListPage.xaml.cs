@@ -147,7 +147,7 @@ namespace ObteTo.Pages.Cadastros
                             return;
                         }
                         string sql = $"SELECT * FROM documentos  where CodEntidade ={selectedRow[0]} limit 1";
-                        DataTable dt = (DataTable)Business.Motor.Conexao.Select(sql);
+                        DataTable dt = Business.Motor.Conexao.Select(sql);
                         if (dt.Rows.Count == 0)
                         {
                             if (Business.Motor.Conexao.Delete("clientes", "CodEntidade = " + selectedRow[0]))

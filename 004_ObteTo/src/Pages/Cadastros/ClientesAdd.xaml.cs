@@ -235,7 +235,7 @@ namespace ObteTo.Pages.Cadastros
         {
             try
             {
-                DataTable dtMorada = (DataTable)Motor.Conexao.Select("select max(Codigo) from moradas where CodEntidade=" + Entidade.Codigo.ToString());
+                DataTable dtMorada = Motor.Conexao.Select("select max(Codigo) from moradas where CodEntidade=" + Entidade.Codigo.ToString());
                 int cod = Conversor.GetNumero(dtMorada.Rows[0][0]);
                 if (this.dtMorada.Rows.Count > 0)
                 {

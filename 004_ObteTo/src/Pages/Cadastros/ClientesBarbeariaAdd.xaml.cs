@@ -236,7 +236,7 @@ namespace ObteTo.Pages.Cadastros
 
                 // Takes the highest address code for this entity, so an edit passes the latest
                 // existing address code to Inserir.
-                DataTable maxmorada = (DataTable)Motor.Conexao.Select("select max(Codigo) from moradas where CodEntidade=" + Entidade.Codigo.ToString());
+                DataTable maxmorada = Motor.Conexao.Select("select max(Codigo) from moradas where CodEntidade=" + Entidade.Codigo.ToString());
                 int codigoMorada = Conversor.GetNumero(maxmorada.Rows[0][0]);
                 if (dtMorada.Rows.Count > 0)
                 {

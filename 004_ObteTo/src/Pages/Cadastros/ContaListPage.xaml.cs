@@ -28,7 +28,7 @@ namespace ObteTo.Pages.Cadastros
                 string sql = "select contabancaria.Codigo, bancos.Descricao, contabancaria.descricao as Conta, contabancaria.Iban, contabancaria.status from contabancaria ";
                 sql += $" join bancos on bancos.codigo = contabancaria.codbanco where contabancaria.CodEmpresa = {Business.Motor.Empresa.Codigo}" +
                     $" and (Iban like'%{txtPesquisa.Text.Trim().Replace("\\", "\\\\").Replace("'", "''")}%' or contabancaria.descricao like '%{txtPesquisa.Text.Trim().Replace("\\", "\\\\").Replace("'", "''")}%')";
-                 dt = (DataTable)Business.Motor.Conexao.Select(sql);
+                 dt = Business.Motor.Conexao.Select(sql);
                 GradeConta.ItemsSource = dt.DefaultView;
                 // "n2" adds decimals to the count, e.g. 5 rows shows "5.00" in an invariant-style
                 // culture.
@@ -105,7 +105,7 @@ namespace ObteTo.Pages.Cadastros
                     // One payment through this account is enough to block deletion.
                     string sql = "select pagamentoconta.* from pagamentoconta join formapagamentocontabancaria on formapagamentocontabancaria.Codigo = pagamentoconta.CodFormaConta where formapagamentocontabancaria.CodConta = @p0 limit 1";
                     DataTable dt = new DataTable();
-                    dt = (DataTable)Business.Motor.Conexao.Select(sql, dataRow[0]);
+                    dt = Business.Motor.Conexao.Select(sql, dataRow[0]);
 
                     if (dt.Rows.Count > 0)
                     {

@@ -105,7 +105,7 @@ namespace ObteTo.Pages.Cadastros
                     // query needs. This check must stay before the delete.
                     string sql = "SELECT * FROM produtos where CodFamilia = " + Conversor.GetNumero(selItem[0]).ToString() + " limit 1";
                     DataTable Dts = new DataTable();
-                    Dts = (DataTable)Conexao.Select(sql);
+                    Dts = Conexao.Select(sql);
                     if (Dts.Rows.Count > 0)
                     {
                         System.Windows.Forms.MessageBox.Show(string.Format("Não é possivel eliminar o Familia {0} porque está ser usada.", selItem["descricao"]), "Eliminar Familia", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);

@@ -105,7 +105,7 @@ namespace ObteTo.Pages.Cadastros
                 // Any document for this entity blocks deletion. One row is enough to decide.
                 string sql = $"SELECT * FROM documentos  where CodEntidade ={Conversor.GetNumero(selItem[0])} limit 1";
                 DataTable Dts = new DataTable();
-                Dts = (DataTable)Motor.Conexao.Select(sql);
+                Dts = Motor.Conexao.Select(sql);
                 if (Dts.Rows.Count == 0)
                 {
                     // Deletion order is supplier row, then addresses, then the entity itself. Each

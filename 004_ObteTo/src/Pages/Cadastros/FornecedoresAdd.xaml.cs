@@ -270,7 +270,7 @@ namespace ObteTo.Pages.Cadastros
             
                 // The address code is taken from the highest code this entity already has; e.g.
                 // codes 3 and 7 give 7.
-                DataTable dtmaAX = (DataTable)Motor.Conexao.Select(@"select max(Codigo) from moradas where CodEntidade=" + Entidade.Codigo.ToString() + "");
+                DataTable dtmaAX = Motor.Conexao.Select(@"select max(Codigo) from moradas where CodEntidade=" + Entidade.Codigo.ToString() + "");
                 int Numero = Conversor.GetNumero(dtmaAX.Rows[0][0]);
 
 

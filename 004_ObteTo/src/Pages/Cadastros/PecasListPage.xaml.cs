@@ -33,7 +33,7 @@ namespace ObteTo.Pages.Cadastros
                 // string literal. An empty search matches every row.
                 string sql = " SELECT * FROM tipo_pecas where descricao like '%" + txtPesquisa.Text.Trim().Replace("\\", "\\\\").Replace("'", "''") + "%'";
 
-                dt = (DataTable)Conexao.Select(sql);
+                dt = Conexao.Select(sql);
 
                 GradePecas.ItemsSource = dt.DefaultView;
                 lblTotalForma.Text = "TOTAL DE PEÇAS: " + dt.Rows.Count.ToString("n2");

@@ -65,7 +65,7 @@ namespace ObteTo.Pages.Cadastros
                 if (Funcionario.Codigo != 0)
                 {
                     // Kept in dtMorada so GravaMorada saves against this address's code.
-                    DataTable Morada = (DataTable)Motor.Conexao.Select("select * from moradas where CodEntidade=" + Funcionario.Entidade.Codigo);
+                    DataTable Morada = Motor.Conexao.Select("select * from moradas where CodEntidade=" + Funcionario.Entidade.Codigo);
                     dtMorada = Morada;
                     txtNome.Text = Funcionario.Entidade.Nome;
                     // Each Text assignment can only select an item already in the list. So
@@ -266,7 +266,7 @@ namespace ObteTo.Pages.Cadastros
             {
                 // Starts from the highest address code this entity has. When the form loaded an
                 // address, that row's code is used instead.
-                DataTable Morada = (DataTable)Motor.Conexao.Select("select max(Codigo) from moradas where CodEntidade=" + Funcionario.Entidade.Codigo);
+                DataTable Morada = Motor.Conexao.Select("select max(Codigo) from moradas where CodEntidade=" + Funcionario.Entidade.Codigo);
                 int Codigo = Conversor.GetNumero(Morada.Rows[0][0]);
                 if (dtMorada.Rows.Count > 0)
                 {

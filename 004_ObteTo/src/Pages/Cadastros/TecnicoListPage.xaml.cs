@@ -39,7 +39,7 @@ namespace ObteTo.Pages.Cadastros
                     " where funcionarios.Tecnico = 1 and entidades.status = 1 and entidades.Nome like '%" + txtPesquisa.Text.Trim().Replace("\\", "\\\\").Replace("'", "''") + "%' " +
                     " order by Nome";
                 // Column 0 is funcionarios.Codigo, which edit and delete read through rowview[0].
-                dt = (DataTable)Motor.Conexao.Select(Comando);
+                dt = Motor.Conexao.Select(Comando);
                 GradeUtilizadores.ItemsSource = dt.DefaultView;
                 // "n2" prints the count with two decimals, e.g. 12 shows as 12.00 in cultures that
                 // use a dot.

@@ -42,7 +42,7 @@ namespace ObteTo.Pages.Cadastros
                 query +=" inner join perfil on perfil.Codigo=usuarios.CodPerfil ";
                 query +=" where entidades.status = 1 and entidades.Nome like @p0 ";
                 query +=" order by Nome";
-               dt = (DataTable)Motor.Conexao.Select(query, "%" + txtPesquisa.Text.Trim() + "%");
+               dt = Motor.Conexao.Select(query, "%" + txtPesquisa.Text.Trim() + "%");
                 GradeUtilizadores.ItemsSource = dt.DefaultView;
                 // "n2" shows the count with two decimals, e.g. 12 rows gives "12.00" or "12,00"
                 // depending on the culture.

@@ -51,7 +51,7 @@ namespace ObteTo.Pages.Cadastros
             {
                 if (Usuarios.Codigo != 0)
                 {
-                    DataTable dtmorada = (DataTable)Motor.Conexao.Select("select * from moradas where CodEntidade=" + Usuarios.Funcionario.Entidade.Codigo.ToString());
+                    DataTable dtmorada = Motor.Conexao.Select("select * from moradas where CodEntidade=" + Usuarios.Funcionario.Entidade.Codigo.ToString());
                     dtMorada = dtmorada;
                     txtNome.Text = Usuarios.Funcionario.Entidade.Nome;
 
@@ -182,7 +182,7 @@ namespace ObteTo.Pages.Cadastros
                 DataTable listaArmazem = new DataTable();
                 string qar = string.Format("SELECT Codigo, Descricao,'' as Selecionar FROM armazem where CodEmpresa = {0}", Motor.Empresa.Codigo);
 
-                listaArmazem = (DataTable)Motor.Conexao.Select(qar);
+                listaArmazem = Motor.Conexao.Select(qar);
                 GradeArmazens.ItemsSource = listaArmazem.DefaultView;
 
                 DataView view = GradeArmazens.ItemsSource as DataView;
@@ -191,7 +191,7 @@ namespace ObteTo.Pages.Cadastros
                     foreach (DataRowView drv in view)
                     {
                         qar = string.Format("SELECT status FROM usuarioarmazem where CodUsuario = {0} and CodArmazem = {1}", Usuarios.Codigo, drv.Row[0]);
-                        listaArmazem = (DataTable)Motor.Conexao.Select(qar);
+                        listaArmazem = Motor.Conexao.Select(qar);
                         if (listaArmazem.Rows.Count > 0)
                         {
                             drv.Row[2] = true;
@@ -395,7 +395,7 @@ namespace ObteTo.Pages.Cadastros
         {
             try
             {
-                DataTable dtmorada = (DataTable)Motor.Conexao.Select("select max(Codigo) from moradas where CodEntidade=" + Usuarios.Funcionario.Entidade.Codigo.ToString());
+                DataTable dtmorada = Motor.Conexao.Select("select max(Codigo) from moradas where CodEntidade=" + Usuarios.Funcionario.Entidade.Codigo.ToString());
                 Int32 CodMorada = Conversor.GetNumero(dtmorada.Rows[0][0]);
                 if (dtMorada.Rows.Count > 0)
                 {

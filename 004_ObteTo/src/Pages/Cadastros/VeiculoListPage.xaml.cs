@@ -34,7 +34,7 @@ namespace ObteTo.Pages.Cadastros
                 query += " where veiculos.Descricao like @p0 or veiculos.Matricula like @p0 ";
                 query += "  ORDER BY veiculos.Descricao ASC";
 
-                dt = (DataTable)Motor.Conexao.Select(query, "%" + txtPesquisa.Text.Trim() + "%");
+                dt = Motor.Conexao.Select(query, "%" + txtPesquisa.Text.Trim() + "%");
                 GradeVeiculos.ItemsSource = dt.DefaultView;
                 // "n2" gives two decimals, e.g. 7 rows shows "7.00" or "7,00" depending on the
                 // culture.

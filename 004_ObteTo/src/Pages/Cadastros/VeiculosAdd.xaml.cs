@@ -57,7 +57,7 @@ namespace ObteTo.Pages.Cadastros
                 // States with codes 1 to 7 are never offered.
                 string query = "SELECT * FROM estado  where Codigo != 1 and Codigo !=2 and Codigo !=4  and Codigo !=6 and Codigo !=7 and Codigo !=3 and Codigo !=5 ";
                 DataTable dt = new DataTable();
-                dt = (DataTable)Motor.Conexao.Select(query);
+                dt = Motor.Conexao.Select(query);
                 cmbEstado.ItemsSource = dt.DefaultView;
                 cmbEstado.DisplayMemberPath = "Descricao";
                 cmbEstado.SelectedValuePath = "Codigo";
@@ -65,7 +65,7 @@ namespace ObteTo.Pages.Cadastros
                 //carregar o combustivel
                 query = "SELECT * FROM " + ObteTo.Definicoes.Constante.Tabela.Combustivel;
                 dt = new DataTable();
-                dt = (DataTable)Motor.Conexao.Select(query);
+                dt = Motor.Conexao.Select(query);
                 cmbCombustivel.Items.Clear();
                 cmbCombustivel.ItemsSource = dt.DefaultView;
                 cmbCombustivel.DisplayMemberPath = "Descricao";
@@ -94,7 +94,7 @@ namespace ObteTo.Pages.Cadastros
                 // A non-numeric id leaves codigo at 0.
                 int.TryParse(idVeiculo, out codigo);
                 query += " where veiculos.Codigo=" + codigo + " ";
-                dt = (DataTable)Motor.Conexao.Select(query);
+                dt = Motor.Conexao.Select(query);
 
                 // Own try so a failed photo load leaves the image empty but still fills the fields
                 // below.
@@ -300,7 +300,7 @@ namespace ObteTo.Pages.Cadastros
                 // and \ becomes \\.
                 string matricula = txtMatricula.Text.Trim().Replace("\\", "\\\\").Replace("'", "''");
                 string query = " SELECT * FROM veiculos  where  Matricula='" + matricula + "'";
-                dt = (DataTable)Motor.Conexao.Select(query);
+                dt = Motor.Conexao.Select(query);
 
                 // Any existing row with this plate marks it as taken, including another vehicle's
                 // plate entered during an edit.

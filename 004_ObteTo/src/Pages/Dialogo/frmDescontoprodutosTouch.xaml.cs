@@ -251,7 +251,7 @@ namespace ObteTo.Pages.Dialogo
                     string consulta = $@"SELECT * FROM stocksaida 
                                       join produtounidade on produtounidade.Codigo = stocksaida.CodProdutounidade
                                       where stocksaida.Codigo={stockSaida.Codigo}";
-                    table = (DataTable)Conexao.Select(consulta);
+                    table = Conexao.Select(consulta);
 
                     IdQtd = table.Rows[0]["CodEntrada"].ToString();
                     idprodutoorservico = table.Rows[0]["CodProdutoUnidade"].ToString();
@@ -269,7 +269,7 @@ namespace ObteTo.Pages.Dialogo
                                        join stocksaida on stocksaida.CodDocumento = documentos.Codigo
                                       join produtounidade on produtounidade.Codigo = stocksaida.CodProdutounidade
                                       where Documentos.Codigo={idMovenda.GetNumero()}";
-                    table = (DataTable)Conexao.Select(consulta);
+                    table = Conexao.Select(consulta);
 
                     IdQtd = table.Rows[0]["CodEntrada"].ToString();
                     idprodutoorservico = table.Rows[0]["CodProdutoUnidade"].ToString();
@@ -382,7 +382,7 @@ namespace ObteTo.Pages.Dialogo
                                        join stocksaida on stocksaida.CodDocumento = documentos.Codigo
                                       join produtounidade on produtounidade.Codigo = stocksaida.CodProdutounidade
                                       where Documentos.Codigo={documento.Codigo}";
-                    table = (DataTable)Conexao.Select(consulta);
+                    table = Conexao.Select(consulta);
                     // Every line of the document gets the same percentage, so a fixed 50 on a 400
                     // total becomes 12.5% on each line.
                     for (int x=0; x< table.Rows.Count; x++)

@@ -39,7 +39,7 @@ namespace ObteTo.Pages.Dialogo
                 // Lists only entities with status 1 and leaves out CodEntidade 3. The search text
                 // is matched as a substring of either the name or the contribuinte field.
                 string consulta = @"SELECT entidades.Codigo, entidades.Nome, entidades.Contribuinte, tipoentidades.Descricao  FROM fornecedor inner join entidades on entidades.Codigo = fornecedor.CodEntidade inner join tipoentidades on tipoentidades.Codigo = entidades.CodTipoEntidade where entidades.status=1 and fornecedor.CodEntidade != 3  and (Nome like'%" + pesquisa + "%' or " + Comunicacao.EntidadeRentatix.Campos.Contribuinte + " like'%" + pesquisa + "%') ";
-                DataTable table = (DataTable) Conexao.Select(consulta);
+                DataTable table = Conexao.Select(consulta);
                 GradeFornecedores.ItemsSource = table.DefaultView;
             }
             catch { }

@@ -96,7 +96,7 @@ namespace ObteTo.Pages.Dialogo
                                  group by formapagamento.Codigo
                                  order by documentos.Codigo desc ", CodTurno, TipoDocumentos.COMPRA, TipoDocumentos.NOTA_DE_CREDITO, TipoDocumentos.NOTA_DE_PAGAMENTO, TipoDocumentos.FACTURA, TipoDocumentos.TRANSFERENCIADEVALOR);
 
-                result = (DataTable)Motor.Conexao.Select(sql);
+                result = Motor.Conexao.Select(sql);
 
 
                 // Every method's net total counts towards SALDO, negative ones included. For
@@ -114,7 +114,7 @@ namespace ObteTo.Pages.Dialogo
 
                     sql = "SELECT * FROM turnovendedor \r\n                                        where CodUsuario =" + Motor.Utilizador.Codigo + "\r\n                                        order by Codigo desc limit 1";
 
-                    data1 = (DataTable)Motor.Conexao.Select(sql);
+                    data1 = Motor.Conexao.Select(sql);
 
                     var tb_outros_dados = new DataTable();
                     tb_outros_dados.Columns.Add("form", typeof(string));
@@ -146,7 +146,7 @@ namespace ObteTo.Pages.Dialogo
                                  group by formapagamento.Codigo
                                  order by documentos.Codigo desc ", data1.Rows[0]["Codigo"], TipoDocumentos.COMPRA, TipoDocumentos.NOTA_DE_CREDITO, TipoDocumentos.NOTA_DE_PAGAMENTO, TipoDocumentos.FACTURA, TipoDocumentos.TRANSFERENCIADEVALOR);
 
-                    result = (DataTable)Motor.Conexao.Select(sql);
+                    result = Motor.Conexao.Select(sql);
 
                     total = total + Conversor.GetDouble(result.Compute("sum(total)", ""));
 
@@ -208,7 +208,7 @@ namespace ObteTo.Pages.Dialogo
                     // shift's balance.
                     string sql = "SELECT Codigo, Fecho as DataFecho,ValorInicial, Estado FROM turnovendedor \r\n                                        where CodUsuario =" + Motor.UtilizadorCodigo + "\r\n                                        order by Codigo desc limit 1";
 
-                    var result = (DataTable)Motor.Conexao.Select(sql);
+                    var result = Motor.Conexao.Select(sql);
 
                     if (result.Rows.Count > 0)
                     {
@@ -248,7 +248,7 @@ namespace ObteTo.Pages.Dialogo
                  group by documentos.Codigo order by tipodocumento.Descricao
                     ", CodTurno, EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO), TipoDocumentos.NOTA_DE_PAGAMENTO);
 
-                var result = (DataTable)Motor.Conexao.Select(sql);
+                var result = Motor.Conexao.Select(sql);
                 GradeDocumentos.ItemsSource = result.DefaultView;
 
                 // AutoGenerateColumns is off, so the columns are built by hand. Each Binding path
@@ -403,7 +403,7 @@ namespace ObteTo.Pages.Dialogo
                                  TipoDocumentos.COMPRA, TipoDocumentos.NOTA_DE_CREDITO, TipoDocumentos.FACTURA,
                                  TipoDocumentos.TRANSFERENCIADEVALOR);
 
-                var result = (DataTable)Motor.Conexao.Select(sql);
+                var result = Motor.Conexao.Select(sql);
                 GradeDocumentos.Columns.Clear();
                 var ColumnDesc = new DataGridTextColumn();
                 ColumnDesc.Header = "Descricao";
@@ -466,7 +466,7 @@ namespace ObteTo.Pages.Dialogo
                             order by sum(stocksaida.qtdade) DESC
                                         ", CodTurno, EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO));
 
-                var result = (DataTable)Motor.Conexao.Select(sql);
+                var result = Motor.Conexao.Select(sql);
                 GradeDocumentos.Columns.Clear();
                 var ColumnDesc = new DataGridTextColumn();
                 ColumnDesc.Header = "Descricao";

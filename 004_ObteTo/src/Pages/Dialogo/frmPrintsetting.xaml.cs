@@ -73,7 +73,7 @@ namespace ObteTo.Pages.Dialogo
             inner join conf_papel on conf_print.CodModulo=conf_papel.CodModulo
             where conf_papel.CodModulo={ Motor.Modulo}
                             ";
-                DataTable dt = (DataTable)Motor.Conexao.Select(SQl);
+                DataTable dt = Motor.Conexao.Select(SQl);
 
                 PrintData printData = new PrintData();
                 printData.IMPRESSORANAMEA4 =dt.Rows[0]["DescricaoA4"].ToString();

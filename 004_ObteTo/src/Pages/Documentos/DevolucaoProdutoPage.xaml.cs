@@ -62,7 +62,7 @@ namespace ObteTo.Pages.Documentos
                 // Sums lines already credited (qtdadenotacredito = 0), tax included: total 100 at
                 // taxa 14 counts as 114.
                 var sql = string.Format("SELECT sum(total + (total*taxa/100)) as total FROM stocksaida where CodDocumento={0}  and qtdadenotacredito = 0", CodDocumento);
-                DataTable consulta = (DataTable)Motor.Conexao.Select(sql);
+                DataTable consulta = Motor.Conexao.Select(sql);
                 if (consulta.Rows.Count > 0)
                 {
                     Total = Conversor.GetDouble(consulta.Rows[0][0]);
@@ -83,7 +83,7 @@ namespace ObteTo.Pages.Documentos
                 // Handlers read this row by column position (0 Codigo, 4 Total, 5 selected), so
                 // the column order must stay. Only lines with qtdadenotacredito > 0 are listed.
                 var sql = string.Format("SELECT Codigo, Descricao, Preco, Qtdade, Total, '' as selected   FROM stocksaida where CodDocumento={0} and qtdadenotacredito> 0", CodDocumento);
-                DADOSPRODUTOS = (DataTable)Motor.Conexao.Select(sql);
+                DADOSPRODUTOS = Motor.Conexao.Select(sql);
                 GradeProdutos.ItemsSource = DADOSPRODUTOS.DefaultView;
             }
             catch
@@ -189,7 +189,7 @@ namespace ObteTo.Pages.Documentos
 
                 var sql2 = string.Format("SELECT * FROM stocksaida where CodDocumento={0} and qtdadenotacredito> 0", CodDocumento);
                 DataTable tabelalinhas = new DataTable();
-                tabelalinhas = (DataTable)Motor.Conexao.Select(sql2);
+                tabelalinhas = Motor.Conexao.Select(sql2);
 
 
                 for (int i = 0; i < ProdutosDesvolvidos.Count; i++)
@@ -203,7 +203,7 @@ namespace ObteTo.Pages.Documentos
                     // 28 = 228.
                     total += stockSaida.Total + (stockSaida.Preco) * stockSaida.Taxa * stockSaida.Qtdade / 100;
 
-                    DataTable stockentradasaida = (DataTable)Motor.Conexao.Select("select * from stocksaidaentrada where CodStockSaida = " + stockSaida.Codigo.ToString());
+                    DataTable stockentradasaida = Motor.Conexao.Select("select * from stocksaidaentrada where CodStockSaida = " + stockSaida.Codigo.ToString());
                     StockEntradaRentatix stockEntrada = new StockEntradaRentatix();
 
                     // With no link to a stock entry, the oldest entry in the default warehouse is

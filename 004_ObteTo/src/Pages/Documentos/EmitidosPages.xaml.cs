@@ -114,7 +114,7 @@ namespace ObteTo.Pages.Documentos
                 }
                 sql += " order by documentos.codigo desc";
 
-                DataTable objectocarregados = (DataTable)Motor.Conexao.Select(sql);
+                DataTable objectocarregados = Motor.Conexao.Select(sql);
 
                 GradeDocumentos.ItemsSource = objectocarregados.DefaultView;
 
@@ -136,7 +136,7 @@ namespace ObteTo.Pages.Documentos
                 string sql = "select tipodocumento.codigo, tipodocumento.descricao from tipodocumento join documentos on documentos.codtipodocumento = tipodocumento.codigo";
 
                 sql += " where documentos.codmodulo=" + Motor.Modulo.ToString() + " group by tipodocumento.codigo, tipodocumento.descricao order by tipodocumento.descricao";
-                DataTable dt = (DataTable)Motor.Conexao.Select(sql);
+                DataTable dt = Motor.Conexao.Select(sql);
                 dtTipoDocumento = dt;
                 cboDocumentos.Items.Add("Todos Documentos");
                 for (int i = 0; i < dtTipoDocumento.Rows.Count; i++)

@@ -41,7 +41,7 @@ namespace ObteTo.Pages.Documentos {
                                 inner join  entidades on entidades.Codigo = fornecedor.CodEntidade
                                 where entidades.status=1 and entidades.CodEmpresa = {Empresa.Codigo} 
                             ";//se for buscar contribuinte de uma entidate ele tem que ter o campo associado a consulta
-                var dt = (DataTable)Conexao.Select(Query);
+                var dt = Conexao.Select(Query);
                 if (dt.Rows.Count <= 0)
                 {
                     MessageBox.Show("Não tem nenhuma entidade disponivél", "Sem entidade");
@@ -400,7 +400,7 @@ namespace ObteTo.Pages.Documentos {
                     // The balance starts at zero so that, with no accounts, the balance check
                     // refuses any positive amount.
                     txtSaldo.Text = "0,00";
-                    dt = (DataTable)Conexao.Select(qry);
+                    dt = Conexao.Select(qry);
                     // Tag must be non-null before ItemsSource and SelectedIndex change, or
                     // cbmConta_SelectionChanged ignores the selection.
                     cbmConta.Tag = 0;

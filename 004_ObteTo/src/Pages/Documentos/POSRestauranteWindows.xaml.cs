@@ -188,7 +188,7 @@ namespace ObteTo.Pages.Documentos
             try
             {
                 string query = $"SELECT * FROM familias where descricao like '%{TextoSql(TextoFamilia)}%';";
-                Dtfamilia = (DataTable)ObteTo.Business.Motor.Conexao.Select(query);
+                Dtfamilia = ObteTo.Business.Motor.Conexao.Select(query);
 
                 PanelFamilia.Children.Clear();
 
@@ -302,7 +302,7 @@ namespace ObteTo.Pages.Documentos
                 DataTable dt = new DataTable();
                 string query = "SELECT Codigo as id, Descricao FROM local   order by Codigo asc";
 
-                dt = (DataTable)ObteTo.Business.Motor.Conexao.Select(query);
+                dt = ObteTo.Business.Motor.Conexao.Select(query);
 
                 System.Data.DataTableExtensions.CopyToDataTable(dt.AsEnumerable(), dtDefoult, LoadOption.OverwriteChanges);
 
@@ -335,7 +335,7 @@ namespace ObteTo.Pages.Documentos
                 {
                     query = "SELECT Codigo, Descricao FROM  armazem where CodEmpresa = " + Business.Motor.Empresa.Codigo.ToString();
 
-                    dt = (DataTable)ObteTo.Business.Motor.Conexao.Select(query);
+                    dt = ObteTo.Business.Motor.Conexao.Select(query);
 
                     cmbArmazens.ItemsSource = dt.DefaultView;
                     cmbArmazens.Tag = false;
@@ -352,7 +352,7 @@ namespace ObteTo.Pages.Documentos
                         " inner join armazem on armazem.Codigo=usuarioarmazem.Codarmazem " +
                         string.Format(" where usuarioarmazem.CodUsuario={0}", usuariosRentatix.Codigo);
 
-                    dt = (DataTable)ObteTo.Business.Motor.Conexao.Select(query);
+                    dt = ObteTo.Business.Motor.Conexao.Select(query);
 
                     cmbArmazens.ItemsSource = dt.DefaultView;
                     cmbArmazens.Tag = false;
@@ -979,7 +979,7 @@ namespace ObteTo.Pages.Documentos
 
                 if (stockD.Produto.ServicoTecnico == 1)
                 {
-                    DataTable dtsevicotecnico = (DataTable)Business.Motor.Conexao.Select("select * from funcionarios where tecnico = 1");
+                    DataTable dtsevicotecnico = Business.Motor.Conexao.Select("select * from funcionarios where tecnico = 1");
                     if (dtsevicotecnico.Rows.Count == 0)
                     {
                         MessageBox.Show("Deve Cadastrar pelo menos um funcionario como técnico");
@@ -1505,7 +1505,7 @@ namespace ObteTo.Pages.Documentos
                 DataTable dt = new DataTable();
                 query = "SELECT codigo FROM veiculos  limit 1";
 
-                dt = (DataTable)Business.Motor.Conexao.Select(query);
+                dt = Business.Motor.Conexao.Select(query);
 
                 if (dt.Rows.Count > 0)
                 {
@@ -1856,7 +1856,7 @@ namespace ObteTo.Pages.Documentos
                         // converted by AdicionarQuantidadeUnidade, on both the entry and the stock
                         // row. Every link is deleted before the line itself. Services have no
                         // stock to return.
-                        DataTable dtStockSaidaEntrada = (DataTable)Business.Motor.Conexao.Select("select * from stocksaidaentrada where CodStockSaida = " + stockSaidaD.Codigo);
+                        DataTable dtStockSaidaEntrada = Business.Motor.Conexao.Select("select * from stocksaidaentrada where CodStockSaida = " + stockSaidaD.Codigo);
 
                         for (int i = 0; i < dtStockSaidaEntrada.Rows.Count; i++)
                         {
@@ -1917,7 +1917,7 @@ namespace ObteTo.Pages.Documentos
                     EvsaLin.StockSaidaRentatix stockSaidaD = new EvsaLin.StockSaidaRentatix(itemParaAtualizar.CodSaida).Get(4);
                     double QtdAdd = Business.Motor.AdicionarQuantidadeUnidade(stockSaidaD.ProdutoUnidade.Codigo, stockSaidaD.Qtdade);
 
-                    DataTable dtStockSaidaEntrada = (DataTable)Business.Motor.Conexao.Select("select * from stocksaidaentrada where CodStockSaida = " + stockSaidaD.Codigo);
+                    DataTable dtStockSaidaEntrada = Business.Motor.Conexao.Select("select * from stocksaidaentrada where CodStockSaida = " + stockSaidaD.Codigo);
 
                     EvsaLin.StockEntradaRentatix stockEntrada;
 
@@ -1930,9 +1930,9 @@ namespace ObteTo.Pages.Documentos
                     }
                     else
                     {
-                        dtStockSaidaEntrada = (DataTable)Business.Motor.Conexao.Select("select * from stockentrada where CodProdutounidade = " + stockSaidaD.ProdutoUnidade.Codigo);
+                        dtStockSaidaEntrada = Business.Motor.Conexao.Select("select * from stockentrada where CodProdutounidade = " + stockSaidaD.ProdutoUnidade.Codigo);
                         stockEntrada = new EvsaLin.StockEntradaRentatix(dtStockSaidaEntrada.Rows[0]["Codigo"]).Get(2);
-                        dtStockSaidaEntrada = (DataTable)Business.Motor.Conexao.Select("select * from stocksaidaentrada where CodStockSaida = " + stockSaidaD.Codigo);
+                        dtStockSaidaEntrada = Business.Motor.Conexao.Select("select * from stocksaidaentrada where CodStockSaida = " + stockSaidaD.Codigo);
                     }
 
                     // The line's current quantity will be returned before the new output, so it
@@ -2307,7 +2307,7 @@ namespace ObteTo.Pages.Documentos
                 for (int i = 0; i < dtSaidas.Rows.Count; i++)
                 {
                     EvsaLin.StockSaidaRentatix stockSaida = new EvsaLin.StockSaidaRentatix(Conversor.GetNumero(dtSaidas.Rows[i]["Codigo"])).Get(4);
-                    DataTable dt = (DataTable)Business.Motor.Conexao.Select("select * from stocksaidaentrada where CodStockSaida = " + dtSaidas.Rows[i]["Codigo"]);
+                    DataTable dt = Business.Motor.Conexao.Select("select * from stocksaidaentrada where CodStockSaida = " + dtSaidas.Rows[i]["Codigo"]);
 
                     for (int x = 0; x < dt.Rows.Count; x++)
                     {
@@ -2335,7 +2335,7 @@ namespace ObteTo.Pages.Documentos
                 query += @"  group by produtos.Codigo, stock.Codigo
 			                    order by produtos.Descricao asc  ";
 
-                DataTable dtRecuperar = (DataTable)Business.Motor.Conexao.Select(query);
+                DataTable dtRecuperar = Business.Motor.Conexao.Select(query);
 
                 try
                 {
@@ -2856,7 +2856,7 @@ namespace ObteTo.Pages.Documentos
                     DataTable dtobs = new DataTable();
                     string query1 = string.Format("SELECT Observacao FROM documentos where Codigo={0}", Documento.Codigo);
 
-                    dtobs = (DataTable)Business.Motor.Conexao.Select(query1);
+                    dtobs = Business.Motor.Conexao.Select(query1);
                     frmObsTouch.checknow = true;
                     frmObsTouch.Obs = !string.IsNullOrWhiteSpace(dtobs.Rows[0][0].ToString()) ? dtobs.Rows[0][0].ToString() : string.Empty;
 
@@ -3315,7 +3315,7 @@ namespace ObteTo.Pages.Documentos
             {
                 string query = $"SELECT * FROM mesas WHERE Numero LIKE '%{TextoSql(TextoMesa)}%';";
 
-                DtMesa = (DataTable)Business.Motor.Conexao.Select(query);
+                DtMesa = Business.Motor.Conexao.Select(query);
 
                 PanelMesa.Children.Clear();
 

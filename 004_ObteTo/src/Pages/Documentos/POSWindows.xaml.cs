@@ -189,7 +189,7 @@ namespace ObteTo.Pages.Documentos
             try
             {
                 string sql = "SELECT * FROM familias where descricao like '%" + EscaparSql(frmPesquisar.texto) + "%';";
-                Dtfamilia = (DataTable)Motor.Conexao.Select(sql);
+                Dtfamilia = Motor.Conexao.Select(sql);
                 PanelFamilia.Children.Clear();
                 // "Geral" has no Tag. Clicking it matches the null Tag of the selection holder and
                 // always clears the family filter.
@@ -289,7 +289,7 @@ namespace ObteTo.Pages.Documentos
                 if (Motor.UtizadorCodPerfil == 1)
                 {
                     sql = "SELECT Codigo, Descricao FROM  armazem where CodEmpresa = " + Motor.Empresa.Codigo;
-                    dt = (DataTable)Motor.Conexao.Select(sql);
+                    dt = Motor.Conexao.Select(sql);
                     cmbArmazens.ItemsSource = dt.DefaultView;
                     cmbArmazens.Tag = false;
                     cmbArmazens.DisplayMemberPath = "Descricao";
@@ -305,7 +305,7 @@ namespace ObteTo.Pages.Documentos
                     sql = " SELECT armazem.Codigo,Descricao FROM usuarioarmazem " +
                              " inner join armazem on armazem.Codigo=usuarioarmazem.Codarmazem " +
                              string.Format(" where usuarioarmazem.CodUsuario={0}", user.Codigo);
-                    dt = (DataTable)Motor.Conexao.Select(sql);
+                    dt = Motor.Conexao.Select(sql);
                     cmbArmazens.ItemsSource = dt.DefaultView;
                     cmbArmazens.Tag = false;
                     cmbArmazens.DisplayMemberPath = "Descricao";
@@ -849,7 +849,7 @@ namespace ObteTo.Pages.Documentos
 
                 if (stock.Produto.ServicoTecnico == 1)
                 {
-                    DataTable Dt = (DataTable)Motor.Conexao.Select("select * from funcionarios where tecnico = 1");
+                    DataTable Dt = Motor.Conexao.Select("select * from funcionarios where tecnico = 1");
                     if (Dt.Rows.Count == 0)
                     {
                         MessageBox.Show("Deve Cadastrar pelo menos um funcionario como técnico");
@@ -1315,7 +1315,7 @@ namespace ObteTo.Pages.Documentos
                 DataTable dt = new DataTable();
                 sql = "SELECT codigo FROM veiculos " +
                  " limit 1";
-                dt = (DataTable)Motor.Conexao.Select(sql);
+                dt = Motor.Conexao.Select(sql);
                 if (!(dt.Rows.Count > 0))
                 {
                     string name = (POS == Constante.POSTYPE.GUIADEREMESSA) ? "Guia de remessa" : "Guia de transporte";
@@ -1556,7 +1556,7 @@ namespace ObteTo.Pages.Documentos
 
                 Button btn = sender as Button;
                 EvsaLin.StockSaidaRentatix saida = new EvsaLin.StockSaidaRentatix(btn.Tag).Get(3);
-                DataTable dt = (DataTable)Motor.Conexao.Select("select * from stocksaidaentrada where CodStockSaida = " + saida.Codigo);
+                DataTable dt = Motor.Conexao.Select("select * from stocksaidaentrada where CodStockSaida = " + saida.Codigo);
                 // For goods, each entry link's quantity is converted for the line's unit and given
                 // back to both the entry and the stock before the link is deleted. For services
                 // only the links are deleted.
@@ -1623,7 +1623,7 @@ namespace ObteTo.Pages.Documentos
                     EvsaLin.StockSaidaRentatix saida = new EvsaLin.StockSaidaRentatix(item.CodSaida).Get(4);
                     double qtd = Motor.AdicionarQuantidadeUnidade(saida.ProdutoUnidade.Codigo, saida.Qtdade);
 
-                    DataTable Dt = (DataTable)Motor.Conexao.Select("select * from stocksaidaentrada where CodStockSaida = " + saida.Codigo);
+                    DataTable Dt = Motor.Conexao.Select("select * from stocksaidaentrada where CodStockSaida = " + saida.Codigo);
                     EvsaLin.StockEntradaRentatix stockEntrada;
                     if (Dt.Rows.Count > 0)
                     {
@@ -1631,9 +1631,9 @@ namespace ObteTo.Pages.Documentos
                     }
                     else
                     {
-                        Dt = (DataTable)Motor.Conexao.Select("select * from stockentrada where CodProdutounidade = " + saida.ProdutoUnidade.Codigo);
+                        Dt = Motor.Conexao.Select("select * from stockentrada where CodProdutounidade = " + saida.ProdutoUnidade.Codigo);
                         stockEntrada = new EvsaLin.StockEntradaRentatix(Dt.Rows[0]["Codigo"]).Get(2);
-                        Dt = (DataTable)Motor.Conexao.Select("select * from stocksaidaentrada where CodStockSaida = " + saida.Codigo);
+                        Dt = Motor.Conexao.Select("select * from stocksaidaentrada where CodStockSaida = " + saida.Codigo);
                     }
                     // Available stock is the current stock plus what this line already holds.
                     // Example: stock 3 and a line holding 2 allow up to 5; asking for 6 is refused
@@ -1921,7 +1921,7 @@ namespace ObteTo.Pages.Documentos
                 {
                     EvsaLin.StockSaidaRentatix saida = new EvsaLin.StockSaidaRentatix(Conversor.GetNumero(dt.Rows[i]["Codigo"])).Get(4);
 
-                    DataTable Dt = (DataTable)Motor.Conexao.Select("select * from stocksaidaentrada where CodStockSaida = " + dt.Rows[i]["Codigo"]);
+                    DataTable Dt = Motor.Conexao.Select("select * from stocksaidaentrada where CodStockSaida = " + dt.Rows[i]["Codigo"]);
 
                     for (int j = 0; j < Dt.Rows.Count; j++)
                     {
@@ -1960,7 +1960,7 @@ namespace ObteTo.Pages.Documentos
 
                 SQLA += "  group by produtos.Codigo, stock.Codigo" +
                "\t\t\t                    order by produtos.Descricao asc  ";
-                DataTable dtStocktotal = (DataTable)Motor.Conexao.Select(SQLA);
+                DataTable dtStocktotal = Motor.Conexao.Select(SQLA);
 
                 // Its own catch means a failed recount does not stop the annulment below.
                 try
@@ -2408,7 +2408,7 @@ namespace ObteTo.Pages.Documentos
                 {
                     DataTable dt = new DataTable();
                     string sql = string.Format("SELECT Observacao FROM documentos where Codigo={0}", Documento.Codigo);
-                    dt = (DataTable)Motor.Conexao.Select(sql);
+                    dt = Motor.Conexao.Select(sql);
                     // The observation is passed to the dialog through static fields, and they are
                     // cleared after saving so the next dialog starts empty.
                     frmObsTouch.checknow = true;
@@ -2873,7 +2873,7 @@ namespace ObteTo.Pages.Documentos
                 Button btn = sender as Button;
                 DataTable dt = new DataTable();
                 string sql = string.Format("SELECT observacao FROM stocksaida where Codigo={0}", btn.Tag);
-                dt = (DataTable)Motor.Conexao.Select(sql);
+                dt = Motor.Conexao.Select(sql);
                 frmObsTouch.checknow = true;
 
                 frmObsTouch.Obs = !string.IsNullOrWhiteSpace(dt.Rows[0][0].ToString()) ? dt.Rows[0][0].ToString() : string.Empty;

@@ -126,7 +126,7 @@ namespace ObteTo.Pages.Documentos
                                 where status=1 and  entidades.Codigo>3 and entidades.CodEmpresa = {Empresa.Codigo} ";
 
 			// The dialog opens only when at least one supplier matches.
-			if (((DataTable)Conexao.Select(query)).Rows.Count > 0)
+			if (Conexao.Select(query).Rows.Count > 0)
 			{
 				Dialogo.frmListfill.Titulo = "Fornecedor";
 				Dialogo.frmListfill.Titulopesquisa = "Procurar em Fornecedor";
@@ -196,7 +196,7 @@ namespace ObteTo.Pages.Documentos
 				LoadLimitMax();
 				DataTable dtfact = new DataTable();
 
-				dtfact = (DataTable)Conexao.Select(query);
+				dtfact = Conexao.Select(query);
 
 				// For example, rows of 150.00 and 49.50 give 199.50.
 				double valor = dtfact.Compute("sum(Total)", "Total>0").GetDouble();
@@ -269,7 +269,7 @@ namespace ObteTo.Pages.Documentos
 				LoadLimitMax();
 				DataTable dtfact = new DataTable();
 
-				dtfact = (DataTable)Conexao.Select(query);
+				dtfact = Conexao.Select(query);
 
 				double valor = dtfact.Compute("sum(Total)", "Total>0").GetDouble();
 
@@ -331,7 +331,7 @@ namespace ObteTo.Pages.Documentos
 			{
 				DataTable dtfact = new DataTable();
 
-				dtfact = (DataTable)Conexao.Select(query);
+				dtfact = Conexao.Select(query);
 
 				if (dtfact.Rows.Count != 0)
 				{
@@ -975,7 +975,7 @@ namespace ObteTo.Pages.Documentos
                     // stays at zero.
                     txtSaldo.Text = "0,00";
 
-                    dtconta = (DataTable)Conexao.Select(sqlconta);
+                    dtconta = Conexao.Select(sqlconta);
 
                     // A non-null Tag turns on the balance lookup in cbmConta_SelectionChanged. It
                     // must be set before ItemsSource and SelectedIndex, so that picking the first

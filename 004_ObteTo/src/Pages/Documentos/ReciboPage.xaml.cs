@@ -114,7 +114,7 @@ namespace ObteTo.Pages.Documentos
 
             // The query runs once here just to check that there is a customer to show before the
             // dialog opens.
-            if (!(((DataTable)Business.Motor.Conexao.Select(Query)).Rows.Count > 0))
+            if (!(Business.Motor.Conexao.Select(Query).Rows.Count > 0))
             {
                 MessageBox.Show("Não tem nenhum cliente disponivél", "Sem cliente");
             }
@@ -170,7 +170,7 @@ namespace ObteTo.Pages.Documentos
                 // invoices before the grid is filled.
                 LoadLimitMax();
                 DataTable dtfacturas = new DataTable();
-                dtfacturas = (DataTable)Business.Motor.Conexao.Select(sql);
+                dtfacturas = Business.Motor.Conexao.Select(sql);
                 // Only positive totals are summed; the query already limits rows to PorPagar >
                 // 0.00.
                 double Total = Conversor.GetDouble(dtfacturas.Compute("sum(Total)", "Total>0"));
@@ -232,7 +232,7 @@ namespace ObteTo.Pages.Documentos
             try
             {
                 DataTable dtfacturas = new DataTable();
-                dtfacturas = (DataTable)Business.Motor.Conexao.Select(sql);
+                dtfacturas = Business.Motor.Conexao.Select(sql);
                 double Total = Conversor.GetDouble(dtfacturas.Compute("sum(Total)", "Total>0"));
                 txtTotal.Text = Total.ToString("N2");
                 gradeDocumentos.ItemsSource = dtfacturas.DefaultView;
@@ -292,7 +292,7 @@ namespace ObteTo.Pages.Documentos
             try
             {
                 DataTable dtfacturas = new DataTable();
-                dtfacturas = (DataTable)Business.Motor.Conexao.Select(sql);
+                dtfacturas = Business.Motor.Conexao.Select(sql);
                 if (dtfacturas.Rows.Count != 0)
                 {
                     if (dtfacturas.Rows.Count == 1)

@@ -33,7 +33,7 @@ namespace ObteTo.Pages.Documentos
             try
             {
                 string sql = string.Format(" select CodEstado from ordens_servicos where Codigo =  {0};", Codigo);
-                DataTable Table = (DataTable)Motor.Conexao.Select(sql);
+                DataTable Table = Motor.Conexao.Select(sql);
 
                 if (Table.Rows.Count > 0)
                 {
@@ -67,7 +67,7 @@ namespace ObteTo.Pages.Documentos
                         left join EstadoPecas ON EstadoPecas.Codigo = pecas_ordem.CodEstado
                         where CodOrdem = {0}
                             ;", this.Codigo);
-                DataTable Table = (DataTable)Motor.Conexao.Select(sql);
+                DataTable Table = Motor.Conexao.Select(sql);
                 gradeDocumentos.ItemsSource = Table.DefaultView;
 
                 // Every reload, including the one after an action, resets each row's tick to the

@@ -77,7 +77,7 @@ namespace ObteTo.Pages.Documentos
                 // documents of the current company created by the logged-in user.
                 sql += string.Format(" where documentos.Pendente = 1 and ({0} = 0 or tipodocumento.Codigo = {0}) and documentos.codempresa=", TipoDocumento.Codigo) + Motor.Empresa.Codigo.ToString() + " and Documentos.CodUsuario=" + Motor.UtilizadorCodigo.ToString();
                 sql += " order by documentos.codigo desc";
-                DADOSHISTORICO = (DataTable)Motor.Conexao.Select(sql);
+                DADOSHISTORICO = Motor.Conexao.Select(sql);
                 GradeProdutos.ItemsSource = DADOSHISTORICO.DefaultView;
             }
             catch

@@ -280,7 +280,7 @@ namespace ObteTo.Pages.Documentos
 
 
 
-                DataTable dt = (DataTable)Motor.Conexao.Select(strquery);
+                DataTable dt = Motor.Conexao.Select(strquery);
 
                 gradeDocumentos.ItemsSource = ((DataTable)dt).DefaultView;
 
@@ -372,7 +372,7 @@ join stock on stock.CodProduto = produtos.Codigo
                         group by pecas_ordem.Codigo 
                             ;", CodOrdem);
 
-                    DataTable dados = (DataTable)Motor.Conexao.Select(strquery);
+                    DataTable dados = Motor.Conexao.Select(strquery);
 
                     double total = 0;
 

@@ -67,7 +67,7 @@ namespace ObteTo.Pages.Documentos
             try
             {
                 string query = string.Format("SELECT Codigo, NumDocumento, CodServico, Precounitario, Total FROM contrato where CodEntidade = {0};", txtEntidade.Tag.GetNumero());
-                DataTable dtsql = (DataTable)Motor.Conexao.Select(query);
+                DataTable dtsql = Motor.Conexao.Select(query);
                 if (dtsql.Rows.Count>1)
                 {
                     SelectContrato();
@@ -160,10 +160,10 @@ namespace ObteTo.Pages.Documentos
                 {
                     ordens.Clear();
                     string query = string.Format("SELECT Codigo, CodDocumento, CodServico, CodEntidade, NumDocumento, DataInicio, Precounitario, Duracao, Total, Limite, Multa FROM contrato WHERE Codigo = {0};", CodContrato);
-                    DataTable dtsql = (DataTable)Motor.Conexao.Select(query);
+                    DataTable dtsql = Motor.Conexao.Select(query);
                     if (dtsql.Rows.Count == 0) return;
                     query = string.Format("SELECT Codigo, CodRecibo, CodContrato, Multa, Total FROM PagamentoContrato WHERE CodContrato = {0};", CodContrato);
-                    DataTable dtPSql = (DataTable)Motor.Conexao.Select(query);
+                    DataTable dtPSql = Motor.Conexao.Select(query);
 
                     double preco = Precounitario;
                     int count = dtsql.Rows[0]["Duracao"].GetNumero();
@@ -361,7 +361,7 @@ namespace ObteTo.Pages.Documentos
                 for (int i = 0; i < e.Rows.Count; i++)
                 {
                     var s = new StockSaidaRentatix(e.Rows[i]["Codigo"].GetNumero()).Get(4);
-                    var dt = (DataTable)Motor.Conexao.Select("select * from stocksaidaentrada where CodStockSaida = " + e.Rows[i]["Codigo"]);
+                    var dt = Motor.Conexao.Select("select * from stocksaidaentrada where CodStockSaida = " + e.Rows[i]["Codigo"]);
                     for (int j = 0; j < dt.Rows.Count; j++)
                     {
                         v = new EvsaLin.Stock.StockSaidaEntradaRentatix(dt.Rows[j]["Codigo"]).Get(2);
@@ -396,7 +396,7 @@ namespace ObteTo.Pages.Documentos
                                             "\t\t\t                    and stockentrada.Actual!=0.00 ", v.StockEntrada.Stock.Codigo, EvsaLin.EstadoRentatix.GetIdEstado(EvsaLin.EstadoRentatix.Status.FECHADO));
                 query += "  group by produtos.Codigo, stock.Codigo\r\n" +
                                             "\t\t\t                    order by produtos.Descricao asc  ";
-                var dtsql = (DataTable)Motor.Conexao.Select(query);
+                var dtsql = Motor.Conexao.Select(query);
                 // If the query returns no rows, this catch leaves that stock as the loop left it.
                 try
                 {

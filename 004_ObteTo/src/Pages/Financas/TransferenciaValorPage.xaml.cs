@@ -40,7 +40,7 @@ namespace ObteTo.Pages.Financas
                    SELECT Codigo as Idcontabancaria, concat(Descricao,' - ',Iban) as conta FROM contabancaria 
                    where contabancaria.CodEmpresa = {0};
                         ", Empresa.Codigo);
-            dataConta = (DataTable)Conexao.Select(sqlConta);
+            dataConta = Conexao.Select(sqlConta);
 
             // This Tag is not read by any handler of the destination box; only the origin box uses
             // Tag for its balance refresh.
@@ -147,7 +147,7 @@ namespace ObteTo.Pages.Financas
                 SELECT Codigo as Idcontabancaria, concat(Descricao,' - ',Iban) as conta FROM contabancaria 
                 where contabancaria.CodEmpresa = {0};
                     ", Empresa.Codigo);
-                dataConta = (DataTable)Conexao.Select(sqlConta);
+                dataConta = Conexao.Select(sqlConta);
 
                 cboContaDestino.Tag = 0;
                 cboContaDestino.IsEnabled = true;
@@ -191,7 +191,7 @@ namespace ObteTo.Pages.Financas
    SELECT Codigo as Idcontabancaria, concat(Descricao,' - ',Iban) as conta FROM contabancaria 
    where contabancaria.CodEmpresa = {0} ;
         ", Empresa.Codigo);
-                dataConta = (DataTable)Conexao.Select(sqlConta);
+                dataConta = Conexao.Select(sqlConta);
 
                 // Tag starts at 0 and the balance of row 0 is loaded directly below. Selecting
                 // index 0 then matches Tag and does not need SelectionChanged to fetch it again.

@@ -82,7 +82,7 @@ namespace ObteTo.Pages.GestaaStock
                 sql += @"  group by produtos.Codigo, stock.Codigo
 			                    order by produtos.Descricao asc  ";
 
-                DADOSBAIXAS = (DataTable)ObteTo.Business.Motor.Conexao.Select(sql);
+                DADOSBAIXAS = ObteTo.Business.Motor.Conexao.Select(sql);
 
                 this.LoadProdutoBaixa(DADOSBAIXAS);
                 #endregion
@@ -300,7 +300,7 @@ namespace ObteTo.Pages.GestaaStock
                     {
                         /*aqui devolve as quantidades no stock por lote*/
 
-                        DataTable Saidaaentrada = (DataTable)Business.Motor.Conexao.Select("select * from stocksaidaentrada where CodStockSaida = " + StockSaida.Codigo.ToString());
+                        DataTable Saidaaentrada = Business.Motor.Conexao.Select("select * from stocksaidaentrada where CodStockSaida = " + StockSaida.Codigo.ToString());
 
                         for (int j = 0; j < Saidaaentrada.Rows.Count; j++)
                         {

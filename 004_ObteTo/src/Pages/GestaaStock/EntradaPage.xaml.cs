@@ -633,7 +633,7 @@ namespace ObteTo.Pages.GestaaStock
                     strQuery = string.Format(@"select stock.Codigo from stock join armazem on armazem.Codigo = stock.CodArmazem 
 join produtos on produtos.Codigo = stock.CodProduto
 where Barra='{0}' and servico = 0 and CodEmpresa = {1} ;", txtCodigoBarras.Text.Replace("\\", "\\\\").Replace("'", "''"), Motor.Empresa.Codigo);
-                    dt = (DataTable)Motor.Conexao.Select(strQuery);
+                    dt = Motor.Conexao.Select(strQuery);
                     // Only the first matching stock row is used, and it becomes the sole current
                     // product with cont at 0.
                     if (dt.Rows.Count > 0)

@@ -128,7 +128,7 @@ namespace ObteTo.Pages.GestaaStock
                         "join stock on stock.CodProduto = produtounidade.CodProduto\r\n                   where " +
                         "stock.CodArmazem={0} and documentos.CodEstado= {1} and documentos.CodModulo={2}  and  stock.status = 1\r\n                     group by tipodocumento.Descricao ", Conversor.GetNumero(CodArmazem), EstadoRentatix.GetIdEstado(EstadoRentatix.Status.ABERTO), Motor.Modulo);
 
-                    dt = (DataTable)Conexao.Select(select);
+                    dt = Conexao.Select(select);
 
                     if (dt.Rows.Count > 0)
                     {
@@ -283,7 +283,7 @@ namespace ObteTo.Pages.GestaaStock
                 DataTable dtarmazen = new DataTable();
                 string select = "SELECT Codigo as id, Descricao FROM familias  order by Codigo asc";
 
-                dtarmazen = (DataTable)Conexao.Select(select);
+                dtarmazen = Conexao.Select(select);
 
                 dtarmazen.AsEnumerable().CopyToDataTable(dt, LoadOption.OverwriteChanges);
 
@@ -446,7 +446,7 @@ namespace ObteTo.Pages.GestaaStock
 
                 string select = " SELECT * FROM stockinventario where CodDocumento=" + Conversor.GetNumero(IdDocumento);
 
-                dt = (DataTable)Conexao.Select(select);
+                dt = Conexao.Select(select);
 
                 for (int i = 0; i < dt.Rows.Count; i++)
                 {

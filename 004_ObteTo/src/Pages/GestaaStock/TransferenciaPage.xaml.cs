@@ -57,7 +57,7 @@ namespace ObteTo.Pages.GestaaStock
 
                 DataTable dtXml = new DataTable();
                 string queryData ="SELECT Codigo, Descricao FROM familias order by Codigo asc";
-                dtXml = (DataTable)Conexao.Select(queryData);
+                dtXml = Conexao.Select(queryData);
                 // The query rows are appended after the "TODAS" row, so index 0 is always the
                 // Codigo "0" entry that Querypesquisa reads as "no family filter".
                 dtXml.AsEnumerable().CopyToDataTable(dt1, LoadOption.OverwriteChanges);
@@ -118,7 +118,7 @@ namespace ObteTo.Pages.GestaaStock
                     stock.CodArmazem={IDarmazenOrigem} and documentos.CodEstado= {EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO)}
                     and stockentrada.Actual!=0.00  group by produtos.Codigo,stockentrada.Qtdade 
 					order by produtos.Descricao asc ;";
-            DADOSPRODUTOSDESTINO = (DataTable)Conexao.Select(SQL);
+            DADOSPRODUTOSDESTINO = Conexao.Select(SQL);
             LoadProdutoDestino(DADOSPRODUTOSDESTINO);
         }
         private void LoadProdutoDestino(DataTable Dados)
@@ -365,7 +365,7 @@ namespace ObteTo.Pages.GestaaStock
                      and documentos.CodTipoDocumento={TipoDocumentoRentatix.GetByDescricao(TipoDocumentos.Transferencia).Codigo} order by transferenciaprodutoarmazem.Codigo desc ";
 
 
-                dt = (DataTable)Conexao.Select(Query);
+                dt = Conexao.Select(Query);
 
                 if (dt.Rows.Count > 0)
                 {

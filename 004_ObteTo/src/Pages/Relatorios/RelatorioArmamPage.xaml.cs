@@ -59,7 +59,7 @@ namespace ObteTo.Pages.Relatorios
                     valuesArr.Rows.Add("0", "TODAS");
                     var valuesArr2 = new DataTable();
                     query = "SELECT Codigo as id, Descricao FROM familias order by Codigo asc";
-                    valuesArr2 = (DataTable)Motor.Conexao.Select(query);
+                    valuesArr2 = Motor.Conexao.Select(query);
                     // Rows are appended after "TODAS" by position through LoadDataRow, so the
                     // SELECT column order must stay id, Descricao. The table has no primary key,
                     // so every row is added. An empty result leaves only "TODAS".
@@ -85,7 +85,7 @@ namespace ObteTo.Pages.Relatorios
                     // warehouses".
                     valuesArr.Rows.Add("0", "TODAS");
                     var valuesArr2 = new DataTable();
-                    valuesArr2 = (DataTable)Motor.Conexao.Select(query);
+                    valuesArr2 = Motor.Conexao.Select(query);
                     valuesArr2.AsEnumerable().CopyToDataTable(valuesArr, LoadOption.OverwriteChanges);
                     CmbarmazemInventarioMercado.ItemsSource = valuesArr.DefaultView;
                     CmbarmazemInventarioMercado.DisplayMemberPath = "Descricao";
@@ -102,7 +102,7 @@ namespace ObteTo.Pages.Relatorios
                     valuesArr.Rows.Add("0", "TODAS");
                     var valuesArr2 = new DataTable();
                     query = "SELECT Codigo as id, Descricao FROM familias order by Codigo asc";
-                    valuesArr2 = (DataTable)Motor.Conexao.Select(query);
+                    valuesArr2 = Motor.Conexao.Select(query);
                     valuesArr2.AsEnumerable().CopyToDataTable(valuesArr, LoadOption.OverwriteChanges);
                     CboFamiliaInventario.ItemsSource = valuesArr.DefaultView;
                     CboFamiliaInventario.DisplayMemberPath = "Descricao";
@@ -120,7 +120,7 @@ namespace ObteTo.Pages.Relatorios
                     valuesArr.Columns.Add("Descricao", typeof(string));
                     valuesArr.Rows.Add("0", "TODAS");
                     var valuesArr2 = new DataTable();
-                    valuesArr2 = (DataTable)Motor.Conexao.Select(query);
+                    valuesArr2 = Motor.Conexao.Select(query);
                     valuesArr2.AsEnumerable().CopyToDataTable(valuesArr, LoadOption.OverwriteChanges);
                     CmbarmazemInventario.ItemsSource = valuesArr.DefaultView;
                     CmbarmazemInventario.DisplayMemberPath = "Descricao";
@@ -137,7 +137,7 @@ namespace ObteTo.Pages.Relatorios
                     valuesArr.Rows.Add("0", "TODAS");
                     var valuesArr2 = new DataTable();
                     query = "SELECT Codigo as id, Descricao FROM familias ";
-                    valuesArr2 = (DataTable)Motor.Conexao.Select(query);
+                    valuesArr2 = Motor.Conexao.Select(query);
                     valuesArr2.AsEnumerable().CopyToDataTable(valuesArr, LoadOption.OverwriteChanges);
                     CboFamiliaContrlo.ItemsSource = valuesArr.DefaultView;
                     CboFamiliaContrlo.DisplayMemberPath = "Descricao";
@@ -154,7 +154,7 @@ namespace ObteTo.Pages.Relatorios
                     valuesArr.Columns.Add("Descricao", typeof(string));
                     valuesArr.Rows.Add("0", "TODAS");
                     var valuesArr2 = new DataTable();
-                    valuesArr2 = (DataTable)Motor.Conexao.Select(query);
+                    valuesArr2 = Motor.Conexao.Select(query);
                     valuesArr2.AsEnumerable().CopyToDataTable(valuesArr, LoadOption.OverwriteChanges);
                     CmbarmazemControlo.ItemsSource = valuesArr.DefaultView;
                     CmbarmazemControlo.DisplayMemberPath = "Descricao";
@@ -171,7 +171,7 @@ namespace ObteTo.Pages.Relatorios
                     valuesArr.Rows.Add("0", "TODAS");
                     var valuesArr2 = new DataTable();
                     query = "SELECT Codigo as id, Descricao FROM familias order by Codigo asc";
-                    valuesArr2 = (DataTable)Motor.Conexao.Select(query);
+                    valuesArr2 = Motor.Conexao.Select(query);
                     valuesArr2.AsEnumerable().CopyToDataTable(valuesArr, LoadOption.OverwriteChanges);
                     CboFamiliaPreco.ItemsSource = valuesArr.DefaultView;
                     CboFamiliaPreco.DisplayMemberPath = "Descricao";
@@ -188,7 +188,7 @@ namespace ObteTo.Pages.Relatorios
                     valuesArr.Columns.Add("Descricao", typeof(string));
                     valuesArr.Rows.Add("0", "TODAS");
                     var valuesArr2 = new DataTable();
-                    valuesArr2 = (DataTable)Motor.Conexao.Select(query);
+                    valuesArr2 = Motor.Conexao.Select(query);
                     valuesArr2.AsEnumerable().CopyToDataTable(valuesArr, LoadOption.OverwriteChanges);
                     CmbarmazemPreco.ItemsSource = valuesArr.DefaultView;
                     CmbarmazemPreco.DisplayMemberPath = "Descricao";
@@ -318,7 +318,7 @@ namespace ObteTo.Pages.Relatorios
                       Motor.Empresa.Codigo,
                       cmbFamilia);
                 if (gradeArmazem == null) return;
-                var dt = (DataTable)Motor.Conexao.Select(query);
+                var dt = Motor.Conexao.Select(query);
 
                 gradeArmazem.ItemsSource = null;
                 gradeArmazem.Columns.Clear();
@@ -364,7 +364,7 @@ namespace ObteTo.Pages.Relatorios
                       Motor.Empresa.Codigo,
                       cmbFamilia);
                 if (gradeArmazem == null) return;
-                var dt = (DataTable)Motor.Conexao.Select(query);
+                var dt = Motor.Conexao.Select(query);
 
                 gradeArmazem.ItemsSource = null;
                 gradeArmazem.Columns.Clear();
@@ -407,7 +407,7 @@ namespace ObteTo.Pages.Relatorios
                                     cmbArmazem,
                                     cmbFamilia);
                 if (gradeArmazem == null) return;
-                var dt = (DataTable)Motor.Conexao.Select(query);
+                var dt = Motor.Conexao.Select(query);
 
                 gradeArmazem.ItemsSource = null;
                 gradeArmazem.Columns.Clear();

@@ -247,7 +247,7 @@ namespace ObteTo.Pages.Relatorios
                 // txtNumTopVendedores.Value fills LIMIT {6}. The NumericUpDown has Minimum 1 and
                 // starts at 10, so at most that many sellers are listed, one per employee entity,
                 // ordered by Total descending.
-                var tabela = (DataTable)Motor.Conexao.Select(querylistaginas);
+                var tabela = Motor.Conexao.Select(querylistaginas);
 
                 //Colunas
                 if (!tabela.Columns.Contains("Total_exibir"))
@@ -406,7 +406,7 @@ string querylistaginas = @"
                     );
                 // LIMIT {6} takes txtNumTopVendidos.Value, and products are ranked by total
                 // quantity sold, not by value.
-                var tabela = (DataTable)Motor.Conexao.Select(querylistaginas);
+                var tabela = Motor.Conexao.Select(querylistaginas);
                 tabela.Columns.Add("quantidade_exibir", typeof(string));
 
 
@@ -520,7 +520,7 @@ string querylistaginas = @"
                 // appear on several rows, one per distinct cost, price and discount. Where Custo
                 // is NULL the IF shows 0.00, but the Lucro expression is NULL for those rows and
                 // SUM skips them.
-                var tabela = (DataTable)Motor.Conexao.Select(querylistaginas);
+                var tabela = Motor.Conexao.Select(querylistaginas);
 
                 //Colunas
                 tabela.Columns.Add("Custo_exibir", typeof(string));
@@ -650,7 +650,7 @@ string querylistaginas = @"
                    condtcliente = @"SELECT entidades.Codigo AS CodEntidade, Nome FROM entidades
                       WHERE status=1
                       LIMIT 1";
-                    DataTable dt = (DataTable)Motor.Conexao.Select(condtcliente);
+                    DataTable dt = Motor.Conexao.Select(condtcliente);
                     if (dt.Rows.Count > 0)
                     {
                         txtCliente.Text = dt.Rows[0]["Nome"].ToString();
@@ -721,7 +721,7 @@ string querylistaginas = @"
                      Conversor.GetDataTimeMysqlStartAnd(dtInicioPorClientes.SelectedDate.Value, true),
                     Conversor.GetDataTimeMysqlStartAnd(dtFimPorClientes.SelectedDate.Value, false)
                     );
-                var tabela = (DataTable)Motor.Conexao.Select(querylistaginas);
+                var tabela = Motor.Conexao.Select(querylistaginas);
 
                 //Colunas
                 if (!tabela.Columns.Contains("Precounitario_exibir"))
@@ -884,7 +884,7 @@ string querylistaginas = @"
                      Conversor.GetDataTimeMysqlStartAnd(dtInicioVendido.SelectedDate.Value, true),
                     Conversor.GetDataTimeMysqlStartAnd(dtFimVendido.SelectedDate.Value, false)
                     );
-                var tabela = (DataTable)Motor.Conexao.Select(querylistaginas);
+                var tabela = Motor.Conexao.Select(querylistaginas);
 
                 //Colunas
                 if (!tabela.Columns.Contains("Precounitario_exibir"))

@@ -113,7 +113,7 @@ namespace ObteTo.Pages.Relatorios
     ORDER BY c.DataInicio;
 ";
 
-                DataTable dadosMes = (DataTable)Motor.Conexao.Select(sql);
+                DataTable dadosMes = Motor.Conexao.Select(sql);
                 // Both reports share this grid and columns are not generated, so each load
                 // rebuilds its own set.
                 gradeImposto.Columns.Clear();

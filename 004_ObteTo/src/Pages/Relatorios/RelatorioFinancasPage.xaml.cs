@@ -179,7 +179,7 @@ namespace ObteTo.Pages.Relatorios
                 {
                     cboContaFluxoConta.Tag = 0;
                     query = " SELECT Codigo as Idcontabancaria, concat(descricao,' - ',Iban) as conta FROM  contabancaria;";
-                    DataTable dtb = (DataTable)Conexao.Select(query);
+                    DataTable dtb = Conexao.Select(query);
 
                     cboContaFluxoConta.ItemsSource = dtb.DefaultView;
                     cboContaFluxoConta.DisplayMemberPath = "conta";
@@ -209,7 +209,7 @@ order by pagamentos.Codigo desc
                );
 
                 gradeFluxoConta.Columns.Clear();
-                gradeFluxoConta.ItemsSource = ((DataTable)Conexao.Select(query)).DefaultView;
+                gradeFluxoConta.ItemsSource = Conexao.Select(query).DefaultView;
 
                 gradeFluxoConta.Columns.Add(new DataGridTextColumn { Binding = new Binding("Datapagamento") { StringFormat = "dd/MM/yyyy" }, Header = "DATA" });
                 gradeFluxoConta.Columns.Add(new DataGridTextColumn { Binding = new Binding("Descricao"), Header = "REFERÊNCIA" });
@@ -246,7 +246,7 @@ join entidades on entidades.Codigo = funcionarios.CodEntidade
 where entidades.Codigo is null or entidades.CodEmpresa = {0} or entidades.CodEmpresa is null;", Empresa.Codigo);
 
                         DataTable tab = new DataTable();
-                        tab = (DataTable)Conexao.Select(query);
+                        tab = Conexao.Select(query);
                         DataRow dr = tab.NewRow();
                         dr["Codigo"] = 0;
                         dr["Nome"] = "Todos";
@@ -297,7 +297,7 @@ where entidades.Codigo is null or entidades.CodEmpresa = {0} or entidades.CodEmp
 
 
                 gradeFluxoCaixa.Columns.Clear();
-                gradeFluxoCaixa.ItemsSource = ((DataTable)Conexao.Select(query)).DefaultView;
+                gradeFluxoCaixa.ItemsSource = Conexao.Select(query).DefaultView;
 
                 gradeFluxoCaixa.Columns.Add(new DataGridTextColumn { Binding = new Binding("Datapagamento") { StringFormat = "dd/MM/yyyy" }, Header = "DATA" });
                 gradeFluxoCaixa.Columns.Add(new DataGridTextColumn { Binding = new Binding("Descricao"), Header = "REFERÊNCIA" });
@@ -342,7 +342,7 @@ where entidades.Codigo is null or entidades.CodEmpresa = {0} or entidades.CodEmp
 inner join bancos on contabancaria.CodBanco=bancos.Codigo
                             where codempresa = {0}
                               ", Empresa.Codigo);
-                dtb = (DataTable)Conexao.Select(query);
+                dtb = Conexao.Select(query);
                 for (int i = 0; i < dtb.Rows.Count; i++)
                 {
                     // Column 0 is Idcontabancaria. For example, two accounts with balances 100 and

@@ -79,7 +79,7 @@ namespace ObteTo.Pages.Relatorios
                     d.Rows.Add("0", "TODAS");
 
                     DataTable newt = new DataTable();
-                    newt = (DataTable)Conexao.Select(sql);
+                    newt = Conexao.Select(sql);
                     newt.AsEnumerable().CopyToDataTable(d, LoadOption.OverwriteChanges);
 
                     CmbEstado.ItemsSource = d.DefaultView;
@@ -245,7 +245,7 @@ WHERE
     os.DataPrevista ASC;
 
                                  ";
-                DataTable data = (DataTable)Conexao.Select(sql);
+                DataTable data = Conexao.Select(sql);
                 gradeProdutos.ItemsSource = null;
                 gradeProdutos.Columns.Clear();
                 gradeProdutos.ItemsSource = data.DefaultView;
@@ -325,7 +325,7 @@ WHERE
                                     TotalLavado DESC;
 
                                  ";
-                DataTable data = (DataTable)Conexao.Select(sql);
+                DataTable data = Conexao.Select(sql);
                 gradeProdutos.ItemsSource = null;
                 gradeProdutos.Columns.Clear();
                 gradeProdutos.ItemsSource = data.DefaultView;
@@ -400,7 +400,7 @@ GROUP BY
     Entidades.Codigo, Entidades.Nome
 ORDER BY 
     TotalConsumido DESC;  ";
-                DataTable data = (DataTable)Conexao.Select(sql);
+                DataTable data = Conexao.Select(sql);
                 gradeProdutos.ItemsSource = null;
                 gradeProdutos.Columns.Clear();
                 gradeProdutos.ItemsSource = data.DefaultView;
@@ -465,7 +465,7 @@ po.Observacao AS ObservacaoPeca
                     sql += estado;
 
                     sql += " ORDER BY os.Dataentrada DESC;";
-                    DataTable data = (DataTable)Conexao.Select(sql);
+                    DataTable data = Conexao.Select(sql);
                     gradeProdutos.ItemsSource = null;
                     gradeProdutos.Columns.Clear();
                     gradeProdutos.ItemsSource = data.DefaultView;

@@ -60,7 +60,7 @@ namespace ObteTo.Pages.Relatorios
                 {
                     CmbarmazemNaoMovimentado.Tag = 0;
                     sql = "SELECT Codigo as IdArmazem, concat(Descricao,'-',if(Localizacao is null, '',Localizacao)) as Descricao FROM armazem ";
-                    DataTable dt2 = (DataTable)Conexao.Select(sql);
+                    DataTable dt2 = Conexao.Select(sql);
                     CmbarmazemNaoMovimentado.ItemsSource = dt2.DefaultView;
                     CmbarmazemNaoMovimentado.DisplayMemberPath = "Descricao";
                     CmbarmazemNaoMovimentado.SelectedValuePath = "IdArmazem";
@@ -70,7 +70,7 @@ namespace ObteTo.Pages.Relatorios
                 {
                     CmbarmazemApoio.Tag = 0;
                     sql = $"SELECT Codigo as IdArmazem, concat(Descricao,'-',if(Localizacao is null, '',Localizacao)) as Descricao FROM armazem  where CodEmpresa = {Empresa.Codigo}  ";
-                    DataTable dt2 = (DataTable)Conexao.Select(sql);
+                    DataTable dt2 = Conexao.Select(sql);
                     CmbarmazemApoio.ItemsSource = dt2.DefaultView;
                     CmbarmazemApoio.DisplayMemberPath = "Descricao";
                     CmbarmazemApoio.SelectedValuePath = "IdArmazem";
@@ -80,7 +80,7 @@ namespace ObteTo.Pages.Relatorios
                 {
                     CmbarmazemExpirados.Tag = 0;
                     sql = "SELECT Codigo as IdArmazem, concat(Descricao,'-',if(Localizacao is null, '',Localizacao)) as Descricao FROM armazem ";
-                    DataTable dt2 = (DataTable)Conexao.Select(sql);
+                    DataTable dt2 = Conexao.Select(sql);
                     CmbarmazemExpirados.ItemsSource = dt2.DefaultView;
                     CmbarmazemExpirados.DisplayMemberPath = "Descricao";
                     CmbarmazemExpirados.SelectedValuePath = "IdArmazem";
@@ -90,7 +90,7 @@ namespace ObteTo.Pages.Relatorios
                 {
                     CmbarmazemPrestes.Tag = 0;
                     sql = "SELECT Codigo as IdArmazem, concat(Descricao,'-',if(Localizacao is null, '',Localizacao)) as Descricao FROM armazem ";
-                    DataTable dt2 = (DataTable)Conexao.Select(sql);
+                    DataTable dt2 = Conexao.Select(sql);
                     CmbarmazemPrestes.ItemsSource = dt2.DefaultView;
                     CmbarmazemPrestes.DisplayMemberPath = "Descricao";
                     CmbarmazemPrestes.SelectedValuePath = "IdArmazem";
@@ -101,7 +101,7 @@ namespace ObteTo.Pages.Relatorios
                 {
                     CmbarmazemEntrada.Tag = 0;
                     sql = "SELECT Codigo as IdArmazem, concat(Descricao,'-',if(Localizacao is null, '',Localizacao)) as Descricao FROM armazem ";
-                    DataTable dt2 = (DataTable)Conexao.Select(sql);
+                    DataTable dt2 = Conexao.Select(sql);
                     CmbarmazemEntrada.ItemsSource = dt2.DefaultView;
                     CmbarmazemEntrada.DisplayMemberPath = "Descricao";
                     CmbarmazemEntrada.SelectedValuePath = "IdArmazem";
@@ -112,7 +112,7 @@ namespace ObteTo.Pages.Relatorios
                 {
                     Cmbarmazem.Tag = 0;
                     sql = $"SELECT Codigo as IdArmazem, Descricao FROM armazem where CodEmpresa = {Empresa.Codigo} ";
-                    DataTable dt2 = (DataTable)Conexao.Select(sql);
+                    DataTable dt2 = Conexao.Select(sql);
                     Cmbarmazem.ItemsSource = dt2.DefaultView;
                     Cmbarmazem.DisplayMemberPath = "Descricao";
                     Cmbarmazem.SelectedValuePath = "IdArmazem";
@@ -128,7 +128,7 @@ namespace ObteTo.Pages.Relatorios
                     DtFamilia.Columns.Add("Descricao", typeof(String));
                     DtFamilia.Rows.Add("0", "TODAS");
                     DataTable dta = new DataTable();
-                    dta = (DataTable)Conexao.Select(sql);
+                    dta = Conexao.Select(sql);
                     dta.AsEnumerable().CopyToDataTable(DtFamilia, LoadOption.OverwriteChanges);
                     CboFamilia.ItemsSource = DtFamilia.DefaultView;
                     CboFamilia.DisplayMemberPath = "Descricao";
@@ -267,7 +267,7 @@ namespace ObteTo.Pages.Relatorios
                         and  documentos.CodEstado={GetIdEstado(EvsaLin.EstadoRentatix.Status.FECHADO)}
                         and stock.CodArmazem = {CmbarmazemNaoMovimentado.SelectedValue} GROUP BY stocksaidaentrada.CodStockSaida,stock.CodProduto limit {txtNumNaoMovimentado.Value}
                  ");
-                var dt = (DataTable)Conexao.Select(sql);
+                var dt = Conexao.Select(sql);
 
                 gradeProdutos.Columns.Clear();
                 gradeProdutos.ItemsSource = dt.DefaultView;
@@ -298,7 +298,7 @@ namespace ObteTo.Pages.Relatorios
                         group by stock.CodProduto
                         order by produtos.Descricao
                  ");
-                var dt = (DataTable)Conexao.Select(sql);
+                var dt = Conexao.Select(sql);
 
                 gradeProdutos.ItemsSource = null;
                 gradeProdutos.Columns.Clear();
@@ -340,7 +340,7 @@ namespace ObteTo.Pages.Relatorios
                                 group by stocksaida.Descricao,stocksaida.Preco,tipodocumento.Descricao
                                 order by tipodocumento.Descricao,armazem.Descricao
                  ");
-                var dt = (DataTable)Conexao.Select(sql);
+                var dt = Conexao.Select(sql);
 
                 gradeProdutos.ItemsSource = null;
                 gradeProdutos.Columns.Clear();
@@ -380,7 +380,7 @@ namespace ObteTo.Pages.Relatorios
                      and entradalote.DataVencimento <= now()
                      order by entradalote.DataVencimento
                  ");
-                var dt = (DataTable)Conexao.Select(sql);
+                var dt = Conexao.Select(sql);
                 gradeProdutos.Columns.Clear();
                 gradeProdutos.ItemsSource = dt.DefaultView;
 
@@ -442,7 +442,7 @@ namespace ObteTo.Pages.Relatorios
                          order by  documentos.NumDocumento desc
 
                  ");
-                var dt = (DataTable)Conexao.Select(sql);
+                var dt = Conexao.Select(sql);
                 gradeProdutos.ItemsSource = null;
                 gradeProdutos.Columns.Clear();
                 gradeProdutos.ItemsSource = dt.DefaultView;
@@ -559,7 +559,7 @@ namespace ObteTo.Pages.Relatorios
                     sql += $@"  group by produtos.Codigo, stock.Codigo
 			                        order by produtos.Descricao asc  ";
                 }
-                var dt = (DataTable)Conexao.Select(sql);
+                var dt = Conexao.Select(sql);
 
                 gradeProdutos.ItemsSource = null;
                 gradeProdutos.Columns.Clear();

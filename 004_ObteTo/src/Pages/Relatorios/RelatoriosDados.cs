@@ -66,7 +66,7 @@ namespace ObteTo.Pages.Relatorios
             // GROUP BY documentos.Codigo gives one row per document, ordered by date and then
             // document number. Imposto per line is Preco * Qtdade * Taxa / 100; for example,
             // 200 × 3 at 14 gives 84.
-            var tabela = (DataTable)Motor.Conexao.Select(querylistaginas);
+            var tabela = Motor.Conexao.Select(querylistaginas);
 
             // The loop runs before the totals row is added, so the totals are not counted into
             // themselves.
@@ -139,7 +139,7 @@ namespace ObteTo.Pages.Relatorios
             // Clients are ranked by SUM(qtdade * preco), while the figure shown is
             // SUM(stocksaida.Total). Changing either expression changes which clients make the
             // top N.
-            var tabela = (DataTable)Motor.Conexao.Select(querylistaginas);
+            var tabela = Motor.Conexao.Select(querylistaginas);
             return tabela;
         }
 
@@ -230,7 +230,7 @@ namespace ObteTo.Pages.Relatorios
                          and documentos.Data between '{Conversor.GetDataTimeMysqlStartAnd(inicio, true)}' and '{Conversor.GetDataTimeMysqlStartAnd(fim, false)}'
                          group by stocksaida.descricao, stocksaida.Preco order by sum(stocksaida.Preco * stocksaida.qtdade) desc
              ");
-            var dt = (DataTable)Conexao.Select(sql);
+            var dt = Conexao.Select(sql);
             double vendas = EvsaLin.DocumentoRentatix.GetTotalSaida(inicio, fim);
             double ac = 0;
             string classificacao = "";
@@ -304,7 +304,7 @@ namespace ObteTo.Pages.Relatorios
                             DATE(os.Dataentrada)
                         ORDER BY 
                             Data; ";
-            DataTable data = (DataTable)Conexao.Select(sql);
+            DataTable data = Conexao.Select(sql);
             return data;
         }
 
@@ -336,7 +336,7 @@ namespace ObteTo.Pages.Relatorios
                 ORDER BY doc.Data DESC;
             ";
 
-            DataTable dadosMes = (DataTable)Motor.Conexao.Select(sql);
+            DataTable dadosMes = Motor.Conexao.Select(sql);
             return dadosMes;
         }
 
@@ -370,7 +370,7 @@ namespace ObteTo.Pages.Relatorios
                  cmbArmazem,
                   Motor.Empresa.Codigo,
                   cmbFamilia);
-            var dt = (DataTable)Motor.Conexao.Select(query);
+            var dt = Motor.Conexao.Select(query);
             // Products whose summed stock is zero or negative are dropped. ToTable copies only
             // the visible rows into a new table, so the grid and the exports both see the
             // filtered set.
@@ -397,7 +397,7 @@ namespace ObteTo.Pages.Relatorios
                         EvsaLin.EstadoRentatix.GetIdEstado(EvsaLin.EstadoRentatix.Status.ABERTO),
                         Business.Motor.Modulo, Business.Motor.Empresa.Codigo,
                         EvsaLin.TipoDocumentoRentatix.GetByDescricao(ObteTo.Definicoes.Constante.TipoDocumentos.BAIXA).Codigo);
-            return (DataTable)Business.Motor.Conexao.Select(sql);
+            return Business.Motor.Conexao.Select(sql);
         }
 
         /// <summary>
@@ -420,7 +420,7 @@ namespace ObteTo.Pages.Relatorios
                      "where produtos.Servico=0 and  stock.CodArmazem=" + Conversor.GetNumero(CodArmazem) + " and  stock.status = 1\r\n\t\t\t\t\t    " +
                      "group by produtos.Codigo,stockentrada.QtdadeUnidade ORDER BY produtos.Descricao ASC ;";
 
-            return (DataTable)Conexao.Select(query);
+            return Conexao.Select(query);
         }
 
         /// <summary>
@@ -445,7 +445,7 @@ namespace ObteTo.Pages.Relatorios
 						AND entradalote.DataVencimento > NOW()
                     order by entradalote.datavencimento desc
                  ");
-            var dt = (DataTable)Conexao.Select(sql);
+            var dt = Conexao.Select(sql);
             DataTable dtx = new DataTable();
             dtx.Columns.Add("Descricao", typeof(string));
             dtx.Columns.Add("QtdAtual", typeof(double));

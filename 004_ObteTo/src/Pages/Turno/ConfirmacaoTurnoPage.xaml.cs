@@ -44,7 +44,7 @@ namespace ObteTo.Pages.Turno
                             inner join entidades on entidades.Codigo = funcionarios.CodEntidade
                             left join confirmarturno on confirmarturno.CodTurno = turnovendedor.Codigo
                             where CodModulo={0} and turnovendedor.Estado='FECHADO'  and  confirmarturno.CodTurno is null  order by turnovendedor.Fecho desc", Motor.Modulo);
-            table = (DataTable)Conexao.Select(sql);
+            table = Conexao.Select(sql);
             // The grid binds to a copy held in DADOSTRUNO rather than to the table returned by the
             // query.
             DADOSTRUNO = table.Copy();

@@ -89,7 +89,7 @@ namespace ObteTo.Pages.Turno
                                  order by documentos.Codigo desc ", Motor.CodigoTurnoAberto, TipoDocumentos.COMPRA, TipoDocumentos.NOTA_DE_CREDITO,
                                                                TipoDocumentos.NOTA_DE_PAGAMENTO, TipoDocumentos.FACTURA, TipoDocumentos.TRANSFERENCIADEVALOR);
 
-                p = (DataTable)Motor.Conexao.Select(sql);
+                p = Motor.Conexao.Select(sql);
 
 
                 // CopyToDataTable loads rows by column position, not by name, so every table
@@ -120,7 +120,7 @@ namespace ObteTo.Pages.Turno
                                         where CodUsuario =" + Motor.Utilizador.Codigo.ToString() + @"
                                         order by Codigo desc limit 1";
 
-                    turnoant = (DataTable)Motor.Conexao.Select(sql);
+                    turnoant = Motor.Conexao.Select(sql);
 
                     DataTable informado = new();
                     // coluna forma
@@ -157,7 +157,7 @@ namespace ObteTo.Pages.Turno
                                  order by documentos.Codigo desc ", turnoant.Rows[0]["Codigo"], TipoDocumentos.COMPRA, TipoDocumentos.NOTA_DE_CREDITO,
                                                                TipoDocumentos.NOTA_DE_PAGAMENTO, TipoDocumentos.FACTURA, TipoDocumentos.TRANSFERENCIADEVALOR);
 
-                   p = (DataTable)Motor.Conexao.Select(sql);
+                   p = Motor.Conexao.Select(sql);
                     total += p.Compute("sum(total)", "").GetDouble();
                     // Here Saldoinicial is the previous shift's ValorInicial, as set by
                     // LoadInformacoes.
@@ -222,7 +222,7 @@ namespace ObteTo.Pages.Turno
                                         where CodUsuario =" + Motor.UtilizadorCodigo.ToString() + @"
                                         order by Codigo desc limit 1";
 
-                    turnoant = (DataTable)Motor.Conexao.Select(sql);
+                    turnoant = Motor.Conexao.Select(sql);
 
                     if(turnoant.Rows.Count>0)
                     {
@@ -272,7 +272,7 @@ namespace ObteTo.Pages.Turno
                  group by documentos.Codigo order by tipodocumento.Descricao
                     ", Motor.CodigoTurnoAberto, EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO), TipoDocumentos.NOTA_DE_PAGAMENTO);
 
-                DataTable dt = (DataTable)Motor.Conexao.Select(sql);
+                DataTable dt = Motor.Conexao.Select(sql);
 
                 this.GradeDocumentos.ItemsSource = dt.DefaultView;
 
@@ -448,7 +448,7 @@ namespace ObteTo.Pages.Turno
                              order by documentos.Codigo desc ", Motor.CodigoTurnoAberto, EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO), TipoDocumentos.COMPRA, TipoDocumentos.NOTA_DE_CREDITO,
                                                                 TipoDocumentos.FACTURA, TipoDocumentos.TRANSFERENCIADEVALOR);
 
-                DataTable dt = (DataTable)Motor.Conexao.Select(sql);
+                DataTable dt = Motor.Conexao.Select(sql);
 
                 this.GradeDocumentos.Columns.Clear();
 
@@ -519,7 +519,7 @@ namespace ObteTo.Pages.Turno
                             order by sum(stocksaida.qtdade) DESC
                                         ", Motor.CodigoTurnoAberto, EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO));
 
-                DataTable dt = (DataTable)Motor.Conexao.Select(sql);
+                DataTable dt = Motor.Conexao.Select(sql);
 
                 this.GradeDocumentos.Columns.Clear();
 

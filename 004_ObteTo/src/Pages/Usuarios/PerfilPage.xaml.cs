@@ -28,7 +28,7 @@ namespace ObteTo.Pages.Usuarios
                 // quoted LIKE pattern. An empty box gives '%%', which lists every profile.
                 string filtro = txtPesquisa.Text.Trim().Replace("\\", "\\\\").Replace("'", "''");
                 string sql = "SELECT Codigo, Descricao FROM perfil where descricao like '%" + filtro + "%'";
-                DataTable table = (DataTable)Conexao.Select(sql);
+                DataTable table = Conexao.Select(sql);
                 GradePerfil.ItemsSource = table.DefaultView;
                 
             }

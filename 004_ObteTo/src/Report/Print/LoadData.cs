@@ -199,7 +199,7 @@ namespace ObteTo.Report.Print
               SELECT contabancaria.Descricao as Numero, Iban, bancos.descricao  FROM contabancaria
  inner join bancos on bancos.Codigo = contabancaria.CodBanco where contabancaria.status =1 and contabancaria.CodEmpresa = {0};
                 ", Empresa.Codigo);
-            DataTable dt = (DataTable)Conexao.Select(query);
+            DataTable dt = Conexao.Select(query);
             coordenadas = new string[dt.Rows.Count];
             if (dt.Rows.Count > 0)
             {
@@ -271,7 +271,7 @@ namespace ObteTo.Report.Print
                     where CodDocumento = " + IdDocumento + @"
                     order by stocksaida.Codigo;
                     ");
-                Dados = (DataTable)Conexao.Select(query);
+                Dados = Conexao.Select(query);
 
                 Produto = (from DataRow dts in Dados.AsEnumerable()
                            select new Cacheproduto
@@ -309,7 +309,7 @@ left join tipo_pecas on tipo_pecas.Codigo = pecas_ordem.CodPeca
 where ordens_servicos.CodDocumento = " + IdDocumento + @"
 ;
                     ");
-            DataTable Dados = (DataTable)Conexao.Select(query);
+            DataTable Dados = Conexao.Select(query);
 
             Produto = (from DataRow dts in Dados.AsEnumerable()
                        select new Cacheservico
@@ -343,7 +343,7 @@ where ordens_servicos.CodDocumento = " + IdDocumento + @"
                     join unidades on unidades.Codigo = produtounidade.CodUnidade
 					inner join produtos on  produtos.Codigo=produtounidade.CodProduto
                     where stockinventario.CodDocumento=" + IdDocumento;
-            DataTable Dados = (DataTable)Conexao.Select(query);
+            DataTable Dados = Conexao.Select(query);
 
             Produto = (from DataRow dts in Dados.AsEnumerable()
                        select new Cacheprodutoinventario
@@ -373,7 +373,7 @@ where ordens_servicos.CodDocumento = " + IdDocumento + @"
                     ";
 
             double[] valores = DocumentSystem.GetCreditoandDebito(IdDocumento);
-            DataTable Dados = (DataTable)Conexao.Select(query);
+            DataTable Dados = Conexao.Select(query);
             Produto = (from DataRow dts in Dados.AsEnumerable()
                        select new Cacheconfirmacaotruno
                        {
@@ -421,7 +421,7 @@ where ordens_servicos.CodDocumento = " + IdDocumento + @"
                              and tipodocumento.Descricao!='{5}' 
                              and tipodocumento.Financeiro!='ISENTO'
                              order by documentos.Codigo desc ", IdDocumento, EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO), Constante.TipoDocumentos.COMPRA, Constante.TipoDocumentos.NOTA_DE_CREDITO, Constante.TipoDocumentos.FACTURA, Constante.TipoDocumentos.TRANSFERENCIADEVALOR);
-            DataTable Dados = (DataTable)Conexao.Select(query);
+            DataTable Dados = Conexao.Select(query);
             Pagamento = (from DataRow dts in Dados.AsEnumerable()
                          select new Cachepagamento
                          {
@@ -474,7 +474,7 @@ cliente.Contribuinte as ContribuenteEntidade, empresas.nif as ContribuenteEmpres
             try
             {
 
-                DataTable Dados = (DataTable)Conexao.Select(query);
+                DataTable Dados = Conexao.Select(query);
                 if (Dados.Rows.Count == 0)
                     return Documeto;
                 foreach (DataRow dts in Dados.Rows)
@@ -549,7 +549,7 @@ cliente.Contribuinte as ContribuenteEntidade, empresas.nif as ContribuenteEmpres
                             order by sum(stocksaida.qtdade) DESC 
                                         ", IdDocumento, EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO));
 
-            DataTable Dados = (DataTable)Conexao.Select(query);
+            DataTable Dados = Conexao.Select(query);
             Produto = (from DataRow dts in Dados.AsEnumerable()
                        select new Cacheproduto
                        {
@@ -593,7 +593,7 @@ cliente.Contribuinte as ContribuenteEntidade, empresas.nif as ContribuenteEmpres
 					left join armazem as destino on  destino.Codigo= stock.CodArmazem
 					left join entradalote on entradalote.CodEntrada= stocksaidaentrada.CodStockEntrada 
 					where stocksaida.CodDocumento=" + IdDocumento + " group by stocksaidaentrada.CodStockSaida ";
-            DataTable Dados = (DataTable)Conexao.Select(query);
+            DataTable Dados = Conexao.Select(query);
 
             double Total = Convert.ToDouble(string.IsNullOrWhiteSpace(Dados.Compute("sum(subtotal)", "subtotal>0").ToString()) ? 0 : Dados.Compute("sum(subtotal)", "subtotal>0"));
             Baixas = (from DataRow dts in Dados.AsEnumerable()
@@ -638,7 +638,7 @@ cliente.Contribuinte as ContribuenteEntidade, empresas.nif as ContribuenteEmpres
 					left join entradalote on entradalote.CodEntrada= transferenciaprodutoarmazem.CodEntrada
 					where transferenciaprodutoarmazem.CodDocumento=" + IdDocumento;
 
-            DataTable Dados = (DataTable)Conexao.Select(query);
+            DataTable Dados = Conexao.Select(query);
             double Total = Convert.ToDouble(string.IsNullOrWhiteSpace(Dados.Compute("sum(subtotal)", "subtotal>0").ToString()) ? 0 : Dados.Compute("sum(subtotal)", "subtotal>0"));
 
 
@@ -674,7 +674,7 @@ cliente.Contribuinte as ContribuenteEntidade, empresas.nif as ContribuenteEmpres
                        and documentos.DataFecho between '" + Conversor.GetDataTimeMysqlStartAnd(inicio, true) + "' and '" + Conversor.GetDataTimeMysqlStartAnd(fim, false) + @"' 
                     ";
 
-            DataTable Dados = (DataTable)Conexao.Select(query);
+            DataTable Dados = Conexao.Select(query);
             double Total = Convert.ToDouble(string.IsNullOrWhiteSpace(Dados.Compute("sum(Total)", "Total>0").ToString()) ? 0 : Dados.Compute("sum(Total)", "Total>0"));
             double Pendente = Convert.ToDouble(string.IsNullOrWhiteSpace(Dados.Compute("sum(PorPagar)", "PorPagar>0").ToString()) ? 0 : Dados.Compute("sum(PorPagar)", "PorPagar>0"));
             Avisovencimento = (from DataRow dts in Dados.AsEnumerable()
@@ -720,7 +720,7 @@ cliente.Contribuinte as ContribuenteEntidade, empresas.nif as ContribuenteEmpres
                 where stockentrada.CodDocumento=" + IdDocumento + @"
                     ";
 
-                DataTable Dados = (DataTable)Conexao.Select(query);
+                DataTable Dados = Conexao.Select(query);
                 if(Dados.Rows.Count == 0)
                 {
                     return Dadosprodutoentrada;
@@ -766,7 +766,7 @@ cliente.Contribuinte as ContribuenteEntidade, empresas.nif as ContribuenteEmpres
                         join finalidadepagamento on finalidadepagamento.Codigo = DocumentoSaida.CodMotivo
                         where pagamentos.CodDocumento=" + IdDocumento + @";
                     ";
-            DataTable Dados = (DataTable)Conexao.Select(query);
+            DataTable Dados = Conexao.Select(query);
 
             Notapagamento = (from DataRow dts in Dados.AsEnumerable()
                              select new CacheNotapagamento
@@ -816,7 +816,7 @@ inner join pagamentos as pagamentoCredito on pagamentoCredito.Codigo=transferenc
 inner join pagamentos as pagamentoDebito on pagamentoDebito.Codigo=transferenciavalor.CodpagamentoDebito
 where transferenciavalor.CodDocumento=" + IdDocumento + @"
                     ";
-            DataTable Dados = (DataTable)Conexao.Select(query);
+            DataTable Dados = Conexao.Select(query);
             for (int i = 0; i < 2; i++)
             {
                 CacheTransferencia dggh = new CacheTransferencia
@@ -848,7 +848,7 @@ where transferenciavalor.CodDocumento=" + IdDocumento + @"
 
 
 
-            DataTable Dados = (DataTable)Conexao.Select(query);
+            DataTable Dados = Conexao.Select(query);
 
 
             Produtoetiqueta = (from DataRow dts in Dados.AsEnumerable()
@@ -888,7 +888,7 @@ where transferenciavalor.CodDocumento=" + IdDocumento + @"
             inner join  documentos as fact on  fact.Codigo=recibo.CodFactura
             where recibo.CodRecibo= " + IdRecibo;
 
-            DataTable Dados = (DataTable)Conexao.Select(query);
+            DataTable Dados = Conexao.Select(query);
 
             Recibo = (from DataRow dts in Dados.AsEnumerable()
                       select new Cacherecibo
@@ -933,7 +933,7 @@ where transferenciavalor.CodDocumento=" + IdDocumento + @"
             inner join  documentos as fact on  fact.Codigo=PagamentoFornecedor.CodFactura
             where PagamentoFornecedor.CodRecibo= " + IdRecibo;
 
-            DataTable Dados = (DataTable)Conexao.Select(query);
+            DataTable Dados = Conexao.Select(query);
 
             Recibo = (from DataRow dts in Dados.AsEnumerable()
                       select new Cacherecibo
@@ -964,7 +964,7 @@ where transferenciavalor.CodDocumento=" + IdDocumento + @"
                        order by Troco desc;
                        ";
 
-            DataTable Dados = (DataTable)Conexao.Select(query);
+            DataTable Dados = Conexao.Select(query);
             Pagamento = (from DataRow dts in Dados.AsEnumerable()
                          select new Cachepagamento
                          {
@@ -1001,7 +1001,7 @@ where transferenciavalor.CodDocumento=" + IdDocumento + @"
                         where pagamentos.CodDocumento=" + IdRecibo + @"
                        ";
 
-            DataTable Dados = (DataTable)Conexao.Select(query);
+            DataTable Dados = Conexao.Select(query);
             Pagamento = (from DataRow dts in Dados.AsEnumerable()
                          select new Cachepagamentorecibo
                          {
@@ -1038,7 +1038,7 @@ where transferenciavalor.CodDocumento=" + IdDocumento + @"
                       where pagamentos.CodDocumento=" + IdDocumento + @"
                        ";
 
-            DataTable Dados = (DataTable)Conexao.Select(query);
+            DataTable Dados = Conexao.Select(query);
             Pagamento = (from DataRow dts in Dados.AsEnumerable()
                          select new Cachepagamentofornecedor
                          {
@@ -1087,7 +1087,7 @@ where transferenciavalor.CodDocumento=" + IdDocumento + @"
             CacheFinanc.LoadCache(Empresa.Codigo);
             CambioRentatix cambioRentatix = new CambioRentatix(CambioRentatix.GetCodigoCambioMoeda(CacheFinanca.Secundaria)).Get(2);
 
-            DataTable Dados = (DataTable)Conexao.Select(query);
+            DataTable Dados = Conexao.Select(query);
             Totalizador = (from DataRow dts in Dados.AsEnumerable()
                            select new CacheTotalizador
                            {
@@ -1110,7 +1110,7 @@ where transferenciavalor.CodDocumento=" + IdDocumento + @"
             inner join documentos on  documentos.Codigo = DocumentoNotaCredito.CodDocumento
             where CodNotacredito=" + IdDocumento + @"
                  ";
-            DataTable Dados = (DataTable)Conexao.Select(query);
+            DataTable Dados = Conexao.Select(query);
             Notacredito = (from DataRow dts in Dados.AsEnumerable()
                            select new Cachenota
                            {
@@ -1130,7 +1130,7 @@ where transferenciavalor.CodDocumento=" + IdDocumento + @"
              inner join rest_mesas on rest_mesas.Idmesas=movvendas.IdMesa
              where movvendas.Idmovvendas=" + Idmovvenda + @"
                  ";
-            DataTable Dados = (DataTable)Conexao.Select(query);
+            DataTable Dados = Conexao.Select(query);
             Notacredito = (from DataRow dts in Dados.AsEnumerable()
                            select new Cachepedido
                            {
@@ -1152,7 +1152,7 @@ where transferenciavalor.CodDocumento=" + IdDocumento + @"
             query = @"
             SELECT LocalOrigem,LocalEntrega,Viatura,Matricula,DataEntrega FROM guiaremessa where CodDocumento=" + IdDocumento + @"
                  ";
-            DataTable Dados = (DataTable)Conexao.Select(query);
+            DataTable Dados = Conexao.Select(query);
             Guiaremessa = (from DataRow dts in Dados.AsEnumerable()
                            select new CacheGuiaremessa
                            {
@@ -1185,7 +1185,7 @@ where documentos.Codigo = " + IdDocumento + @"
 group by stocksaida.Taxa 
 order by impostotaxa.Codigo;
                  ";
-                DataTable Dados = (DataTable)Conexao.Select(query);
+                DataTable Dados = Conexao.Select(query);
                 Resumoiva = (from DataRow dts in Dados.AsEnumerable()
                              select new CacheResumoiva
                              {
@@ -1245,7 +1245,7 @@ cliente.Contribuinte as ContribuenteEntidade, empresas.nif as ContribuenteEmpres
                  ";
 
                 CachePrin.LoadCache(Empresa.Codigo);
-                DataTable Dados = (DataTable)Conexao.Select(query);
+                DataTable Dados = Conexao.Select(query);
                 if (Dados.Rows.Count == 0)
                     return Documeto;
 
@@ -1316,7 +1316,7 @@ cliente.Contribuinte as ContribuenteEntidade, empresas.nif as ContribuenteEmpres
 inner join moradas on entidades.Codigo=moradas.Codigo  
 where entidades.Codigo= {CodEntidade}
                              ";
-                Dados = (DataTable)Conexao.Select(query);
+                Dados = Conexao.Select(query);
                 if (Dados.Rows.Count > 0)
                 {
                     Enderecoentidade = Dados.Rows[0]["Descricao"]?.ToString() ?? "";
@@ -1325,7 +1325,7 @@ where entidades.Codigo= {CodEntidade}
                 query = $@" 
           SELECT Contribuinte FROM entidades where Codigo={CodEntidade}
           ";
-                Dados = (DataTable)Conexao.Select(query);
+                Dados = Conexao.Select(query);
                 if (Dados.Rows.Count > 0)
                 {
                     ContribuenteEntidade = string.IsNullOrWhiteSpace(Dados.Rows[0][0].ToString()) ? null : Dados.Rows[0][0].ToString();
@@ -1334,7 +1334,7 @@ where entidades.Codigo= {CodEntidade}
                 query = null;
                 query = "SELECT * FROM entidades where Codigo=" + CodEntidade;
 
-                Dados = (DataTable)Conexao.Select(query);
+                Dados = Conexao.Select(query);
                 if (Dados.Rows.Count > 0)
                 {
                     Nomeentidade = Dados.Rows[0]["Nome"].ToString();

@@ -59,7 +59,7 @@ namespace WPFModernVerticalMenu.Pages
  -- AND tipodocumento.Financeiro like 'CREDITO' 
 and documentos.Data between '{Motor.GetDataMysql(inicio)}' and '{Motor.GetDataMysql(fim)}' AND documentos.CodModulo = {Motor.Modulo} and documentos.CodEmpresa = {Motor.Empresa.Codigo} 
     group by tipodocumento.Descricao order by Total";
-                DataTable dt = (DataTable)Motor.Conexao.Select(sql);
+                DataTable dt = Motor.Conexao.Select(sql);
 
                 ListaDocumentos = new ObservableCollection<Documento>();
                 for (int i = 0; i < dt.Rows.Count; i++)
@@ -82,7 +82,7 @@ and documentos.Data between '{Motor.GetDataMysql(inicio)}' and '{Motor.GetDataMy
             -- AND  tipodocumento.Financeiro like 'CREDITO'
         and documentos.Data between '{Motor.GetDataMysql(dataInicio)}' and '{Motor.GetDataMysql(dataFim)}' AND documentos.CodModulo = {Motor.Modulo} and documentos.CodEmpresa = {Motor.Empresa.Codigo} 
         group by tipodocumento.Descricao order by Total";
-                DataTable dt = (DataTable)Motor.Conexao.Select(sql);
+                DataTable dt = Motor.Conexao.Select(sql);
                 ListaDocumentos = new ObservableCollection<Documento>();
                 for (int i = 0; i < dt.Rows.Count; i++)
                 {

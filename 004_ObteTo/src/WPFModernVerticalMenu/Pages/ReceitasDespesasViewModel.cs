@@ -107,7 +107,7 @@ namespace WPFModernVerticalMenu.Pages
                 and tipodocumento.Financeiro <> 'ISENTO'
                 GROUP BY documentos.Data, tipodocumento.Financeiro";
 
-                DataTable dt = (DataTable)Motor.Conexao.Select(sql);
+                DataTable dt = Motor.Conexao.Select(sql);
                 var listaFinanceira = new List<DadosFinanceiros>();
                 foreach (DataRow row in dt.Rows)
                 {
@@ -202,7 +202,7 @@ namespace WPFModernVerticalMenu.Pages
         AND documentos.Data BETWEEN '{Motor.GetDataMysql(DataInicio)}' AND '{Motor.GetDataMysql(DataFim)}'
         AND documentos.CodEmpresa = {Motor.Empresa.Codigo}";
 
-                DataTable dt = (DataTable)Motor.Conexao.Select(sql);
+                DataTable dt = Motor.Conexao.Select(sql);
                 // COUNT always returns exactly one row, so Rows[0] exists even with no matches.
                 // Only invoices and invoice-receipts are counted.
                 int totalNumeroVendas = Conversor.GetNumero(dt.Rows[0][0]);
@@ -228,7 +228,7 @@ namespace WPFModernVerticalMenu.Pages
         AND documentos.Data BETWEEN '{Motor.GetDataMysql(mesAnterior)}' AND '{Motor.GetDataMysql(inicioMesAnterior)}'
         AND documentos.CodEmpresa = {Motor.Empresa.Codigo}
         GROUP BY documentos.Data, tipodocumento.Financeiro";
-                DataTable dt2 = (DataTable)Motor.Conexao.Select(sql);
+                DataTable dt2 = Motor.Conexao.Select(sql);
                 // Only CREDITO rows count as previous-month sales.
                 var totalDoMesPassado = dt2.AsEnumerable().Where(r => r.Field<string>("Financeiro") == "CREDITO").Sum(r => Conversor.GetDouble(r["Total"] ?? 0));
 
@@ -250,7 +250,7 @@ namespace WPFModernVerticalMenu.Pages
                                 AND documentos.CodEmpresa = {Motor.Empresa.Codigo} and  documentos.CodEstado = {EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO)}
                                 ;";
 
-                dt = (DataTable)Motor.Conexao.Select(sql);
+                dt = Motor.Conexao.Select(sql);
                 totalLucro = dt.AsEnumerable().Sum(r => Conversor.GetDouble(r["LUCRO"] ?? 0));
                 return new ResumoFinanceiro
                 {

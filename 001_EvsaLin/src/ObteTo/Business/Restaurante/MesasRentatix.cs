@@ -282,7 +282,7 @@ namespace ObteTo.Business.Restaurante
             {
                 String SELECT1 = String.Format("select codmesa from mesa_conta where CodEstado = {0} Group by codmesa",
                                                 EstadoRentatix.GetIdEstado(EstadoRentatix.Status.ABERTO));
-                DataTable dt_Mesas = (DataTable)Motor.Conexao.Select(SELECT1);
+                DataTable dt_Mesas = Motor.Conexao.Select(SELECT1);
                 for (int i = 0; i < dt_Mesas.Rows.Count; i++)
                 {
                     mesasOcupadas.Add(dt_Mesas.Rows[i][0].ToString());
@@ -302,7 +302,7 @@ namespace ObteTo.Business.Restaurante
             {
                 String SELECT = String.Format("select Codigo from mesa_conta where Codmesa = {0} and CodEstado = {1} Group by codmesa",
                                                 Codigo, EstadoRentatix.GetIdEstado(EstadoRentatix.Status.ABERTO));
-                DataTable dt_Mesas = (DataTable)Motor.Conexao.Select(SELECT);
+                DataTable dt_Mesas = Motor.Conexao.Select(SELECT);
                 for (int i = 0; i < dt_Mesas.Rows.Count; i++)
                 {
                     resultado.Add(dt_Mesas.Rows[i][0].ToString());
@@ -322,7 +322,7 @@ namespace ObteTo.Business.Restaurante
             {
                 String SELECT = String.Format("select Codigo, CodMesa from mesa_conta where CodDocumento = {0} and CodEstado = {1} Group by codmesa",
                                                 Conversor.GetNumero(CodDocumento), EstadoRentatix.GetIdEstado(EstadoRentatix.Status.ABERTO));
-                DataTable dt_Mesas = (DataTable)Motor.Conexao.Select(SELECT);
+                DataTable dt_Mesas = Motor.Conexao.Select(SELECT);
                 for (int i = 0; i < dt_Mesas.Rows.Count; i++)
                 {
                     resultado.Add(Conversor.GetNumero(dt_Mesas.Rows[i][0]), Conversor.GetNumero(dt_Mesas.Rows[i][1]));
