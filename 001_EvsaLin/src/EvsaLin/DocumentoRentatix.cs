@@ -127,8 +127,7 @@ namespace EvsaLin
                 sql += string.Format(" and documentos.CodEstado = {0} and (documentos.CodTipodocumento=", EstadoRentatix.GetIdEstado( EstadoRentatix.Status.FECHADO));
                 sql += TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.PROFORMA).Codigo.ToString();
                 sql += " or documentos.codtipodocumento=" + TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.ORCAMENTO).Codigo.ToString() + ")";
-                object Val = Conexao.Select(sql);
-                DataTable tabela = (DataTable)Val;
+                DataTable tabela = Conexao.Select(sql);
                 Total = tabela.Rows.Count;
             }
             catch (Exception) { }
@@ -146,8 +145,7 @@ namespace EvsaLin
             {
                 // validar data
                 string sql = "SELECT hora FROM documentos order by codigo desc limit 1";
-                object val = Conexao.Select(sql);
-                DataTable dt = (DataTable)val;
+                DataTable dt = Conexao.Select(sql);
                 DateTime Now = getDataActual();
                 if (dt.Rows.Count > 0)
                 {
@@ -212,8 +210,7 @@ namespace EvsaLin
             try
             {
                 string sql = string.Format("select * from TurnoVendedor where codusuario={0} and codigo={1} and estado = '{2}'", Motor.UtilizadorCodigo, Motor.CodigoTurnoAberto, GetString(EstadoRentatix.Status.ABERTO));
-                object Val = Conexao.Select(sql);
-                DataTable tabela = (DataTable)Val;
+                DataTable tabela = Conexao.Select(sql);
                 if (tabela.Rows.Count > 0)
                 {
                     Motor.CodigoTurnoAberto = GetNumero(tabela.Rows[0][0]);
@@ -234,8 +231,7 @@ namespace EvsaLin
             {
                 // validar data
                 string sql = "SELECT hora FROM documentos order by codigo desc limit 1";
-                object val = Conexao.Select(sql);
-                DataTable dt = (DataTable)val;
+                DataTable dt = Conexao.Select(sql);
                 DateTime Now = getDataActual();
                 if (dt.Rows.Count > 0)
                 {
@@ -290,8 +286,7 @@ namespace EvsaLin
             {
                 // validar data
                 string sql = "SELECT hora FROM documentos order by codigo desc limit 1";
-                object val = Conexao.Select(sql);
-                DataTable dt = (DataTable)val;
+                DataTable dt = Conexao.Select(sql);
                 DateTime Now = getDataActual();
                 if (dt.Rows.Count > 0)
                 {
@@ -611,8 +606,7 @@ namespace EvsaLin
                    string.Format(" and hora <= '{0}' and Codigo <> {1}", GetDataTimeMysql(hora.ToString()), CodDocumento) +
                    " and data between '" + GetDataMysql(GetDate(Inicio)) + "' and '" + GetDataMysql(GetDate(Termino)) + "'" +
                    " order by Hora desc, Codigo desc limit 1 ";
-                object Val = Conexao.Select(sql);
-                DataTable tabela = (DataTable)Val;
+                DataTable tabela = Conexao.Select(sql);
                 if (tabela.Rows.Count > 0)
                 {
                     return tabela.Rows[0][DocumentoRentatix.Campos.Hash].ToString();
@@ -1038,8 +1032,7 @@ namespace EvsaLin
             try
             {
                 string sql = string.Format("select Codigo from documentos where Codestado = {0} and documentos.codempresa = {1} and documentos.codtipodocumento=",  EstadoRentatix.GetIdEstado( EstadoRentatix.Status.ABERTO), Motor.Empresa.Codigo) + CodTipoDocumento.ToString() + " and documentos.codusuario=" + Motor.UtilizadorCodigo + " and documentos.codmodulo=" + Motor.Modulo.ToString() + " and mesa is null";
-                object val = Conexao.Select(sql);
-                DataTable Tabela = (DataTable)val;
+                DataTable Tabela = Conexao.Select(sql);
                 if (Tabela.Rows.Count > 0)
                 {
                     codigo = GetNumero(Tabela.Rows[0][0]);
@@ -1067,8 +1060,7 @@ namespace EvsaLin
 
 
 
-                object val = Conexao.Select(sql);
-                DataTable Tabela = (DataTable)val;
+                DataTable Tabela = Conexao.Select(sql);
                 if (Tabela.Rows.Count > 0)
                 {
                     codigo = GetNumero(Tabela.Rows[0][0]);
@@ -1103,8 +1095,7 @@ namespace EvsaLin
                     sql += " and stocksaida.pedido=1";
                 }
                 sql += " group by stocksaidaentrada.CodStockSaida";
-                object val = Conexao.Select(sql);
-                DataTable Documento = (DataTable)val;
+                DataTable Documento = Conexao.Select(sql);
                 Qtdade = GetDouble(Documento.Rows[0][0]);
             }
             catch (Exception) { }
@@ -1118,8 +1109,7 @@ namespace EvsaLin
             {
                 string sql = "select count(*) from documentos join tipodocumento on tipodocumento.codigo = documentos.codtipodocumento ";
                 sql += " where codentidade = " + CodEntidade + " and documentos.codempresa=" + Empresa.Codigo + " and documentos.CodEstado = " +  EstadoRentatix.GetIdEstado( EstadoRentatix.Status.FECHADO) + " and documentos.retificado = 0 and tipodocumento.financeiro like 'CREDITO' AND tipodocumento.stock like 'DEBITO'";
-                object val = Conexao.Select(sql);
-                DataTable Dados = (DataTable)val;
+                DataTable Dados = Conexao.Select(sql);
                 Numero = GetNumero(Dados.Rows[0][0]);
             }
             catch (Exception) { }
@@ -1131,8 +1121,7 @@ namespace EvsaLin
             try
             {
                 string sql = "select sum(recebido) as Total from recibo where coddocumento=" + CodFactura;
-                object val = Conexao.Select(sql);
-                DataTable Dados = (DataTable)val;
+                DataTable Dados = Conexao.Select(sql);
                 if (Dados.Rows.Count > 0)
                 {
                     Total = GetDouble(Dados.Rows[0]["Total"]);
@@ -1147,8 +1136,7 @@ namespace EvsaLin
             try
             {
                 string sql = "select sum(Entregue) as Total from PagamentoFornecedor where coddocumento=" + CodFactura;
-                object val = Conexao.Select(sql);
-                DataTable Dados = (DataTable)val;
+                DataTable Dados = Conexao.Select(sql);
                 if (Dados.Rows.Count > 0)
                 {
                     Total = GetDouble(Dados.Rows[0]["Total"]);
@@ -1166,8 +1154,7 @@ namespace EvsaLin
             try
             {
                 string sql = "select sum(Preco* Desconto*qtdade/100) as total from stocksaida where codDocumento=" + CodDocumento;
-                object val = Conexao.Select(sql);
-                DataTable Desconto = (DataTable)val;
+                DataTable Desconto = Conexao.Select(sql);
                 if (Desconto.Rows.Count > 0)
                 {
                     DescontoTotal = GetDouble(Desconto.Rows[0][0]);
@@ -1183,8 +1170,7 @@ namespace EvsaLin
             try
             {
                 string sql = "select sum(Preco* Desconto*1/100) as total from atendimentoquarto where codDocumento=" + CodDocumento;
-                object val = Conexao.Select(sql);
-                DataTable Desconto = (DataTable)val;
+                DataTable Desconto = Conexao.Select(sql);
                 if (Desconto.Rows.Count > 0)
                 {
                     DescontoTotal = GetDouble(Desconto.Rows[0][0]);
@@ -1199,8 +1185,7 @@ namespace EvsaLin
             try
             {
                 string sql = "select sum(Preco* qtdade) as total from stocksaida where codDocumento=" + CodDocumento;
-                object val = Conexao.Select(sql);
-                DataTable Desconto = (DataTable)val;
+                DataTable Desconto = Conexao.Select(sql);
                 if (Desconto.Rows.Count > 0)
                 {
                     DescontoTotal = GetDouble(Desconto.Rows[0][0]);
@@ -1215,8 +1200,7 @@ namespace EvsaLin
             try
             {
                 string sql = "select sum(Preco) as total from atendimentoquarto where codDocumento=" + CodDocumento;
-                object val = Conexao.Select(sql);
-                DataTable Desconto = (DataTable)val;
+                DataTable Desconto = Conexao.Select(sql);
                 if (Desconto.Rows.Count > 0)
                 {
                     DescontoTotal = GetDouble(Desconto.Rows[0][0]);
@@ -1231,8 +1215,7 @@ namespace EvsaLin
             try
             {
                 string sql = "select sum(Preco) as total from AtendimentoArea where codDocumento=" + CodDocumento;
-                object val = Conexao.Select(sql);
-                DataTable Desconto = (DataTable)val;
+                DataTable Desconto = Conexao.Select(sql);
                 if (Desconto.Rows.Count > 0)
                 {
                     DescontoTotal = GetDouble(Desconto.Rows[0][0]);
@@ -1263,8 +1246,7 @@ namespace EvsaLin
             try
             {
                 string sql = "select * from stocksaida where codDocumento=" + CodDocumento;
-                object val = Conexao.Select(sql);
-                DataTable Imposto = (DataTable)val;
+                DataTable Imposto = Conexao.Select(sql);
                 for (int a = 0; a < Imposto.Rows.Count; a++)
                 {
                     StockSaidaRentatix res = new StockSaidaRentatix(GetNumero(Imposto.Rows[a][StockSaidaRentatix.Campos.Codigo])).Get(0);
@@ -1283,8 +1265,7 @@ namespace EvsaLin
             try
             {
                 string sql = "select * from stocksaida where codDocumento=" + CodDocumento;
-                object val = Conexao.Select(sql);
-                DataTable Imposto = (DataTable)val;
+                DataTable Imposto = Conexao.Select(sql);
                 for (int a = 0; a < Imposto.Rows.Count; a++)
                 {
                     StockSaidaRentatix res = new StockSaidaRentatix(GetNumero( Imposto.Rows[a][StockSaidaRentatix.Campos.Codigo])).Get(0);
@@ -1301,8 +1282,7 @@ namespace EvsaLin
             try
             {
                 string sql = "select sum((Preco-(Preco * Desconto /100)) * Taxa * 1/100) as Total from atendimentoquarto where codDocumento=" + CodDocumento;
-                object val = Conexao.Select(sql);
-                DataTable Imposto = (DataTable)val;
+                DataTable Imposto = Conexao.Select(sql);
                 if (Imposto.Rows.Count > 0)
                 {
                     ImpostoTotal = GetDouble(Imposto.Rows[0][0]);
@@ -1317,8 +1297,7 @@ namespace EvsaLin
             try
             {
                 string sql = "select sum((Preco-(Preco * Desconto /100)) * Taxa * 1/100) as Total from AtendimentoArea where codDocumento=" + CodDocumento;
-                object val = Conexao.Select(sql);
-                DataTable Imposto = (DataTable)val;
+                DataTable Imposto = Conexao.Select(sql);
                 if (Imposto.Rows.Count > 0)
                 {
                     ImpostoTotal = GetDouble(Imposto.Rows[0][0]);
@@ -1460,8 +1439,7 @@ namespace EvsaLin
             {
                 string sql = @"select sum(documentos.total) as Total from documentonotacredito join documentos on documentos.codigo=documentonotacredito.codnotacredito
 where documentonotacredito.coddocumento=" + CodDocumento;
-                object val = Conexao.Select(sql);
-                DataTable Dados = (DataTable)val;
+                DataTable Dados = Conexao.Select(sql);
                 if (Dados.Rows.Count > 0)
                 {
                     Total = GetDouble(Dados.Rows[0][0]);
@@ -1517,8 +1495,7 @@ where documentonotacredito.coddocumento=" + CodDocumento;
             {
                 string sql = "select sum(documentos.total) from documentos join tipodocumento on tipodocumento.codigo = documentos.codtipodocumento";
                 sql += " where codentidade = " + CodEntidade + string.Format(" and documentos.codestado = {0} and documentos.codempresa=",  EstadoRentatix.GetIdEstado( EstadoRentatix.Status.FECHADO)) + Empresa.Codigo + " and documentos.retificado = 0 and tipodocumento.financeiro like 'CREDITO' AND tipodocumento.stock like 'DEBITO'";
-                object val = Conexao.Select(sql);
-                DataTable Dados = (DataTable)val;
+                DataTable Dados = Conexao.Select(sql);
                 Total = GetDouble(Dados.Rows[0][0]);
             }
             catch (Exception) { }
@@ -1531,8 +1508,7 @@ where documentonotacredito.coddocumento=" + CodDocumento;
             {
                 string sql = "select sum(documentos.porpagar) from documentos join tipodocumento on tipodocumento.codigo = documentos.codtipodocumento";
                 sql += string.Format(" where documentos.codestado = {0} and documentos.retificado = 0 and documentos.codempresa=",  EstadoRentatix.GetIdEstado( EstadoRentatix.Status.FECHADO)) + Empresa.Codigo + " and tipodocumento.financeiro like 'CREDITO' AND tipodocumento.stock like 'DEBITO'";
-                object val = Conexao.Select(sql);
-                DataTable Dados = (DataTable)val;
+                DataTable Dados = Conexao.Select(sql);
                 Total = GetDouble(Dados.Rows[0][0]);
             }
             catch (Exception) { }
@@ -1545,8 +1521,7 @@ where documentonotacredito.coddocumento=" + CodDocumento;
             {
                 string sql = "select sum(documentos.porpagar) from documentos join tipodocumento on tipodocumento.codigo = documentos.codtipodocumento";
                 sql += " where codentidade = " + codEntidade + string.Format(" and documentos.codestado = {0} and documentos.codempresa=",  EstadoRentatix.GetIdEstado( EstadoRentatix.Status.FECHADO)) + Empresa.Codigo + " and documentos.retificado = 0 and tipodocumento.financeiro like 'CREDITO' AND tipodocumento.stock like 'DEBITO'";
-                object val = Conexao.Select(sql);
-                DataTable Dados = (DataTable)val;
+                DataTable Dados = Conexao.Select(sql);
                 Total = GetDouble(Dados.Rows[0][0]);
             }
             catch (Exception) { }
@@ -1582,8 +1557,7 @@ where documentonotacredito.coddocumento=" + CodDocumento;
             try
             {
                 string sql = "select*from documentos where (codtipodocumento=" + TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.FACTURA).Codigo.ToString() + " or codtipodocumento=" + TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.Microcredito).Codigo.ToString() + ") and porpagar>0";
-                object val = Conexao.Select(sql);
-                DataTable Recibo = (DataTable)val;
+                DataTable Recibo = Conexao.Select(sql);
                 if (Recibo.Rows.Count > 0)
                 {
                     existe = true;
@@ -1744,8 +1718,7 @@ documentos.CodEntidade = {2} order by pagamentos.Data  desc
             {
                 string sql = "select sum(pagamentos.Valor) as Total from pagamentos join documentos on pagamentos.coddocumento=documentos.codigo join tipodocumento on tipodocumento.codigo = documentos.codTipoDocumento";
                 sql += string.Format(" where documentos.codestado = {0} AND tipodocumento.financeiro like 'DEBITO' and tipodocumento.codigo<> ",  EstadoRentatix.GetIdEstado( EstadoRentatix.Status.FECHADO)) + TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.TransferenciaDebito).Codigo.ToString() + " and documentos.codempresa =" + Empresa.Codigo;
-                object val = Conexao.Select(sql);
-                DataTable Dados = (DataTable)val;
+                DataTable Dados = Conexao.Select(sql);
                 if (Dados.Rows.Count > 0)
                 {
                     Total = GetDouble(Dados.Rows[0][0]);
@@ -1761,8 +1734,7 @@ documentos.CodEntidade = {2} order by pagamentos.Data  desc
             {
                 string sql = string.Format(@"select sum(pagamentos.Valor) as Total from pagamentos join documentos on pagamentos.coddocumento=documentos.codigo join tipodocumento on tipodocumento.codigo = documentos.codTipoDocumento
                     where documentos.codestado like {0} AND tipodocumento.financeiro like 'DEBITO' and tipodocumento.codigo<>{1} and documentos.codempresa = {2} and Documentos.Data between '{3}' and '{4}'", EstadoRentatix.GetIdEstado( EstadoRentatix.Status.FECHADO), TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.TransferenciaDebito).Codigo, Empresa.Codigo, GetDataMysql(dtInicio), GetDataMysql(dtTermino));
-                object val = Conexao.Select(sql);
-                DataTable Dados = (DataTable)val;
+                DataTable Dados = Conexao.Select(sql);
                 if (Dados.Rows.Count > 0)
                 {
                     Total = GetDouble(Dados.Rows[0][0]);
@@ -1784,8 +1756,7 @@ documentos.CodEntidade = {2} order by pagamentos.Data  desc
             try
             {
                 string sql = "select promocao.descricao, promocao.qtdade, promocao.taxa from promocao where codtipopromocao=2 and qtdade<=" + Total + " and promocao.datatermino >= now()";
-                object val = Conexao.Select(sql);
-                DataTable tabela = (DataTable)val;
+                DataTable tabela = Conexao.Select(sql);
                 if (tabela.Rows.Count > 0)
                 {
                     for (int a = 0; a < tabela.Rows.Count; a++)
@@ -1813,8 +1784,7 @@ documentos.CodEntidade = {2} order by pagamentos.Data  desc
             try
             {
                 string sql = "select promocao.descricao, promocao.qtdade, promocao.taxa from promocao where codtipopromocao=2 and qtdade<=" + Total + " and promocao.status=1 and promocao.datatermino >= current_date()";
-                object val = Conexao.Select(sql);
-                DataTable tabela = (DataTable)val;
+                DataTable tabela = Conexao.Select(sql);
                 if (tabela.Rows.Count > 0)
                 {
                     tem = true;
@@ -1835,8 +1805,7 @@ documentos.CodEntidade = {2} order by pagamentos.Data  desc
             {
                 string sql = "select promocao.descricao, promocao.qtdade, promocao.taxa from promocao join promocaoproduto on promocaoproduto.codpromocao = promocao.codigo";
                 sql += " where promocao.datatermino >= current_date() and promocao.status=1 and promocaoproduto.codproduto = " + stock.Produto.Codigo + " order by qtdade desc";
-                object val = Conexao.Select(sql);
-                DataTable tabela = (DataTable)val;
+                DataTable tabela = Conexao.Select(sql);
                 if (tabela.Rows.Count > 0)
                 {
                     double qtddeprom = 0;
@@ -2179,8 +2148,7 @@ documentos.CodEntidade = {2} order by pagamentos.Data  desc
                 {
                     sql += " and stocksaida.pedido=1";
                 }
-                object val = Conexao.Select(sql);
-                DataTable dt = (DataTable)val;
+                DataTable dt = Conexao.Select(sql);
                 if (dt.Rows.Count > 0)
                 {
                     CodSaida = GetNumero(dt.Rows[0][0]);
@@ -2888,8 +2856,7 @@ documentos.CodEntidade = {2} order by pagamentos.Data  desc
                         + " join stock on stock.codigo = stockentrada.codstock join produtos on produtos.codigo = stock.codproduto"
                         + " where produtos.servico = 1 and stocksaida.codDocumento = " + CodDocumento
                         + " group by stocksaidaentrada.CodStockSaida ";
-                object val = Conexao.Select(sql);
-                DataTable dt = (DataTable)val;
+                DataTable dt = Conexao.Select(sql);
                 if (dt.Rows.Count > 0)
                 {
                     Total = GetDouble(dt.Rows[0]["Total"]);
@@ -2914,8 +2881,7 @@ documentos.CodEntidade = {2} order by pagamentos.Data  desc
                 join produtounidade on produtounidade.Codigo = stocksaida.CodProdutoUnidade
                 join produtos on produtos.codigo = produtounidade.codproduto "
                         + " where produtos.servico = 1 and stocksaida.codDocumento = " + CodDocumento;
-                object val = Conexao.Select(sql);
-                DataTable dt = (DataTable)val;
+                DataTable dt = Conexao.Select(sql);
                 if (dt.Rows.Count > 0)
                 {
                     Total = GetDouble(dt.Rows[0]["Total"]);
@@ -2980,8 +2946,7 @@ documentos.CodEntidade = {2} order by pagamentos.Data  desc
                 {
                     sql = "select *from stockentrada where codstock=" + CodStock.ToString() + " " + entrada1 + " order by codigo asc limit 1";
                 }
-                object val = Conexao.Select(sql);
-                DataTable Documento = (DataTable)val;
+                DataTable Documento = Conexao.Select(sql);
                 entrada = new StockEntradaRentatix(GetNumero(Documento.Rows[0][0])).Get(1);
             }
             catch (Exception) { }
@@ -3003,8 +2968,7 @@ documentos.CodEntidade = {2} order by pagamentos.Data  desc
                 {
                     sql = "select *from stockentrada where codstock=" + CodStock.ToString() + " order by codigo asc limit 1";
                 }
-                object val = Conexao.Select(sql);
-                DataTable Documento = (DataTable)val;
+                DataTable Documento = Conexao.Select(sql);
                 entrada = new StockEntradaRentatix(GetNumero(Documento.Rows[0][0])).Get(1);
             }
             catch (Exception) { }
@@ -3038,8 +3002,7 @@ documentos.CodEntidade = {2} order by pagamentos.Data  desc
             try
             {
                 string sql = string.Format("select count (*) as Total from documentos  where codestado = {0} and documentos.codempresa=",  EstadoRentatix.GetIdEstado( EstadoRentatix.Status.FECHADO)) + Empresa.Codigo + " AND (CodTipodocumento=" + TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.PROFORMA).Codigo.ToString() + " or codtipodocumento=" + TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.ORCAMENTO).Codigo.ToString() + ")";
-                object val = Conexao.Select(sql);
-                DataTable Facturas = (DataTable)val;
+                DataTable Facturas = Conexao.Select(sql);
                 Total = GetNumero(Facturas.Rows[0][0]);
             }
             catch (Exception) { }
@@ -3051,8 +3014,7 @@ documentos.CodEntidade = {2} order by pagamentos.Data  desc
             try
             {
                 string sql = string.Format("select count (*) as Total from documentos where codestado = {0} and documentos.codempresa=",  EstadoRentatix.GetIdEstado( EstadoRentatix.Status.FECHADO)) + Empresa.Codigo + " and Facturado =" + GetNumero(Facturado) + " AND (CodTipodocumento=" + TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.PROFORMA).Codigo.ToString() + " or codtipodocumento=" + TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.ORCAMENTO).Codigo.ToString() + ")";
-                object val = Conexao.Select(sql);
-                DataTable Facturas = (DataTable)val;
+                DataTable Facturas = Conexao.Select(sql);
                 Total = GetNumero(Facturas.Rows[0][0]);
             }
             catch (Exception) { }
@@ -3098,8 +3060,7 @@ documentos.CodEntidade = {2} order by pagamentos.Data  desc
             sql += " where documentos.codtipodocumento =" + TipoDocumentoRentatix.GetByDescricao(Constante.TipoDocumentos.COMPRA).Codigo + " and documentos.codempresa=" + Empresa.Codigo + " and documentos.PorPagar>0";
             try
             {
-                object val = Conexao.Select(sql);
-                DataTable dados = (DataTable)val;
+                DataTable dados = Conexao.Select(sql);
                 if (dados.Rows.Count > 0)
                 {
                     total = GetNumero(dados.Rows[0][0]);
@@ -3129,8 +3090,7 @@ documentos.CodEntidade = {2} order by pagamentos.Data  desc
             string sql = string.Format("select count(*) as Total from documentos join tipodocumento on tipodocumento.codigo=documentos.codtipodocumento where porpagar>0 and documentos.codestado = {0} and tipodocumento.financeiro like 'CREDITO'", EstadoRentatix.GetIdEstado( EstadoRentatix.Status.FECHADO));
             try
             {
-                object val = Conexao.Select(sql);
-                DataTable dados = (DataTable)val;
+                DataTable dados = Conexao.Select(sql);
                 if (dados.Rows.Count > 0)
                 {
                     total = GetNumero(dados.Rows[0][0]);

@@ -192,9 +192,8 @@ namespace EvsaLin
             {
                 string query = "SELECT* FROM LogUsuario WHERE CodUsuario = '" + Motor.UtilizadorCodigo + "'";
 
-                object obj = Motor.Conexao.Select(query);
+                DataTable tabela = Motor.Conexao.Select(query);
 
-                DataTable tabela = (DataTable)obj;
 
                 if (tabela.Rows.Count == 0)
                 {
@@ -203,18 +202,16 @@ namespace EvsaLin
                 
                 string sql = "SELECT*FROM LogUsuario WHERE CodUsuario='" + Motor.UtilizadorCodigo + "' and DataExpiracao<=NOW() and Status=1;";
 
-                object obb = Motor.Conexao.Select(sql);
+                DataTable tbb = Motor.Conexao.Select(sql);
 
-                DataTable tbb = (DataTable)obb;
 
                 if (tbb.Rows.Count == 0)
                 {
                     string querye = "SELECT* FROM LogUsuario WHERE CodUsuario = '" + Motor.UtilizadorCodigo + "'";
 
 
-                    object obje = Motor.Conexao.Select(querye);
+                    DataTable tae = Motor.Conexao.Select(querye);
 
-                    DataTable tae = (DataTable)obje;
 
                     if (tae.Rows.Count == 0)
                     {
@@ -507,8 +504,7 @@ namespace EvsaLin
             try
             {
 
-                object obj = Motor.Conexao.Select(sql);
-                DataTable dados = (DataTable)obj;
+                DataTable dados = Motor.Conexao.Select(sql);
 
                 if (dados.Rows.Count > 0)
                 {
@@ -533,9 +529,8 @@ namespace EvsaLin
 
                 string sql = string.Format(" select * from Usuarios where Usuarios.Username='{0}' and Usuarios.Codigo<>{1}", EscaparTexto(text), codigo);
 
-                object obj = Motor.Conexao.Select(sql);
+                DataTable tbl = Motor.Conexao.Select(sql);
 
-                DataTable tbl = (DataTable)obj;
                 if (tbl.Rows.Count > 0)
                 {
                     retorno = true;
@@ -555,9 +550,8 @@ namespace EvsaLin
 
                 string sql = String.Format("SELECT * FROM {0} where {1} = {2}", Tabela, UsuariosRentatix.Campos.CodPerfil,CodPerfil);
 
-                object obj = Motor.Conexao.Select(sql);
+                DataTable tbl = Motor.Conexao.Select(sql);
 
-                DataTable tbl = (DataTable)obj;
                 if (tbl.Rows.Count > 0)
                 {
                     retorno = true;

@@ -500,8 +500,7 @@ namespace EvsaLin.SaftAO
                 Query_Select += " and documentos.codempresa = @p0 and documentos.data between '" + Motor.GetDataMysql(inicio) + "' and '" + Motor.GetDataMysql(fim) + "'";
                 Query_Select += " GROUP BY impostotaxa.codigo, impostos.abreviatura, stocksaida.taxa";
 
-                object retorno = Motor.Conexao.Select(Query_Select, Motor.Empresa.Codigo);
-                DataTable dtI = (DataTable)retorno;
+                DataTable dtI = Motor.Conexao.Select(Query_Select, Motor.Empresa.Codigo);
 
                 if (dtI.Rows.Count > 0)
                 {

@@ -86,8 +86,7 @@
                             double valorIva = 0;
                             double valor = 0;
                             select = "select*FROM stocksaida where coddocumento=" + Conversor.GetNumero(tabela.Rows[i]["Codigo"]).ToString();
-                            object o1 = ObteTo.Business.Motor.Conexao.Select(select);
-                            DataTable tab = (DataTable)o1;
+                            DataTable tab = ObteTo.Business.Motor.Conexao.Select(select);
                             List<Line> lis = new List<Line>();
                             // Line numbers restart at 1 for each invoice.
                             int c = 1;

@@ -52,8 +52,7 @@
                     // and filters on the closing date.
                     select += " where documentos.DataFecho between '" + SaftMotor.FormatData(inicio) + "' and '" + SaftMotor.FormatData(fim) + "' and (Operacoes.MovFin='CREDITO' OR Operacoes.MovFin='ISENTO') and Documentos.Estado = 'FECHADO'";
                     select += " GROUP BY entidades.codigo ORDER BY documentos.DataFecho desc";
-                    object o = ObteTo.Business.Motor.Conexao.Select(select);
-                    DataTable tabela = (DataTable)o;
+                    DataTable tabela = ObteTo.Business.Motor.Conexao.Select(select);
                     for (int i = 0; i < tabela.Rows.Count; i++)
                     {
                         Supplier supplier = new Supplier();

@@ -42,8 +42,7 @@
                     // Grouping on the rate as well means that one tax code used at two rates gives
                     // two entries.
                     select += " GROUP BY impostotaxa.codigo, impostos.abreviatura, stocksaida.taxa";
-                    object o = ObteTo.Business.Motor.Conexao.Select(select, ObteTo.Business.Motor.Empresa.Codigo);
-                    DataTable tabela = (DataTable)o;
+                    DataTable tabela = ObteTo.Business.Motor.Conexao.Select(select, ObteTo.Business.Motor.Empresa.Codigo);
                     for (int i = 0; i < tabela.Rows.Count; i++)
                     {
                         TaxTableEntry taxTableEntry = new TaxTableEntry();

@@ -41,8 +41,7 @@ namespace ObteTo.Pages.Dialogo
             try
             {
                 string query = "select Codigo as CodFormaPagamento, Descricao from formapagamento;";
-                object retorno = Conexao.Select(query);
-                DataTable datatable = (DataTable)retorno;
+                DataTable datatable = Conexao.Select(query);
                 GradeDocumento.ItemsSource = datatable.DefaultView;
             }
             catch (Exception)

@@ -33,8 +33,7 @@ namespace ObteTo.Pages.Dialogo
                 // produtounidade code.
                 string Linha = "select produtounidade.codigo, unidades.descricao, produtounidade.qtdade, produtounidade.precovenda from produtounidade";
                 Linha += " join unidades on unidades.codigo = produtounidade.codunidade where produtounidade.codproduto = " + Stock.Produto.Codigo.ToString();
-                object Obj_CursorFuncionarios = Motor.Conexao.Select(Linha);
-                DataTable tabela = (DataTable)Obj_CursorFuncionarios;
+                DataTable tabela = Motor.Conexao.Select(Linha);
                 GradeProdutos.ItemsSource = tabela.DefaultView;
                 // Columns are rebuilt on every load, so reloading does not duplicate them.
                 GradeProdutos.Columns.Clear();

@@ -2680,8 +2680,7 @@ namespace ObteTo.Pages.Documentos
                 query += " join produtounidade on produtounidade.Codigo = stocksaida.CodProdutoUnidade join produtos on produtos.Codigo = produtounidade.CodProduto ";
                 query += " where produtos.servico = 1 and stocksaida.coddocumento = " + Documento.Codigo;
 
-                object dbSelect = Business.Motor.Conexao.Select(query);
-                DataTable dt = (DataTable)dbSelect;
+                DataTable dt = Business.Motor.Conexao.Select(query);
 
                 if (dt.Rows.Count > 0)
                 {
@@ -3511,9 +3510,8 @@ namespace ObteTo.Pages.Documentos
 
                 query = query + " group by stocksaidaentrada.CodStockSaida, stocksaida.codigo, stocksaida.Descricao, stocksaida.Preco, stocksaida.Qtdade, stocksaida.Abreviatura, \r\nstocksaida.Total, CodEntrada, stocksaida.barra, stocksaida.custo, stocksaida.taxa, stocksaida.Desconto, stocksaida.retencao, servico, Dimensao, balanca,  stockentrada.CodStock   order by stocksaida.codigo desc";
 
-                object DataBase = Business.Motor.Conexao.Select(query);
+                DataTable dt = Business.Motor.Conexao.Select(query);
 
-                DataTable dt = (DataTable)DataBase;
 
                 for (int i = 0; i < dt.Rows.Count; i++)
                 {

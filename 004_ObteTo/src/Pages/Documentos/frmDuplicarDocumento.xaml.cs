@@ -64,8 +64,7 @@ namespace ObteTo.Pages.Documentos
 
                 tmpSQL += " order by documentos.codigo desc";
 
-                object vmDadosDocumentos = Conexao.Select(tmpSQL);
-                DataTable dtDadosDocumentos = (DataTable)vmDadosDocumentos;
+                DataTable dtDadosDocumentos = Conexao.Select(tmpSQL);
                 GradeProdutos.ItemsSource = dtDadosDocumentos.DefaultView;
             }
             catch (Exception ex)

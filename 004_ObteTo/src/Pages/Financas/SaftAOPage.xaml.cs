@@ -136,8 +136,7 @@ namespace ObteTo.Pages.Financas
                                        Motor.GetDataMysql(dtInicio.SelectedDateTime.Value) + "' and '" + Motor.GetDataMysql(dtFim.SelectedDateTime.Value) + "'";
                 query += " order by documentos.Hora asc";
 
-                object dados = Motor.Conexao.Select(query);
-                DataTable dt = (DataTable)dados;
+                DataTable dt = Motor.Conexao.Select(query);
 
                 // AutoGenerateColumns is off, so only the four columns added below are shown.
                 GradeDocumentos.ItemsSource = dt.DefaultView;

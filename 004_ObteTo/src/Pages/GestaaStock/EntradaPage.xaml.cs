@@ -533,9 +533,8 @@ namespace ObteTo.Pages.GestaaStock
                 strQuery = strQuery + "ORDER BY produtos.Descricao ASC";
 
 
-                object result = Motor.Conexao.Select(strQuery);
+                DataTable dt = Motor.Conexao.Select(strQuery);
 
-                DataTable dt = (DataTable)result;
 
                 if (dt.Rows.Count == 0)
                 {

@@ -339,8 +339,7 @@ namespace ObteTo.Business.Restaurante
             {
 
                 string SELECT1 = $"select Codigo from documentos where Codestado = {EstadoRentatix.GetIdEstado(EstadoRentatix.Status.ABERTO)} and documentos.codempresa = {Motor.Empresa.Codigo} and documentos.codtipodocumento=" + CodTipo + " and documentos.codusuario=" + Motor.UtilizadorCodigo + " and documentos.codmodulo=" + Motor.Modulo + " and mesa is null";
-                object obj_detalhe = Motor.Conexao.Select(SELECT1);
-                DataTable dt_detalhe = (DataTable)obj_detalhe;
+                DataTable dt_detalhe = Motor.Conexao.Select(SELECT1);
             }
             catch { }
             return b;
