@@ -312,11 +312,11 @@ namespace ObteTo.Pages.Dialogo
 
                 double SaldoBanco, SaldoCash, SaldoInformado;
 
-                SaldoBanco = Utilidades.Conversor.GetDouble(TxtSaldocash.Text);
-                SaldoCash = Utilidades.Conversor.GetDouble(Txtsaldobank.Text);
+                SaldoCash = Utilidades.Conversor.GetDouble(TxtSaldocash.Text);
+                SaldoBanco = Utilidades.Conversor.GetDouble(Txtsaldobank.Text);
                 SaldoInformado = Utilidades.Conversor.GetDouble(txtsaldoinformado.Text);
                 // When FechodeCaixa returns false, no message is shown and the dialog stays open.
-                if (EvsaLin.TurnoVendedorRentatix.FechodeCaixa(SaldoBanco, SaldoCash, SaldoInformado, Turno.Codigo, ""))
+                if (EvsaLin.TurnoVendedorRentatix.FechodeCaixa(SaldoCash, SaldoBanco, SaldoInformado, Turno.Codigo, ""))
                 {
                     MessageBox.Show("Caixa fechado com sucesso", "Fecho de caixa");
                     Turno = new EvsaLin.TurnoVendedorRentatix(Turno.Codigo).Get(0);
