@@ -194,7 +194,6 @@ namespace EvsaLin
 
                 DataTable tabela = Motor.Conexao.Select(query);
 
-
                 if (tabela.Rows.Count == 0)
                 {
                     return true;
@@ -204,14 +203,12 @@ namespace EvsaLin
 
                 DataTable tbb = Motor.Conexao.Select(sql);
 
-
                 if (tbb.Rows.Count == 0)
                 {
                     string querye = "SELECT* FROM LogUsuario WHERE CodUsuario = '" + Motor.UtilizadorCodigo + "'";
 
 
                     DataTable tae = Motor.Conexao.Select(querye);
-
 
                     if (tae.Rows.Count == 0)
                     {

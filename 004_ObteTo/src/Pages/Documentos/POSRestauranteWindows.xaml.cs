@@ -3512,7 +3512,6 @@ namespace ObteTo.Pages.Documentos
 
                 DataTable dt = Business.Motor.Conexao.Select(query);
 
-
                 for (int i = 0; i < dt.Rows.Count; i++)
                 {
                     EvsaLin.StockRentatix stockD = new EvsaLin.StockRentatix(dt.Rows[i]["CodStock"]).Get(2);

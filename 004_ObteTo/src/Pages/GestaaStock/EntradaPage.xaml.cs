@@ -535,7 +535,6 @@ namespace ObteTo.Pages.GestaaStock
 
                 DataTable dt = Motor.Conexao.Select(strQuery);
 
-
                 if (dt.Rows.Count == 0)
                 {
                     System.Windows.Forms.MessageBox.Show("Não tem nenhum Produto disponivél", "Sem produto", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Asterisk);
