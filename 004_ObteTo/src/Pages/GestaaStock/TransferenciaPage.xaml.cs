@@ -5,6 +5,7 @@ using ObteTo.Report;
 using ObteTo.Utilidades;
 using Comunicacao;
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Windows;
@@ -32,7 +33,7 @@ namespace ObteTo.Pages.GestaaStock
         private bool preenchecombo = true;
         private double total =0d;
         public string CodTransferencia = "0";
-        private System.Collections.Generic.List<int> stockAumentado = new System.Collections.Generic.List<int>();
+        private List<int> stockAumentado = new List<int>();
 
         TipoDocumentoRentatix TipoDocumento = TipoDocumentoRentatix.GetByDescricao(TipoDocumentos.Transferencia);
 
