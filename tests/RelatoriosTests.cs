@@ -125,6 +125,28 @@ namespace BackEnd.Tests
             Assert.Equal(2, Conversor.GetNumero(Motor.Conexao.Select("SELECT Via FROM documentos WHERE Codigo=" + doc).Rows[0][0]));
         }
 
+        /// <summary>
+        /// TurnoGeralPage imprime o movimento de um turno fechado (frmRelatorioView → Returndados.MovimentoTurno):
+        /// cada documento do turno conta mais uma via, e nenhum outro documento.
+        /// </summary>
+        [Fact]
+        public void ImprimirMovimentoDoTurno_UmaViaNosDocumentosDoTurno()
+        {
+            Venda(Loja());
+            int turno = Motor.CodigoTurnoAberto;
+            // Só um turno fechado tem os botões do relatório.
+            Assert.True(TurnoVendedorRentatix.FechodeCaixa(228, 0, 228, turno, ""));
+            string vias = "SELECT IFNULL(Via, 0) AS Via, CodTurno FROM documentos ORDER BY Codigo";
+            var antes = Motor.Conexao.Select(vias).Rows.Cast<System.Data.DataRow>().Select(r => Conversor.GetNumero(r["Via"]) + (Conversor.GetNumero(r["CodTurno"]) == turno ? 1 : 0)).ToList();
+
+            ReportViewer rv = Visualizador();
+            new Returndados().MovimentoTurno(ref rv, turno.ToString());
+            rv.LocalReport.Render("PDF");
+
+            Assert.Contains(Dados<ObteTo.Report.CacheDatas.Documento.Cachedocumento>(rv, "Resumo"), d => d.Ndoc == "FR " + Motor.getDataActual().Year + "/1");
+            Assert.Equal(antes, Motor.Conexao.Select(vias).Rows.Cast<System.Data.DataRow>().Select(r => Conversor.GetNumero(r["Via"])).ToList());
+        }
+
         static DateTime Hoje => Motor.getDataActual().Date;
 
         /// <summary>
@@ -209,6 +231,10 @@ namespace BackEnd.Tests
             string inicio = Conversor.GetDataTimeMysqlStartAnd(Hoje, true), fim = Conversor.GetDataTimeMysqlStartAnd(Hoje, false);
             var lucro = ConsultaDaPagina("LoadDadosLucro", factura, fr, Motor.Empresa.Codigo, "", "", fechado, inicio, fim).Rows.Cast<System.Data.DataRow>().Single();
             Assert.Equal(new[] { 12.0, 1200, 600, 50 }, new[] { lucro["QTDADE"], lucro["Total"], lucro["Lucro"], lucro["Custo"] }.Select(Conversor.GetDouble));
+            // Sem custo gravado (NULL), o custo mostra 0 e o lucro conta-o como 0, em vez de NULL.
+            Motor.Conexao.Update("UPDATE stocksaida SET Custo = NULL");
+            lucro = ConsultaDaPagina("LoadDadosLucro", factura, fr, Motor.Empresa.Codigo, "", "", fechado, inicio, fim).Rows.Cast<System.Data.DataRow>().Single();
+            Assert.Equal(new[] { 0.0, 1200 }, new[] { lucro["Custo"], lucro["Lucro"] }.Select(Conversor.GetDouble));
             var vendido = ConsultaDaPagina("LoadDadosiniVendidos", fechado, factura, fr, Motor.Empresa.Codigo, "", "", inicio, fim).Rows.Cast<System.Data.DataRow>().Single();
             Assert.Equal(new[] { 12.0, 1368 }, new[] { vendido["quantidade"], vendido["Total"] }.Select(Conversor.GetDouble));
 

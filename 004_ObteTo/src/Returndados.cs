@@ -265,7 +265,7 @@ using ObteTo.Business;using Microsoft.Reporting.WinForms;using System;using Syst
             reportDataSource.Name = "Documento";
             // The header source here is keyed by the entity code, the same key given to the notice
             // query below.
-            LoadBindingSource.DataSource = Iniciador.LoadDocumento(CodEntidade);
+            LoadBindingSource.DataSource = Iniciador.LoadDocumento((object)CodEntidade);
             reportDataSource.Value = LoadBindingSource;
             Rptv.LocalReport.DataSources.Add(reportDataSource);
 
@@ -304,7 +304,7 @@ using ObteTo.Business;using Microsoft.Reporting.WinForms;using System;using Syst
             reportDataSource = new ReportDataSource();
             LoadBindingSource = new BindingSource();
             reportDataSource.Name = "Documento";
-            LoadBindingSource.DataSource = Iniciador.LoadDocumento(CodEntidade);
+            LoadBindingSource.DataSource = Iniciador.LoadDocumento((object)CodEntidade);
             reportDataSource.Value = LoadBindingSource;
             Rptv.LocalReport.DataSources.Add(reportDataSource);
 
@@ -486,7 +486,7 @@ using ObteTo.Business;using Microsoft.Reporting.WinForms;using System;using Syst
             reportDataSource.Name = "Documento";
             // The header is keyed by the logged-in user's entity code, not by IdDocumento. The
             // shift rows below are loaded by IdDocumento.
-            LoadBindingSource.DataSource = Iniciador.LoadDocumento(Motor.UtilizadorCodEntidade.ToString());
+            LoadBindingSource.DataSource = Iniciador.LoadDocumento(Motor.UtilizadorCodEntidade);
             reportDataSource.Value = LoadBindingSource;
             Rptv.LocalReport.DataSources.Add(reportDataSource);
 
@@ -524,7 +524,7 @@ using ObteTo.Business;using Microsoft.Reporting.WinForms;using System;using Syst
             reportDataSource = new ReportDataSource();
             LoadBindingSource = new BindingSource();
             reportDataSource.Name = "Documento";
-            LoadBindingSource.DataSource = Iniciador.LoadDocumento(Motor.UtilizadorCodEntidade.ToString());
+            LoadBindingSource.DataSource = Iniciador.LoadDocumento(Motor.UtilizadorCodEntidade);
             reportDataSource.Value = LoadBindingSource;
             Rptv.LocalReport.DataSources.Add(reportDataSource);
 
@@ -560,7 +560,7 @@ using ObteTo.Business;using Microsoft.Reporting.WinForms;using System;using Syst
             reportDataSource = new ReportDataSource();
             LoadBindingSource = new BindingSource();
             reportDataSource.Name = "Documento";
-            LoadBindingSource.DataSource = Iniciador.LoadDocumento(Motor.UtilizadorCodEntidade.ToString());
+            LoadBindingSource.DataSource = Iniciador.LoadDocumento(Motor.UtilizadorCodEntidade);
             reportDataSource.Value = LoadBindingSource;
             Rptv.LocalReport.DataSources.Add(reportDataSource);
 

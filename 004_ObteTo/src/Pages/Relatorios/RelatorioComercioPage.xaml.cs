@@ -476,7 +476,7 @@ string querylistaginas = @"
         stocksaida.Preco as Precounitario,
         SUM(stocksaida.Qtdade) as QTDADE,
         SUM(stocksaida.Preco * stocksaida.Qtdade) as Total,
-        SUM((stocksaida.Preco * stocksaida.Qtdade) - (stocksaida.Custo * stocksaida.Qtdade)) as Lucro,
+        SUM((stocksaida.Preco * stocksaida.Qtdade) - (IFNULL(stocksaida.Custo, 0) * stocksaida.Qtdade)) as Lucro,
         (stocksaida.Desconto * stocksaida.Qtdade) as Desconto
     FROM stocksaida
     INNER JOIN stock ON stock.Codigo = (SELECT stockentrada.CodStock FROM stocksaidaentrada INNER JOIN stockentrada ON stockentrada.Codigo = stocksaidaentrada.CodStockEntrada WHERE stocksaidaentrada.CodStockSaida = stocksaida.Codigo LIMIT 1)
@@ -518,8 +518,7 @@ string querylistaginas = @"
                 // Example: Preco 150, Custo 100, Qtdade 4 gives Total 600 and Lucro 200. The
                 // grouping includes Custo, Preco and Desconto, so one product in one warehouse can
                 // appear on several rows, one per distinct cost, price and discount. Where Custo
-                // is NULL the IF shows 0.00, but the Lucro expression is NULL for those rows and
-                // SUM skips them.
+                // is NULL the IF shows 0.00, and Lucro takes that cost as 0 too.
                 var tabela = Motor.Conexao.Select(querylistaginas);
 
                 //Colunas

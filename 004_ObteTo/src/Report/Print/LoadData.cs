@@ -507,7 +507,7 @@ cliente.Contribuinte as ContribuenteEntidade, empresas.nif as ContribuenteEmpres
                     };
                     Documeto.Add(dct);
                 }
-                query = "update documentos set  Via= if(via is null,1, via + 1 )  where Codigo=" + IdDocumento;
+                query = "update documentos set  Via= if(via is null,1, via + 1 )  where CodTurno=" + IdDocumento;
                 Conexao.Update(query);
                 Ordem = Documeto[0].Ndoc;
                 Documeto[0].SMSSoft3 = "DOCUMENTO INTERNO. NÃO SERVE DE FACTURA. EMITIDO POR PROGRAMA VALIDADO " + CacheRentatix.Certificacao + " | © ObteTo";
