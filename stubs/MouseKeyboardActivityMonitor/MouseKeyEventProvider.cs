@@ -1,4 +1,4 @@
-// Stand-in for MouseKeyboardActivityMonitor (global keyboard hook, not served here): no hook is
+// Stand-in for MouseKeyboardActivityMonitor (keyboard hooks, not served here): no hook is
 // installed, so KeyUp never fires. Only what 004_ObteTo uses: MouseKeyEventProvider (Enabled,
 // HookType, KeyUp, and Dispose from Component) and HookType.
 using System.Windows.Forms;

@@ -43,7 +43,7 @@ namespace ObteTo.Pages.Dialogo
 
             Atalhos = new MouseKeyboardActivityMonitor.Controls.MouseKeyEventProvider();
             Atalhos.KeyUp -= Atalhos_KeyUp;
-            Atalhos.HookType = MouseKeyboardActivityMonitor.Controls.HookType.Global;
+            Atalhos.HookType = MouseKeyboardActivityMonitor.Controls.HookType.Application;
             Atalhos.KeyUp += Atalhos_KeyUp;
         }
 
@@ -58,7 +58,7 @@ namespace ObteTo.Pages.Dialogo
 
             Atalhos = new MouseKeyboardActivityMonitor.Controls.MouseKeyEventProvider();
             Atalhos.KeyUp -= Atalhos_KeyUp;
-            Atalhos.HookType = MouseKeyboardActivityMonitor.Controls.HookType.Global;
+            Atalhos.HookType = MouseKeyboardActivityMonitor.Controls.HookType.Application;
             Atalhos.KeyUp += Atalhos_KeyUp;
         }
 

@@ -24,7 +24,7 @@ namespace ObteTo.Pages.Dialogo
 
         #region Campo
         /// <summary>
-        /// Global keyboard hook: key-ups are handled through Atalho_KeyUp rather than WPF key
+        /// Application keyboard hook: key-ups are handled through Atalho_KeyUp rather than WPF key
         /// events, and they drive the on-screen keypad.
         /// </summary>
         MouseKeyEventProvider Atalho;
@@ -65,7 +65,7 @@ namespace ObteTo.Pages.Dialogo
 
             Atalho = new MouseKeyEventProvider
             {
-                HookType = HookType.Global
+                HookType = HookType.Application
             };
 
             Atalho.KeyUp += Atalho_KeyUp;
@@ -107,7 +107,7 @@ namespace ObteTo.Pages.Dialogo
 
             Atalho = new MouseKeyEventProvider
             {
-                HookType = HookType.Global
+                HookType = HookType.Application
             };
 
             Atalho.KeyUp += Atalho_KeyUp;

@@ -54,11 +54,11 @@ namespace ObteTo.Pages.Dialogo
             };
             timerHouverStyle.Tick += timerHouverStyle_Tick;
             Turno = new EvsaLin.TurnoVendedorRentatix(Idturno).Get(1);
-            // A global hook receives key-ups from every window, not only this one, so
+            // The hook receives key-ups from every window of the program, not only this one, so
             // Confirm_Click turns it off while its message boxes are open.
             Atalho = new MouseKeyboardActivityMonitor.Controls.MouseKeyEventProvider
             {
-                HookType = MouseKeyboardActivityMonitor.Controls.HookType.Global,
+                HookType = MouseKeyboardActivityMonitor.Controls.HookType.Application,
                 Enabled = true
             };
             Atalho.KeyUp += Atalho_KeyUp;

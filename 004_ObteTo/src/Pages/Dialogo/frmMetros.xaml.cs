@@ -36,10 +36,10 @@ namespace ObteTo.Pages.Dialogo
             this.Tag = false;
             Qtd = 0;
 
-            // The global hook sees Enter pressed in any application while this window exists. It
+            // The hook sees Enter pressed in any window of the program while this window exists. It
             // is switched off on Closed.
             Atalho = new MouseKeyboardActivityMonitor.Controls.MouseKeyEventProvider();
-            Atalho.HookType = HookType.Global;
+            Atalho.HookType = HookType.Application;
             Atalho.Enabled = true;
             Atalho.KeyUp += Atalho_KeyUp;
             Closed += (s, args) => Atalho.Enabled = false;

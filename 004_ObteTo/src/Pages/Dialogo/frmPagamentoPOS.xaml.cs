@@ -42,9 +42,9 @@ namespace ObteTo.Pages.Dialogo
         private void CreateControlAtalho()
         {
             Atalho = new MouseKeyEventProvider();
-            // With a global hook, key releases arrive system-wide, not only while this window has
-            // focus.
-            Atalho.HookType = MouseKeyboardActivityMonitor.Controls.HookType.Global;
+            // With an application hook, key releases arrive from the whole program, not only while
+            // this window has focus; keys typed in other programs do not.
+            Atalho.HookType = MouseKeyboardActivityMonitor.Controls.HookType.Application;
             Atalho.Enabled = true;
             Atalho.KeyUp += Atalho_KeyUp;
         }

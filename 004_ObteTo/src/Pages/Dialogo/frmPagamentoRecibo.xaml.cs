@@ -75,9 +75,9 @@ namespace ObteTo.Pages.Dialogo
         private void CreateControlAtalho()
         {
             Atalho = new MouseKeyEventProvider();
-            // A global hook delivers the digit, Backspace and Escape keys to the pad even when
+            // An application hook delivers the digit, Backspace and Escape keys to the pad even when
             // this window does not have focus.
-            Atalho.HookType = HookType.Global;
+            Atalho.HookType = HookType.Application;
             Atalho.Enabled = true;
             Atalho.KeyUp += new System.Windows.Forms.KeyEventHandler(Atalho_KeyUp);
             Closed += (s, ev) =>

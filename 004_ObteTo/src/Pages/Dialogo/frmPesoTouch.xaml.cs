@@ -15,7 +15,7 @@ namespace ObteTo.Pages.Dialogo
     public partial class frmPesoTouch : Window
     {
         /// <summary>
-        /// With a global hook, key-ups reach Atalho_KeyUp from the whole desktop, even when this
+        /// With an application hook, key-ups reach Atalho_KeyUp from the whole program, even when this
         /// window has no focus.
         /// </summary>
         private MouseKeyEventProvider Atalho;
@@ -31,7 +31,7 @@ namespace ObteTo.Pages.Dialogo
         public static double Qtde = 0;
         public static double QtdeMax = 0;
 
-        SerialPort serialPort1;
+        SerialPort serialPort1 = new SerialPort();
 
 
 
@@ -50,10 +50,10 @@ namespace ObteTo.Pages.Dialogo
             LoadDados(stock);
             Precograma = precograma;
             Atalho = new MouseKeyEventProvider();
-            Atalho.HookType = MouseKeyboardActivityMonitor.Controls.HookType.Global;
+            Atalho.HookType = MouseKeyboardActivityMonitor.Controls.HookType.Application;
             Atalho.Enabled = true;
             Atalho.KeyUp += Atalho_KeyUp;
-            Closed += (s, args) => { Atalho.KeyUp -= Atalho_KeyUp; Atalho.Enabled = false; Atalho.Dispose(); };
+            Closed += (s, args) => { Atalho.KeyUp -= Atalho_KeyUp; Atalho.Enabled = false; Atalho.Dispose(); serialPort1.Close(); };
             // Tag stays false until Concluir or Cancelar sets it to true.
             this.Tag = false;
         }

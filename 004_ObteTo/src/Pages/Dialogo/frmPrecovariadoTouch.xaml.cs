@@ -34,9 +34,9 @@ namespace ObteTo.Pages.Dialogo
             txtValor.Text = 0.ToString("N2");
             preco = 0;
             Atalho = new MouseKeyEventProvider();
-            // With a global hook, key-ups from anywhere on the desktop reach this dialog while it
+            // With an application hook, key-ups from anywhere in the program reach this dialog while it
             // is enabled.
-            Atalho.HookType = MouseKeyboardActivityMonitor.Controls.HookType.Global;
+            Atalho.HookType = MouseKeyboardActivityMonitor.Controls.HookType.Application;
             Atalho.Enabled = true;
             Atalho.KeyUp += Atalho_KeyUp;
             txtValor.Text = 0.ToString("N2");
@@ -54,7 +54,7 @@ namespace ObteTo.Pages.Dialogo
             this.iventario = iventario;
             preco = 0;
             Atalho = new MouseKeyEventProvider();
-            Atalho.HookType = MouseKeyboardActivityMonitor.Controls.HookType.Global;
+            Atalho.HookType = MouseKeyboardActivityMonitor.Controls.HookType.Application;
             Atalho.Enabled = true;
             Atalho.KeyUp += Atalho_KeyUp;
             txtValor.Text = 0.ToString("N2");
@@ -80,7 +80,7 @@ namespace ObteTo.Pages.Dialogo
                 this.Medidakg = Medidakg;
                 preco = 0;
                 Atalho = new MouseKeyEventProvider();
-                Atalho.HookType = MouseKeyboardActivityMonitor.Controls.HookType.Global;
+                Atalho.HookType = MouseKeyboardActivityMonitor.Controls.HookType.Application;
                 Atalho.Enabled = true;
                 Atalho.KeyUp += Atalho_KeyUp;
                 txtValor.Text = 0.ToString("N2");

@@ -49,7 +49,7 @@ namespace ObteTo.Pages.Dialogo
 
             this.Tag = false;
             Atalho = new MouseKeyboardActivityMonitor.Controls.MouseKeyEventProvider();
-            Atalho.HookType = MouseKeyboardActivityMonitor.Controls.HookType.Global;
+            Atalho.HookType = MouseKeyboardActivityMonitor.Controls.HookType.Application;
             Atalho.KeyUp += Atalho_KeyUp;
             Atalho.Enabled = true;
             LoadDados();

@@ -22,9 +22,9 @@ namespace ObteTo.Pages.Documentos
         {
             InitializeComponent();
             this.Atalho = new MouseKeyboardActivityMonitor.Controls.MouseKeyEventProvider();
-            // The hook is global, so key presses are caught even when another window has focus,
-            // and every KeyUp is routed into the keypad handling below.
-            this.Atalho.HookType = MouseKeyboardActivityMonitor.Controls.HookType.Global;
+            // The hook covers the whole program, so key presses are caught even when another of its
+            // windows has focus, and every KeyUp is routed into the keypad handling below.
+            this.Atalho.HookType = MouseKeyboardActivityMonitor.Controls.HookType.Application;
             this.Atalho.Enabled = true;
             this.Atalho.KeyUp += new System.Windows.Forms.KeyEventHandler(this.Atalho_KeyUp);
             this.Loaded += (s, e) => this.Atalho.Enabled = true;

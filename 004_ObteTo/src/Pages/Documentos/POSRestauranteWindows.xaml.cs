@@ -725,13 +725,13 @@ namespace ObteTo.Pages.Documentos
         }
 
         /// <summary>
-        /// The hook is global, so it sees keys even when this window has no focus. That is why it
+        /// The hook covers the program, so it sees keys even when this window has no focus. That is why it
         /// is turned off around every modal dialog.
         /// </summary>
         private void CreateControlAtalho()
         {
             Atalho = new MouseKeyEventProvider();
-            Atalho.HookType = MouseKeyboardActivityMonitor.Controls.HookType.Global;
+            Atalho.HookType = MouseKeyboardActivityMonitor.Controls.HookType.Application;
             Atalho.Enabled = true;
             Atalho.KeyUp += Atalho_KeyUp;
         }
@@ -898,7 +898,7 @@ namespace ObteTo.Pages.Documentos
 
                     if (CachePostodevenda.ConsumidorAltenativo && CodEntidade == 2 && Produtos.Count == 0 && lblEntidade.Text == "CONSUMIDOR FINAL" && POS == POSTYPE.FACTURARECIBO)
                     {
-                        // The global key hook is turned off while a modal dialog is open and
+                        // The key hook is turned off while a modal dialog is open and
                         // turned back on at every exit, including cancel. The dialogs below follow
                         // the same pattern.
                         Atalho.Enabled = false;

@@ -625,7 +625,7 @@ namespace ObteTo.Pages.Documentos
         private void CreateControlAtalho()
         {
             Atalho = new MouseKeyEventProvider();
-            Atalho.HookType = HookType.Global;
+            Atalho.HookType = HookType.Application;
             Atalho.Enabled = true;
             Atalho.KeyUp += Atalho_KeyUp;
         }
@@ -774,7 +774,7 @@ namespace ObteTo.Pages.Documentos
                     if (Rentatix.Cache.CachePostodevenda.ConsumidorAltenativo && CodEntidade == 2 && lblEntidade.Text == "CONSUMIDOR FINAL"
                    && POS == Constante.POSTYPE.FACTURARECIBO)
                     {
-                        // The global hook sees keys from every window, so it is turned off while a
+                        // The hook sees keys from every window of the program, so it is turned off while a
                         // dialog is open and turned back on at each exit of the dialog.
                         Atalho.Enabled = false;
                         frmDescricaoforma frmDescricao = new frmDescricaoforma();
