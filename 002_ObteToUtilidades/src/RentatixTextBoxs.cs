@@ -495,11 +495,9 @@ namespace ObteTo.Utilidades
             TextBox.PreviewKeyDown -= new KeyEventHandler(TextBox_PreviewKeyDown);
             TextBox.TextChanged -= new TextChangedEventHandler(TextBox_TextChanged);
             TextBox.KeyDown -= new KeyEventHandler(TextBox_KeyDown2);
+            TextBox.PreviewTextInput -= new TextCompositionEventHandler(TextBox_KeyPress2);
 
-            TextBox.KeyDown += new KeyEventHandler(TextBox_KeyDown);
-            TextBox.PreviewTextInput += new TextCompositionEventHandler(TextBox_PreviewTextInput);
-            TextBox.PreviewKeyDown += new KeyEventHandler(TextBox_PreviewKeyDown);
-            TextBox.TextChanged += new TextChangedEventHandler(TextBox_TextChanged);
+            TextBox.PreviewTextInput += new TextCompositionEventHandler(TextBox_KeyPress2);
             TextBox.KeyDown += new KeyEventHandler(TextBox_KeyDown2);
         }
 
@@ -541,21 +539,21 @@ namespace ObteTo.Utilidades
             }
         }
 
-        static void TextBox_KeyPress2(object sender, System.Windows.Forms.KeyPressEventArgs e)
+        static void TextBox_KeyPress2(object sender, TextCompositionEventArgs e)
         {
             var t = (TextBox)sender;
             // Caps the text at 26 characters: five dotted groups of four plus one digit, 21 digits
             // in all.
-            if (t.Text.Length >= 26 || (t.Text.Length > 25 && e.KeyChar != '8'))
+            if (t.Text.Length >= 26 || (t.Text.Length > 25 && e.Text[0] != '8'))
             {
 
                 e.Handled = true;
             }
             else
             {
-                e.Handled = !char.IsDigit(e.KeyChar) && !char.IsControl(e.KeyChar);
+                e.Handled = !char.IsDigit(e.Text[0]) && !char.IsControl(e.Text[0]);
 
-                if (e.KeyChar == 8)
+                if (e.Text[0] == 8)
                     e.Handled = true;
             }
 
@@ -567,7 +565,7 @@ namespace ObteTo.Utilidades
                 {
 
 
-                    t.Text = t.Text + "." + e.KeyChar.ToString();
+                    t.Text = t.Text + "." + e.Text[0].ToString();
 
                     t.Select(t.Text.Length, 0);
 

@@ -103,9 +103,8 @@ namespace ObteTo.Pages.Cadastros
                     {
                         funcionario.Entidade.status = 0;
                         funcionario.Entidade.Actualizar();
-                        
+                        MessageBox.Show("Eliminado com sucesso!!");
                     }
-                    MessageBox.Show("Eliminado com sucesso!!");
                     CarregarTecnicos();
                 }
             }

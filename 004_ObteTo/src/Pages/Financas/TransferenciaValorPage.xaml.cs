@@ -508,6 +508,13 @@ namespace ObteTo.Pages.Financas
                     dado.Add("NUMERÁRIO");
                 }
 
+                // A payment that failed leaves null in its place: the transfer is then not recorded.
+                if (dado[1] == null || dado[2] == null)
+                {
+                    MessageBox.Show("Erro no lançamento do pagamento da transferência.", "Transferir");
+                    return;
+                }
+
                 // Values in dado must follow the order of colunas: document, credit payment, debit
                 // payment, credit account, debit account. Credit is always the destination and
                 // debit the origin.

@@ -79,6 +79,12 @@ namespace ObteTo.Pages.Usuarios
                     MessageBox.Show("As palavra-passe devem ser diferenres");
                     return;
                 }
+                // The stored form is the cipher, or the plain text that login also accepts.
+                if (txtsctual.Password != UtilizadorSenha && Utilidades.Cryptography.RentatixCryptography.EncryptN(txtsctual.Password) != UtilizadorSenha)
+                {
+                    MessageBox.Show("A palavra-passe actual não é valída");
+                    return;
+                }
                 List<string> Campos = new List<string>
                 {
                     "Password",
