@@ -126,8 +126,8 @@ namespace BackEnd.Tests
         }
 
         /// <summary>
-        /// TurnoGeralPage imprime o movimento de um turno fechado (frmRelatorioView → Returndados.MovimentoTurno):
-        /// cada documento do turno conta mais uma via, e nenhum outro documento.
+        /// TurnoGeralPage imprime o movimento de um turno fechado (frmRelatorioView →
+        /// Returndados.MovimentoTurno): cada documento do turno conta mais uma via, e nenhum outro.
         /// </summary>
         [Fact]
         public void ImprimirMovimentoDoTurno_UmaViaNosDocumentosDoTurno()

@@ -75,8 +75,8 @@ namespace ObteTo.Pages.Dialogo
         private void CreateControlAtalho()
         {
             Atalho = new MouseKeyEventProvider();
-            // An application hook delivers the digit, Backspace and Escape keys to the pad even when
-            // this window does not have focus.
+            // An application hook delivers the digit, Backspace and Escape keys to the pad even
+            // when this window does not have focus.
             Atalho.HookType = HookType.Application;
             Atalho.Enabled = true;
             Atalho.KeyUp += new System.Windows.Forms.KeyEventHandler(Atalho_KeyUp);

@@ -15,8 +15,8 @@ namespace ObteTo.Pages.Dialogo
     public partial class frmPesoTouch : Window
     {
         /// <summary>
-        /// With an application hook, key-ups reach Atalho_KeyUp from the whole program, even when this
-        /// window has no focus.
+        /// With an application hook, key-ups reach Atalho_KeyUp from the whole program, even when
+        /// this window has no focus.
         /// </summary>
         private MouseKeyEventProvider Atalho;
         private delegate void DelegadoAcesso(string action);

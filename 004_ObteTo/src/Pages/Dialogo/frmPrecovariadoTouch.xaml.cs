@@ -34,8 +34,8 @@ namespace ObteTo.Pages.Dialogo
             txtValor.Text = 0.ToString("N2");
             preco = 0;
             Atalho = new MouseKeyEventProvider();
-            // With an application hook, key-ups from anywhere in the program reach this dialog while it
-            // is enabled.
+            // With an application hook, key-ups from anywhere in the program reach this dialog while
+            // it is enabled.
             Atalho.HookType = MouseKeyboardActivityMonitor.Controls.HookType.Application;
             Atalho.Enabled = true;
             Atalho.KeyUp += Atalho_KeyUp;

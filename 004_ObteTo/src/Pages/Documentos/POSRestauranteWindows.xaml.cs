@@ -725,8 +725,8 @@ namespace ObteTo.Pages.Documentos
         }
 
         /// <summary>
-        /// The hook covers the program, so it sees keys even when this window has no focus. That is why it
-        /// is turned off around every modal dialog.
+        /// The hook covers the program, so it sees keys even when this window has no focus. That is
+        /// why it is turned off around every modal dialog.
         /// </summary>
         private void CreateControlAtalho()
         {

@@ -774,8 +774,8 @@ namespace ObteTo.Pages.Documentos
                     if (Rentatix.Cache.CachePostodevenda.ConsumidorAltenativo && CodEntidade == 2 && lblEntidade.Text == "CONSUMIDOR FINAL"
                    && POS == Constante.POSTYPE.FACTURARECIBO)
                     {
-                        // The hook sees keys from every window of the program, so it is turned off while a
-                        // dialog is open and turned back on at each exit of the dialog.
+                        // The hook sees keys from every window of the program, so it is turned off
+                        // while a dialog is open and turned back on at each exit of the dialog.
                         Atalho.Enabled = false;
                         frmDescricaoforma frmDescricao = new frmDescricaoforma();
 

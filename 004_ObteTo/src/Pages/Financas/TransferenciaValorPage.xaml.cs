@@ -508,7 +508,8 @@ namespace ObteTo.Pages.Financas
                     dado.Add("NUMERÁRIO");
                 }
 
-                // A payment that failed leaves null in its place: the transfer is then not recorded.
+                // A payment that failed leaves null in its place, and the transfer is then not
+                // recorded.
                 if (dado[1] == null || dado[2] == null)
                 {
                     MessageBox.Show("Erro no lançamento do pagamento da transferência.", "Transferir");
