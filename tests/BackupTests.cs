@@ -22,10 +22,20 @@ namespace BackEnd.Tests
             string ficheiro = Path.Combine(Path.GetTempPath(), origem + ".dylbackup");
             // O ficheiro escolhido já existe (o diálogo pediu para o substituir).
             File.WriteAllText(ficheiro, "COPIA ANTIGA");
+            // Na pasta das cópias, duas cópias diferentes de tamanho quase igual (2 000 e 2 001
+            // bytes): nenhuma é duplicado da outra.
+            Directory.CreateDirectory(Rentatix.DataBase.Backup.Backup.caminho);
+            string[] copias = { Path.Combine(Rentatix.DataBase.Backup.Backup.caminho, "COPIA_A.dylbackup"), Path.Combine(Rentatix.DataBase.Backup.Backup.caminho, "COPIA_B.dylbackup") };
+            File.WriteAllText(copias[0], new string('a', 2000));
+            File.WriteAllText(copias[1], new string('b', 2001));
 
             Assert.True(ComEcra(ficheiro));
             Assert.Contains("Conceição João", File.ReadAllText(ficheiro));
             Assert.DoesNotContain("COPIA ANTIGA", File.ReadAllText(ficheiro));
+            Assert.All(copias, c => Assert.True(File.Exists(c)));
+            Array.ForEach(copias, File.Delete);
+            // Uma cópia que não se consegue escrever (pasta inexistente) não é dada como feita.
+            Assert.False(ComEcra(Path.Combine(Path.GetTempPath(), origem + "_nao_existe", "copia.dylbackup")));
 
             Definicoes.BancoDadosNome = origem + "_r";
             Motor.Conexao.ConfigurarStringConexao();

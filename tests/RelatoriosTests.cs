@@ -150,6 +150,22 @@ namespace BackEnd.Tests
         static DateTime Hoje => Motor.getDataActual().Date;
 
         /// <summary>
+        /// O painel inicial (Home → DashboardViewModel): a compra de 500 e a venda de 228 do mesmo
+        /// dia são um só ponto do gráfico de receitas e despesas.
+        /// </summary>
+        [Fact]
+        public void Painel_ReceitasEDespesasDoDiaNumPonto()
+        {
+            Venda(Loja());
+
+            var painel = new WPFModernVerticalMenu.Pages.DashboardViewModel(Hoje, Hoje).ReceitasDespesasVM;
+
+            Assert.Single(painel.Labels);
+            var pontos = painel.SeriesReceitasDespesas.Cast<LiveCharts.Wpf.Charts.Base.Series>().Select(s => ((IEnumerable<double>)s.Values).Single());
+            Assert.Equal(new[] { 228.0, 500 }, pontos.Select(v => Math.Round(v, 2)));
+        }
+
+        /// <summary>
         /// As páginas de relatórios (via RelatoriosDados, com os filtros que a página passa) sobre
         /// uma compra de 10 e uma venda de 2 fechadas hoje.
         /// </summary>

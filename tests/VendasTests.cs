@@ -229,6 +229,9 @@ namespace BackEnd.Tests
             pendente.Estado.Codigo = Estado(EstadoRentatix.Status.PENDENTE);
             Assert.True(pendente.Actualizar());
             Assert.Equal(0, DocumentoRentatix.DocumentoAberto(Tipo(Constante.TipoDocumentos.Factura_Recibo)));
+            // Uma observação (Get e Actualizar) deixa-o na lista dos pendentes.
+            DocumentoRentatix.AdicionarObservacao(doc.Codigo, "MESA 4");
+            Assert.Equal(1, Conversor.GetNumero(Motor.Conexao.Select("SELECT Pendente FROM documentos WHERE Codigo=" + doc.Codigo).Rows[0][0]));
 
             // DocumentosPendentes_Click retoma pelo código; mais uma linha e o fecho.
             DocumentoRentatix retomado = new DocumentoRentatix(doc.Codigo).Get(2);
@@ -526,6 +529,12 @@ namespace BackEnd.Tests
             Assert.Equal(10, Qtdade(stock));
             Assert.Equal(Estado(EstadoRentatix.Status.ANULADO), new DocumentoRentatix(fr.Codigo).Get(0).Estado.Codigo);
             Assert.Equal(1140, DocumentoRentatix.GetNotaCredito(fr.Codigo), 2);
+            // CreateRecibo guarda na linha do recibo a nota de crédito da factura.
+            DataTable facturas = new DataTable();
+            facturas.Columns.Add("Codigo");
+            facturas.Rows.Add(fr.Codigo);
+            Assert.True(DocumentoRentatix.CreateRecibo(facturas, correcao.Codigo.ToString()));
+            Assert.Equal(1140, Conversor.GetDouble(Motor.Conexao.Select("SELECT NotaCredito FROM recibo WHERE CodFactura=" + fr.Codigo).Rows[0][0]), 2);
             Assert.Equal(1140, Conversor.GetDouble(PagamentoRentatix.GetByDocumento(correcao.Codigo).Rows[0]["Valor"]), 2);
             Assert.Single(PagamentoRentatix.GetByDocumento(fr.Codigo).Rows);
             // A FR anulada e o seu reembolso, ambos em numerário, contam no saldo: 1140 − 1140.

@@ -926,6 +926,8 @@ using ObteTo.Business;using Microsoft.Reporting.WinForms;using System;using Syst
             switch (papel)
             {
                 
+            // The consultation has only the ticket layout, which A4 takes too.
+            case Defultpapel.A4:
             case Defultpapel.TICKETNORMAL:
                 Rptv.LocalReport.ReportEmbeddedResource = "ObteTo.Report.Reports.OneClickConsutaMesaTicket.rdlc";
                 break;

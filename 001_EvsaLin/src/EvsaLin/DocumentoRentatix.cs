@@ -401,9 +401,9 @@ namespace EvsaLin
             try
             {
                 string sql = @"
-               SELECT sum(documento.Total) FROM notacredito
-               inner join  documentos on documentos.IdDocumento=notacredito.CodDocNotacredito
-               where notacredito.CodDocumento=" + GetNumero(IdFactura) + @"
+               SELECT sum(documentos.Total) FROM documentonotacredito
+               inner join  documentos on documentos.Codigo=documentonotacredito.CodNotaCredito
+               where documentonotacredito.CodDocumento=" + GetNumero(IdFactura) + @"
                 ";
                 DataTable dt = Conexao.Select(sql);
                 if (dt.Rows.Count > 0)
@@ -994,6 +994,7 @@ namespace EvsaLin
                         Ano = GetNumero(tabela.Rows[0][Campos.Ano]);
                         Retificado = GetNumero(tabela.Rows[0][Campos.Retificado]);
                         Facturado = GetNumero(tabela.Rows[0][Campos.Facturado]);
+                        Pendente = GetNumero(tabela.Rows[0][Campos.Pendente]);
                         Foto = ImageFromBytes(tabela.Rows[0][Campos.Foto]);
                         Observacao = tabela.Rows[0][Campos.Observacao].ToString();
                         Barra = ImageFromBytes(tabela.Rows[0][Campos.Barra]);

@@ -341,8 +341,8 @@ namespace ObteTo.Pages.Definicoes
                         // every field after it.
                         printerResolution.Kind = (PrinterResolutionKind)int.Parse(Data.Rows[0]["Qualidade"].ToString());
                         SetprintResolucao(printerResolution);
-                        SetColorSuporte(Data.Rows[0]["Cor"].ToString());
                     }
+                    SetColorSuporte(Data.Rows[0]["Cor"].ToString());
                     cbCopias.Text = Data.Rows[0]["CopiasA4"].ToString();
                     txtMensagem.Text = Conversor.GetString(Data.Rows[0]["Mensagem"]);
 

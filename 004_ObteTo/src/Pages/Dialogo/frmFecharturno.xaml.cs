@@ -266,8 +266,8 @@ namespace ObteTo.Pages.Dialogo
 
         /// <summary>
         /// Asks for confirmation and refuses while documents are open. Otherwise it closes the
-        /// register with the counted amount. Any exception ends the handler with no message and
-        /// leaves the dialog open.
+        /// register with the counted amount. A failure shows a message and leaves the dialog
+        /// open.
         /// </summary>
         private void Confirm_Click(object sender, RoutedEventArgs e)
         {
@@ -315,7 +315,7 @@ namespace ObteTo.Pages.Dialogo
                 SaldoCash = Utilidades.Conversor.GetDouble(TxtSaldocash.Text);
                 SaldoBanco = Utilidades.Conversor.GetDouble(Txtsaldobank.Text);
                 SaldoInformado = Utilidades.Conversor.GetDouble(txtsaldoinformado.Text);
-                // When FechodeCaixa returns false, no message is shown and the dialog stays open.
+                // When FechodeCaixa returns false, the dialog stays open.
                 if (EvsaLin.TurnoVendedorRentatix.FechodeCaixa(SaldoCash, SaldoBanco, SaldoInformado, Turno.Codigo, ""))
                 {
                     MessageBox.Show("Caixa fechado com sucesso", "Fecho de caixa");
@@ -333,11 +333,17 @@ namespace ObteTo.Pages.Dialogo
                     Tag = true;
                     Close();
                 }
+                else
+                {
+                    Atalho.Enabled = true;
+                    MessageBox.Show("Não foi possível fechar o turno", "Fecho de caixa", MessageBoxButton.OK, MessageBoxImage.Hand);
+                }
 
             }
-            catch
+            catch (Exception ex)
             {
-
+                Atalho.Enabled = true;
+                MessageBox.Show(ex.Message, "Fecho de caixa", MessageBoxButton.OK, MessageBoxImage.Hand);
             }
         }
 

@@ -1256,6 +1256,7 @@ namespace ObteTo.Pages.Documentos
                 Business.Motor.GerarEtiquetaTroco = false;
                 Documento = new EvsaLin.DocumentoRentatix();
                 NotaDebito = new EvsaLin.DocumentoRentatix();
+                Obs = "";
                 Business.Motor.CacheFinanc.LoadCache(Business.Motor.Empresa.Codigo);
                 // When the search box had text, clearing it raises TextChanged, which also reloads
                 // the grid.

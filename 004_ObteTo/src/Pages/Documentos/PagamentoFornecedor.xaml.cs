@@ -648,7 +648,9 @@ namespace ObteTo.Pages.Documentos
 				DadosRows = null;
 
 				txtEntidade.Text = string.Empty;
-				txtSaldo.Text = string.Empty;
+				// The balance of the mode still checked is read again, as it stands after the
+				// payment.
+				if (rbNumerario.IsChecked == true) rbNumerario_Checked(null, null); else cbmConta_SelectionChanged(null, null);
 				txtTotal.Text = "0";
 				// txtEntidade is cleared before this line. So the ValueChanged it raises takes the
 				// no-supplier branch and does not reload.

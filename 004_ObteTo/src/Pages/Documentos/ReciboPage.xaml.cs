@@ -552,8 +552,9 @@ namespace ObteTo.Pages.Documentos
                     LimparEReiniciar();
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show("erro \n" + ex, "ReceberPagamentos");
             }
         }
 
@@ -751,8 +752,9 @@ namespace ObteTo.Pages.Documentos
                     LimparEReiniciar();
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show("erro \n" + ex, "ReceberPagamentos");
             }
         }
 

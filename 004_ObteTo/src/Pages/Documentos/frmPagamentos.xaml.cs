@@ -70,11 +70,12 @@ namespace ObteTo.Pages.Documentos
                 DataTable dtsql = Motor.Conexao.Select(query);
                 if (dtsql.Rows.Count>1)
                 {
+                    CodContrato = 0;
                     SelectContrato();
                     var frm = new frmPrecovariadoTouch();
-                    var ok = frm.ShowDialog();
-                    // Cancelling the price dialog resets the contract fields, so Finalizar has no
-                    // contract to charge.
+                    var ok = CodContrato == 0 ? false : frm.ShowDialog();
+                    // Cancelling the contract list or the price dialog resets the contract fields,
+                    // so Finalizar has no contract to charge.
                     if (ok==false)
                     {
                         CodContrato = 0;

@@ -529,11 +529,16 @@ namespace ObteTo.Pages.Financas
                     showRelatorio(Idtransferencia);
                     Limpar();
                 }
+                else
+                {
+                    MessageBox.Show("Erro no registo da transferência.", "Transferir");
+                }
 
                 return;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show("Erro na transferência: " + ex.Message, "Transferir");
             }
         }
 

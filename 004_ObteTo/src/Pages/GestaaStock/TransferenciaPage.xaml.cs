@@ -317,9 +317,10 @@ namespace ObteTo.Pages.GestaaStock
         }
         /// <summary>
         /// Reverses each listed line by returning its quantity to the source entry and stock, then
-        /// deletes the line. The document is deleted only after all its lines.
+        /// deletes the line. The document is deleted only after all its lines. False when an
+        /// error stopped it.
         /// </summary>
-        private void Anular()
+        private bool Anular()
         {
             try
             {
@@ -337,11 +338,12 @@ namespace ObteTo.Pages.GestaaStock
                     }
                     Documento.Eliminar();
                 }
+                return true;
             }
             catch
             {
 
-              
+                return false;
             }
         } //Anula documento
         private void Loadtransferidos()
@@ -609,7 +611,11 @@ namespace ObteTo.Pages.GestaaStock
             // The stock is restored (Anular) before the page state is cleared (Limpar), because
             // Anular relies on Documento and the transferred grid.
             if (MessageBox.Show("Deseja realmente anular está transferência?", "Anular transferência", MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.No) return;
-            Anular();
+            if (!Anular())
+            {
+                MessageBox.Show("Erro ao anular a transferência.", "Anular transferência");
+                return;
+            }
             MessageBox.Show("Transferência anulado com sucesso!");
             Limpar();
 

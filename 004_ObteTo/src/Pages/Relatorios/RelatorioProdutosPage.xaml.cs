@@ -260,7 +260,7 @@ namespace ObteTo.Pages.Relatorios
                         JOIN tipodocumento ON tipodocumento.Codigo = documentos.CodTipoDocumento 
                         WHERE documentos.Data between '{Conversor.GetDataTimeMysqlStartAnd(dtInicioNaoMovimentado.SelectedDate.Value, true)}' and '{Conversor.GetDataTimeMysqlStartAnd(dtFimNaoMovimentado.SelectedDate.Value, false)}' 
                         and tipodocumento.Financeiro like 'CREDITO'
-                        and stockentrada.Actual > 0 and stock.CodArmazem = {Cmbarmazem.SelectedValue} 
+                        and stockentrada.Actual > 0 and stock.CodArmazem = {CmbarmazemNaoMovimentado.SelectedValue} 
                         GROUP BY stocksaidaentrada.CodStockSaida,stock.CodProduto HAVING(SUM(stocksaida.Qtdade)) >  {txtNumNaoMovimentado.Value}
                         )) 
                         and stockentrada.Actual > 0  and  stock.status = 1 

@@ -87,12 +87,12 @@ namespace WPFModernVerticalMenu.Pages
             // Any failure is swallowed, leaving the previous list, labels and series as they were.
             try
             {
-                // Rows are grouped by date and Financeiro, so a day with both sides yields two
-                // rows. For example, 100 of credit and 40 of debit give (100, 0) and (0, 40) under
-                // the same date. BETWEEN includes both end dates, and ISENTO types never appear.
+                // Rows are grouped by date, so a day with both sides yields one row. For example,
+                // 100 of credit and 40 of debit give (100, 40). BETWEEN includes both end dates,
+                // and ISENTO types never appear.
                 string sql = $@"
-                SELECT documentos.Data, tipodocumento.Financeiro, tipodocumento.Descricao, documentos.Total, if(tipodocumento.Financeiro = 'CREDITO',sum(documentos.Total), 0) as CREDITO,
-                if(tipodocumento.Financeiro = 'DEBITO', sum(documentos.Total), 0) as DEBITO
+                SELECT documentos.Data, tipodocumento.Financeiro, tipodocumento.Descricao, documentos.Total, sum(if(tipodocumento.Financeiro = 'CREDITO', documentos.Total, 0)) as CREDITO,
+                sum(if(tipodocumento.Financeiro = 'DEBITO', documentos.Total, 0)) as DEBITO
                 FROM documentos 
                 JOIN tipodocumento ON tipodocumento.Codigo = documentos.CodTipoDocumento
                 WHERE documentos.CodEstado = {EstadoRentatix.GetIdEstado(EstadoRentatix.Status.FECHADO)}
@@ -105,7 +105,7 @@ namespace WPFModernVerticalMenu.Pages
                 AND documentos.CodEmpresa = {Motor.Empresa.Codigo}
                 AND documentos.CodModulo = {Motor.Modulo}
                 and tipodocumento.Financeiro <> 'ISENTO'
-                GROUP BY documentos.Data, tipodocumento.Financeiro";
+                GROUP BY documentos.Data";
 
                 DataTable dt = Motor.Conexao.Select(sql);
                 var listaFinanceira = new List<DadosFinanceiros>();
@@ -143,7 +143,7 @@ namespace WPFModernVerticalMenu.Pages
         private void AtualizarGrafico()
         {
             // Labels and both series come from the same list in the same order, so index i of
-            // Labels names point i of each series. A date with both sides appears twice.
+            // Labels names point i of each series.
             Labels = _listaFinanceira
                 .Select(x => x.Data.ToString("dd/MMM/yyyy"))
                 .ToArray();

@@ -134,31 +134,32 @@ namespace Rentatix.DataBase.Backup
         private static void RedFile()
         {
             Dictionary<string, FileInfo> dicFiles = new Dictionary<string, FileInfo>();
-            // Duplicates are keyed by the size text from FormataExibicaoTamanhoArquivo, not by
-            // exact length or content. Files whose sizes round to the same text count as copies,
-            // e.g. 1,048,576 and 1,050,000 bytes both give "1MB". Every file in the folder is
-            // compared, whatever its extension.
+            // Duplicates are keyed by content: only files with the same bytes count as copies.
+            // Every file in the folder is compared, whatever its extension.
             string[] Files = Directory.GetFiles(caminho);
             foreach (var s in Files)
             {
                 FileInfo f = new FileInfo(s);
+                string conteudo;
+                using (var sha = System.Security.Cryptography.SHA256.Create())
+                using (var fs = f.OpenRead())
+                    conteudo = Convert.ToBase64String(sha.ComputeHash(fs));
                 if (dicFiles.Count == 0)
                 {
-                    dicFiles.Add(FormataExibicaoTamanhoArquivo(f.Length), f);
+                    dicFiles.Add(conteudo, f);
                 }
                 else
                 {
-                    if (dicFiles.ContainsKey(FormataExibicaoTamanhoArquivo(f.Length)))
+                    if (dicFiles.ContainsKey(conteudo))
                     {
-                        FileInfo f2 = dicFiles[FormataExibicaoTamanhoArquivo(f.Length)];
-                        // Of two files with the same size text, only the one with the later
-                        // creation time survives. On equal times the file met later in the listing
-                        // is deleted.
+                        FileInfo f2 = dicFiles[conteudo];
+                        // Of two copies, only the one with the later creation time survives. On
+                        // equal times the file met later in the listing is deleted.
                         if (f.CreationTime > f2.CreationTime)
                         {
                             f2.Delete();
-                            dicFiles.Remove(key: FormataExibicaoTamanhoArquivo(f.Length));
-                            dicFiles.Add(FormataExibicaoTamanhoArquivo(f.Length), f);
+                            dicFiles.Remove(key: conteudo);
+                            dicFiles.Add(conteudo, f);
                         }
                         else
                         {
@@ -169,7 +170,7 @@ namespace Rentatix.DataBase.Backup
                     }
                     else
                     {
-                        dicFiles.Add(FormataExibicaoTamanhoArquivo(f.Length), f);
+                        dicFiles.Add(conteudo, f);
 
                     }
                 }
@@ -341,7 +342,7 @@ namespace Rentatix.DataBase.Backup
                                 // When a path is given, it replaces the dated name in the backup
                                 // folder.
                                 WriteFile(scriptDb, caminhoat != null ? caminhoat : namefile, caminhoat != null);
-
+                                check = true;
 
 
                             }
@@ -364,13 +365,12 @@ namespace Rentatix.DataBase.Backup
                     RedFileDelete();
 
 
-                    check = true;
                 });
 
             }
             catch
             {
-                // false is returned here only when an exception escapes the background task.
+                // check is true only once the backup file was written.
                 return check;
 
             }
