@@ -356,7 +356,7 @@ namespace EvsaLin
                     double Desconto = valores[0];
                     double Imposto = valores[1];
                     double Retido = valores[2];
-                    double NotaCredito = GetValoNotaAssociada(IdFacturas.Rows[a][0].ToString());
+                    double NotaCredito = GetNotaCredito(GetNumero(IdFacturas.Rows[a][0]));
 
                     List<String> campos = new List<string>();
                     List<Object> vals = new List<object>();
@@ -401,9 +401,9 @@ namespace EvsaLin
             try
             {
                 string sql = @"
-               SELECT sum(documentos.Total) FROM documentonotacredito
-               inner join  documentos on documentos.Codigo=documentonotacredito.CodNotaCredito
-               where documentonotacredito.CodDocumento=" + GetNumero(IdFactura) + @"
+               SELECT sum(documento.Total) FROM notacredito
+               inner join  documentos on documentos.IdDocumento=notacredito.CodDocNotacredito
+               where notacredito.CodDocumento=" + GetNumero(IdFactura) + @"
                 ";
                 DataTable dt = Conexao.Select(sql);
                 if (dt.Rows.Count > 0)
