@@ -258,6 +258,43 @@ namespace BackEnd.Tests
             string sql = Regex.Match(turno.Substring(turno.IndexOf("private void LoadProdutos(")), "string sql = string.Format\\(@\"((?:[^\"]|\"\")*)\"").Groups[1].Value;
             var produto = Motor.Conexao.Select(string.Format(sql, Motor.CodigoTurnoAberto, fechado)).Rows.Cast<System.Data.DataRow>().Single();
             Assert.Equal(new[] { 12.0, 1200 }, new[] { produto["QUANTIDADE"], produto["TOTAL"] }.Select(Conversor.GetDouble));
+
+            // Duas linhas no mesmo grupo do LUCRO (mesma descrição, custo, preço e desconto): o
+            // desconto é o das duas, 10 × 12 + 10 × 3.
+            Venda(agua, 3);
+            Motor.Conexao.Update("UPDATE stocksaida SET Custo = 50, Desconto = 10");
+            lucro = ConsultaDaPagina("LoadDadosLucro", factura, fr, Motor.Empresa.Codigo, "", "", fechado, inicio, fim).Rows.Cast<System.Data.DataRow>().Single();
+            Assert.Equal(new[] { 15.0, 150 }, new[] { lucro["QTDADE"], lucro["Desconto"] }.Select(Conversor.GetDouble));
+        }
+
+        /// <summary>
+        /// O cabeçalho do aviso de vencimento (Returndados.AvisoVencimento, LoadData.LoadDocumento
+        /// pela entidade) leva a morada da entidade.
+        /// </summary>
+        [Fact]
+        public void AvisoVencimento_CabecalhoComAMoradaDaEntidade()
+        {
+            Loja();
+            int cliente = new Comunicacao.EntidadeRentatix { Nome = "ANA", TipoEntidade = { Codigo = 1 }, Empresas = { Codigo = Motor.Empresa.Codigo } }.Inserir();
+            new MoradaRentatix { Descricao = "BENGUELA", Entidade = { Codigo = cliente } }.Inserir();
+            Assert.Equal("BENGUELA", new LoadData().LoadDocumento((object)cliente).Single().Enderecoentidade);
+        }
+
+        /// <summary>
+        /// O saldo da conta (DocumentCustom.SaldoConta, sem facturas) de um cliente cuja factura
+        /// recibo de 1 140 foi paga em duas formas conta o documento uma vez: nada a dever.
+        /// </summary>
+        [Fact]
+        public void SaldoConta_FacturaReciboPagaEmDuasFormas()
+        {
+            StockRentatix agua = Loja();
+            ProdutoUnidadeRentatix pu = new ProdutoUnidadeRentatix(ProdutoUnidadeRentatix.GetByProduto(agua.Produto.Codigo).Rows[0][0]).Get(1);
+            DocumentoRentatix doc = DocumentoRentatix.Criar(Tipo(Constante.TipoDocumentos.Factura_Recibo), 2);
+            doc.LancarSaidaStock(agua, "", pu, 10, 0.00, false, false, pu.PrecoVenda, false, 0, 0.00);
+            Assert.True(doc.EfectuarPagamento(new FormaPagamentoRentatix().Get("NUMERARIO").Codigo, "NUMERARIO", 600, 600, 0, 0, Motor.Moeda, false));
+            Assert.True(doc.EfectuarPagamento(new FormaPagamentoRentatix().Get("MULTICAIXA").Codigo, "MULTICAIXA", 540, 540, 0, 0, Motor.Moeda, false));
+            DocumentoRentatix.FecharDocumento(doc.Codigo, 1140, "", "");
+            Assert.Equal(0, DocumentCustom.SaldoConta("2"), 2);
         }
 
         [Fact]

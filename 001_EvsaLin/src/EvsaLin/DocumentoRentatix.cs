@@ -2240,7 +2240,7 @@ documentos.CodEntidade = {2} order by pagamentos.Data  desc
                     StockSaidaEntradaRentatix stockEntrada = new StockSaidaEntradaRentatix(dados.Rows[a][StockSaidaEntradaRentatix.Campos.Codigo]).Get(2);
                     stockEntrada.StockEntrada.Actual = stockEntrada.StockEntrada.Actual + stockEntrada.Qtdade;
                     stockEntrada.StockEntrada.Actualizar();
-                    stockEntrada.StockEntrada.Eliminar();
+                    Conexao.Delete(StockSaidaEntradaRentatix.Tabela, StockSaidaEntradaRentatix.Campos.Codigo + " = " + stockEntrada.Codigo);
                 }
 
 

@@ -33,9 +33,9 @@ namespace ObteTo.Pages.Dialogo
             // uses no key column, so the mode is switched off just for this statement and then
             // switched back on.
             Motor.Conexao.Select(@"set SQL_SAFE_UPDATES = 0;
-                                            delete  from pagamentos where Descricao is null;
+                                            delete  from pagamentos where Descricao is null and CodTurno = @p0;
                                             set SQL_SAFE_UPDATES = 1;
-                                        ");
+                                        ", Motor.CodigoTurnoAberto);
             Motor.CarregarTurno();
 
             // The button text set here is only a first value. LoadInformacoes sets it again from
@@ -297,9 +297,9 @@ namespace ObteTo.Pages.Dialogo
                 try
                 {
                     Motor.Conexao.Select(@"set SQL_SAFE_UPDATES = 0;
-                                            delete  from pagamentos where Descricao is null;
+                                            delete  from pagamentos where Descricao is null and CodTurno = @p0;
                                             set SQL_SAFE_UPDATES = 1;
-                                        ");
+                                        ", Motor.CodigoTurnoAberto);
 
                     if (btnEstadoTurno.Content.ToString() == "FECHAR TURNO")
                     {

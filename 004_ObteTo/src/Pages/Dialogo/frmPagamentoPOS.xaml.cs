@@ -417,9 +417,10 @@ namespace ObteTo.Pages.Dialogo
                                     }
                                     else
                                     {
-                                        // Returning here abandons the sale, but payments for
-                                        // earlier rows in this loop have already been passed to
-                                        // EfectuarPagamento.
+                                        // The payments already recorded for earlier rows in this
+                                        // loop are removed with their account links, so the sale
+                                        // carries none of this attempt.
+                                        Motor.Conexao.Select("delete from pagamentoconta where CodPagamento in (select Codigo from pagamentos where CodDocumento = @p0 and Descricao is null); delete from pagamentos where CodDocumento = @p0 and Descricao is null;", Documento.Codigo);
                                         MessageBox.Show("Informe a conta bancária", "Conluir venda", MessageBoxButton.OK, MessageBoxImage.Hand);
                                         return;
                                     }

@@ -132,7 +132,7 @@ namespace ObteTo.Pages.Dialogo
             {
                 foreach (var item in TecnicoQtdCollection)
                 {
-                    Motor.Conexao.Insert(ObteTo.Definicoes.Constante.Tabela.StockSaidaTecnico,
+                    if (!Motor.Conexao.Insert(ObteTo.Definicoes.Constante.Tabela.StockSaidaTecnico,
                         new List<string>()
                         {
                             ObteTo.Definicoes.Constante.Campo.CodStockSaida,
@@ -144,7 +144,14 @@ namespace ObteTo.Pages.Dialogo
                             Motor.StockStockSaida.StockSauda.Codigo,
                             item.Codigo,
                             item.Quantidade
-                        });
+                        }))
+                    {
+                        // The rows already written for this line go, so saving again writes each
+                        // technician once.
+                        Motor.Conexao.Delete(ObteTo.Definicoes.Constante.Tabela.StockSaidaTecnico, ObteTo.Definicoes.Constante.Campo.CodStockSaida + "=" + Motor.StockStockSaida.StockSauda.Codigo);
+                        MessageBox.Show("Não foi possível atribuir os técnicos.");
+                        return;
+                    }
                 }
 
                 DialogResult = true;

@@ -321,8 +321,8 @@ namespace ObteTo.Pages.Documentos
                     return;
                 }
                 Motor.Carrega.NomeCliente = this.txtClente.Text;
-                // The document is created before the payment method is chosen; if Deposito returns
-                // false the document stays, and the receipt and reset are skipped.
+                // The document is created before the payment method is chosen; a cancelled choice
+                // deletes it, and if Deposito returns false the receipt and reset are skipped.
                 DocumentoRentatix doc = DocumentoRentatix.Criar(TipoDocumentoRentatix.GetByDescricao(TipoDocumentos.DEPOSITO_CONTA_CORRENTE).Codigo, Conversor.GetNumero(txtClente.Tag));
 
                 if (doc.Codigo > 0)
@@ -385,6 +385,8 @@ namespace ObteTo.Pages.Documentos
                 }
                 else
                 {
+                    // Nothing was paid yet, so the new document goes.
+                    documento.Eliminar();
                     return false;
 
                 }

@@ -367,8 +367,9 @@ namespace ObteTo.Pages.Documentos
                 MessageBox.Show("Nota de Crédito emitida com sucesso");
                 showRelatorio(NotaCredito.Codigo.ToString());
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show("Erro na emissão da nota de crédito: " + ex.Message);
             }
         }
 

@@ -20,13 +20,13 @@ namespace ObteTo.Pages.Documentos {
     public partial class NotaPagamentoPage : Page {
         public NotaPagamentoPage() {
             InitializeComponent();
-            // Every time the page is built, this deletes payments whose Descricao is null, before
-            // any user input. This page fills Descricao only after a document is closed. MySQL
-            // safe-update mode blocks a DELETE whose WHERE has no key column, so it is switched
-            // off and then back on around the statement.
+            // Every time the page is built, this deletes this shift's payments whose Descricao is
+            // null, before any user input. This page fills Descricao only after a document is
+            // closed. MySQL safe-update mode blocks a DELETE whose WHERE has no key column, so it
+            // is switched off and then back on around the statement.
             Conexao.Select(@"set SQL_SAFE_UPDATES = 0;
-                                            delete  from pagamentos where Descricao is null;
-                                            set SQL_SAFE_UPDATES = 1;");
+                                            delete  from pagamentos where Descricao is null and CodTurno = @p0;
+                                            set SQL_SAFE_UPDATES = 1;", Motor.CodigoTurnoAberto);
             RentatixTextBoxs.GetMoeda(txtValor, false);
         }
 

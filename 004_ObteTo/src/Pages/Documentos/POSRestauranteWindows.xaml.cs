@@ -2427,11 +2427,11 @@ namespace ObteTo.Pages.Documentos
 
                         // MySQL safe update mode refuses a DELETE whose WHERE uses no key, so it
                         // is turned off around this statement. The statement matches payment rows
-                        // with no description in any document.
+                        // with no description in this shift's documents.
                         Business.Motor.Conexao.Select(@"set SQL_SAFE_UPDATES = 0;
-                                            delete  from pagamentos where Descricao is null;
+                                            delete  from pagamentos where Descricao is null and CodTurno = @p0;
                                             set SQL_SAFE_UPDATES = 1;
-                                        ");
+                                        ", Business.Motor.CodigoTurnoAberto);
 
                         // For this document, only the lowest-coded payment of each form of payment
                         // is kept. Example: for two cash payments coded 51 and 53, 53 is deleted.

@@ -2035,10 +2035,10 @@ namespace ObteTo.Pages.Documentos
                         pagamento.Actualizar();
                     }
 
-                    // Payments without a description are deleted across all documents, not only
-                    // this one. MySQL's safe-update mode refuses a DELETE without a key in its
+                    // Payments without a description are deleted across this shift's documents,
+                    // not only this one. MySQL's safe-update mode refuses a DELETE without a key in its
                     // WHERE, so it is switched off for this statement and back on after.
-                    Motor.Conexao.Select("set SQL_SAFE_UPDATES = 0;\r\n                                            delete  from pagamentos where Descricao is null;\r\n                                            set SQL_SAFE_UPDATES = 1;\r\n                                        ");
+                    Motor.Conexao.Select("set SQL_SAFE_UPDATES = 0;\r\n                                            delete  from pagamentos where Descricao is null and CodTurno = @p0;\r\n                                            set SQL_SAFE_UPDATES = 1;\r\n                                        ", Motor.CodigoTurnoAberto);
 
                     // For this document, where several payments share a method, only the one with
                     // the lowest code is kept. Codes 10, 11 and 12 of one method leave 10.
@@ -2822,9 +2822,9 @@ namespace ObteTo.Pages.Documentos
                     return;
                 }
 
-                // Payments without a description are deleted across all documents before the shift
-                // dialog opens.
-                Motor.Conexao.Select("set SQL_SAFE_UPDATES = 0;\r\n                                            delete  from pagamentos where Descricao is null;\r\n                                            set SQL_SAFE_UPDATES = 1;\r\n                                        ");
+                // Payments without a description are deleted across this shift's documents before
+                // the shift dialog opens.
+                Motor.Conexao.Select("set SQL_SAFE_UPDATES = 0;\r\n                                            delete  from pagamentos where Descricao is null and CodTurno = @p0;\r\n                                            set SQL_SAFE_UPDATES = 1;\r\n                                        ", Motor.CodigoTurnoAberto);
 
                 if (new frmMeuturnoDialog(Motor.CodigoTurnoAberto).ShowDialog().GetValueOrDefault())
                 {

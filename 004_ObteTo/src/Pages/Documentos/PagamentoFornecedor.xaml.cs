@@ -67,8 +67,8 @@ namespace ObteTo.Pages.Documentos
 			// turned off just for this statement. Payment rows get their Descricao here only after
 			// EfectuarPagamento succeeds, so this removes rows whose labelling never ran.
 			Conexao.Select(@"set SQL_SAFE_UPDATES = 0;
-                                            delete  from pagamentos where Descricao is null;
-                                            set SQL_SAFE_UPDATES = 1;");
+                                            delete  from pagamentos where Descricao is null and CodTurno = @p0;
+                                            set SQL_SAFE_UPDATES = 1;", CodigoTurnoAberto);
 			EnableControl(false);
 			// Setting IsChecked raises rbNumerario_Checked, which loads the cash balance into
 			// txtSaldo.
@@ -84,8 +84,8 @@ namespace ObteTo.Pages.Documentos
 			dtFim.DisplayDateEnd = DateTime.Now;
 
 			Conexao.Select(@"set SQL_SAFE_UPDATES = 0;
-                                            delete  from pagamentos where Descricao is null;
-                                            set SQL_SAFE_UPDATES = 1;");
+                                            delete  from pagamentos where Descricao is null and CodTurno = @p0;
+                                            set SQL_SAFE_UPDATES = 1;", CodigoTurnoAberto);
 			EnableControl(false);
 			rbNumerario.IsChecked = true;
 
@@ -455,6 +455,12 @@ namespace ObteTo.Pages.Documentos
 				Button b = (Button)sender;
 				if (gradeDocumentos.Items.Count < 1)
 					return;			
+				// The partial payment pays the selected row only.
+				if (gradeDocumentos.SelectedIndex == -1)
+				{
+					MessageBox.Show("Deve selecionar um documento!");
+					return;
+				}
 
 				ParcelarPagamento();
 				

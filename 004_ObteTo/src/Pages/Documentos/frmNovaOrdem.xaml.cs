@@ -211,6 +211,14 @@ namespace ObteTo.Pages.Documentos
 
 
                     CodOrdem = Conversor.GetNumero(Motor.Conexao.InsertGetCodigo(Constante.Tabela.Ordens_Servicos, fields, obj));
+                    // Without its header the new document goes, so the next try creates both.
+                    if (CodOrdem == 0)
+                    {
+                        Documento.Eliminar();
+                        Documento = new DocumentoRentatix();
+                        MessageBox.Show("Erro ao criar a ordem.");
+                        return;
+                    }
 
                     // The header is bound to this entity, so it cannot be changed once the first
                     // line exists.
@@ -250,14 +258,18 @@ namespace ObteTo.Pages.Documentos
                 obj.Add(Motor.GetCodigoPelaDescricao(Constante.Tabela.EstadoPecas, Constante.EstadoPecas.PENDENTE));
 
 
-                Motor.Conexao.InsertGetCodigo(Constante.Tabela.Pecas_Ordem, fields, obj);
+                if (string.IsNullOrEmpty(Motor.Conexao.InsertGetCodigo(Constante.Tabela.Pecas_Ordem, fields, obj)))
+                {
+                    MessageBox.Show("Erro ao adicionar a linha à ordem.");
+                    return;
+                }
 
                  LoadOrdem();
                  Limpar();
             }
-            catch
+            catch (Exception ex)
             {
-
+                MessageBox.Show("Erro ao adicionar a linha à ordem: " + ex.Message);
             }
         }
 

@@ -288,9 +288,9 @@ namespace ObteTo.Pages.Documentos
                     // is switched off around the statement.
                     Motor.Conexao.Select(@"
         SET SQL_SAFE_UPDATES = 0;
-        DELETE FROM pagamentos WHERE Descricao IS NULL;
+        DELETE FROM pagamentos WHERE Descricao IS NULL AND CodTurno = @p0;
         SET SQL_SAFE_UPDATES = 1;
-    ");
+    ", Motor.CodigoTurnoAberto);
                     Imprimir(documentoRentatix);
                     Close();
                 }

@@ -86,7 +86,13 @@ namespace ObteTo.Pages.Financas
                     // the next one reads it.
                     for (int i = 0; i < x.Rows.Count; i++)
                     {
-                        CriarAssinatura(Conversor.GetNumero(x.Rows[i]["Codigo"]));
+                        // A link that fails stops the chain there, as the later ones would be
+                        // built on its old hash.
+                        if (!CriarAssinatura(Conversor.GetNumero(x.Rows[i]["Codigo"])))
+                        {
+                            MessageBox.Show("Não foi possível refazer a assinatura do documento " + x.Rows[i]["NumDocumento"] + ".", "Assinatura");
+                            return;
+                        }
                     }
 
                     MessageBox.Show("As assinaturas foram refeitas com sucesso", "");
@@ -94,13 +100,13 @@ namespace ObteTo.Pages.Financas
             }
             catch (Exception ex)
             {
-
+                MessageBox.Show(ex.Message, "Assinatura");
 
             }
         }
 
 
-        private void CriarAssinatura(int NumeroDocumento)
+        private bool CriarAssinatura(int NumeroDocumento)
         {
             try
             {
@@ -113,11 +119,12 @@ namespace ObteTo.Pages.Financas
                 // Changing any of these later makes the stored signature stale.
                 dados.Hash = InvoiceF.CriarHash(Conversor.FormatoData(dados.Data), SaftMotor.FormatData(dados.Hora), dados.NumDocumento, dados.Total, UltimoHash);
                 // The new hash is written back at once, so a later document in the same loop can
-                // read it.
-                DocumentoRentatix.GravarHash(dados.Codigo, dados.Hash);
+                // read it. A signature that could not be made (null) counts as a failure.
+                return dados.Hash != null && DocumentoRentatix.GravarHash(dados.Codigo, dados.Hash);
             }
             catch (Exception ex)
             {
+                return false;
             }
         }
 

@@ -546,9 +546,10 @@ namespace ObteTo.Pages.Financas
         {
             try
             {
-                // Only the amount is reset; both sides keep their choice, and txtSaldo still shows
-                // the balance read before the transfer.
+                // Only the amount is reset; both sides keep their choice, and txtSaldo shows the
+                // origin's balance read again after the transfer.
                 txtValor.Text = "0";
+                txtSaldo.Text = (chNumerarioOrigem.IsChecked == true ? FormaPagamentoRentatix.BuscarSaldoNumerario() : FormaPagamentoRentatix.BuscarSaldoBancario(cboContaOrigem.SelectedValue.ToString())).ToString("N2");
             }
             catch (Exception)
             {

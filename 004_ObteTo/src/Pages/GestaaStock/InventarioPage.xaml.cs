@@ -299,6 +299,8 @@ namespace ObteTo.Pages.GestaaStock
         private void LoadDadosinvetariado()
         {
             Documento = new DocumentoRentatix(DocumentoRentatix.DocumentoAberto(TipoDocumentoRentatix.GetByDescricao(TipoDocumentos.INVENTARIO).Codigo)).Get(1);
+            // Free again once no inventory is open; an open one locks it below.
+            cmbArmazem.IsEnabled = true;
 
             if (Documento.Codigo > 0)
             {
@@ -533,6 +535,9 @@ namespace ObteTo.Pages.GestaaStock
                 DadosRows = null;
                 preenchecombo = true;
                 IdDocumento = "0";
+                GradeProdutoInventario.Columns.Clear();
+                GradeProdutoInventario.ItemsSource = null;
+                Dados3 = new DataTable();
                 LoadComboPerfil();
                 LoadDadosinvetariado();
                 LoadCombox();

@@ -477,7 +477,7 @@ string querylistaginas = @"
         SUM(stocksaida.Qtdade) as QTDADE,
         SUM(stocksaida.Preco * stocksaida.Qtdade) as Total,
         SUM((stocksaida.Preco * stocksaida.Qtdade) - (IFNULL(stocksaida.Custo, 0) * stocksaida.Qtdade)) as Lucro,
-        (stocksaida.Desconto * stocksaida.Qtdade) as Desconto
+        SUM(stocksaida.Desconto * stocksaida.Qtdade) as Desconto
     FROM stocksaida
     INNER JOIN stock ON stock.Codigo = (SELECT stockentrada.CodStock FROM stocksaidaentrada INNER JOIN stockentrada ON stockentrada.Codigo = stocksaidaentrada.CodStockEntrada WHERE stocksaidaentrada.CodStockSaida = stocksaida.Codigo LIMIT 1)
     INNER JOIN produtounidade ON produtounidade.Codigo = stocksaida.CodProdutoUnidade

@@ -36,9 +36,9 @@ namespace ObteTo.Pages.Turno
             // reach the totals or lists. MySQL safe-update mode rejects a DELETE whose WHERE uses
             // no key column, so it is switched off for this statement and back on after it.
             Motor.Conexao.Select(@"set SQL_SAFE_UPDATES = 0;
-                                            delete  from pagamentos where Descricao is null;
+                                            delete  from pagamentos where Descricao is null and CodTurno = @p0;
                                             set SQL_SAFE_UPDATES = 1;
-                                        ");
+                                        ", Motor.CodigoTurnoAberto);
 
             Motor.CarregarTurno();
 
@@ -323,9 +323,9 @@ namespace ObteTo.Pages.Turno
                 // This repeats the constructor's cleanup, so payments with a null Descricao are
                 // gone before the shift is closed or opened.
                 Motor.Conexao.Select(@"set SQL_SAFE_UPDATES = 0;
-                                            delete  from pagamentos where Descricao is null;
+                                            delete  from pagamentos where Descricao is null and CodTurno = @p0;
                                             set SQL_SAFE_UPDATES = 1;
-                                        ");
+                                        ", Motor.CodigoTurnoAberto);
 
                 if (btnEstadoTurno.Content.ToString() == "FECHAR TURNO")
                 {

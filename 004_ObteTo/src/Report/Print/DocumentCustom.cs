@@ -19,7 +19,7 @@ namespace ObteTo.Report.Print
     {
         /// <summary>
         /// When true, Extrato and Extrato2 add an inner join on pagamentos. Only documents with at
-        /// least one payment row then appear, once per payment row. Only SaldoConta and
+        /// least one payment row then appear, once each. Only SaldoConta and
         /// DebitoActual set it, and both put it back to false after their call.
         /// </summary>
         static bool Semfactura = false;
@@ -51,7 +51,7 @@ namespace ObteTo.Report.Print
                 // that day and any Termino becomes 23:59:59, so BETWEEN includes both end days.
                 DateTime InicioReal = new DateTime(Inicio.Year, Inicio.Month, Inicio.Day, 00, 00, 00);
                 DateTime TerminoReal = new DateTime(Termino.Year, Termino.Month, Termino.Day, 23, 59, 59);
-                string join = Semfactura == true ? "join pagamentos on pagamentos.CodDocumento=documentos.Codigo" : "";
+                string join = Semfactura == true ? "join (select distinct CodDocumento from pagamentos) pagamentos on pagamentos.CodDocumento=documentos.Codigo" : "";
 
                 // Document rows: only types whose Financeiro is CRÉDITO, excluding payment notes,
                 // credit notes, current-account deposits and receipts. Because the WHERE keeps
@@ -132,7 +132,7 @@ namespace ObteTo.Report.Print
                 string Query = string.Empty;
                 DateTime InicioReal = new DateTime(Inicio.Year, Inicio.Month, Inicio.Day, 00, 00, 00);
                 DateTime TerminoReal = new DateTime(Termino.Year, Termino.Month, Termino.Day, 23, 59, 59);
-                string join = Semfactura == true ? "join pagamentos on pagamentos.CodDocumento = documentos.Codigo" : "";
+                string join = Semfactura == true ? "join (select distinct CodDocumento from pagamentos) pagamentos on pagamentos.CodDocumento = documentos.Codigo" : "";
                 // A receipt fills only CREDITO, a 'FACTURA RECIBO' fills both columns, and every
                 // other type fills only DEBITO. The {8} placeholder sits inside an SQL line
                 // comment, but string.Format still needs its argument, so the argument list must

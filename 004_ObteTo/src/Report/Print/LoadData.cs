@@ -1313,7 +1313,7 @@ cliente.Contribuinte as ContribuenteEntidade, empresas.nif as ContribuenteEmpres
                 DataTable Dados = new DataTable();
                 string query = $@"
              SELECT Descricao FROM entidades
-inner join moradas on entidades.Codigo=moradas.Codigo  
+inner join moradas on entidades.Codigo=moradas.CodEntidade  
 where entidades.Codigo= {CodEntidade}
                              ";
                 Dados = Conexao.Select(query);
