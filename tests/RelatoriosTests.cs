@@ -265,6 +265,15 @@ namespace BackEnd.Tests
             Motor.Conexao.Update("UPDATE stocksaida SET Custo = 50, Desconto = 10");
             lucro = ConsultaDaPagina("LoadDadosLucro", factura, fr, Motor.Empresa.Codigo, "", "", fechado, inicio, fim).Rows.Cast<System.Data.DataRow>().Single();
             Assert.Equal(new[] { 15.0, 150 }, new[] { lucro["QTDADE"], lucro["Desconto"] }.Select(Conversor.GetDouble));
+
+            // O desconto é o valor (preço × 10 % × quantidade) e o VENDIDO conta o preço cobrado
+            // (líquido mais 14 % de taxa), não o preço de venda mudado depois.
+            Motor.Conexao.Update("UPDATE stocksaida SET Preco = 1000");
+            Motor.Conexao.Update("UPDATE produtounidade SET PrecoVenda = 2000");
+            lucro = ConsultaDaPagina("LoadDadosLucro", factura, fr, Motor.Empresa.Codigo, "", "", fechado, inicio, fim).Rows.Cast<System.Data.DataRow>().Single();
+            Assert.Equal(1500, Conversor.GetDouble(lucro["Desconto"]));
+            vendido = ConsultaDaPagina("LoadDadosiniVendidos", fechado, factura, fr, Motor.Empresa.Codigo, "", "", inicio, fim).Rows.Cast<System.Data.DataRow>().Single();
+            Assert.Equal(new[] { 15.0, 17100, 1500 }, new[] { vendido["quantidade"], vendido["Total"], vendido["Desconto"] }.Select(Conversor.GetDouble));
         }
 
         /// <summary>
@@ -274,10 +283,22 @@ namespace BackEnd.Tests
         [Fact]
         public void AvisoVencimento_CabecalhoComAMoradaDaEntidade()
         {
-            Loja();
+            StockRentatix agua = Loja();
             int cliente = new Comunicacao.EntidadeRentatix { Nome = "ANA", TipoEntidade = { Codigo = 1 }, Empresas = { Codigo = Motor.Empresa.Codigo } }.Inserir();
             new MoradaRentatix { Descricao = "BENGUELA", Entidade = { Codigo = cliente } }.Inserir();
             Assert.Equal("BENGUELA", new LoadData().LoadDocumento((object)cliente).Single().Enderecoentidade);
+            // Sem documentos vencidos nem movimentos no período, o aviso e o extracto saem vazios.
+            Assert.Empty(new LoadData().LoadAvisovendimento(Hoje, Hoje, cliente.ToString()));
+            Assert.Empty(new LoadData().LoadContacorrente(cliente.ToString(), Hoje, Hoje));
+
+            // Uma factura de 1 140 vencida ontem e por pagar entra no aviso.
+            ProdutoUnidadeRentatix pu = new ProdutoUnidadeRentatix(ProdutoUnidadeRentatix.GetByProduto(agua.Produto.Codigo).Rows[0][0]).Get(1);
+            DocumentoRentatix ft = DocumentoRentatix.Criar(Tipo(Constante.TipoDocumentos.FACTURA), cliente);
+            ft.LancarSaidaStock(agua, "", pu, 10, 0.00, false, false, pu.PrecoVenda, false, 0, 0.00);
+            DocumentoRentatix.FecharDocumento(ft.Codigo, 1140, "", "");
+            Motor.Conexao.Update("UPDATE documentos SET DataVencimento = NOW() - INTERVAL 1 DAY, PorPagar = 1140 WHERE Codigo = " + ft.Codigo);
+            var aviso = new LoadData().LoadAvisovendimento(Hoje, Hoje, cliente.ToString()).Single();
+            Assert.Equal(new[] { "1 140,00", "1 140,00" }, new[] { aviso.Valororigem, aviso.ValorpendenteAll }.Select(v => v.Replace('\u00A0', ' ')));
         }
 
         /// <summary>

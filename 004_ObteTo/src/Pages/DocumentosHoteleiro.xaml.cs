@@ -12,7 +12,8 @@ namespace ObteTo.Pages
     {
         /// <summary>
         /// Window that hosts this page. The POS handlers hide it and make it the owner of the POS
-        /// window. Only the one-argument constructor sets it.
+        /// window. The one-argument constructor sets it; the two-int one takes the window that
+        /// shows the page, once loaded.
         /// </summary>
         private Window _formChamador;
         public DocumentosHoteleiro(Window formChamador)
@@ -29,6 +30,7 @@ namespace ObteTo.Pages
         public DocumentosHoteleiro(int PageOpen, int Codigo)
         {
             InitializeComponent();
+            Loaded += delegate { _formChamador = Window.GetWindow(this); };
             if (PageOpen == 1)
             {
                 ReciboPage z = new ReciboPage(Codigo);
@@ -121,9 +123,6 @@ namespace ObteTo.Pages
             fContainer.Navigate(new Uri("Pages/Documentos/PagamentoFornecedor.xaml", UriKind.RelativeOrAbsolute));
         }
 
-        /// <summary>
-        /// Needs _formChamador, so the page must have been built with the Window constructor.
-        /// </summary>
         private void menuRestaurante_Click(object sender, RoutedEventArgs e)
         {
             _formChamador.Hide();

@@ -116,8 +116,11 @@ namespace ObteTo.Pages.Cadastros
                 // The state is set to Livre on every save, so editing an existing table also marks
                 // it free.
                 Mesa.Estado.Codigo = EvsaLin.EstadoRentatix .GetIdEstado(EvsaLin.EstadoRentatix.Status.ATIVO);
-                Mesa.Inserir();
-                    
+                if (Mesa.Inserir() == 0)
+                {
+                    MessageBox.Show("Não foi possível guardar a mesa.");
+                    return;
+                }
 
                 if (idMesa != "0")
                 {
@@ -131,10 +134,9 @@ namespace ObteTo.Pages.Cadastros
                 this.DialogResult = true;
                 this.Close();
             }
-            catch
+            catch (Exception ex)
             {
-
-
+                MessageBox.Show("Erro ao guardar a mesa: " + ex.Message);
             }
         }
     }

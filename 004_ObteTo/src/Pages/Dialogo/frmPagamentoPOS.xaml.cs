@@ -330,6 +330,7 @@ namespace ObteTo.Pages.Dialogo
                     return;
                 }
                 double ajuste = Total;
+                bool pago = true;
                 for (int i = 0; i < dtaggrelha.Items.Count; i++)
                 {
                     System.Data.DataRowView data = (System.Data.DataRowView)dtaggrelha.Items[i];
@@ -346,15 +347,16 @@ namespace ObteTo.Pages.Dialogo
                                 EvsaLin.FormaPagamentoRentatix fp = new EvsaLin.FormaPagamentoRentatix().Get("NUMERARIO");
                                 if (ajuste >= 0)
                                 {
-                                    if (Documento.EfectuarPagamento(fp.Codigo, "", Conversor.GetDouble(data[2]), Conversor.GetDouble(data[2]), 0, 0, Motor.Moeda, false))
+                                    if (!Documento.EfectuarPagamento(fp.Codigo, "", Conversor.GetDouble(data[2]), Conversor.GetDouble(data[2]), 0, 0, Motor.Moeda, false))
                                     {
-
+                                        pago = false;
                                     }
                                 }
                                 else
                                 {
-                                    if (Documento.EfectuarPagamento(fp.Codigo, "", Conversor.GetDouble(data[2]) + ajuste, Conversor.GetDouble(data[2]), 0, 0, Motor.Moeda, false))
+                                    if (!Documento.EfectuarPagamento(fp.Codigo, "", Conversor.GetDouble(data[2]) + ajuste, Conversor.GetDouble(data[2]), 0, 0, Motor.Moeda, false))
                                     {
+                                        pago = false;
                                     }
                                     ajuste = 0;
                                 }
@@ -364,14 +366,16 @@ namespace ObteTo.Pages.Dialogo
                                 EvsaLin.FormaPagamentoContaRentatix fpconta = new EvsaLin.FormaPagamentoContaRentatix(data[0]).Get(2);
                                 if (ajuste >= 0)
                                 {
-                                    if (Documento.EfectuarPagamento(fpconta.FormaPagamento.Codigo, "", Conversor.GetDouble(data[2]), Conversor.GetDouble(data[2]), fpconta.Codigo, 0, Motor.Moeda, false))
+                                    if (!Documento.EfectuarPagamento(fpconta.FormaPagamento.Codigo, "", Conversor.GetDouble(data[2]), Conversor.GetDouble(data[2]), fpconta.Codigo, 0, Motor.Moeda, false))
                                     {
+                                        pago = false;
                                     }
                                 }
                                 else
                                 {
-                                    if (Documento.EfectuarPagamento(fpconta.FormaPagamento.Codigo, "", Conversor.GetDouble(data[2]) + ajuste, Conversor.GetDouble(data[2]), fpconta.Codigo, 0, Motor.Moeda, false))
+                                    if (!Documento.EfectuarPagamento(fpconta.FormaPagamento.Codigo, "", Conversor.GetDouble(data[2]) + ajuste, Conversor.GetDouble(data[2]), fpconta.Codigo, 0, Motor.Moeda, false))
                                     {
+                                        pago = false;
                                     }
                                     ajuste = 0;
                                 }
@@ -434,7 +438,7 @@ namespace ObteTo.Pages.Dialogo
 
                             if (ajuste >= 0)
                             {
-                                Documento.EfectuarPagamento(Conversor.GetNumero(data[0]), "", Conversor.GetDouble(data[2]), Conversor.GetDouble(data[2]), idconta, 0, Motor.Moeda, false);
+                                if (!Documento.EfectuarPagamento(Conversor.GetNumero(data[0]), "", Conversor.GetDouble(data[2]), Conversor.GetDouble(data[2]), idconta, 0, Motor.Moeda, false)) pago = false;
                             }
                             else
                             {
@@ -443,15 +447,20 @@ namespace ObteTo.Pages.Dialogo
                                 // 40 of the 50 handed over is recorded. With ajuste then 0, any
                                 // later positive row drives it negative again and records 0.
                                 var val = (Conversor.GetDouble(data[2]) + ajuste);
-                                Documento.EfectuarPagamento(Conversor.GetNumero(data[0]), "", val, Conversor.GetDouble(data[2]), idconta, 0, Motor.Moeda, false);
+                                if (!Documento.EfectuarPagamento(Conversor.GetNumero(data[0]), "", val, Conversor.GetDouble(data[2]), idconta, 0, Motor.Moeda, false)) pago = false;
                                 ajuste = 0;
                             }
                         }
 
                     }
                 }
-                // Reached only after every row is processed. An exception anywhere in Finalizar is
-                // swallowed and leaves the dialog open.
+                if (!pago)
+                {
+                    throw new Exception("Não foi possível registar o pagamento.");
+                }
+                // Reached only after every row is recorded. On an exception anywhere in
+                // Finalizar, this attempt's payments are removed, the error is shown and the
+                // dialog stays open.
                 Motor.Carrega.NumerarioFornecedor = Total;
                 Motor.Carrega.Alterou = true;
                 Tag = true;
@@ -460,7 +469,8 @@ namespace ObteTo.Pages.Dialogo
             }
             catch (Exception ex)
             {
-
+                Motor.Conexao.Select("set SQL_SAFE_UPDATES = 0; delete from pagamentoconta where CodPagamento in (select Codigo from pagamentos where CodDocumento = @p0 and Descricao is null); delete from pagamentos where CodDocumento = @p0 and Descricao is null; set SQL_SAFE_UPDATES = 1;", Documento.Codigo);
+                MessageBox.Show(ex.Message, "Conluir venda", MessageBoxButton.OK, MessageBoxImage.Hand);
             }
         }
 

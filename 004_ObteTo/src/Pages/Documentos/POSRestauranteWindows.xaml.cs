@@ -896,7 +896,7 @@ namespace ObteTo.Pages.Documentos
                         }
                     }
 
-                    if (CachePostodevenda.ConsumidorAltenativo && CodEntidade == 2 && Produtos.Count == 0 && lblEntidade.Text == "CONSUMIDOR FINAL" && POS == POSTYPE.FACTURARECIBO)
+                    if (CachePostodevenda.ConsumidorAltenativo && CodEntidade == 2 && lblEntidade.Text == "CONSUMIDOR FINAL" && POS == POSTYPE.FACTURARECIBO)
                     {
                         // The key hook is turned off while a modal dialog is open and
                         // turned back on at every exit, including cancel. The dialogs below follow
@@ -3056,7 +3056,8 @@ namespace ObteTo.Pages.Documentos
                 {
                     if (!string.IsNullOrEmpty(Business.Motor.Carrega.Codigo))
                     {
-                        if (string.IsNullOrEmpty(Documento.Mesa))
+                        EvsaLin.DocumentoRentatix pendente = new EvsaLin.DocumentoRentatix(Business.Motor.Carrega.Codigo).Get(2);
+                        if (string.IsNullOrEmpty(pendente.Mesa))
                         {
                             // The Take Away key is set by LoadMesas, which runs from the place
                             // selection during construction. The indexer throws if that key is
@@ -3086,7 +3087,6 @@ namespace ObteTo.Pages.Documentos
 
                         // Under "Todos" the chosen document may be of another type: it is read under
                         // its own (LerVenda's joins follow StockIsento), as its own screen reads it.
-                        EvsaLin.DocumentoRentatix pendente = new EvsaLin.DocumentoRentatix(Business.Motor.Carrega.Codigo).Get(2);
                         if (pendente.TipoDocumento.Codigo != TipoDocumento.Codigo)
                             TrocarDocumento(pendente.TipoDocumento);
                         Documento = pendente;

@@ -518,9 +518,10 @@ namespace ObteTo.Pages.Documentos
 					}
 
 					// The receipt is created only once. If EfectuarPagamento returns false, Recibo
-					// keeps its Codigo, and the next attempt reuses that receipt instead of
-					// creating another. It is reset only after a successful payment.
-					if (Recibo.Codigo == 0)
+					// keeps its Codigo, and the next attempt for the same supplier reuses that
+					// receipt instead of creating another. It is reset only after a successful
+					// payment.
+					if (Recibo.Codigo == 0 || Recibo.Entidade.Codigo != documento.Entidade.Codigo)
 					{
 						Carrega.NomeCliente = documento.Nome;
 						Recibo = DocumentoRentatix.Criar(TipoDocumento.Codigo, documento.Entidade.Codigo);
@@ -590,7 +591,7 @@ namespace ObteTo.Pages.Documentos
 							return;
 						}
 
-						if (Recibo.Codigo == 0)
+						if (Recibo.Codigo == 0 || Recibo.Entidade.Codigo != documento.Entidade.Codigo)
 						{
 							Carrega.NomeCliente = documento.Nome;
 							Recibo = DocumentoRentatix.Criar(TipoDocumento.Codigo, documento.Entidade.Codigo);
@@ -638,7 +639,7 @@ namespace ObteTo.Pages.Documentos
 			}
 			catch (Exception ex)
 			{
-				
+				MessageBox.Show("Erro ao registar o pagamento: " + ex.Message, "Erro", MessageBoxButton.OK, MessageBoxImage.Error);
 			}
 
 		}
@@ -781,7 +782,7 @@ namespace ObteTo.Pages.Documentos
                 {
                     var documento = new DocumentoRentatix(IdDocumento).Get();
 
-                    if (Recibo.Codigo == 0)
+                    if (Recibo.Codigo == 0 || Recibo.Entidade.Codigo != documento.Entidade.Codigo)
                     {
                         Carrega.NomeCliente = documento.Nome;
                         Recibo = DocumentoRentatix.Criar(TipoDocumento.Codigo, documento.Entidade.Codigo);
@@ -839,7 +840,7 @@ namespace ObteTo.Pages.Documentos
 
                         var documento = new DocumentoRentatix(IdDocumento).Get();
 
-                        if (Recibo.Codigo == 0)
+                        if (Recibo.Codigo == 0 || Recibo.Entidade.Codigo != documento.Entidade.Codigo)
                         {
                             Carrega.NomeCliente = documento.Nome;
                             Recibo = DocumentoRentatix.Criar(TipoDocumento.Codigo, documento.Entidade.Codigo);
@@ -886,7 +887,7 @@ namespace ObteTo.Pages.Documentos
             }
             catch (Exception ex)
             {
-
+                MessageBox.Show("Erro ao registar o pagamento: " + ex.Message, "Erro", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 

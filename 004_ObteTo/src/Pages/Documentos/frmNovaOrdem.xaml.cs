@@ -426,10 +426,11 @@ join stock on stock.CodProduto = produtos.Codigo
                     MessageBox.Show("Deve adicionar pelo menos uma linha");
                 }
             }
-            catch
+            catch (Exception ex)
             {
-                // On any failure the window closes without a DialogResult, so the caller gets
-                // false.
+                // On any failure the error is shown and the window closes without a
+                // DialogResult, so the caller gets false.
+                MessageBox.Show("Erro ao fechar a ordem: " + ex.Message);
                 Close();
             }
         }

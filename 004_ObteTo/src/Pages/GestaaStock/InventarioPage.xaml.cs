@@ -46,7 +46,7 @@ namespace ObteTo.Pages.GestaaStock
 
                 Produtoinvetario = ObteTo.Pages.Relatorios.RelatoriosDados.ProdutosInventario(CodArmazem);
 
-                LoadProdutoinvetario(Produtoinvetario);
+                LoadProdutoinvetario(Produtoinvetario.Copy());
 
             }
             catch { }
@@ -67,8 +67,8 @@ namespace ObteTo.Pages.GestaaStock
             GradeProdutos.MouseDoubleClick -= GradeProdutos_CellDoubleClick;
             // Removes products already counted in the open inventory so they cannot be counted
             // twice. Only the first matching row is removed for each counted line. The removal
-            // changes the table passed in, so it is permanent when that table is Produtoinvetario
-            // itself and affects only the copy when a filtered ToTable is passed.
+            // changes the table passed in, which is always a copy, so the cached Produtoinvetario
+            // keeps every row.
             for (int i = 0; i < Dados3.Rows.Count; i++)
             {
                 var ids = Dados.Select("CodProduto="+Dados3.Rows[i][1].ToString());
@@ -420,7 +420,7 @@ namespace ObteTo.Pages.GestaaStock
                 if (cmbFamilia.SelectedValue.ToString() == "0" && string.IsNullOrWhiteSpace(txtPesquisa.Text))
                 {
                     Produtoinvetario.DefaultView.RowFilter = string.Empty;
-                    LoadProdutoinvetario(Produtoinvetario);
+                    LoadProdutoinvetario(Produtoinvetario.Copy());
                 }
 
             }
@@ -484,8 +484,9 @@ namespace ObteTo.Pages.GestaaStock
 
                 #endregion
             }
-            catch
+            catch (Exception ex)
             {
+                System.Windows.Forms.MessageBox.Show("Erro ao finalizar o inventário: " + ex.Message, "Finalizar inventário", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
             }
         }
 

@@ -477,7 +477,7 @@ string querylistaginas = @"
         SUM(stocksaida.Qtdade) as QTDADE,
         SUM(stocksaida.Preco * stocksaida.Qtdade) as Total,
         SUM((stocksaida.Preco * stocksaida.Qtdade) - (IFNULL(stocksaida.Custo, 0) * stocksaida.Qtdade)) as Lucro,
-        SUM(stocksaida.Desconto * stocksaida.Qtdade) as Desconto
+        SUM(stocksaida.Preco * stocksaida.Desconto * stocksaida.Qtdade / 100) as Desconto
     FROM stocksaida
     INNER JOIN stock ON stock.Codigo = (SELECT stockentrada.CodStock FROM stocksaidaentrada INNER JOIN stockentrada ON stockentrada.Codigo = stocksaidaentrada.CodStockEntrada WHERE stocksaidaentrada.CodStockSaida = stocksaida.Codigo LIMIT 1)
     INNER JOIN produtounidade ON produtounidade.Codigo = stocksaida.CodProdutoUnidade
@@ -680,9 +680,9 @@ string querylistaginas = @"
         produtos.Descricao,
         produtounidade.PrecoVenda AS Precounitario,
         stocksaida.Taxa AS Imposto,
-        stocksaida.Desconto AS Desconto,
+        SUM(stocksaida.Preco * stocksaida.Desconto * stocksaida.Qtdade / 100) AS Desconto,
         SUM(stocksaida.Qtdade) AS quantidade,
-        SUM(produtounidade.PrecoVenda * stocksaida.Qtdade) AS Total,
+        SUM(stocksaida.Preco * (100 + stocksaida.Taxa) / 100 * stocksaida.Qtdade) AS Total,
         produtos.Codigo AS IdProduto
     FROM stocksaida
     INNER JOIN produtounidade ON produtounidade.Codigo = stocksaida.CodProdutoUnidade
@@ -703,7 +703,7 @@ string querylistaginas = @"
         {5}
         AND documentos.Data BETWEEN '{6}'
                                AND '{7}'
-    GROUP BY produtos.Codigo, produtos.Descricao
+    GROUP BY produtos.Codigo, produtos.Descricao, stocksaida.Taxa
     ORDER BY entidades.Nome;
 ";
 
@@ -841,10 +841,10 @@ string querylistaginas = @"
                 produtos.Descricao,
                 produtounidade.PrecoVenda AS Precounitario,
                 stocksaida.Taxa AS Imposto,
-                stocksaida.Desconto AS Desconto,
+                SUM(stocksaida.Preco * stocksaida.Desconto * stocksaida.Qtdade / 100) AS Desconto,
                 SUM(stocksaida.Qtdade) AS quantidade,
                 (stock.qtdade) AS atual,
-                SUM(produtounidade.PrecoVenda * stocksaida.Qtdade) AS Total,
+                SUM(stocksaida.Preco * (100 + stocksaida.Taxa) / 100 * stocksaida.Qtdade) AS Total,
                 produtos.Codigo AS IdProduto,
                 usuarios.CodFuncionario AS IdFuncionario
             FROM stocksaida
@@ -866,7 +866,7 @@ string querylistaginas = @"
                 {5}
                 AND documentos.data BETWEEN '{6}' 
                                        AND '{7}'
-            GROUP BY produtos.Codigo, produtos.Descricao
+            GROUP BY produtos.Codigo, produtos.Descricao, stocksaida.Taxa
             ORDER BY armazem.Descricao, SUM(stocksaida.Qtdade) DESC;
         ";
 

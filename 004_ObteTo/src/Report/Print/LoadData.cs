@@ -667,14 +667,19 @@ cliente.Contribuinte as ContribuenteEntidade, empresas.nif as ContribuenteEmpres
             List<Cacheavisovencimento> Avisovencimento = new List<Cacheavisovencimento>();
 
             query = @"
-                       SELECT  concat(documentos.Descricao,' N.º ',documentos.Ndoc) as documentos, DataFecho,DataVencimento,Total,PorPagar FROM documentos
+                       SELECT  concat(tipodocumento.Descricao,' N.º ',documentos.NumDocumento) as documentos, documentos.Data as DataFecho,DataVencimento,Total,PorPagar FROM documentos
+                       join tipodocumento on tipodocumento.Codigo = documentos.CodTipoDocumento
                        where  now() >=DataVencimento AND PorPagar!=0.00
-                       and documentos.CodDocType=1
+                       and documentos.CodTipoDocumento=1
                        and documentos.CodEntidade= " + CodEntidade + @"
-                       and documentos.DataFecho between '" + Conversor.GetDataTimeMysqlStartAnd(inicio, true) + "' and '" + Conversor.GetDataTimeMysqlStartAnd(fim, false) + @"' 
+                       and documentos.Data between '" + Conversor.GetDataTimeMysqlStartAnd(inicio, true) + "' and '" + Conversor.GetDataTimeMysqlStartAnd(fim, false) + @"' 
                     ";
 
             DataTable Dados = Conexao.Select(query);
+            if (Dados.Rows.Count == 0)
+            {
+                return Avisovencimento;
+            }
             double Total = Convert.ToDouble(string.IsNullOrWhiteSpace(Dados.Compute("sum(Total)", "Total>0").ToString()) ? 0 : Dados.Compute("sum(Total)", "Total>0"));
             double Pendente = Convert.ToDouble(string.IsNullOrWhiteSpace(Dados.Compute("sum(PorPagar)", "PorPagar>0").ToString()) ? 0 : Dados.Compute("sum(PorPagar)", "PorPagar>0"));
             Avisovencimento = (from DataRow dts in Dados.AsEnumerable()
@@ -787,6 +792,10 @@ cliente.Contribuinte as ContribuenteEntidade, empresas.nif as ContribuenteEmpres
         {
             List<Cachecontacorrente> Contacorrente = new List<Cachecontacorrente>();
             DataTable Dados = DocumentCustom.Extrato2(CodEntidade, Inicio, fim);
+            if (Dados.Rows.Count == 0)
+            {
+                return Contacorrente;
+            }
 
             double TotalCredito = Conversor.GetDouble(Dados.Compute("sum(CREDITO)", "CREDITO>0.00"));
             double TotalDebito = Conversor.GetDouble(Dados.Compute("sum(DEBITO)", "DEBITO>0.00"));
