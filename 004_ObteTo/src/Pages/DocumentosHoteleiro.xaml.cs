@@ -30,7 +30,7 @@ namespace ObteTo.Pages
         public DocumentosHoteleiro(int PageOpen, int Codigo)
         {
             InitializeComponent();
-            Loaded += delegate { _formChamador = Window.GetWindow(this); };
+            this.Loaded += (s, e) => _formChamador = Window.GetWindow(this);
             if (PageOpen == 1)
             {
                 ReciboPage z = new ReciboPage(Codigo);

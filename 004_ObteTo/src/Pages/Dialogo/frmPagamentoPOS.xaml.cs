@@ -421,12 +421,10 @@ namespace ObteTo.Pages.Dialogo
                                     }
                                     else
                                     {
-                                        // The payments already recorded for earlier rows in this
-                                        // loop are removed with their account links, so the sale
-                                        // carries none of this attempt.
-                                        Motor.Conexao.Select("set SQL_SAFE_UPDATES = 0; delete from pagamentoconta where CodPagamento in (select Codigo from pagamentos where CodDocumento = @p0 and Descricao is null); delete from pagamentos where CodDocumento = @p0 and Descricao is null; set SQL_SAFE_UPDATES = 1;", Documento.Codigo);
-                                        MessageBox.Show("Informe a conta bancária", "Conluir venda", MessageBoxButton.OK, MessageBoxImage.Hand);
-                                        return;
+                                        // The catch removes the payments already recorded for
+                                        // earlier rows in this loop, with their account links, so
+                                        // the sale carries none of this attempt.
+                                        throw new Exception("Informe a conta bancária");
                                     }
                                 }
                                 else if (contas.Rows.Count == 1)
